@@ -1,0 +1,114 @@
+using System;
+using System.Linq;
+using NortaTro.Resources;
+using NortaTro.ViewModels;
+using NortaTro.Views;
+using Sharpnado.MaterialFrame;
+using Xamarin.Forms;
+using NortaTro.Utils;
+using FFImageLoading;
+using Xamarin.Essentials;
+using NortaTro.Common;
+using NortaTro.DependencyServices.CommonServices;
+
+namespace NortaTro
+{
+    public partial class AppShell : Shell
+    {
+        /// <summary>
+        /// Sets up the shell: view model, routes and message subscriptions; any failure during
+        /// setup is logged rather than thrown.
+        /// </summary>
+        public AppShell()
+        {
+
+            try
+            {
+
+                InitializeComponent();
+
+                // The view model is also stored in App.AppShellVMOBj so the cart-count handler can
+                // reach it.
+                BindingContext = App.AppShellVMOBj = new AppShellViewModel();
+
+
+                Initializer.Initialize(false, false);
+                Routing.RegisterRoute(nameof(ForgotPasswordScreen), typeof(ForgotPasswordScreen));
+                Routing.RegisterRoute(nameof(ShoppingCartScreen), typeof(ShoppingCartScreen));
+                Routing.RegisterRoute(nameof(SourceNonCatEntryScreen), typeof(SourceNonCatEntryScreen));
+                Routing.RegisterRoute(nameof(NotificationScreen), typeof(NotificationScreen));
+
+
+
+                MessagingCenter.Subscribe<string, int>(this, "hi", (s, idx) =>
+                {
+                    // idx indexes the current item's sections; an out-of-range value throws inside
+                    // the handler.
+                    CurrentItem = CurrentItem.Items[idx];
+
+                });
+
+                MessagingCenter.Subscribe<string>(this, "userprofile", (s) =>
+                {
+                    // First() throws when no item has the UserProfile title.
+                    var objAct = Items.Where(x => x.Title == AppResources.UserProfile).First();
+                    CurrentItem = objAct;
+                });
+
+
+                MessagingCenter.Subscribe<string>("flyout", "UpdateMenuCartCount", (message) =>
+                {
+                    try
+                    {
+                        App.AppShellVMOBj.GetShoppingCartCount();
+                    }
+                    catch (Exception)
+                    {
+                        //Do nothing
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandling.writeExceptionData(ex.ToString(), false);
+            }
+
+        }
+
+        public static void ClearPagesOnLogout()
+        {
+            Routing.UnRegisterRoute(nameof(ForgotPasswordScreen));
+            Routing.UnRegisterRoute(nameof(ShoppingCartScreen));
+            // SourceNonCatEntryScreen is not unregistered here, so its route stays registered
+            // after logout.
+            Routing.UnRegisterRoute(nameof(NotificationScreen));
+
+            ClearPages();
+
+
+        }
+
+
+        public static void ClearPages()
+        {
+            foreach (ShellItem sItem in Shell.Current.Items)
+            {
+                foreach (ShellSection sec in sItem.Items)
+                {
+                    //remove all pages from navstack
+                    var currentCount = sec.Navigation.NavigationStack.Count - 1; //pop all but the root element
+                    // A stack holding only its root gives a count of zero, so nothing is removed.
+                    while (currentCount > 0)
+                    {
+                        // Removes from the top index downward so lower indexes stay valid; index
+                        // 0, the root page, is never removed.
+                        sec.Navigation.RemovePage(sec.Navigation.NavigationStack[currentCount--]);
+                    }
+
+                }
+
+            }
+        }
+
+    }
+}

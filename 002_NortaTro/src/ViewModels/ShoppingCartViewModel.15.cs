@@ -1,0 +1,8 @@
+namespace NortaTro.ViewModels
+{
+    using NortaTro.Models;
+
+    public partial class ShoppingCartViewModel : ShoppingCartModel
+    {
+    }
+}

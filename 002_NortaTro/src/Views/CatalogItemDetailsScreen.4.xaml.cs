@@ -1,0 +1,74 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using NortaTro.ViewModels;
+
+namespace NortaTro.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CatalogItemDetailsScreen :  ContentPage
+    {
+        /// <summary>
+        /// Builds the related-items section in code; every binding is by path string, so it
+        /// resolves against whatever BindingContext this page inherits, expected to be a
+        /// CatItemDetViewModel, and a missing property fails silently.
+        /// </summary>
+        private View CreateRelatedItemsSection()
+        {
+            // IsRunning stays true for the control's life, so whether the spinner shows depends
+            // only on the bound visibility.
+            var alsoFitsLoader = new ActivityIndicator { IsRunning = true };
+            alsoFitsLoader.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.AlsoFitsLoaderVisible));
+
+            var equivalentPartsList = new CollectionView();
+            equivalentPartsList.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsEquivalentPartsVisible));
+            equivalentPartsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(CatItemDetViewModel.EquivalentParts));
+
+            var noRecordsLabel = new Label();
+            noRecordsLabel.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.NoRecordsErrorVisible));
+
+            var alternatePartsList = new CollectionView();
+            alternatePartsList.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsPartsVisible));
+            // The nameof keeps the path in step with the view model member, including its
+            // lowercase name; renaming it there updates this binding.
+            alternatePartsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(CatItemDetViewModel.alternateparts));
+
+            // Shares IsPartsVisible with its list, so header and list appear together; note it is
+            // placed after the list in the stack.
+            var alternatePartsHeader = new Label();
+            alternatePartsHeader.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsPartsVisible));
+
+            var recommendedItemsList = new CollectionView();
+            recommendedItemsList.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.RcmdVisible));
+            recommendedItemsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(CatItemDetViewModel.RecItems));
+
+            var recommendedItemsHeader = new Label();
+            recommendedItemsHeader.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.RcmdVisible));
+
+            // Add-to-cart and save-changes have separate visibility flags; the view model decides
+            // which one shows.
+            var addToCartButton = new Button();
+            addToCartButton.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.addtocartVisible));
+            addToCartButton.SetBinding(Button.CommandProperty, nameof(CatItemDetViewModel.Select_Suppliercmd));
+
+            var saveChangesButton = new Button();
+            saveChangesButton.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.SaveChangesVisible));
+            saveChangesButton.SetBinding(Button.CommandProperty, nameof(CatItemDetViewModel.UpdatetoCartcmd));
+
+            return new StackLayout
+            {
+                Children =
+                {
+                    alsoFitsLoader,
+                    equivalentPartsList,
+                    noRecordsLabel,
+                    alternatePartsList,
+                    alternatePartsHeader,
+                    recommendedItemsList,
+                    recommendedItemsHeader,
+                    addToCartButton,
+                    saveChangesButton
+                }
+            };
+        }
+    }
+}

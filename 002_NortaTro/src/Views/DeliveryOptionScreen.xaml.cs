@@ -1,0 +1,54 @@
+using System.Net.Http;
+using Xamarin.Forms;
+using NortaTro.BOs;
+using NortaTro.Models;
+using NortaTro.UserDetails;
+using NortaTro.ViewModels;
+using Plugin.BreachDetector;
+using NortaTro.Utils;
+
+namespace NortaTro.Views
+{
+    public partial class DeliveryOptionScreen : ContentPage
+    {
+        ShoppingCartViewModel ViewModel => (ShoppingCartViewModel)this.BindingContext;
+        public DeliveryOptionScreen()
+        {
+            InitializeComponent();
+            ApplyBindings();
+            // Bindings above are path-based and resolve against this context once it is set, so
+            // creating them before assigning the view model is fine.
+            BindingContext = new ShoppingCartViewModel();
+        }
+
+        void ApplyBindings()
+        {
+            SupplierList.SetBinding(BindableLayout.ItemsSourceProperty, nameof(ShoppingCartViewModel.GroupedOrderList));
+
+            DeliveryMethodText.SetBinding(Label.TextProperty, nameof(ShoppingCartViewModel.SelectedDeliveryMethod));
+            // Label has no Command property, so a tap recognizer carries the view model's command
+            // instead.
+            var deliveryMethodTap = new TapGestureRecognizer();
+            deliveryMethodTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(ShoppingCartViewModel.DeliveryMethodTapCmd));
+            DeliveryMethodText.GestureRecognizers.Add(deliveryMethodTap);
+
+            // The dotted path follows CurrentOrderDetails, so the entry updates only when that
+            // object raises change notifications.
+            shipto_entry.SetBinding(Entry.TextProperty, "CurrentOrderDetails.ShipToDisplayName");
+
+            shiptoListView.SetBinding(ListView.IsVisibleProperty, nameof(ShoppingCartViewModel.IsDeliveryOptionShipToListVisible));
+            shiptoListView.SetBinding(ListView.ItemsSourceProperty, nameof(ShoppingCartViewModel.DeliveryOptionShiptolist));
+            shiptoListView.SetBinding(ListView.HeightRequestProperty, nameof(ShoppingCartViewModel.DeliveryOptionShipToListHeight));
+
+            PhoneNumberText.SetBinding(Label.IsVisibleProperty, nameof(ShoppingCartViewModel.DeliveryOptionIsStorePhNumberVisible));
+            PhoneNumberText.SetBinding(Label.TextProperty, nameof(ShoppingCartViewModel.DeliveryOptionPhoneNumber));
+
+            BackButton.SetBinding(Button.CommandProperty, nameof(ShoppingCartViewModel.CancelOrderCommand));
+            SubmitButton.SetBinding(Button.CommandProperty, nameof(ShoppingCartViewModel.DeliveryOptionSumbitCmd));
+
+            QuavarixDDList.SetBinding(CollectionView.ItemsSourceProperty, nameof(ShoppingCartViewModel.DropdownList));
+            // TwoWay writes the user's pick back into DDTap.
+            QuavarixDDList.SetBinding(CollectionView.SelectedItemProperty, nameof(ShoppingCartViewModel.DDTap), BindingMode.TwoWay);
+        }
+    }
+}

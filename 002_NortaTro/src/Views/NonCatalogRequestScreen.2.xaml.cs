@@ -1,0 +1,174 @@
+using Acr.UserDialogs;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using NortaTro.Helpers;
+using NortaTro.ViewModels;
+
+namespace NortaTro.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NonCatalogRequestScreen : ContentPage
+    {
+        public NonCatalogRequestScreen()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Overlays come after mainGrid so they draw above it and catch taps.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.SetBinding(Shell.TabBarIsVisibleProperty, "Tabbarvisible");
+
+            var root = new Grid();
+
+            var mainGrid = new Grid();
+            mainGrid.SetBinding(IsVisibleProperty, "MaingridVisible");
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+            scroll = new ScrollView();
+            var form = new StackLayout { Padding = new Thickness(15), Spacing = 10 };
+
+            MFGNO_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false };
+            MFG_Entry = new BorderlessEntry();
+            MFG_Entry.SetBinding(Entry.TextProperty, "MFGNumber");
+            MFGNO_Frame.Content = MFG_Entry;
+            MFGNO_Frame.Triggers.Add(CreateErrorTrigger("MFGNumError"));
+            form.Children.Add(MFGNO_Frame);
+
+            MFG_Name_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false };
+            MFG_Name_Entry = new BorderlessEntry();
+            MFG_Name_Entry.SetBinding(Entry.TextProperty, "MFGName");
+            MFG_Name_Frame.Content = MFG_Name_Entry;
+            MFG_Name_Frame.Triggers.Add(CreateErrorTrigger("MFGNameError"));
+            form.Children.Add(MFG_Name_Frame);
+
+            var supplierEntry = new BorderlessEntry();
+            supplierEntry.SetBinding(Entry.TextProperty, "RcmdSupplier");
+            form.Children.Add(new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = supplierEntry });
+
+            var supplierPartEntry = new BorderlessEntry();
+            supplierPartEntry.SetBinding(Entry.TextProperty, "SupplierPartNumber");
+            form.Children.Add(new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = supplierPartEntry });
+
+            Desc_Entry = new BorderlessEntry();
+            Desc_Entry.SetBinding(Entry.TextProperty, "Description");
+            Desc_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = Desc_Entry };
+            Desc_Frame.Triggers.Add(CreateErrorTrigger("DescError"));
+            form.Children.Add(Desc_Frame);
+
+            var qtyGrid = new Grid();
+            qtyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            qtyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            qtyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+
+            var qtyEntry = new BorderlessEntry { Keyboard = Keyboard.Numeric };
+            qtyEntry.SetBinding(Entry.TextProperty, "Quantity");
+            Qty_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = qtyEntry };
+            Qty_Frame.Triggers.Add(CreateErrorTrigger("QtyError"));
+            qtyGrid.Children.Add(Qty_Frame, 0, 0);
+
+            var uomInfoImage = new Image { VerticalOptions = LayoutOptions.Center };
+            uomInfoImage.SetBinding(IsVisibleProperty, "UOMInfoVisible");
+            var uomInfoTap = new TapGestureRecognizer();
+            uomInfoTap.SetBinding(TapGestureRecognizer.CommandProperty, "UOMInfoTapped");
+            uomInfoImage.GestureRecognizers.Add(uomInfoTap);
+            qtyGrid.Children.Add(uomInfoImage, 2, 0);
+
+            var uomLabel = new Label { VerticalOptions = LayoutOptions.Center };
+            uomLabel.SetBinding(Label.TextProperty, "UOM");
+            var uomFrame = new Frame { Padding = new Thickness(10), HasShadow = false, Content = uomLabel };
+            var uomTap = new TapGestureRecognizer();
+            uomTap.SetBinding(TapGestureRecognizer.CommandProperty, "UOMDDTappedCmd");
+            uomFrame.GestureRecognizers.Add(uomTap);
+            qtyGrid.Children.Add(uomFrame, 1, 0);
+
+            form.Children.Add(qtyGrid);
+
+            var fileList = new CollectionView { HeightRequest = 100 };
+            fileList.SetBinding(ItemsView.ItemsSourceProperty, "FileNameList");
+            form.Children.Add(fileList);
+
+            var attachButton = new Button();
+            attachButton.SetBinding(Button.CommandProperty, "AttachFileCmd");
+            form.Children.Add(attachButton);
+
+            scroll.Content = form;
+            mainGrid.Children.Add(scroll, 0, 0);
+
+            var buttonGrid = new Grid { Padding = new Thickness(15, 10) };
+            buttonGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            buttonGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            buttonGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+
+            var cancelButton = new Button();
+            cancelButton.SetBinding(Button.CommandProperty, "CancelCmd");
+            buttonGrid.Children.Add(cancelButton, 0, 0);
+
+            var resetButton = new Button();
+            resetButton.SetBinding(Button.CommandProperty, "ResetCmd");
+            buttonGrid.Children.Add(resetButton, 1, 0);
+
+            var saveButton = new Button();
+            saveButton.SetBinding(Button.CommandProperty, "SaveCmd");
+            var saveFrame = new Frame { Padding = 0, HasShadow = false, Content = saveButton };
+            var saveTap = new TapGestureRecognizer();
+            saveTap.SetBinding(TapGestureRecognizer.CommandProperty, "SaveCmd");
+            saveFrame.GestureRecognizers.Add(saveTap);
+            buttonGrid.Children.Add(saveFrame, 2, 0);
+
+            mainGrid.Children.Add(buttonGrid, 0, 1);
+            root.Children.Add(mainGrid);
+
+            var uomDropDown = new Grid { BackgroundColor = Color.FromRgba(0, 0, 0, 0.4) };
+            uomDropDown.SetBinding(IsVisibleProperty, "UOMDDVisible");
+            var uomCloseTap = new TapGestureRecognizer();
+            uomCloseTap.SetBinding(TapGestureRecognizer.CommandProperty, "CloseListCmd");
+            uomDropDown.GestureRecognizers.Add(uomCloseTap);
+            var uomListView = new ListView
+            {
+                BackgroundColor = Color.White,
+                Margin = new Thickness(30, 80),
+                VerticalOptions = LayoutOptions.Center
+            };
+            uomListView.SetBinding(ListView.ItemsSourceProperty, "UOMList");
+            uomListView.SetBinding(ListView.SelectedItemProperty, "SelectedUOMItem", BindingMode.TwoWay);
+            uomDropDown.Children.Add(uomListView);
+            root.Children.Add(uomDropDown);
+
+            var uomInfoPopup = new Grid { BackgroundColor = Color.FromRgba(0, 0, 0, 0.4) };
+            uomInfoPopup.SetBinding(IsVisibleProperty, "UOMInfoTextVisible");
+            var infoCloseTap = new TapGestureRecognizer();
+            infoCloseTap.SetBinding(TapGestureRecognizer.CommandProperty, "CloseListCmd");
+            uomInfoPopup.GestureRecognizers.Add(infoCloseTap);
+            var warningLabel = new Label();
+            warningLabel.SetBinding(Label.TextProperty, "UOMWarningText");
+            uomInfoPopup.Children.Add(new Frame
+            {
+                Margin = new Thickness(30),
+                VerticalOptions = LayoutOptions.Center,
+                Content = warningLabel
+            });
+            root.Children.Add(uomInfoPopup);
+
+            Content = root;
+        }
+
+        /// <summary>
+        /// Adds a red border to the frame only while the given view-model flag is exactly true; the
+        /// border is not otherwise set here.
+        /// </summary>
+        private static DataTrigger CreateErrorTrigger(string errorPath)
+        {
+            var trigger = new DataTrigger(typeof(Frame))
+            {
+                Binding = new Binding(errorPath),
+                Value = true
+            };
+            trigger.Setters.Add(new Setter { Property = Frame.BorderColorProperty, Value = Color.Red });
+            return trigger;
+        }
+    }
+}

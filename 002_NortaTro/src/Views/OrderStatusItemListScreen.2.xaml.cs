@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NortaTro.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OrderStatusItemListScreen : ContentPage
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; bindings expect an OrderStatusViewModel as
+        /// BindingContext.
+        /// </summary>
+        public OrderStatusItemListScreen()
+        {
+            InitializeComponent();
+        }
+    }
+}
