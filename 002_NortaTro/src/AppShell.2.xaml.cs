@@ -1,10 +1,8 @@
-using Microsoft.VisualStudio.Services.Common;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
-using NortaTro.Services;
 using NortaTro.ViewModels;
 using NortaTro.Views;
 
@@ -12,11 +10,6 @@ namespace NortaTro
 {
     public partial class AppShell : Xamarin.Forms.Shell
     {
-        public AppShell()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             var resources = new ResourceDictionary();

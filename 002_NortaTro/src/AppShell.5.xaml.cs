@@ -10,6 +10,8 @@ namespace NortaTro
     {
         private sealed partial class cb
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds the side-menu footer in code. The footer has a refresh/logout action bar
             /// between two thin rules, then a contact header and a contact grid. Visibility and

@@ -5,11 +5,9 @@ using NortaTro.ViewModels;
 using NortaTro.Views;
 using Sharpnado.MaterialFrame;
 using Xamarin.Forms;
-using NortaTro.Utils;
 using FFImageLoading;
 using Xamarin.Essentials;
 using NortaTro.Common;
-using NortaTro.DependencyServices.CommonServices;
 
 namespace NortaTro
 {
