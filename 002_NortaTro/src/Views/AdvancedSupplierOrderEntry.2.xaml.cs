@@ -1,15 +1,12 @@
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.PreCompiledHTML;
 using NortaTro.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static NortaTro.Common.Constants;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AdvancedSupplierOrderEntry : ContentPage
     {
         private sealed partial class PODetailsItemTemplate

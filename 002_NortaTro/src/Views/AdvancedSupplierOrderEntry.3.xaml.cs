@@ -18,7 +18,6 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AdvancedSupplierOrderEntry : ContentPage
     {
         #region Public Variable 
@@ -26,7 +25,7 @@ namespace NortaTro.Views
         /// Public field, not a bindable property, so assigning it raises no change notification;
         /// any binding to this page must be set up after it is assigned.
         /// </summary>
-        public AdvSupplierVM AdvSupVMInstance;
+        public AdvancedSupplierOrderEntryViewModel AdvSupVMInstance;
         #endregion
     }
 }

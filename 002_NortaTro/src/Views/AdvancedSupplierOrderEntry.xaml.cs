@@ -24,6 +24,7 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
+                POList.ItemTemplate = new DataTemplate(new PODetailsItemTemplate().LoadDataTemplate);
                 advancedsupplierOrderEntryViewModel = new AdvancedSupplierOrderEntryViewModel();
                 BindingContext = advancedsupplierOrderEntryViewModel;
                 IsFromFavourites = isFromFavourties;
@@ -38,6 +39,7 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
+                POList.ItemTemplate = new DataTemplate(new PODetailsItemTemplate().LoadDataTemplate);
                 advancedsupplierOrderEntryViewModel = new AdvancedSupplierOrderEntryViewModel();
                 BindingContext = advancedsupplierOrderEntryViewModel;
                 IsFromFavourites = false;
