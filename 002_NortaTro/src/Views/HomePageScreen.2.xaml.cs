@@ -10,6 +10,9 @@ namespace NortaTro.Views
 {
     public partial class HomePageScreen : ContentPage
     {
+        private Span Invitetxt;
+        private Span UserName;
+
         private void InitializeComponent()
         {
             Shell.SetTitleView(this, new TitleView());
@@ -245,6 +248,11 @@ namespace NortaTro.Views
                 VerticalOptions = LayoutOptions.Fill,
                 Children = { tilesView, emptyState }
             };
+        }
+
+        private object LoadTileTemplate()
+        {
+            return new HomePageTile();
         }
 
         /// <summary>
