@@ -5,6 +5,7 @@ using Xamarin.CommunityToolkit.Behaviors;
 using NortaTro.Common;
 using NortaTro.Controls;
 using NortaTro.Converter;
+using NortaTro.Resources;
 using CollectionView = Sharpnado.CollectionView.RenderedViews.CollectionView;
 using CollectionLayoutChangedEventArgs = Sharpnado.CollectionView.RenderedViews.CollectionLayoutChangedEventArgs;
 
@@ -12,6 +13,9 @@ namespace NortaTro.Views {
     
     
     public partial class TruckStock : global::Xamarin.Forms.ContentPage {
+        private BorderlessEntry Searchbar;
+        private CollectionView searchThumbView;
+
         /// <summary>
         /// Builds the page tree by hand; templates and selector go into Resources before the
         /// collection view uses them, and list and grid cells share one view.
@@ -247,6 +251,83 @@ namespace NortaTro.Views {
             mainLayout.Children.Add(listGrid);
             rootGrid.Children.Add(mainLayout);
             this.SetValue(ContentPage.ContentProperty, rootGrid);
+        }
+
+        /// <summary>
+        /// One truck stock item (a SearchListBO): picture, description, identifiers, quantity
+        /// and the item's own favourite, add-to-cart and details commands. The grid cell stacks
+        /// the picture above the text; the list cell puts it beside.
+        /// </summary>
+        private static ViewCell CreateItemCell(bool grid) {
+            var image = new Image { Aspect = Aspect.AspectFit, HeightRequest = grid ? 90d : 70d, WidthRequest = grid ? -1d : 70d };
+            image.SetBinding(Image.SourceProperty, "ImgUrl");
+
+            var details = new StackLayout { Spacing = 2d, HorizontalOptions = LayoutOptions.FillAndExpand };
+            var description = new Label { FontFamily = "RobotoMedium", FontSize = 14d, MaxLines = 2, LineBreakMode = LineBreakMode.TailTruncation };
+            description.SetBinding(Label.TextProperty, "CatalogDesc");
+            details.Children.Add(description);
+            foreach (var (caption, path) in new[] { (AppResources.ItemID, "ItemId"), (AppResources.Manufacturer, "Manufacturer"), (AppResources.MfgPartNum, "MFGPartNumber"), (AppResources.QuantityOnHand, "qtyonhand") }) {
+                var label = new Label { FontSize = 12d, MaxLines = 1, LineBreakMode = LineBreakMode.TailTruncation };
+                label.SetBinding(Label.TextProperty, new Binding(path, stringFormat: caption + ": {0}"));
+                details.Children.Add(label);
+            }
+            var supplier = new Label { FontSize = 12d, MaxLines = 1, LineBreakMode = LineBreakMode.TailTruncation };
+            supplier.SetBinding(Label.TextProperty, "Supplier");
+            details.Children.Add(supplier);
+
+            var actions = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 8d };
+            var reduce = new Button { Text = "-", WidthRequest = 36d };
+            reduce.SetBinding(Button.CommandProperty, "ReduceQuantity");
+            reduce.SetBinding(Button.CommandParameterProperty, ".");
+            var quantity = new Entry { Keyboard = Keyboard.Numeric, WidthRequest = 50d, HorizontalTextAlignment = TextAlignment.Center };
+            quantity.SetBinding(Entry.TextProperty, "Qty");
+            var add = new Button { Text = "+", WidthRequest = 36d };
+            add.SetBinding(Button.CommandProperty, "AddQuantity");
+            add.SetBinding(Button.CommandParameterProperty, ".");
+            var addToCart = new Button { Text = AppResources.ItemToShoppingCart, HorizontalOptions = LayoutOptions.FillAndExpand };
+            addToCart.SetBinding(Button.CommandProperty, "AddtoCartCmd");
+            addToCart.SetBinding(Button.CommandParameterProperty, ".");
+            addToCart.SetBinding(VisualElement.IsEnabledProperty, "AddToCartBtnEnabled");
+            var favourite = new Image { WidthRequest = 24d, HeightRequest = 24d };
+            favourite.SetBinding(Image.SourceProperty, "Favicon");
+            var favouriteTap = new TapGestureRecognizer();
+            favouriteTap.SetBinding(TapGestureRecognizer.CommandProperty, "AddFavCmd");
+            favouriteTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            favourite.GestureRecognizers.Add(favouriteTap);
+            actions.Children.Add(reduce);
+            actions.Children.Add(quantity);
+            actions.Children.Add(add);
+            actions.Children.Add(addToCart);
+            actions.Children.Add(favourite);
+            details.Children.Add(actions);
+
+            var body = new StackLayout { Orientation = grid ? StackOrientation.Vertical : StackOrientation.Horizontal, Spacing = 8d };
+            body.Children.Add(image);
+            body.Children.Add(details);
+            var card = new Frame { HasShadow = false, CornerRadius = 9f, Padding = new Thickness(10d), BorderColor = Color.LightGray, Content = body };
+            var detailsTap = new TapGestureRecognizer();
+            detailsTap.SetBinding(TapGestureRecognizer.CommandProperty, "GoToCatItemViewCmd");
+            detailsTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            card.GestureRecognizers.Add(detailsTap);
+            return new ViewCell { View = card };
+        }
+
+        private sealed class ListTemplateLoader {
+            internal object[] parentValues;
+            internal TruckStock root;
+
+            internal object LoadDataTemplate() {
+                return CreateItemCell(false);
+            }
+        }
+
+        private sealed class GridTemplateLoader {
+            internal object[] parentValues;
+            internal TruckStock root;
+
+            internal object LoadDataTemplate() {
+                return CreateItemCell(true);
+            }
         }
     }
 }
