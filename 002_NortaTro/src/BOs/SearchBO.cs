@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using NortaTro.ViewModels;
 using NortaTro.Views;
 using Xamarin.Forms;
-using NortaTro.Resx;
 
 namespace NortaTro.BOs
 {

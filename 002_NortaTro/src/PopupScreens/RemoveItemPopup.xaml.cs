@@ -30,7 +30,7 @@ namespace NortaTro.PopupScreens
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
                 PopupNavigation.Instance.PopAsync();
                 //toast
-                DependencyService.Get<IMessage>().ShortAlert(Resources.AppResources.AnInternalError);
+                DependencyService.Get<IMessage>().ShortAlert(NortaTro.Resources.AppResources.AnInternalError);
             }
 
         }
@@ -48,7 +48,7 @@ namespace NortaTro.PopupScreens
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
                 PopupNavigation.Instance.PopAsync();
                 //toast
-                DependencyService.Get<IMessage>().ShortAlert(Resources.AppResources.AnInternalError);
+                DependencyService.Get<IMessage>().ShortAlert(NortaTro.Resources.AppResources.AnInternalError);
             }
 
 
@@ -67,7 +67,7 @@ namespace NortaTro.PopupScreens
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
                 PopupNavigation.Instance.PopAsync();
                 //toast
-                DependencyService.Get<IMessage>().ShortAlert(Resources.AppResources.AnInternalError);
+                DependencyService.Get<IMessage>().ShortAlert(NortaTro.Resources.AppResources.AnInternalError);
             }
         }
 
@@ -85,7 +85,7 @@ namespace NortaTro.PopupScreens
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
                 PopupNavigation.Instance.PopAsync();
                 //toast
-                DependencyService.Get<IMessage>().ShortAlert(Resources.AppResources.AnInternalError);
+                DependencyService.Get<IMessage>().ShortAlert(NortaTro.Resources.AppResources.AnInternalError);
             }
         }
     }

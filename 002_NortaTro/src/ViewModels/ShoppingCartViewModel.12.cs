@@ -17,7 +17,7 @@ using NortaTro.PopupScreens;
 using NortaTro.Views;
 using NortaTro.Views.Login;
 using static NortaTro.PopupScreens.ReleaseNotesPopup;
-using ResxArray = NortaTro.Resx.AppResources;
+using ResxArray = NortaTro.Resources.AppResources;
 using Xamarin.Forms.Maps;
 using Sharpnado.MaterialFrame;
 using Newtonsoft.Json;

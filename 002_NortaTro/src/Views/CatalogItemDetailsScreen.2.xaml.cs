@@ -11,7 +11,6 @@ using NortaTro.Constants;
 using NortaTro.Helpers;
 using NortaTro.Interfaces;
 using NortaTro.Models;
-using NortaTro.Resx;
 using NortaTro.ViewModels;
 using NortaTro.Views.CommonScreens;
 

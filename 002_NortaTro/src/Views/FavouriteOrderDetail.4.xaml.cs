@@ -4,7 +4,6 @@ using Rg.Plugins.Popup.Services;
 using NortaTro.BOs;
 using NortaTro.Common;
 using NortaTro.Models;
-using NortaTro.Resx;
 using NortaTro.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

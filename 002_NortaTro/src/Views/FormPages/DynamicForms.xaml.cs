@@ -11,7 +11,6 @@ using NortaTro.Helpers.SignatureClass;
 using NortaTro.ViewModels;
 using Xamarin.Forms;
 using NortaTro.PDAJsonParser;
-using NortaTro.Resx;
 using Sharpnado.MaterialFrame;
 using NortaTro.Helpers;
 using Xamarin.Essentials;

@@ -52,7 +52,7 @@ namespace NortaTro.Views.FormPages
                     }
                 default:
                     {
-                        Shell.Current.DisplayAlert(Resources.AppResources.Alert, Resources.AppResources.Anunknowninternalerroroccured, Resources.AppResources.Ok);
+                        Shell.Current.DisplayAlert(NortaTro.Resources.AppResources.Alert, NortaTro.Resources.AppResources.Anunknowninternalerroroccured, NortaTro.Resources.AppResources.Ok);
                         Navigation.PopAsync();
                         break;
                     }
