@@ -69,9 +69,9 @@ namespace NortaTro.Views
                 // steps, so the pickers keep their default limits and the fields are not
                 // prefilled.
                 dtorderFromdate.MinimumDate = dtorderTodate.MinimumDate =
-                        DateTime.ParseExact(FromAndToDateInfo.FromDate, APPConstants.formats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                        DateTime.ParseExact(FromAndToDateInfo.OrderFromDate, APPConstants.formats, CultureInfo.InvariantCulture, DateTimeStyles.None);
                 dtorderFromdate.MaximumDate = dtorderTodate.MaximumDate =
-                    DateTime.ParseExact(FromAndToDateInfo.ToDate, APPConstants.formats, CultureInfo.InvariantCulture, DateTimeStyles.None);
+                    DateTime.ParseExact(FromAndToDateInfo.OrderToDate, APPConstants.formats, CultureInfo.InvariantCulture, DateTimeStyles.None);
 
 
                 // This runs after the bindings above, so the Text written here goes back through

@@ -4,7 +4,6 @@ using NortaTro.Models;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OrdStatFilterScreen : ContentPage {
 
 		private DataTemplate CreateEmployeeTemplate() {

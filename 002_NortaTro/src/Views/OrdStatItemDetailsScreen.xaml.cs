@@ -30,7 +30,7 @@ namespace NortaTro.Views
             if (!string.IsNullOrWhiteSpace(orderStatusBO.Location) 
                                      || orderStatusBO.Supplier.ToLower().Contains("lowe's")|| (!string.IsNullOrWhiteSpace(orderStatusBO.USER1)&&orderStatusBO.USER1.ToLower()=="p"))
             {
-                shiptolabel.Text = Resources.AppResources.PickupVendorLoc;
+                shiptolabel.Text = NortaTro.Resources.AppResources.PickupVendorLoc;
             }
             // Checked after the pickup test, so a hold-at-location value other than "-" overrides
             // the pickup text.

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderStatusItemListScreen : ContentPage
     {
         /// <summary>

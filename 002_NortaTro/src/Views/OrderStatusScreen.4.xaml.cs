@@ -4,14 +4,8 @@ using NortaTro.Common;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderStatusScreen : ContentPage
     {
-        public OrderStatusScreen()
-        {
-            InitializeComponent();
-        }
-
         private object GetResource(string key)
         {
             // A key defined on this page wins over the application-wide resource of the same name.

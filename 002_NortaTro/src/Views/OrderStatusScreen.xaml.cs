@@ -8,8 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using NortaTro.Common;
-using NortaTro.Interface;
-using NortaTro.InternetUtils;
+using NortaTro.Dependencies;
 using NortaTro.Models;
 using NortaTro.Tables;
 
@@ -151,6 +150,9 @@ namespace NortaTro.Views
         {
             try
             {
+                App.IsPushNotificationAndroid = true;
+                MessagingCenter.Send<string>("TitleView", "UpdateCartCount");
+                MessagingCenter.Send<string>("TitleView", "UpdateNotificationUnReadCount");
                 base.OnAppearing();
                 InternetConnectionStatusClass.OnInternetConnectionStatusChange(false);
                 // The breach check runs only where the platform registers IFingurePrint; without
@@ -160,6 +162,19 @@ namespace NortaTro.Views
             await objIFingurePrint.DeviceAndAppBreachCheck();
                 }
             App.IsFingurePrintPopupScheduled = false;
+                // NotFoundVisible is only ever cleared here, never set true, so an empty or
+                // missing item list leaves it as it was.
+                if (OSVMObj != null && OSVMObj.orderStatusResponseBO != null)
+                {
+                    if (OSVMObj.orderStatusResponseBO.ItemList != null && OSVMObj.orderStatusResponseBO.ItemList.Count > 0)
+                    {
+                        OSVMObj.NotFoundVisible = false;
+                    }
+                }
+                // If OSVMObj is null, this throws and the catch below logs it, so the favourite
+                // state is never updated.
+                OSVMObj.IsFavPage = App.Database.IsFavPage("OrderStatusScreen");
+                OSVMObj.HeartIcon = OSVMObj.IsFavPage ? "filled_heart" : "empty_heart";
             }
             catch (Exception ex)
             {
