@@ -1,14 +1,17 @@
 using Acr.UserDialogs;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NortaTro.Helpers;
+using NortaTro.Resources;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NonCatalogRequestScreen : ContentPage
     {
+        private ScrollView scroll;
+        private Frame MFGNO_Frame, MFG_Name_Frame, Qty_Frame, Desc_Frame;
+        private BorderlessEntry MFG_Entry, MFG_Name_Entry, Desc_Entry;
+
         public NonCatalogRequestScreen()
         {
             InitializeComponent();
@@ -29,31 +32,33 @@ namespace NortaTro.Views
             mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
             scroll = new ScrollView();
+            scroll.Scrolled += scroll_Scrolled;
             var form = new StackLayout { Padding = new Thickness(15), Spacing = 10 };
 
             MFGNO_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false };
-            MFG_Entry = new BorderlessEntry();
+            MFG_Entry = new BorderlessEntry { Placeholder = AppResources.MfgPartNum };
             MFG_Entry.SetBinding(Entry.TextProperty, "MFGNumber");
+            MFG_Entry.Unfocused += MFG_Entry_Unfocused;
             MFGNO_Frame.Content = MFG_Entry;
             MFGNO_Frame.Triggers.Add(CreateErrorTrigger("MFGNumError"));
             form.Children.Add(MFGNO_Frame);
 
             MFG_Name_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false };
-            MFG_Name_Entry = new BorderlessEntry();
+            MFG_Name_Entry = new BorderlessEntry { Placeholder = AppResources.ManufacturerName };
             MFG_Name_Entry.SetBinding(Entry.TextProperty, "MFGName");
             MFG_Name_Frame.Content = MFG_Name_Entry;
             MFG_Name_Frame.Triggers.Add(CreateErrorTrigger("MFGNameError"));
             form.Children.Add(MFG_Name_Frame);
 
-            var supplierEntry = new BorderlessEntry();
+            var supplierEntry = new BorderlessEntry { Placeholder = AppResources.Supplier };
             supplierEntry.SetBinding(Entry.TextProperty, "RcmdSupplier");
             form.Children.Add(new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = supplierEntry });
 
-            var supplierPartEntry = new BorderlessEntry();
+            var supplierPartEntry = new BorderlessEntry { Placeholder = AppResources.SupplierPartNum };
             supplierPartEntry.SetBinding(Entry.TextProperty, "SupplierPartNumber");
             form.Children.Add(new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = supplierPartEntry });
 
-            Desc_Entry = new BorderlessEntry();
+            Desc_Entry = new BorderlessEntry { Placeholder = AppResources.Descr };
             Desc_Entry.SetBinding(Entry.TextProperty, "Description");
             Desc_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = Desc_Entry };
             Desc_Frame.Triggers.Add(CreateErrorTrigger("DescError"));
@@ -64,7 +69,7 @@ namespace NortaTro.Views
             qtyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             qtyGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 
-            var qtyEntry = new BorderlessEntry { Keyboard = Keyboard.Numeric };
+            var qtyEntry = new BorderlessEntry { Keyboard = Keyboard.Numeric, Placeholder = AppResources.Qty };
             qtyEntry.SetBinding(Entry.TextProperty, "Quantity");
             Qty_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = qtyEntry };
             Qty_Frame.Triggers.Add(CreateErrorTrigger("QtyError"));
@@ -87,11 +92,11 @@ namespace NortaTro.Views
 
             form.Children.Add(qtyGrid);
 
-            var fileList = new CollectionView { HeightRequest = 100 };
+            var fileList = new CollectionView { HeightRequest = 100, ItemTemplate = new DataTemplate(new FileNameTemplate().LoadDataTemplate) };
             fileList.SetBinding(ItemsView.ItemsSourceProperty, "FileNameList");
             form.Children.Add(fileList);
 
-            var attachButton = new Button();
+            var attachButton = new Button { Text = AppResources.Upload };
             attachButton.SetBinding(Button.CommandProperty, "AttachFileCmd");
             form.Children.Add(attachButton);
 
@@ -103,18 +108,19 @@ namespace NortaTro.Views
             buttonGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             buttonGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 
-            var cancelButton = new Button();
+            var cancelButton = new Button { Text = AppResources.Cancel };
             cancelButton.SetBinding(Button.CommandProperty, "CancelCmd");
             buttonGrid.Children.Add(cancelButton, 0, 0);
 
-            var resetButton = new Button();
+            var resetButton = new Button { Text = AppResources.Reset };
             resetButton.SetBinding(Button.CommandProperty, "ResetCmd");
             buttonGrid.Children.Add(resetButton, 1, 0);
 
-            var saveButton = new Button();
+            // SaveCmd acts on "Done" (save, then open the cart) or "More" (save and stay).
+            var saveButton = new Button { Text = AppResources.Done, CommandParameter = "Done" };
             saveButton.SetBinding(Button.CommandProperty, "SaveCmd");
             var saveFrame = new Frame { Padding = 0, HasShadow = false, Content = saveButton };
-            var saveTap = new TapGestureRecognizer();
+            var saveTap = new TapGestureRecognizer { CommandParameter = "Done" };
             saveTap.SetBinding(TapGestureRecognizer.CommandProperty, "SaveCmd");
             saveFrame.GestureRecognizers.Add(saveTap);
             buttonGrid.Children.Add(saveFrame, 2, 0);
@@ -133,6 +139,8 @@ namespace NortaTro.Views
                 Margin = new Thickness(30, 80),
                 VerticalOptions = LayoutOptions.Center
             };
+            var uomTemplate = new UomTemplate { root = this };
+            uomListView.ItemTemplate = new DataTemplate(() => new ViewCell { View = (View)uomTemplate.LoadDataTemplate() });
             uomListView.SetBinding(ListView.ItemsSourceProperty, "UOMList");
             uomListView.SetBinding(ListView.SelectedItemProperty, "SelectedUOMItem", BindingMode.TwoWay);
             uomDropDown.Children.Add(uomListView);

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using NortaTro.Common;
 using NortaTro.Controls;
 using NortaTro.Models;
-using NortaTro.PageModels;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views

@@ -8,6 +8,8 @@ namespace NortaTro.Views
     {
         private sealed partial class aln
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var layout = new StackLayout

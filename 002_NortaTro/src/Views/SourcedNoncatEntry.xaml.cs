@@ -58,6 +58,10 @@ namespace NortaTro.Views
                 _PriceFrame = Price_Frame;
                 _SupplierFrame = Supplier_Frame;
                 DatePicker = dtduedate;
+                supplierListView.ItemTemplate = CreateSupplierItemTemplate();
+                fileListView.ItemTemplate = CreateFileNameItemTemplate();
+                var uomTemplate = new aln { parentValues = new object[] { this } };
+                uomListView.ItemTemplate = new DataTemplate(() => new ViewCell { View = (View)uomTemplate.LoadDataTemplate() });
             }
             catch (Exception ex)
             {
