@@ -4,16 +4,12 @@ using Xamarin.Forms.Xaml;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SourceNonCatEntryScreen : ContentPage
     {
-        public SourceNonCatEntryScreen()
-        {
-            InitializeComponent();
-        }
-
         private sealed partial class CartLineTemplate
         {
+            internal SourceNonCatEntryScreen root;
+
             /// <summary>
             /// Builds the visual tree for one cart line in code. The row order is header,
             /// description, manufacturer and supplier rows, quantity, UOM, attachments and
@@ -44,7 +40,7 @@ namespace NortaTro.Views
                 };
                 // Each line gets its own name scope, so every generated line can register the same
                 // "txtlnQty" name without clashing with the other lines or with the page.
-                var nameScope = new NameScope();
+                INameScope nameScope = new NameScope();
                 NameScope.SetNameScope(lineFrame, nameScope);
                 nameScope.RegisterName("txtlnQty", qtyLabel);
 

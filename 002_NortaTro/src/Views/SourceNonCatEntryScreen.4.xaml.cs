@@ -57,5 +57,18 @@ namespace NortaTro.Views
 
             return conceptElementMaterialFrame;
         });
+
+        /// <summary>
+        /// One attachment name of a cart line, shown as the page's tag.
+        /// </summary>
+        private sealed class AttachmentTemplate
+        {
+            internal SourceNonCatEntryScreen root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.LoadDataTemplate().CreateContent();
+            }
+        }
     }
 }

@@ -6,12 +6,8 @@ using NortaTro.Resources;
 using NortaTro.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NortaTro.ResourceModel.ShipToQuery;
 using Xamarin.Essentials;
-using NortaTro.Repositories;
 using NortaTro.Models;
-using NortaTro.ResourceModel;
-using NortaTro.CustomControls;
 using SQLite;
 
 namespace NortaTro.Views
@@ -38,6 +34,10 @@ namespace NortaTro.Views
                 BindingContext = sourceNonCat;
                 sourceNonCat.Tabbarvisible = true;
                 scrollView = scroll;
+                shiptoListView.ItemTemplate = CreateShipToTemplate();
+                fileListView.ItemTemplate = CreateFileNameTemplate();
+                CartItemsList.ItemTemplate = new DataTemplate(new CartLineTemplate { root = this }.LoadDataTemplate);
+                uomListView.ItemTemplate = new DataTemplate(() => new ViewCell { View = (View)new UomRowTemplate().LoadDataTemplate() });
                 var shiptoDicts = App.Database.GetShipToRecords("");
               
                 Dictionary<string, string> empData = App.Database.GetEmployeeRecords();

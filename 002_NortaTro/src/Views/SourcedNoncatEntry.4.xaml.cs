@@ -46,16 +46,14 @@ namespace NortaTro.Views
 
             /// <summary>
             /// Looks the key up in the given elements first, then in parentValues, and returns the
-            /// first match, so a nearer owner wins. A provider whose IsResourcesCreated is false is
-            /// skipped without touching its Resources. If no owner has the key, the lookup falls
+            /// first match, so a nearer owner wins. If no owner has the key, the lookup falls
             /// back to the application dictionary.
             /// </summary>
             private object FindStaticResource(string key, params object[] elements)
             {
                 foreach (var owner in elements.Concat(parentValues))
                 {
-                    if (owner is IResourcesProvider provider
-                        && provider.IsResourcesCreated
+                    if (owner is VisualElement provider
                         && provider.Resources.TryGetValue(key, out var value))
                     {
                         return value;

@@ -78,7 +78,7 @@ namespace NortaTro.Views {
             searchFrame.SetValue(View.MarginProperty, new Thickness(16d));
             searchFrame.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
             searchFrame.SetValue(Frame.CornerRadiusProperty, 20f);
-            searchFrame.SetValue(Layout.PaddingProperty, new Thickness(16d, 0d));
+            searchFrame.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Thickness(16d, 0d));
             searchFrame.SetValue(Frame.HasShadowProperty, false);
             searchFrame.SetValue(VisualElement.HeightRequestProperty, 45d);
             searchFrame.SetValue(VisualElement.MinimumHeightRequestProperty, 45d);
@@ -121,7 +121,7 @@ namespace NortaTro.Views {
 
             var headerLayout = new StackLayout();
             headerLayout.SetValue(StackLayout.OrientationProperty, StackOrientation.Horizontal);
-            headerLayout.SetValue(Layout.PaddingProperty, new Thickness(16d, 16d, 16d, 12d));
+            headerLayout.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Thickness(16d, 16d, 16d, 12d));
             headerLayout.SetValue(StackLayout.SpacingProperty, 8d);
             headerLayout.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
 
@@ -134,7 +134,7 @@ namespace NortaTro.Views {
             var listViewFrame = new Frame();
             listViewFrame.BackgroundColor = (Color)Application.Current.Resources["DarkYellow"];
             listViewFrame.SetValue(Frame.BorderColorProperty, Color.White);
-            listViewFrame.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            listViewFrame.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             listViewFrame.SetValue(Frame.CornerRadiusProperty, 4f);
             listViewFrame.SetValue(Frame.HasShadowProperty, false);
             listViewFrame.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
@@ -171,7 +171,7 @@ namespace NortaTro.Views {
             var gridViewFrame = new Frame();
             gridViewFrame.SetValue(VisualElement.BackgroundColorProperty, Color.White);
             gridViewFrame.BorderColor = (Color)Application.Current.Resources["ViewiconBrdr"];
-            gridViewFrame.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            gridViewFrame.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             gridViewFrame.SetValue(Frame.CornerRadiusProperty, 4f);
             gridViewFrame.SetValue(Frame.HasShadowProperty, false);
             gridViewFrame.SetValue(View.VerticalOptionsProperty, LayoutOptions.Center);
@@ -210,7 +210,7 @@ namespace NortaTro.Views {
             filterGrid.SetValue(Grid.ColumnDefinitionsProperty, new ColumnDefinitionCollectionTypeConverter().ConvertFromInvariantString("*,auto,auto"));
             filterGrid.SetValue(Grid.RowDefinitionsProperty, new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("auto,auto"));
             filterGrid.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
-            filterGrid.SetValue(Layout.PaddingProperty, new Thickness(16d, 0d, 0d, 16d));
+            filterGrid.SetValue(global::Xamarin.Forms.Layout.PaddingProperty, new Thickness(16d, 0d, 0d, 16d));
             mainLayout.Children.Add(filterGrid);
 
             var separator = new BoxView();
