@@ -8,7 +8,18 @@ namespace NortaTro.BOs
     {
         QuickItemEntry = 1,
         CatalogItem = 2,
-        NonCatItem = 3
+        NonCatItem = 3,
+
+        // Other names the code uses for the same two kinds.
+        Item = CatalogItem,
+        BrowseCatalog = CatalogItem,
+        GARDETRACatalog = CatalogItem,
+        PopulatedCataLog = CatalogItem,
+        Storeroom = CatalogItem,
+        NonCatalogItem = NonCatItem,
+        NonCatlog = NonCatItem,
+        NonStocked = NonCatItem,
+        SpecialItem = NonCatItem
     }
 
     /// <summary>

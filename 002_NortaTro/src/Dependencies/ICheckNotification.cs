@@ -1,0 +1,7 @@
+namespace NortaTro.Dependencies
+{
+    public interface ICheckNotification
+    {
+        bool IsNotificationGranted();
+    }
+}

@@ -1,0 +1,7 @@
+namespace NortaTro.Dependencies
+{
+    public interface IKeyboardHelper
+    {
+        void HideKeyboard();
+    }
+}

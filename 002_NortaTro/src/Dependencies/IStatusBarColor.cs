@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace NortaTro.Dependencies
+{
+    public interface IStatusBarColor
+    {
+        void SetStatusBarColor(Color color);
+    }
+}
