@@ -7,16 +7,12 @@ using Xamarin.Essentials;
 using Xamarin.CommunityToolkit.Behaviors;
 using Rg.Plugins.Popup.Services;
 using Acr.UserDialogs;
-using NortaTro.PopupPages;
-using Microsoft.VisualStudio.Services.Common.CommandLine;
 using NortaTro.Models;
 using NortaTro.Common;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using NortaTro.Behaviors;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditFavItemScreen : ContentPage
     {
 

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NortaTro.Converters;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views

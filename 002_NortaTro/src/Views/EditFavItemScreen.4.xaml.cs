@@ -7,17 +7,13 @@ using Acr.UserDialogs;
 using NortaTro.Common;
 using NortaTro.Models;
 
-using static NortaTro.NavigationRouter;
-
 using Sharpnado.MaterialFrame;
 using Plugin.Fingerprint;
 
 using Xamarin.Essentials;
-using NortaTro.Services;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditFavItemScreen : ContentPage
     {
         /// <summary>

@@ -7,7 +7,6 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavItemScreen : ContentPage
     {
         /// <summary>

@@ -7,6 +7,8 @@ using NortaTro.Common;
 namespace NortaTro.Views {
     public partial class FavItemScreen : ContentPage {
         private sealed partial class FavItemCellTemplate {
+            internal FavItemScreen root;
+
             internal object LoadDataTemplate() {
                 // Taps on each card resolve their commands through this collection view's
                 // BindingContext, which is the page's view model. The cell's own BindingContext is

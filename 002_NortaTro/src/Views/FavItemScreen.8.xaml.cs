@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavItemScreen : ContentPage
     {
         private DataTemplate CreateCategoryFilterTemplate()

@@ -6,17 +6,13 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
-using NortaTro.Constants;
 using NortaTro.ViewModels;
 using NortaTro.BOs;
 using System.Threading.Tasks;
-using Client;
 using Newtonsoft.Json;
 using System.Net.Http;
-using NortaTro.Repository;
 using System.Net.Http.Headers;
 using Rg.Plugins.Popup.Extensions;
-using NortaTro.Popups;
 using System.ComponentModel;
 
 #endregion

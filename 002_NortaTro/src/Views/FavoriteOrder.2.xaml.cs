@@ -1,4 +1,3 @@
-using FFImageLoading.Helpers;
 using Sharpnado.CollectionView.RenderedViews;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
@@ -12,22 +11,8 @@ namespace NortaTro.Views
 {
     // Learn more about making custom code visible in the Xamarin.Forms previewer
     // by visiting https://aka.ms/xamarinforms-previewer
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavoriteOrder : ContentPage
     {
-        /// <summary>
-        /// The view model is created with the page and lives as long as it does.
-        /// </summary>
-        private readonly FavoriteOrderVM vm = new FavoriteOrderVM();
-
-        public FavoriteOrder()
-        {
-            InitializeComponent();
-
-            // Set VM after all trivial code.
-            BindingContext = vm;
-        }
-
         /// <summary>
         /// Builds the header for each category group; the factory runs once per cell, so every
         /// header gets its own controls and behavior instance.

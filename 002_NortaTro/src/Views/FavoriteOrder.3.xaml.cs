@@ -5,7 +5,6 @@ using NortaTro.BOs;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class FavoriteOrder : ContentPage {
 		/// <summary>
 		/// Every call returns a new template, and the template builds a fresh view tree for each

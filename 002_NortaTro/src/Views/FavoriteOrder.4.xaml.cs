@@ -32,7 +32,7 @@ namespace NortaTro.Views
             return new DataTemplate(() =>
             {
                 // Drag is turned off, so the cell is used only as a host for the view.
-                var DraggableViewCell = new DraggableViewCell { StyleId = "DraggableViewCell", IsDraggable = false };
+                var DraggableViewCell = new Sharpnado.CollectionView.RenderedViews.DraggableViewCell { StyleId = "DraggableViewCell", IsDraggable = false };
 
                 var selectcheckbox = new CheckBox
                 {

@@ -5,7 +5,6 @@ using NortaTro.Common;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavoriteOrder : ContentPage
     {
         // Cell shown in place of the list when there are no favourite orders.

@@ -2,21 +2,17 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.ViewModels;
-using NortaTro.TwoCheckout;
 using System.ComponentModel;
 using NortaTro.Common;
 using Xamarin.Essentials;
-using NortaTro.RequestBO.Request;
 using NortaTro.BOs;
 using NortaTro.Models;
-using NortaTro.Service.Repository;
 using NortaTro.Controls;
 using Xamarin.CommunityToolkit.Behaviors;
 using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavouriteOrderDetail : ContentPage
     {
         /// <summary>
@@ -28,18 +24,6 @@ namespace NortaTro.Views
         private ListView SubCategoryList;
         private BorderlessEditor Order_Desc_Entry;
         private Label Order_Detail_Error;
-
-        public FavouriteOrderDetail()
-        {
-            InitializeComponent();
-        }
-        /// <summary>
-        /// The submit button is wired here, so submitting returns to the previous page.
-        /// </summary>
-        async void Button_Clicked(object sender, EventArgs e)
-        {
-            await Navigation.PopAsync();
-        }
 
         /// <summary>
         /// Builds the whole page in code and assigns the named fields. The sub-category frame

@@ -1,11 +1,8 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NortaTro.Interfaces;
-using NortaTro.Services;
 using NortaTro.ViewModels;
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavouriteOrderDetail : ContentPage
     {
         public FavouriteOrderDetail()

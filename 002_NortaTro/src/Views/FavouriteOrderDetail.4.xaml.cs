@@ -11,13 +11,11 @@ using Plugin.BreachDetector;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FavouriteOrderDetail : ContentPage
     {
-        public FavouriteOrderDetail()
-        {
-            InitializeComponent();
-        }
+        private object CreateCategoryItem() => new CategoryItemTemplate().LoadDataTemplate();
+
+        private object CreateSubCategoryItem() => new SubCategoryItemTemplate().LoadDataTemplate();
 
         // Item template of CategoryList
         private sealed partial class CategoryItemTemplate

@@ -7,8 +7,6 @@ using NortaTro.Common;
 using NortaTro.ViewModels;
 using NortaTro.Resources;
 using NortaTro.Models;
-using NortaTro.DTO;
-using NortaTro.Interfaces;
 
 namespace NortaTro.Views
 {
