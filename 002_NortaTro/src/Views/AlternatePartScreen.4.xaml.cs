@@ -9,7 +9,6 @@ namespace NortaTro.Views
     using NortaTro.BOs;
     using NortaTro.Controls;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlternatePartScreen : ContentPage
     {
         public AlternatePartScreen()
@@ -65,10 +64,10 @@ namespace NortaTro.Views
                 itemsLayout.SetBinding(BindableLayout.ItemsSourceProperty, "itemList");
                 // Gap between parts: 16 on phones, 32 on tablets.
                 itemsLayout.Spacing = new OnIdiom<double> { Phone = 16d, Tablet = 32d };
-                BindableLayout.SetItemTemplate(itemsLayout, CreateAlternatePartItemTemplate());
+                BindableLayout.SetItemTemplate(itemsLayout, new DataTemplate(CreateAlternatePartItemView));
                 // When the group's itemList has no entries, the empty-state view is shown in place
                 // of the row.
-                BindableLayout.SetEmptyViewTemplate(itemsLayout, CreateNoAlternatePartsTemplate());
+                BindableLayout.SetEmptyViewTemplate(itemsLayout, CreateNoDataTemplate());
 
                 // Wraps the row so a long list of parts scrolls sideways instead of being clipped;
                 // the bar stays hidden.

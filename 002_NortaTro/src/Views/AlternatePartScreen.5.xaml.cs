@@ -8,24 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlternatePartScreen : ContentPage
     {
-		ItemMasterPageModel viewModel;
-		public AlternatePartScreen(string ItemCode)
-		{
-			// The view model is created before InitializeComponent so it exists when the list
-			// template and binding context are wired up below.
-			viewModel = new ItemMasterPageModel(Navigation, false);
-			InitializeComponent();
-
-			// Rows are built in code by this factory; DataTemplate calls it once per realized
-			// cell, so each row gets fresh views and recognizers.
-			MainList.ItemTemplate = new DataTemplate(CreateAlternatePartItemView);
-
-			this.BindingContext = viewModel;	
-		}
-
 		View CreateAlternatePartItemView()
 		{
 			// The idiom is read each time a row is built, so every size below picks its tablet or

@@ -7,7 +7,6 @@ using static Xamarin.Essentials.Permissions;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AlternatePartScreen : ContentPage
     {
         /// <summary>

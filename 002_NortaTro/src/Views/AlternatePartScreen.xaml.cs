@@ -20,6 +20,7 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
+                BindableLayout.SetItemTemplate(MainList, CreateAlternatePartGroupTemplate());
                 _alternatePartsScreenVM = new AlternatePartScreenVM(itemList);
                 BindingContext = _alternatePartsScreenVM;
 

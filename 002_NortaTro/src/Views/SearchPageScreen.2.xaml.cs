@@ -4,12 +4,10 @@ using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
-using NortaTro.DIConfig;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPageScreen : ContentPage
     {
         /// <summary>
@@ -189,7 +187,7 @@ namespace NortaTro.Views
             suggestionList.ItemSizingStrategy = ItemSizingStrategy.MeasureFirstItem;
             suggestionList.SetBinding(SelectableItemsView.SelectedItemProperty, "SugListTap", BindingMode.TwoWay);
             suggestionList.SelectionMode = SelectionMode.Single;
-            suggestionList.ItemTemplate = new DataTemplate(LoadSuggestionTemplate);
+            suggestionList.ItemTemplate = CreateSuggestionTemplate();
             suggestionFrame.Content = suggestionList;
             contentGrid.Children.Add(suggestionFrame);
 

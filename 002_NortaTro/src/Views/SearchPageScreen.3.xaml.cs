@@ -12,7 +12,6 @@ using System.Data;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchPageScreen : ContentPage
     {
         protected override async void OnAppearing()

@@ -44,11 +44,6 @@ namespace NortaTro.Views
                 selsupframe.CornerRadius = 25;
             }
         }
-        protected async override void OnAppearing()
-        {
-             
-            base.OnAppearing();
-        }
         public void SetStyles()
         {
             try

@@ -4,7 +4,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.PancakeView;
 using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
 using NortaTro.ExtendedControls;

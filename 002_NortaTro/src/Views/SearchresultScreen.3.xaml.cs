@@ -3,12 +3,10 @@ using Xamarin.Forms.Xaml;
 using NortaTro.ViewModels;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.Common.Constants;
 using Xamarin.Essentials;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchresultScreen : ContentPage
     {
         public SearchresultScreen()

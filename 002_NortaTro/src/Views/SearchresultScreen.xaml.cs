@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
 using NortaTro.Common;
 using NortaTro.ViewModels;
-using NortaTro.Views.PopupViews;
 using System;
 using System.Net.Http;
 using Xamarin.CommunityToolkit.Converters;
