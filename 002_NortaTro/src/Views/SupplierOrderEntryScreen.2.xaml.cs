@@ -1,26 +1,33 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using NortaTro.Helpers;
+using NortaTro.Resources;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
     public partial class SupplierOrderEntryScreen : ContentPage
     {
+        private ListView shiptoListView, addressListView;
+        private StackLayout addresstext;
+        private Label PhoneNumberText;
+
         /// <summary>
         /// Builds the whole entry form in code; every control binds by property name to the page's
         /// BindingContext, so a renamed view-model property silently leaves its control empty or
         /// inert rather than failing to compile.
         /// </summary>
-        private void BuildOrderEntryLayout()
+        private void InitializeComponent()
         {
             var heartIcon = new Image();
             heartIcon.SetBinding(Image.SourceProperty, "HeartIcon");
+            var heartTap = new TapGestureRecognizer();
+            heartTap.Tapped += Favpage_Tapped;
+            heartIcon.GestureRecognizers.Add(heartTap);
 
             var storeLabel = new Label();
             storeLabel.SetBinding(Label.TextProperty, "WOStore");
 
-            var workOrderEntry = new Entry();
+            var workOrderEntry = new Entry { Placeholder = AppResources.WorkOrder };
             workOrderEntry.SetBinding(Entry.TextProperty, "WORKORDER");
 
             var clearWorkOrderButton = new Button { Text = "Clear" };
@@ -30,27 +37,26 @@ namespace NortaTro.Views
             historyButton.SetBinding(VisualElement.IsVisibleProperty, "ShowHistoryBTnVisible");
             historyButton.SetBinding(Button.CommandProperty, "HistoryBtnCmd");
 
-            var userEntry = new Entry();
+            var userEntry = new Entry { Placeholder = AppResources.EmployeeID };
             userEntry.SetBinding(Entry.TextProperty, "userID");
 
-            var assetEntry = new Entry();
+            var assetEntry = new Entry { Placeholder = AppResources.AssetID };
             assetEntry.SetBinding(Entry.TextProperty, "ASSETID");
 
-            var makeEntry = new Entry();
+            var makeEntry = new Entry { Placeholder = AppResources.Make };
             makeEntry.SetBinding(Entry.TextProperty, "Make");
 
-            var modelEntry = new Entry();
+            var modelEntry = new Entry { Placeholder = AppResources.Model };
             modelEntry.SetBinding(Entry.TextProperty, "MODEL");
 
-            var serialEntry = new Entry();
+            var serialEntry = new Entry { Placeholder = AppResources.SerialNo };
             serialEntry.SetBinding(Entry.TextProperty, "SERIALNO");
 
             var shipToLabel = new Label();
             shipToLabel.SetBinding(Label.TextProperty, "SHIPTO");
-            var shipToTap = new TapGestureRecognizer();
-            // The ship-to, vendor and vendor address labels all bind the same DropDownCmd with no
-            // CommandParameter, so the command cannot tell from its argument which label was
-            // tapped.
+            // The ship-to, vendor and vendor address labels share DropDownCmd; the parameter names
+            // the list to open.
+            var shipToTap = new TapGestureRecognizer { CommandParameter = "ShipToList" };
             shipToTap.SetBinding(TapGestureRecognizer.CommandProperty, "DropDownCmd");
             shipToLabel.GestureRecognizers.Add(shipToTap);
 
@@ -63,13 +69,13 @@ namespace NortaTro.Views
 
             var vendorLabel = new Label();
             vendorLabel.SetBinding(Label.TextProperty, "VENDORID");
-            var vendorTap = new TapGestureRecognizer();
+            var vendorTap = new TapGestureRecognizer { CommandParameter = "SiteBU" };
             vendorTap.SetBinding(TapGestureRecognizer.CommandProperty, "DropDownCmd");
             vendorLabel.GestureRecognizers.Add(vendorTap);
 
             var vendorAddressLabel = new Label();
             vendorAddressLabel.SetBinding(Label.TextProperty, "VendorAddr");
-            var vendorAddressTap = new TapGestureRecognizer();
+            var vendorAddressTap = new TapGestureRecognizer { CommandParameter = "VendorAddress" };
             vendorAddressTap.SetBinding(TapGestureRecognizer.CommandProperty, "DropDownCmd");
             vendorAddressLabel.GestureRecognizers.Add(vendorAddressTap);
 
@@ -80,6 +86,12 @@ namespace NortaTro.Views
             addressListView = new ListView();
             addressListView.SetBinding(VisualElement.IsVisibleProperty, "AddressListVisible");
             addressListView.SetBinding(VisualElement.HeightRequestProperty, "AddressListHeight");
+            addressListView.ItemTemplate = CreateDropDownItemTemplate();
+
+            // The vendor's addresses (AddrListBO), opened by the vendor address label.
+            var vendorAddressListView = new ListView { ItemTemplate = CreateAddressItemTemplate() };
+            vendorAddressListView.SetBinding(ListView.ItemsSourceProperty, "AddrList");
+            vendorAddressListView.SetBinding(VisualElement.IsVisibleProperty, "AddrDDVisibility");
 
             // Kept in a field so other members of the page can reach the phone label; tapping it
             // runs PhoneNumberTapped, while the adjacent Copy label runs CopyToClipboardTapped.
@@ -112,7 +124,7 @@ namespace NortaTro.Views
             var commentsEditor = new Editor();
             commentsEditor.SetBinding(Editor.TextProperty, "USERCOMMENTS");
 
-            var fileList = new CollectionView();
+            var fileList = new CollectionView { ItemTemplate = FileNameItemTemplate };
             fileList.SetBinding(ItemsView.ItemsSourceProperty, "FileNameList");
 
             var attachButton = new Button { Text = "Attach" };
@@ -124,7 +136,7 @@ namespace NortaTro.Views
             // Children stack top to bottom in this order; each dropdown list follows the label
             // that opens it, and the ScrollView keeps lower controls such as Submit reachable when
             // the lists expand.
-            Content = new ScrollView
+            var scrollView = new ScrollView
             {
                 Content = new StackLayout
                 {
@@ -145,6 +157,7 @@ namespace NortaTro.Views
                         vendorLabel,
                         addresstext,
                         addressListView,
+                        vendorAddressListView,
                         phoneStack,
                         uriLink,
                         pickupCheckBox,
@@ -155,6 +168,17 @@ namespace NortaTro.Views
                     }
                 }
             };
+
+            // The shared pick list of vendors and ship-tos (DropDownCmd "SiteBU" / "ShipToList").
+            var dropDownListView = new ListView { BackgroundColor = Color.White, Margin = new Thickness(30, 80), VerticalOptions = LayoutOptions.Center, ItemTemplate = CreateDropDownItemTemplate() };
+            dropDownListView.SetBinding(ListView.ItemsSourceProperty, "DDList");
+            dropDownListView.SetBinding(ListView.SelectedItemProperty, "SelectedDDItem", BindingMode.TwoWay);
+            var dropDown = new Grid { BackgroundColor = Color.FromRgba(0, 0, 0, 0.4), Children = { dropDownListView } };
+            dropDown.SetBinding(VisualElement.IsVisibleProperty, "DDownVisible");
+            var closeDropDownTap = new TapGestureRecognizer();
+            closeDropDownTap.SetBinding(TapGestureRecognizer.CommandProperty, "CloseDropDownCmd");
+            dropDown.GestureRecognizers.Add(closeDropDownTap);
+            Content = new Grid { Children = { scrollView, dropDown } };
         }
     }
 }

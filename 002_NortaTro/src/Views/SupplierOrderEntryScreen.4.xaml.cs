@@ -2,20 +2,12 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.PancakeView;
 using NortaTro.Common;
-using NortaTro.Common.IService;
-using NortaTro.Model;
 using NortaTro.Models;
-using NortaTro.Modules.DetailModule;
-using NortaTro.Modules.ViewModel;
-using NortaTro.Service;
-using NortaTro.Services;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SupplierOrderEntryScreen : ContentPage
     {
         /// <summary>

@@ -9,21 +9,14 @@ using Xamarin.Forms.Xaml;
 using NortaTro.Common;
 using NortaTro.Controls;
 using NortaTro.ViewModels;
-using Sharpnado.Tasks;
 using Acr.UserDialogs;
 using ZXing.Net.Mobile.Forms;
 using ZXing;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SupplierOrderEntryScreen : ContentPage
     {
-        public SupplierOrderEntryScreen()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row template for the address pick list; the factory runs once per realised
         /// row, so each row gets its own layout, gesture and trigger.
@@ -39,8 +32,8 @@ namespace NortaTro.Views
 
                 var tapGesture = new TapGestureRecognizer();
                 // Each row's binding context is the address item, so the command is read from
-                // ParentView's context instead; the row itself is passed as the parameter.
-                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.AddrDDTap", source: ParentView));
+                // the page's context instead; the row itself is passed as the parameter.
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.AddrDDTap", source: this));
                 tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
                 itemLayout.GestureRecognizers.Add(tapGesture);
 

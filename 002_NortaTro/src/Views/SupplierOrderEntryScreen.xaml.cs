@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
-using NortaTro.Services;
 using NortaTro.Tables;
 using NortaTro.ViewModels;
 
