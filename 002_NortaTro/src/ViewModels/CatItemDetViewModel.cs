@@ -1,4 +1,3 @@
-using AWXamarinEssentials.Messaging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GARDETRA.Jalvavia.API.constants;

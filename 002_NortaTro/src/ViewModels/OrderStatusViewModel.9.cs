@@ -8,7 +8,6 @@ using System.Numerics;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using System.Data;
 using Newtonsoft.Json;
 using NortaTro.BOs;

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using NortaTro.ViewModels;
 using NortaTro.Models;
 using Xamarin.CommunityToolkit.Behaviors;
-using Sharpnado.Presentation.Forms.RenderedViews;
 using NortaTro.BOs;
 using NortaTro.Common;
 using Acquaint;

@@ -8,7 +8,6 @@ using Acr.UserDialogs;
 using System.Security.Cryptography;
 using ZXing.Common;
 using Point = Xamarin.Forms.Point;
-using Xamarin.CommunityToolkit.UI.Views.Options;
 using Xamarin.Essentials;
 using System.Web;
 using System.Runtime.CompilerServices;
