@@ -28,8 +28,8 @@ namespace NortaTro.Common
 {
     public class APIHelper
     {
-        readonly static HttpClient _httpClient = new HttpClient(App.handler) { Timeout = Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Cellular) && !Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi) ? TimeSpan.FromSeconds(150) : TimeSpan.FromSeconds(130), BaseAddress = new Uri("http://203.0.113.10:8090/JalvaviaPRODNew/", UriKind.RelativeOrAbsolute) };
-        readonly static HttpClient httpClient = new HttpClient(App.handler) { Timeout = Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Cellular) && !Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi) ? TimeSpan.FromSeconds(150) : TimeSpan.FromSeconds(130), BaseAddress = new Uri("http://203.0.113.10:8090/JalvaviaPRODNew/", UriKind.RelativeOrAbsolute) };
+        readonly static HttpClient _httpClient = new HttpClient(App.handler) { Timeout = Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Cellular) && !Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi) ? TimeSpan.FromSeconds(150) : TimeSpan.FromSeconds(130), BaseAddress = new Uri(Environment.GetEnvironmentVariable("NORTATRO_API_URL") ?? "http://203.0.113.10:8090/JalvaviaPRODNew/", UriKind.RelativeOrAbsolute) };
+        readonly static HttpClient httpClient = new HttpClient(App.handler) { Timeout = Connectivity.ConnectionProfiles.Contains(ConnectionProfile.Cellular) && !Connectivity.ConnectionProfiles.Contains(ConnectionProfile.WiFi) ? TimeSpan.FromSeconds(150) : TimeSpan.FromSeconds(130), BaseAddress = new Uri(Environment.GetEnvironmentVariable("NORTATRO_API_URL") ?? "http://203.0.113.10:8090/JalvaviaPRODNew/", UriKind.RelativeOrAbsolute) };
         static JsonSerializer _serializer = new JsonSerializer();
         static constants.methodNames[] NonNeedModules = { constants.methodNames.InsertLogsExeption, constants.methodNames.SendAnalytics, constants.methodNames.Menu_SearchSuggestions };
         public static async Task<string> CallAPIAsync(constants.moduleNames modulename, constants.methodNames methodname, object apiparameter, APIType apitype, bool IsbackGroundCall = true)

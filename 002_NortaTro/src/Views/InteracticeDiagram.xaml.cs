@@ -43,7 +43,7 @@ namespace NortaTro.Views
                     machineno = machineModel = machineMake = "";
                 }
                 string html = @" <script type=""text/javascript"">
-                var baseUrl = ""http://203.0.113.10:8090/StorePRODNew/Pikclix/pikclix.min.js?v=3.0.0"";
+                var baseUrl = """ + new Uri(new Uri(Environment.GetEnvironmentVariable("NORTATRO_API_URL") ?? "http://203.0.113.10:8090/JalvaviaPRODNew/"), "../StorePRODNew/Pikclix/pikclix.min.js?v=3.0.0") + @""";
                 var scripts = document.getElementsByTagName(""script"");
                 var embedder = scripts[scripts.length - 1];
                 (function () {
