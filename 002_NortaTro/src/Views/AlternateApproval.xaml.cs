@@ -4,7 +4,6 @@ using NortaTro.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
-using NortaTro.Services.WebService;
 
 namespace NortaTro.Views
 {
