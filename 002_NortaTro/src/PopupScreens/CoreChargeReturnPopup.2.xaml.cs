@@ -2,6 +2,7 @@ using Rg.Plugins.Popup.Pages;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using NortaTro.ViewModels;
+using NortaTro.Resources;
 
 namespace NortaTro.PopupScreens
 {
@@ -81,9 +82,9 @@ namespace NortaTro.PopupScreens
             var dateError = new Label();
             dateError.SetBinding(VisualElement.IsVisibleProperty, nameof(CoreChargeReturnVM.DateError));
 
-            var cancelButton = new Button();
+            var cancelButton = new Button { Text = AppResources.Cancel };
             cancelButton.SetBinding(Button.CommandProperty, nameof(CoreChargeReturnVM.ClosebtnCmd));
-            var submitButton = new Button();
+            var submitButton = new Button { Text = AppResources.Submit };
             submitButton.SetBinding(Button.CommandProperty, nameof(CoreChargeReturnVM.SubmitCommand));
             var buttons = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { cancelButton, submitButton } };
 

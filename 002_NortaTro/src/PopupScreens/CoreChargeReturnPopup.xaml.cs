@@ -17,6 +17,9 @@ namespace NortaTro.PopupScreens
     public partial class CoreChargeReturnPopup : PopupPage
     {
         private CoreChargeReturnVM coreChargeReturn;
+        Picker ServicePicker, PackagePicker;
+        BorderlessEntry Weight, ShipDate;
+        DatePicker dtshipdate;
         public event EventHandler<ShipmentResponse> TrackingNumber;
         public CoreChargeReturnPopup(CoreReturnResponse coreReturnResponse, OrderStatusBO bO)
         {
@@ -43,6 +46,23 @@ namespace NortaTro.PopupScreens
             {
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
             }
+        }
+
+        /// <summary>
+        /// The popup has no XAML: BuildLayout makes the form, and its entries and pickers get the
+        /// handlers below.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            BuildLayout();
+            Weight.TextChanged += Weight_TextChanged;
+            Weight.Unfocused += Weight_Unfocused;
+            ServicePicker.SelectedIndexChanged += ServicePicker_SelectedIndexChanged;
+            PackagePicker.SelectedIndexChanged += PackagePicker_SelectedIndexChanged;
+            dtshipdate.DateSelected += dtshipdate_DateSelected;
+            var shipDateTap = new TapGestureRecognizer();
+            shipDateTap.Tapped += Date_Tapped;
+            ShipDate.GestureRecognizers.Add(shipDateTap);
         }
 
         void Weight_Unfocused(object sender, FocusEventArgs e)

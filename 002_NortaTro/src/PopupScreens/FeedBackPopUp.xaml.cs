@@ -8,6 +8,9 @@ namespace NortaTro.PopupScreens
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FeedBackPopUp : PopupPage
     {
+        Image FirstStar, SecondStar, ThirdStar, FourthStar, FifthStar, SixthStar, SeventhStar, EightStar, NinthStar, TenthStar;
+        Label TotalChar;
+
         public FeedBackPopUp (FeedBackPopUpViewModel model)
         {
             InitializeComponent ();

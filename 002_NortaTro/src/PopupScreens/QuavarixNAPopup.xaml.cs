@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.Pages;
 using NortaTro.Resources;
 
 namespace NortaTro.PopupScreens

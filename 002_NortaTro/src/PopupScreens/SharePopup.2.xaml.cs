@@ -8,8 +8,6 @@ using NortaTro.Controls;
 
 namespace NortaTro.PopupScreens
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("PopupScreens\\SharePopup.xaml")]
     public partial class SharePopup : Popup
     {
         private bool RegionBinded = false;

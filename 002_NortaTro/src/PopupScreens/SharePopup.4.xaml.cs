@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
-using NortaTro.Services;
 using NortaTro.ViewModels;
 using NortaTro.Common;
 using NortaTro.Models;
@@ -11,10 +10,6 @@ namespace NortaTro.PopupScreens
 {
     public partial class SharePopup : Popup
     {        
-        public SharePopup()
-		{
-			InitializeComponent ();
-		}
     }
 
 

@@ -2,7 +2,6 @@ using Plugin.Fingerprint;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NortaTro.AppBL;
 using NortaTro.Models;
 using NortaTro.ViewModels;
 using Xamarin.CommunityToolkit.UI.Views;

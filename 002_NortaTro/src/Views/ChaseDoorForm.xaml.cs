@@ -4,16 +4,11 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
-using NortaTro.Data;
-using NortaTro.Helpers;
 using NortaTro.Views;
-using static NortaTro.Utils.Enums;
-using static NortaTro.Helpers.AlertHelper;
 using NortaTro.Resources;
 using Plugin.Media;
 using Newtonsoft.Json.Linq;
 using Plugin.Media.Abstractions;
-using NortaTro.Managers;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views {

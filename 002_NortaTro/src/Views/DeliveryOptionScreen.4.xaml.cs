@@ -5,14 +5,8 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DeliveryOptionScreen : ContentPage
     {
-        public DeliveryOptionScreen()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateDeliveryOptionTemplate()
         {
             // The factory runs once per row the list creates, so each row gets its own Label and

@@ -1,11 +1,12 @@
+using System;
+using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
 using NortaTro.BOs;
+using NortaTro.Common;
 using NortaTro.Models;
-using NortaTro.UserDetails;
 using NortaTro.ViewModels;
 using Plugin.BreachDetector;
-using NortaTro.Utils;
 
 namespace NortaTro.Views
 {
@@ -21,8 +22,39 @@ namespace NortaTro.Views
             BindingContext = new ShoppingCartViewModel();
         }
 
+        /// <summary>
+        /// Opened from the cart with the cart's own view model, so the delivery choices made here
+        /// land on the order that is placed.
+        /// </summary>
+        public DeliveryOptionScreen(ShoppingCartViewModel viewModel)
+        {
+            InitializeComponent();
+            ApplyBindings();
+            BindingContext = viewModel;
+        }
+
+        void DeliveryMethodListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        {
+            try
+            {
+                if (e.SelectedItem is string method)
+                {
+                    // The chosen method belongs to the supplier group on show.
+                    ViewModel.SelectedDeliveryMethod = method;
+                    ViewModel.GroupedOrderList.First(x => x.IsVisible).SelectedDeliveryMethod = method;
+                    ViewModel.IsDeliveryMethodListVisible = false;
+                }
+                ((ListView)sender).SelectedItem = null;
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandling.writeExceptionData(ex.ToString(), false);
+            }
+        }
+
         void ApplyBindings()
         {
+            PickupStoreList.ItemTemplate = new DataTemplate(new StoreRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
             SupplierList.SetBinding(BindableLayout.ItemsSourceProperty, nameof(ShoppingCartViewModel.GroupedOrderList));
 
             DeliveryMethodText.SetBinding(Label.TextProperty, nameof(ShoppingCartViewModel.SelectedDeliveryMethod));

@@ -10,6 +10,10 @@ namespace NortaTro.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ObrorelForm_Lock : ContentPage
     {
+        Entry StoreNo_Entry, QTY_Entry, KeyNo_Entry, LockStyle_Entry;
+        Picker Department_Picker, KeyBandColor_Picker, Lock_Type;
+        CollectionView LockStyleSuggestionList;
+
         /// <summary>
         /// Controls exist only after this call; touching them earlier throws a null reference.
         /// </summary>

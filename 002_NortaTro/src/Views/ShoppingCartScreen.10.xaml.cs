@@ -11,7 +11,6 @@ using NortaTro.Common;
 using NortaTro.Controls;
 using NortaTro.Converter;
 using NortaTro.Models;
-using NortaTro.Services;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
@@ -20,6 +19,8 @@ namespace NortaTro.Views
     {
         private sealed partial class alf
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var stackLayout = new StackLayout

@@ -10,7 +10,6 @@ using NortaTro.Common;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShoppingCartScreen : ContentPage
     {
         /// <summary>

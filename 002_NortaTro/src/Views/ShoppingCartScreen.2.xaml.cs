@@ -22,7 +22,6 @@ using System.Globalization;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Essentials;
 using System.Threading;
-using NortaTro.Data;
 using Sharpnado.CollectionView;
 using FFImageLoading.Forms;
 using System.Collections.ObjectModel;

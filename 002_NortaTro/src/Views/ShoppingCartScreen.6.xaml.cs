@@ -4,9 +4,6 @@ using NortaTro.Models;
 using Xamarin.CommunityToolkit.Behaviors;
 using NortaTro.BOs;
 using NortaTro.Common;
-using Acquaint;
-using Acquaint.Client;
-using Acquaint.Exceptions;
 using Newtonsoft.Json;
 
 namespace NortaTro.Views
@@ -22,12 +19,6 @@ namespace NortaTro.Views
                 // check before use.
                 return BindingContext as ShoppingCartViewModel;
             }
-        }
-
-        public ShoppingCartScreen()
-        {
-            InitializeComponent();
-           
         }
 
         // Row template for the text-only drop-down lists.

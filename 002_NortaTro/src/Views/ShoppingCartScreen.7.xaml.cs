@@ -10,31 +10,15 @@ using Xamarin.Forms.Xaml;
 
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.Components;
 
 using NortaTro.Models;
-using NortaTro.Services;
 
 using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ShoppingCartScreen : ContentPage
     {
-        public ShoppingCartScreen()
-        {
-            try
-            {
-                InitializeComponent();
-                BindingContext = shopVM;
-
-            }
-            catch (Exception ex)
-            {
-            }
-        }
-
         private View LoadLineMoreDetailsTemplate()
         {
             var lineMoreDetails = new StackLayout
@@ -240,7 +224,7 @@ namespace NortaTro.Views
             employeeIdListView.ItemSelected += Lineitem_EmployeeIDListView_ItemSelected;
             employeeIdListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, "Lineitem_empIdlist");
             employeeIdListView.SetValue(iOSSpecific.ListView.SeparatorStyleProperty, iOSSpecific.SeparatorStyle.FullWidth);
-            employeeIdListView.ItemTemplate = new DataTemplate(LoadEmployeeIdTemplate);
+            employeeIdListView.ItemTemplate = new DataTemplate(CreateDropdownItemCell);
             lineMoreDetails.Children.Add(employeeIdListView);
 
             var deliveryDateLabel = new Label

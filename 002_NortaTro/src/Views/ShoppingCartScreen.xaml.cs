@@ -53,6 +53,8 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
+                QuavarixDDList.ItemTemplate = new DataTemplate(new alf { parentValues = new object[] { this } }.LoadDataTemplate);
+                ShowTableDelivery();
                 colview = ColView;
                 scrollView = lstlistview;
                 PickupError = PickupLbl;
@@ -88,6 +90,8 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
+                QuavarixDDList.ItemTemplate = new DataTemplate(new alf { parentValues = new object[] { this } }.LoadDataTemplate);
+                ShowTableDelivery();
                 colview = ColView;
                 // Opens or closes the Shell flyout according to the caller's flag.
                 Shell.Current.FlyoutIsPresented = menu;

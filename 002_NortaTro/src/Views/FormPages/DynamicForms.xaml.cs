@@ -5,14 +5,9 @@ using System.Globalization;
 using Xamarin.CommunityToolkit.Extensions;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.Data;
-using NortaTro.Exceptions;
-using NortaTro.Helpers.SignatureClass;
 using NortaTro.ViewModels;
 using Xamarin.Forms;
-using NortaTro.PDAJsonParser;
 using Sharpnado.MaterialFrame;
-using NortaTro.Helpers;
 using Xamarin.Essentials;
 
 namespace NortaTro.Views.FormPages

@@ -17,13 +17,12 @@ public partial class SwingForm_Door : ContentPage
 		pharmacyLabel.SetBinding(IsVisibleProperty, nameof(SwingDoorViewModel.PharmacylableVisible));
 		layout.Children.Add(pharmacyLabel);
 
-		layout.Children.Add(CreateOption("Right hand", new CheckBox(), nameof(SwingDoorViewModel.IsCheckedRightHand), null));
-		layout.Children.Add(CreateOption("Right hand reverse", new CheckBox(), nameof(SwingDoorViewModel.IsCheckedRightHandReverse), null));
-		// Only this checkbox is kept in a field; the other handing checkboxes cannot be reached
-		// after this method returns.
+		// The four handing checkboxes are kept in fields so the page can attach its handlers.
+		layout.Children.Add(CreateOption("Right hand", righthand = new CheckBox(), nameof(SwingDoorViewModel.IsCheckedRightHand), null));
+		layout.Children.Add(CreateOption("Right hand reverse", righthandReverse = new CheckBox(), nameof(SwingDoorViewModel.IsCheckedRightHandReverse), null));
 		lefthand = new CheckBox();
 		layout.Children.Add(CreateOption("Left hand", lefthand, nameof(SwingDoorViewModel.IsCheckedLeftHand), null));
-		layout.Children.Add(CreateOption("Left hand reverse", new CheckBox(), nameof(SwingDoorViewModel.IsCheckedLeftHandReverse), null));
+		layout.Children.Add(CreateOption("Left hand reverse", lefthandReverse = new CheckBox(), nameof(SwingDoorViewModel.IsCheckedLeftHandReverse), null));
 		layout.Children.Add(CreateOption("Hinge", new CheckBox(), nameof(SwingDoorViewModel.IsCheckedHinge), null));
 		layout.Children.Add(CreateOption("Light kit", new CheckBox(), nameof(SwingDoorViewModel.IsCheckedLightkit), nameof(SwingDoorViewModel.IsLightkitVisible)));
 		layout.Children.Add(CreateOption("Shutter", new CheckBox(), nameof(SwingDoorViewModel.IsCheckedShutter), nameof(SwingDoorViewModel.IsShutterVisible)));

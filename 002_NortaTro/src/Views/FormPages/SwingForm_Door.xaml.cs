@@ -17,6 +17,27 @@ namespace NortaTro.Views.FormPages
 
         public SwingDoorViewModel VMobject;
 
+        CheckBox righthand, righthandReverse, lefthand, lefthandReverse;
+
+        /// <summary>
+        /// The page has no XAML: the door options are built in code, with the page's handing
+        /// handlers and the form's cancel and submit buttons.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            var layout = (StackLayout)BuildDoorOptionsLayout();
+            righthand.CheckedChanged += CheckBox_CheckedChanged;
+            righthandReverse.CheckedChanged += RightHand_Reverse;
+            lefthand.CheckedChanged += lefthand_CheckedChanged;
+            lefthandReverse.CheckedChanged += lefthandReverse_CheckedChanged;
+            var cancelButton = new Button { Text = AppResources.Cancel };
+            cancelButton.SetBinding(Button.CommandProperty, nameof(SwingDoorViewModel.CancelClickedCmd));
+            var submitButton = new Button { Text = AppResources.Submit };
+            submitButton.SetBinding(Button.CommandProperty, nameof(SwingDoorViewModel.SubmitClickedCmd));
+            layout.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { cancelButton, submitButton } });
+            Content = new ScrollView { Content = layout, Padding = new Thickness(16) };
+        }
+
         /// <summary>
         /// WhichObj must be exactly "ItemDetails" or "SearchList", compared case-sensitively. Any
         /// other value shows an alert, pops the page and leaves VMobject and BindingContext unset.

@@ -6,6 +6,8 @@ using Xamarin.Forms.Internals;
 namespace NortaTro.Views {
     public partial class DeliveryOptionScreen : ContentPage {
         private sealed partial class StoreRowTemplate {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate() {
                 var layout = new StackLayout { Spacing = 0 };
 
