@@ -7,27 +7,32 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.Constants;
-using NortaTro.Helpers;
-using NortaTro.Interfaces;
 using NortaTro.Models;
 using NortaTro.ViewModels;
-using NortaTro.Views.CommonScreens;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CatalogItemDetailsScreen : ContentPage
     {
-        CatalogModalViewModel CatModal;
+        private Frame CountFrame;
+        private CarouselView carouselView;
+        private IndicatorView indicator;
+        private StackLayout CatDetails;
+        private StackLayout Links;
+        private StackLayout AlsoFitsDetails;
+        private StackLayout AlsoFitsList;
+        private Label longdesc;
 
         public CatalogItemDetailsScreen()
         {
             InitializeComponent();
-            BuildLayout();
         }
 
-        private void BuildLayout()
+        /// <summary>
+        /// Builds the page in code: header, image carousel, descriptions and catalogue details,
+        /// quantity and add to cart, the detail tabs, links, also-fits and the related items.
+        /// </summary>
+        private void InitializeComponent()
         {
             this.SetBinding(TitleProperty, nameof(CatItemDetViewModel.PageTitle));
 
@@ -68,14 +73,10 @@ namespace NortaTro.Views
             carouselView = new CarouselView
             {
                 HeightRequest = 300,
-                IndicatorView = indicator,
-                ItemTemplate = new DataTemplate(() =>
-                {
-                    var image = new Image { Aspect = Aspect.AspectFit };
-                    image.SetBinding(Image.SourceProperty, ".");
-                    return image;
-                })
+                IndicatorView = indicator
             };
+            carouselView.ItemTemplate = CreateImageCarouselItemTemplate();
+            carouselView.PositionChanged += carouselView_PositionChanged;
             carouselView.SetBinding(ItemsView.ItemsSourceProperty, nameof(CatItemDetViewModel.ImageCarouselList));
             carouselView.SetBinding(CarouselView.PositionProperty, nameof(CatItemDetViewModel.Position));
             indicator.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsImageCountVisible));
@@ -116,89 +117,89 @@ namespace NortaTro.Views
             manufacturerLabel.SetBinding(Label.TextProperty, "CatItemDetailsObj.Manufacturer");
 
             CatDetails = new StackLayout { Children = { longdesc, extDescLabel, supDescLabel, manufacturerLabel } };
+            foreach (var label in CreateDetailLabels())
+            {
+                CatDetails.Children.Add(label);
+            }
+
+            var quantityEntry = new Entry { Keyboard = Keyboard.Numeric, WidthRequest = 70, HorizontalTextAlignment = TextAlignment.Center };
+            quantityEntry.SetBinding(Entry.TextProperty, "CatItemDetailsObj.CatDetailsObj.OrderQty");
+            var addToCart = new Button { HorizontalOptions = LayoutOptions.FillAndExpand };
+            addToCart.SetBinding(Button.TextProperty, Translate("AddToCart"));
+            addToCart.SetBinding(Button.CommandProperty, nameof(CatItemDetViewModel.AddToCartCmd));
+            addToCart.SetBinding(VisualElement.IsEnabledProperty, nameof(CatItemDetViewModel.AddToCartBtnEnabled));
+            var quantityLabel = new Label { VerticalOptions = LayoutOptions.Center };
+            quantityLabel.SetBinding(Label.TextProperty, Translate("Quantity"));
+            var cartRow = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { quantityLabel, quantityEntry, addToCart } };
+            cartRow.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.addtocartVisible));
+
+            var attributes = new StackLayout();
+            BindableLayout.SetItemsSource(attributes, new Binding("CatItemDetailsObj.Attributes"));
+            BindableLayout.SetItemTemplate(attributes, new DataTemplate(new AttributeRowTemplate { root = this }.LoadDataTemplate));
+            attributes.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.CatDetailsVisible));
+
+            var tabs = new StackLayout();
+            var tabDetails = new StackLayout();
+            foreach (var (key, command, visible, screen) in new[]
+            {
+                ("CatItemDetails", nameof(CatItemDetViewModel.CatDetailsCmd), "", ""),
+                ("ItemDetails", nameof(CatItemDetViewModel.ItemDetailsCmd), nameof(CatItemDetViewModel.ItemDetailsVisible), "ItemDetails"),
+                ("Issues", nameof(CatItemDetViewModel.IssuesCmd), nameof(CatItemDetViewModel.IssuesVisible), "Issues"),
+                ("BinLocation", nameof(CatItemDetViewModel.BinLocationCmd), nameof(CatItemDetViewModel.BinLocationVisible), "BinLoc"),
+                ("PurchaseHistory", nameof(CatItemDetViewModel.PurchaseHistCmd), nameof(CatItemDetViewModel.PurchaseHistVisible), "PurchaseHist"),
+                ("Transactions", nameof(CatItemDetViewModel.TransactionsCmd), nameof(CatItemDetViewModel.TransactionsVisible), "Transactions"),
+                ("Links", nameof(CatItemDetViewModel.LinksTapCmd), "", ""),
+                ("AlsoFits", nameof(CatItemDetViewModel.AlsoFtisCmd), "", "")
+            })
+            {
+                var tab = new Button();
+                tab.SetBinding(Button.TextProperty, Translate(key));
+                tab.SetBinding(Button.CommandProperty, command);
+                tabs.Children.Add(tab);
+                if (screen != "")
+                {
+                    // Each loaded tab offers its full rows on SpecificItemDetScreen.
+                    var details = new Button { CommandParameter = screen };
+                    details.SetBinding(Button.TextProperty, Translate("ViewDetails"));
+                    details.SetBinding(Button.CommandProperty, nameof(CatItemDetViewModel.MoreDetailsCmd));
+                    details.SetBinding(VisualElement.IsVisibleProperty, visible);
+                    tabDetails.Children.Add(details);
+                }
+            }
+
             Links = new StackLayout();
+            Links.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.LinksVisible));
+            foreach (var (link, visible) in new[]
+            {
+                ("SpecificationsLink", "IsSpecfLinkVisible"), ("DatasheetLink", "IsDataSheetLinkVisible"),
+                ("InstallationLink", "IsInstallationLinkVisible"), ("MSDSLink", "IsMSDSLinkVisible"),
+                ("PartsDiagramLink", "IsPartsDiagLinkVisible"), ("CADDrawingLink", "IsCADDrawingLinkVisible")
+            })
+            {
+                var linkLabel = new Label { TextDecorations = TextDecorations.Underline };
+                linkLabel.SetBinding(Label.TextProperty, "CatItemDetailsObj." + link);
+                linkLabel.SetBinding(VisualElement.IsVisibleProperty, "CatItemDetailsObj." + visible);
+                var linkTap = new TapGestureRecognizer();
+                linkTap.SetBinding(TapGestureRecognizer.CommandProperty, nameof(CatItemDetViewModel.LinkCmd));
+                linkTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, "CatItemDetailsObj." + link);
+                linkLabel.GestureRecognizers.Add(linkTap);
+                Links.Children.Add(linkLabel);
+            }
+
             AlsoFitsList = new StackLayout();
+            BindableLayout.SetItemsSource(AlsoFitsList, new Binding(nameof(CatItemDetViewModel.AlsoFitsCollection)));
+            BindableLayout.SetItemTemplate(AlsoFitsList, CreateAlsoFitItemTemplate());
             AlsoFitsDetails = new StackLayout { Children = { AlsoFitsList } };
+            AlsoFitsDetails.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.AlsoFitsVisible));
 
             var root = new StackLayout
             {
                 Padding = 10,
-                Children = { header, imageGrid, indicator, CatDetails, Links, AlsoFitsDetails }
+                Children = { header, imageGrid, indicator, CatDetails, cartRow, tabs, attributes, tabDetails, Links, AlsoFitsDetails, CreateRelatedItemsSection() }
             };
             // Opacity is on the root, so one view-model value dims the whole screen.
             root.SetBinding(VisualElement.OpacityProperty, nameof(CatItemDetViewModel.Opacity));
             Content = new ScrollView { Content = root };
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            // Set here, not in BuildLayout, so the shadow stays off each time the page appears.
-            CountFrame.HasShadow = false;
-            // Unsubscribes before subscribing because OnAppearing runs on every return to this
-            // page. Without it, one SupersMsg would call OnSelectionTrigger once per earlier
-            // appearance, reloading and popping several times.
-            MessagingCenter.Unsubscribe<TransferToAdditionalProductPage, CatItemDetailsBO>(this, CommonMethods.Commonkeys.SupersMsg);
-            MessagingCenter.Subscribe<TransferToAdditionalProductPage, CatItemDetailsBO>(this, CommonMethods.Commonkeys.SupersMsg, OnSelectionTrigger);
-        }
-
-        /// <summary>
-        /// Runs when a related item is picked on the next screen. Treats the entry one below the
-        /// top of NavigationStack as a CatalogItemDetailsScreen and reloads it with arg2's part
-        /// numbers. Metal and diamond values come from CommonMethods.TempValues, not from arg2. If
-        /// that entry is another page type, the cast yields null and the call throws.
-        /// </summary>
-        private void OnSelectionTrigger(TransferToAdditionalProductPage arg1, CatItemDetailsBO arg2)
-        {
-            (GlobalConstants.NavigationStack[GlobalConstants.NavigationStack.Count - 2] as CatalogItemDetailsScreen).GetProductDetails(CommonMethods.TempValues.CurrentMetalWeight,
-        CommonMethods.TempValues.CurrentMetalColor, CommonMethods.TempValues.CurrentMetalRate, CommonMethods.TempValues.CurrentDiaRate,
-         CommonMethods.TempValues.Finish, arg2.MfgPartNo, arg2.ChainType, arg2.ParentMfgPartNo, arg2.MetalColorFPO);
-            
-            // Pops only after the screen below has been asked to reload, so the user lands on a
-            // page already fetching the chosen item. The returned task is not awaited.
-            Navigation.PopAsync();
-        }
-
-        private void GotoCartPage()
-        {
-            Navigation.PushAsync(new CartListScreen());
-        }
-
-        /// <summary>
-        /// Builds a fresh CatalogModalViewModel on each call, so fields from an earlier load are
-        /// not carried over. metalcolor and finish are accepted but not read here.
-        /// </summary>
-        public void GetProductDetails(string dmetalwght, string sdmetalcolor, string metalrate, string diarate, string finish, string mfgpart, string chaintype, string bulkmfgnopart, string metalcolor)
-        {
-            CatModal = new CatalogModalViewModel();           
-            // The rate arguments are assigned crosswise: diarate goes to goldBasePrice and
-            // metalrate goes to diaBasePrice. Keep the order of the call's arguments in step with
-            // this if either side changes.
-            CatModal.goldBasePrice = diarate;
-            CatModal.diaBasePrice = metalrate;
-            CustomNavigationParameters param = new CustomNavigationParameters
-            {
-                ConfigOptionsBO = null,
-                isCPass = false,
-            };
-            CatModal.GetItemCountAndPriceNDesc(mfgpart, chaintype, bulkmfgnopart, param, sdmetalcolor, dmetalwght);
-            GetButtonEnableStatus();
-        }
-
-        public void GetButtonEnableStatus()
-        {
-            // The filter flags are cleared unless the stack holds more than two entries and the
-            // one below the top matches MANUFACTURER_DETAIL_SCREEN by its ToString() text. The
-            // length check comes first so indexing Count - 2 is only reached with at least three
-            // entries.
-            if (GlobalConstants.NavigationStack.Count <= 2 ||
-                (GlobalConstants.NavigationStack[GlobalConstants.NavigationStack.Count - 2]).ToString() != NavigationConstants.MANUFACTURER_DETAIL_SCREEN)
-            {
-                // Relies on GetProductDetails having already set CatModal. Calling this method
-                // first would dereference a null field.
-                CatModal.BcFav.AreAllFiltersFalse = false;
-                CatModal.BcFav.IsAllAfFiltersFalse = false;
-            }
         }
     }
 }

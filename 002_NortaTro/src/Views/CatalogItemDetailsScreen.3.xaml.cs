@@ -5,17 +5,8 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CatalogItemDetailsScreen : ContentPage
     {
-        public CatalogItemDetailsScreen()
-        {
-            // The binding context is assigned before InitializeComponent, so XAML bindings resolve
-            // against this view model from the start.
-            this.BindingContext = this.catItemDetViewModel = new CatItemDetViewModel();
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds a label whose text is bound to the given path on the page's binding context. When
         /// longPressCopies is set, a long press runs the view model's LongPressCommand with the

@@ -4,7 +4,6 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CatalogItemDetailsScreen :  ContentPage
     {
         /// <summary>
@@ -19,14 +18,15 @@ namespace NortaTro.Views
             var alsoFitsLoader = new ActivityIndicator { IsRunning = true };
             alsoFitsLoader.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.AlsoFitsLoaderVisible));
 
-            var equivalentPartsList = new CollectionView();
+            var equivalentPartsList = new CollectionView { ItemTemplate = new DataTemplate(LoadEquivalentPartTemplate) };
             equivalentPartsList.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsEquivalentPartsVisible));
             equivalentPartsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(CatItemDetViewModel.EquivalentParts));
 
             var noRecordsLabel = new Label();
+            noRecordsLabel.SetBinding(Label.TextProperty, Translate("NoRecFound"));
             noRecordsLabel.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.NoRecordsErrorVisible));
 
-            var alternatePartsList = new CollectionView();
+            var alternatePartsList = new CollectionView { ItemTemplate = CreateRecommendedItemTemplate(), ItemsLayout = LinearItemsLayout.Horizontal };
             alternatePartsList.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsPartsVisible));
             // The nameof keeps the path in step with the view model member, including its
             // lowercase name; renaming it there updates this binding.
@@ -35,22 +35,26 @@ namespace NortaTro.Views
             // Shares IsPartsVisible with its list, so header and list appear together; note it is
             // placed after the list in the stack.
             var alternatePartsHeader = new Label();
+            alternatePartsHeader.SetBinding(Label.TextProperty, Translate("AlternateParts"));
             alternatePartsHeader.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.IsPartsVisible));
 
-            var recommendedItemsList = new CollectionView();
+            var recommendedItemsList = new CollectionView { ItemTemplate = CreateRecommendedItemTemplate(), ItemsLayout = LinearItemsLayout.Horizontal };
             recommendedItemsList.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.RcmdVisible));
             recommendedItemsList.SetBinding(ItemsView.ItemsSourceProperty, nameof(CatItemDetViewModel.RecItems));
 
             var recommendedItemsHeader = new Label();
+            recommendedItemsHeader.SetBinding(Label.TextProperty, Translate("RecommendedItems"));
             recommendedItemsHeader.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.RcmdVisible));
 
             // Add-to-cart and save-changes have separate visibility flags; the view model decides
             // which one shows.
             var addToCartButton = new Button();
+            addToCartButton.SetBinding(Button.TextProperty, Translate("SelectSupplier"));
             addToCartButton.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.addtocartVisible));
             addToCartButton.SetBinding(Button.CommandProperty, nameof(CatItemDetViewModel.Select_Suppliercmd));
 
             var saveChangesButton = new Button();
+            saveChangesButton.SetBinding(Button.TextProperty, Translate("Save"));
             saveChangesButton.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.SaveChangesVisible));
             saveChangesButton.SetBinding(Button.CommandProperty, nameof(CatItemDetViewModel.UpdatetoCartcmd));
 

@@ -1,4 +1,3 @@
-using AWSV3Signing;
 using NortaTro.ViewModels;
 
 using System.Security;
@@ -11,16 +10,13 @@ using Newtonsoft.Json;
 using Plugin.Media;
 using NortaTro.Controls;
 using Xamarin.Forms.Internals;
-using WorkFlowStates = NortaTro.Common.WorkFlowStates;
 using Acr.UserDialogs;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
-using AWXamarinEssentials;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CatalogItemDetailsScreen : ContentPage
     {
         // Item template of the image carousel: a zoomable picture per image path.

@@ -5,7 +5,6 @@ using NortaTro.Common;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CatalogItemDetailsScreen : ContentPage
     {
         private DataTemplate CreateAlsoFitItemTemplate()

@@ -87,6 +87,10 @@ namespace NortaTro.Views
 
             var favIcon = new Image();
             favIcon.SetBinding(Image.SourceProperty, "Favicon");
+            var favTap = new TapGestureRecognizer();
+            favTap.SetBinding(TapGestureRecognizer.CommandProperty, "AddFavCmd");
+            favTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            favIcon.GestureRecognizers.Add(favTap);
             IconTintColorEffect.SetTintColor(favIcon, Color.Red);
             favIconFrame.Content = favIcon;
             headerContent.Children.Add(favIconFrame);
@@ -120,7 +124,7 @@ namespace NortaTro.Views
             header.Content = headerContent;
             expander.Header = header;
             // The items are built from a template, so each section gets its own content.
-            expander.ContentTemplate = new DataTemplate(LoadSupplierItemsTemplate);
+            expander.ContentTemplate = CreateSearchItemTemplate();
 
             layout.Children.Add(expander);
             return layout;

@@ -7,7 +7,6 @@ using Xamarin.Essentials;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ItemSupplierList : ContentPage
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using NortaTro.BOs;
+using NortaTro.Resources;
 
 namespace NortaTro.Views;
 
@@ -69,7 +70,7 @@ public partial class ItemSupplierList : ContentPage
 			// state follows QuantPickerEnabled separately.
 			quantityRow.SetBinding(VisualElement.IsVisibleProperty, nameof(SearchListBO.Fromfav));
 
-			var addToCartButton = new Button();
+			var addToCartButton = new Button { Text = AppResources.AddToCart };
 			addToCartButton.SetBinding(Button.CommandProperty, nameof(SearchListBO.AddtoCartCmd));
 			addToCartButton.SetBinding(Button.CommandParameterProperty, ".");
 

@@ -70,7 +70,7 @@ namespace NortaTro.Views
             {
                 StyleId = "SupplierList",
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                ItemTemplate = new DataTemplate(LoadSupplierItemTemplate)
+                ItemTemplate = new DataTemplate(LoadSupplierTemplate)
             };
             SupplierList.SetBinding(ItemsView.ItemsSourceProperty, "SupplierList");
             SupplierList.SetBinding(VisualElement.IsVisibleProperty, "IsSupplierListVisile");

@@ -7,9 +7,10 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SearchResultFilterScreen : ContentPage
     {
+        private BorderlessEntry Searchbar;
+
 	    public SearchResultFilterScreen()
         {
             InitializeComponent();
@@ -115,7 +116,7 @@ namespace NortaTro.Views
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 SelectionMode = SelectionMode.Single,
-                ItemTemplate = new DataTemplate(CreateSuggestionItem)
+                ItemTemplate = CreateTextItemTemplate()
             };
             suggestionList.SetBinding(ItemsView.ItemsSourceProperty, "SugList");
             suggestionList.SetBinding(HeightRequestProperty, "SugListHeight");
@@ -146,7 +147,7 @@ namespace NortaTro.Views
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 SelectionMode = SelectionMode.Single,
                 Header = CreateFilterTypeHeader(),
-                ItemTemplate = new DataTemplate(CreateFilterTypeItem)
+                ItemTemplate = LoadDataTemplate()
             };
             filterTypeList.SetBinding(ItemsView.ItemsSourceProperty, "FilterTypeList");
             filterTypeList.SetBinding(SelectableItemsView.SelectedItemProperty, new Binding("SelectedFilterType", BindingMode.TwoWay));

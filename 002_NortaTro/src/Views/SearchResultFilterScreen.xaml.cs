@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Runtime.InteropServices.ComTypes;
 using NortaTro.Common;
-using NortaTro.Helpers;
 using NortaTro.Models;
 using NortaTro.ViewModels;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using Rg.Plugins.Popup.Extensions;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NortaTro.Converters;
 using NortaTro.Models;
 using NortaTro.ViewModels;
 
@@ -19,6 +18,7 @@ namespace NortaTro.Views
             var details = new StackLayout();
 
             var issueName = new Label();
+            issueName.SetBinding(VisualElement.IsVisibleProperty, nameof(SpecificItemDetViewModel.IssuesVisible));
             issueName.SetBinding(Label.TextProperty, "CatItemDetailsObj.IssuesObj.Name");
             details.Children.Add(issueName);
 

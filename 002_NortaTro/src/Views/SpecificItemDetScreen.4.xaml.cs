@@ -4,17 +4,31 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class SpecificItemDetScreen : ContentPage
 	{
 		/// <summary>
-		/// The view model is created here, so every binding path below resolves against
-		/// SpecificItemDetViewModel unless the layouts get their own context.
+		/// Builds the page in code: the item details, issues, bin location, purchase history
+		/// and transactions of the item, each shown when its tab is the one opened.
 		/// </summary>
-		public SpecificItemDetScreen ()
+		private void InitializeComponent ()
 		{
-			InitializeComponent ();
-			BindingContext = new SpecificItemDetViewModel ();
+			SetBinding (TitleProperty, nameof (SpecificItemDetViewModel.ScreenTitle));
+			var itemDetails = new StackLayout ();
+			itemDetails.SetBinding (VisualElement.IsVisibleProperty, nameof (SpecificItemDetViewModel.ItemDetailsVisible));
+			foreach (var field in new[] { "HazardCode", "EquipmentTag", "PurchasingDeptSpec", "DrawingCode", "StandardLeadTime", "InspectionRequired", "Regrind", "MachineControlNum", "MachineNum", "CriticalSpare" })
+			{
+				itemDetails.Children.Add (CreateBoundLabel ("CatItemDetailsObj.ItemDetObj." + field));
+			}
+			var purchaseHistory = CreatePurchaseHistoryDetails ();
+			purchaseHistory.SetBinding (VisualElement.IsVisibleProperty, nameof (SpecificItemDetViewModel.PurchaseHistVisible));
+			Content = new ScrollView
+			{
+				Content = new StackLayout
+				{
+					Padding = new Thickness (10),
+					Children = { itemDetails, CreateIssueAndStockDetails (), purchaseHistory, CreateTransactionsDetails () }
+				}
+			};
 		}
 
 		/// <summary>
@@ -45,8 +59,7 @@ namespace NortaTro.Views
 		private View CreateTransactionsDetails ()
 		{
 			var layout = new StackLayout ();
-			// Only this layout is hidden when TransactionsVisible is false; the purchase history
-			// labels always show.
+			// Only this layout is hidden when TransactionsVisible is false.
 			layout.SetBinding (VisualElement.IsVisibleProperty, "TransactionsVisible");
 			layout.Children.Add (CreateBoundLabel ("CatItemDetailsObj.TransactionsObj.TransDate"));
 			layout.Children.Add (CreateBoundLabel ("CatItemDetailsObj.TransactionsObj.UOM"));
