@@ -170,7 +170,8 @@ namespace Xamarin.Essentials
             return values.Count >= 2 ? values[values.Count - 2] : null;
         }
 
-        static void Track()
+        /// <summary>Records this start's version and build (the app calls it once at start).</summary>
+        public static void Track()
         {
             if (versions != null)
             {

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using GARDETRA.Jalvavia.API;
 using Xamarin.Essentials;
+using DeviceInfo = Xamarin.Essentials.DeviceInfo;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using NortaTro.BOs;
