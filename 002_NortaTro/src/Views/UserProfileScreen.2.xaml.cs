@@ -7,12 +7,13 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.Resources;
-using NortaTro.Services;
+using NortaTro.Common;
+using NortaTro.Dependencies;
+using NortaTro.Models;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserProfileScreen : ContentPage
     {
         UserProfileViewModel viewModel;
@@ -24,75 +25,34 @@ namespace NortaTro.Views
             BindingContext = new UserProfileViewModel(Navigation);
             // The typed reference avoids casting BindingContext in every handler.
             viewModel = BindingContext as UserProfileViewModel;
-            LangPicker.ItemsSource = new List<Language>
-            {
-            new Language{ Name=AppResources.EngLang, code="en-GB" },
-            new Language{ Name=AppResources.SpanishLang, code="es-ES"},
-            new Language{ Name=AppResources.GermanLang, code="de-DE"},
-            new Language{ Name=AppResources.FrenchLang, code="fr-FR"},
-            new Language{ Name=AppResources.PortuguesLang,code="pt-PT"},
-            new Language{ Name=AppResources.FinnLang, code="fi-FI"},
-            new Language{ Name=AppResources.DutchLang, code="nl-NL"},
-            new Language{ Name=AppResources.SwedishLang, code="sv-SE"},
-            new Language{ Name=AppResources.ItalianLang, code="it-IT"},
-            new Language{ Name=AppResources.RussianLang, code="ru-RU"},
-            new Language{ Name=AppResources.GreekLang, code="gr-GR"},
-            new Language{ Name=AppResources.IcelandicLang, code="ic-IC"},
-            new Language{ Name=AppResources.NorwayLang, code="no-NO"},
-            };
+            VMObj = viewModel;
+            LangPicker.ItemsSource = LanguageList();
             DependencyService.Get<IStatusBarColor>().SetStatusBarColor(Color.FromHex("#073266"));
 
         }
 
-        protected override void OnAppearing()
+        /// <summary>
+        /// The languages offered by the language picker (Utils.GetSelectedLanguageIndex follows
+        /// this order).
+        /// </summary>
+        private static List<Language> LanguageList()
         {
-            InvalidateMeasure();
-            // These three subscriptions are removed in OnDisappearing, so each appearance
-            // registers them once. Any new subscription here needs a matching Unsubscribe there.
-            MessagingCenter.Subscribe<PopUpPageViewModel, bool>(this, "change", (obj, isOnline) =>
+            return new List<Language>
             {
-                // Coming back from the popup clears the open flag, so a later back press does not
-                // try to pop a popup that is already gone.
-                viewModel.IsPopPageOpen = false;
-                if (isOnline)
-                {
-                    viewModel.HomeStoreListVisible = true;
-                    // The waiting popup is pushed before the store list request starts.
-                    // HomeStoreGetApi is not awaited, so NoHSText is cleared while the request may
-                    // still be running.
-                    PopupNavigation.Instance.PushAsync(new WaitingPage());
-                    viewModel.HomeStoreGetApi();
-                    viewModel.NoHSText = string.Empty;
-                }
-                else
-                    viewModel.HomeStoreListVisible = false;
-            });
-
-            MessagingCenter.Subscribe<PopUpPageViewModel, SearchData>(this, AppConstants.SHIPTO, (obj, item) =>
-            {
-                Debug.WriteLine("item1: " + item.ShipToCode);
-                viewModel.IsPopPageOpen = false;
-
-                // The background is reset to default once the popup returns a ship-to choice. The
-                // back-button and disappearing paths do the same.
-                ParentPage.BackgroundColor = Color.Default;
-                viewModel.ShipToSuggestionListVisible = false;
-                viewModel.DefaultShipTo = item.ShipToCode;
-                viewModel.IsDefaultShipto = false;
-                viewModel.IsShiptoEnabled = true;
-            });
-            MessagingCenter.Subscribe<UserProfileViewModel>(this, AppConstants.HS_UPDATE, obj =>
-            {
-                // Clearing ItemsSource first makes the list rebind even when the view model hands
-                // back the same collection instance.
-                homestoreListView.ItemsSource = null;
-                homestoreListView.ItemsSource = viewModel.AuthCodeHomeStoreList;
-                shiptolistview.ItemsSource = null;
-                shiptolistview.ItemsSource = viewModel.editShipToList;
-
-            });
-
-            base.OnAppearing();
+            new Language(AppResources.EngLang, "en-GB"),
+            new Language(AppResources.SpanishLang, "es-ES"),
+            new Language(AppResources.GermanLang, "de-DE"),
+            new Language(AppResources.FrenchLang, "fr-FR"),
+            new Language(AppResources.PortuguesLang, "pt-PT"),
+            new Language(AppResources.FinnLang, "fi-FI"),
+            new Language(AppResources.DutchLang, "nl-NL"),
+            new Language(AppResources.SwedishLang, "sv-SE"),
+            new Language(AppResources.ItalianLang, "it-IT"),
+            new Language(AppResources.RussianLang, "ru-RU"),
+            new Language(AppResources.GreekLang, "gr-GR"),
+            new Language(AppResources.IcelandicLang, "ic-IC"),
+            new Language(AppResources.NorwayLang, "no-NO"),
+            };
         }
 
         private void SetLanguage()
@@ -137,21 +97,6 @@ namespace NortaTro.Views
             // the PopAsync in the scanner branch, after the user confirms.
             return true;
         }
-
-        protected override void OnDisappearing()
-        {
-            // Unsubscribe only matches when the sender type, argument type and message name are
-            // the same as in the Subscribe call.
-            MessagingCenter.Unsubscribe<UserProfileViewModel>(this, AppConstants.HS_UPDATE);
-            MessagingCenter.Unsubscribe<PopUpPageViewModel, bool>(this, "change");
-            MessagingCenter.Unsubscribe<PopUpPageViewModel, SearchData>(this, AppConstants.SHIPTO);
-            viewModel.IsPopPageOpen = false;
-            if (viewModel.HomeStoreListVisible)
-                viewModel.HomeStoreListVisible = false;
-            LangPicker.Title = AppResources.ChooseLanguage;
-            ParentPage.BackgroundColor = Color.Default;
-            base.OnDisappearing();
-        }    
 
         private void ShipToSuggestionListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {

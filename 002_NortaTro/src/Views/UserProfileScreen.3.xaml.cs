@@ -8,44 +8,9 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserProfileScreen : ContentPage
     {
         UserProfileViewModel ViewModel;
-        public UserProfileScreen()
-        {
-            InitializeComponent();
-            // Theme colours live in application-wide resources, so every page using
-            // BackgroundColor or FrameColor changes too; the default false means light theme when
-            // no setting was ever saved.
-            if (Preferences.Get("DarkMode", false))
-            {
-                Application.Current.Resources["BackgroundColor"] = Color.Black;
-                Application.Current.Resources["FrameColor"] = Color.Black;
-            }
-            else
-            {
-                Application.Current.Resources["BackgroundColor"] = Color.White;
-                Application.Current.Resources["FrameColor"] = Color.FromHex("#FFFFFF");
-            }
-            BindingContext = ViewModel = new UserProfileViewModel();
-            // Re-applied on focus because another page may have changed the DarkMode setting or
-            // the shared resources while this one was open.
-            Focused += delegate
-            {
-                if (Preferences.Get("DarkMode", false))
-                {
-                    Application.Current.Resources["BackgroundColor"] = Color.Black;
-                    Application.Current.Resources["FrameColor"] = Color.Black;
-                }
-                else
-                {
-                    Application.Current.Resources["BackgroundColor"] = Color.White;
-                    Application.Current.Resources["FrameColor"] = Color.FromHex("#FFFFFF");
-                }
-            };
-        }
-
         // Row layout of the pick lists: one text entry per row.
         private DataTemplate CreateDropdownItemTemplate()
         {

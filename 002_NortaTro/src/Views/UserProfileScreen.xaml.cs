@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using NortaTro.ViewModels;
 using Permissions = Xamarin.Essentials.Permissions;
-using NortaTro.Helpers;
 using NortaTro.Common;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
@@ -31,7 +30,7 @@ namespace NortaTro.Views
         /// </summary>
         public UserProfileScreen(bool Tabbarvisible)
         {
-            VMObj = new UserProfileViewModel(this);
+            VMObj = viewModel = new UserProfileViewModel(this);
             VMObj.TabbarVisible = Tabbarvisible;
             BindingContext = VMObj;
             // Built before InitializeComponent from the view model's ship-to values; duplicates
@@ -47,6 +46,9 @@ namespace NortaTro.Views
             _LastName = LastName;
             _Email = Email;
             _Shipto = Shipto;
+            LangPicker.ItemsSource = LanguageList();
+            homestoreListView.ItemTemplate = CreateDropdownItemTemplate();
+            shiptolistview.ItemTemplate = CreateDropdownItemTemplate();
         }
         protected override void OnAppearing()
         {
