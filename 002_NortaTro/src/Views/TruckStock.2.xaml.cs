@@ -284,7 +284,7 @@ namespace NortaTro.Views {
             var add = new Button { Text = "+", WidthRequest = 36d };
             add.SetBinding(Button.CommandProperty, "AddQuantity");
             add.SetBinding(Button.CommandParameterProperty, ".");
-            var addToCart = new Button { Text = AppResources.ItemToShoppingCart, HorizontalOptions = LayoutOptions.FillAndExpand };
+            var addToCart = new Button { Text = AppResources.AddToCart, HorizontalOptions = LayoutOptions.FillAndExpand };
             addToCart.SetBinding(Button.CommandProperty, "AddtoCartCmd");
             addToCart.SetBinding(Button.CommandParameterProperty, ".");
             addToCart.SetBinding(VisualElement.IsEnabledProperty, "AddToCartBtnEnabled");
