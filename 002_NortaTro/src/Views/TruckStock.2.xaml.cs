@@ -280,7 +280,7 @@ namespace NortaTro.Views {
             reduce.SetBinding(Button.CommandProperty, "ReduceQuantity");
             reduce.SetBinding(Button.CommandParameterProperty, ".");
             var quantity = new Entry { Keyboard = Keyboard.Numeric, WidthRequest = 50d, HorizontalTextAlignment = TextAlignment.Center };
-            quantity.SetBinding(Entry.TextProperty, "Qty");
+            quantity.SetBinding(Entry.TextProperty, "Quantity");
             var add = new Button { Text = "+", WidthRequest = 36d };
             add.SetBinding(Button.CommandProperty, "AddQuantity");
             add.SetBinding(Button.CommandParameterProperty, ".");
