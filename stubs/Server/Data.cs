@@ -1,0 +1,314 @@
+// Stand-in for the company's backend database: the records of seed.json (beside the server), loaded into memory at
+// start and changed there by the handlers. Nothing is written back to the file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace NortaTro.Server
+{
+    public class Data
+    {
+        public Config Config { get; set; }
+        public List<Site> Sites { get; set; } = new List<Site>();
+        public List<User> Users { get; set; } = new List<User>();
+        public List<ShipTo> ShipTos { get; set; } = new List<ShipTo>();
+        public List<Employee> Employees { get; set; } = new List<Employee>();
+        public List<Supplier> Suppliers { get; set; } = new List<Supplier>();
+        public List<Manufacturer> Manufacturers { get; set; } = new List<Manufacturer>();
+        public List<Unit> Units { get; set; } = new List<Unit>();
+        public List<Item> Items { get; set; } = new List<Item>();
+        public List<Order> Orders { get; set; } = new List<Order>();
+        public List<Notification> Notifications { get; set; } = new List<Notification>();
+        public List<CartLine> CartLines { get; set; } = new List<CartLine>();
+
+        // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
+        public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
+        public List<Device> Devices { get; } = new List<Device>();
+        public List<string> Logs { get; } = new List<string>();
+
+        public static Data Load(string path)
+        {
+            return JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
+        }
+
+        public User FindUser(string userId)
+        {
+            return string.IsNullOrWhiteSpace(userId) ? null : Users.FirstOrDefault(u => string.Equals(u.UserID, userId.Trim(), StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Site FindSite(string businessUnit)
+        {
+            return Sites.FirstOrDefault(s => string.Equals(s.BusinessUnit, businessUnit, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Supplier FindSupplier(string supplierId)
+        {
+            return Suppliers.FirstOrDefault(s => string.Equals(s.SupplierID, supplierId, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Manufacturer FindManufacturer(string manufacturerId)
+        {
+            return Manufacturers.FirstOrDefault(m => string.Equals(m.ManufacturerID, manufacturerId, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public Item FindItem(string itemId)
+        {
+            return Items.FirstOrDefault(i => string.Equals(i.ItemID, itemId, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>The user signed in with this access token, while it has not expired.</summary>
+        public User UserOfToken(string token)
+        {
+            if (token != null && Sessions.TryGetValue(token, out Session session) && session.Expires > DateTime.UtcNow)
+            {
+                return FindUser(session.UserID);
+            }
+            return null;
+        }
+    }
+
+    public class Config
+    {
+        /// <summary>The app version each platform must run (Mobile_GetConfigurations); Android compares 3 characters.</summary>
+        public Dictionary<string, string> AppVersions { get; set; } = new Dictionary<string, string>();
+        public bool IsPRODDB { get; set; }
+        public string Environment { get; set; }
+        public string NonCatalogFilePath { get; set; }
+        /// <summary>Client_ID and SSO_Domain go out AES-encrypted with this key, as the loading page decrypts them.</summary>
+        public string ConfigKey { get; set; }
+        public string ClientId { get; set; }
+        public string SsoDomain { get; set; }
+        public int TokenLifetimeSeconds { get; set; }
+        /// <summary>Wrong passwords in a row after which the account is locked until its password is reset.</summary>
+        public int LockAfterFailures { get; set; }
+        public string ReleaseNotesUrl { get; set; }
+        public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
+    }
+
+    public class ReleaseNote
+    {
+        public string Title { get; set; }
+        public DateTime Date { get; set; }
+    }
+
+    public class Site
+    {
+        public string BusinessUnit { get; set; }
+        public string Name { get; set; }
+        /// <summary>Site-wide columns of the sign-in user data (Session_*), by column name.</summary>
+        public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
+        /// <summary>The home page's feature flags (FrontEndFlags), by flag name.</summary>
+        public Dictionary<string, bool> Features { get; set; } = new Dictionary<string, bool>();
+        public string SiteContractFlag { get; set; }
+        public string ContactVisible { get; set; }
+        public string ContactEmail { get; set; }
+        public string ContactPhone { get; set; }
+        public List<string> HoldAtLocationCountries { get; set; } = new List<string>();
+        public List<string> SortColumns { get; set; } = new List<string>();
+        public List<ExternalSite> ExternalSites { get; set; } = new List<ExternalSite>();
+    }
+
+    public class ExternalSite
+    {
+        public string Description { get; set; }
+        public string Url { get; set; }
+    }
+
+    public class User
+    {
+        public string UserID { get; set; }
+        public string Password { get; set; }
+        public string BusinessUnit { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        public string Email { get; set; }
+        public string Phone { get; set; }
+        /// <summary>Session_SDIEMP: "GARDETRA" for the company's own staff, else the customer's.</summary>
+        public string Kind { get; set; }
+        /// <summary>Session_USERTYPE, e.g. USER or CORPADMIN.</summary>
+        public string UserType { get; set; }
+        public string EmployeeID { get; set; }
+        public string ShipTo { get; set; }
+        public string HomeStore { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string PostalCode { get; set; }
+        /// <summary>Three-letter country (USA, CAN, MEX, ...).</summary>
+        public string Location { get; set; }
+        public bool TermsAccepted { get; set; }
+        /// <summary>Set after a password reset: the next sign-in must change the password first.</summary>
+        public bool MustChangePassword { get; set; }
+        public bool Locked { get; set; }
+        public int FailedAttempts { get; set; }
+        /// <summary>Menu entries the user may open (ISA_IDENTIFIER_NAME), e.g. "Order Status Report".</summary>
+        public List<string> Menus { get; set; } = new List<string>();
+        /// <summary>Rights such as ADDCART.</summary>
+        public List<string> Privileges { get; set; } = new List<string>();
+        public List<FavPage> FavPages { get; set; } = new List<FavPage>();
+        public List<FavItem> FavItems { get; set; } = new List<FavItem>();
+        /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
+        public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
+    }
+
+    public class FavPage
+    {
+        public string PageID { get; set; }
+        public string Title { get; set; }
+    }
+
+    public class FavItem
+    {
+        public string ItemID { get; set; }
+        public string SupplierID { get; set; }
+        public string Category { get; set; }
+        public string SubCategory { get; set; }
+        public string Description { get; set; }
+        public string Comments { get; set; }
+    }
+
+    public class ShipTo
+    {
+        public string CustID { get; set; }
+        public string Name { get; set; }
+        public string BusinessUnit { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public string Country { get; set; }
+        /// <summary>The company warehouse (a supplier) that serves this store, if any.</summary>
+        public string WarehouseSupplierID { get; set; }
+    }
+
+    public class Employee
+    {
+        public string EmployeeID { get; set; }
+        public string Name { get; set; }
+        public string Email { get; set; }
+        public string BusinessUnit { get; set; }
+    }
+
+    public class Supplier
+    {
+        public string SupplierID { get; set; }
+        public string Name { get; set; }
+        public string SetID { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Postal { get; set; }
+        public string Phone { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        /// <summary>Orders may be picked up at its branches.</summary>
+        public bool Pickup { get; set; }
+        /// <summary>Ships to a carrier's hold-at-location.</summary>
+        public bool HoldAtLocation { get; set; }
+    }
+
+    public class Manufacturer
+    {
+        public string ManufacturerID { get; set; }
+        public string Name { get; set; }
+    }
+
+    public class Unit
+    {
+        public string Code { get; set; }
+        public string Description { get; set; }
+    }
+
+    public class Item
+    {
+        public string ItemID { get; set; }
+        public string Description { get; set; }
+        public string Category { get; set; }
+        public string UNSPSC { get; set; }
+        public string ManufacturerID { get; set; }
+        public string MfgPartNumber { get; set; }
+        public string UOM { get; set; }
+        public string Image { get; set; }
+        public List<Offer> Offers { get; set; } = new List<Offer>();
+    }
+
+    /// <summary>One supplier's offer of a catalogue item.</summary>
+    public class Offer
+    {
+        public string SupplierID { get; set; }
+        public string SupplierPartNumber { get; set; }
+        public double Price { get; set; }
+        public double MinOrderQty { get; set; } = 1;
+    }
+
+    public class Order
+    {
+        public string OrderNo { get; set; }
+        public string UserID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string ShipTo { get; set; }
+        public string WorkOrder { get; set; }
+        /// <summary>e.g. Waiting Requestor Approval, Approved, Shipped, Delivered, Cancelled.</summary>
+        public string Status { get; set; }
+        public DateTime OrderDate { get; set; }
+        /// <summary>The user whose approval the order waits for.</summary>
+        public string ApproverID { get; set; }
+        /// <summary>Set when the user keeps the order as a favourite.</summary>
+        public string FavCategory { get; set; }
+        public string FavSubCategory { get; set; }
+        public List<OrderLine> Lines { get; set; } = new List<OrderLine>();
+    }
+
+    public class OrderLine
+    {
+        public int LineNo { get; set; }
+        public string ItemID { get; set; }
+        public string SupplierID { get; set; }
+        public double Quantity { get; set; }
+        public double Price { get; set; }
+        public string UOM { get; set; }
+    }
+
+    public class Notification
+    {
+        public double NotifyID { get; set; }
+        public string UserID { get; set; }
+        public string Title { get; set; }
+        public string Description { get; set; }
+        public string Type { get; set; }
+        public string Link { get; set; }
+        public DateTime Received { get; set; }
+        public bool Archived { get; set; }
+    }
+
+    /// <summary>A line of a user's cart as the server keeps it.</summary>
+    public class CartLine
+    {
+        public string UniqNum { get; set; }
+        public string UserID { get; set; }
+        public string ItemID { get; set; }
+        public string SupplierID { get; set; }
+        public double Quantity { get; set; }
+        public string DueDate { get; set; }
+        public string Notes { get; set; }
+        public string Priority { get; set; }
+        public string EmployeeID { get; set; }
+        public string ChargeCode { get; set; }
+    }
+
+    public class Session
+    {
+        public string UserID { get; set; }
+        public DateTime Issued { get; set; }
+        public DateTime Expires { get; set; }
+    }
+
+    public class Device
+    {
+        public string UserID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string Platform { get; set; }
+        public string FirebaseToken { get; set; }
+        public long TokenExpiresIn { get; set; }
+    }
+}
