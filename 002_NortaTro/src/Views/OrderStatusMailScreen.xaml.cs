@@ -10,7 +10,6 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.Views
 {
-    [XamlFilePath("Views\\OrderStatusMailScreen.xaml")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OrderStatusMailScreen : ContentPage
     {
