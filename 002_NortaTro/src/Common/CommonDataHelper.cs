@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Essentials;
+using Microsoft.VisualStudio.Services.Common;
 using NortaTro.BOs;
 using NortaTro.Tables;
 using GARDETRA.Jalvavia.API.constants;

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Essentials;
+using Microsoft.VisualStudio.Services.Common;
 using System.Windows.Input;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
