@@ -11,7 +11,6 @@ using NortaTro.ViewModels;
 
 namespace NortaTro.PopupScreens
 {
-    [XamlFilePath("PopupScreens\\MfgDetailsPopup.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class MfgDetailsPopup : Popup
     {

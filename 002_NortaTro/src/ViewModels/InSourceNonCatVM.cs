@@ -9,7 +9,6 @@ using NortaTro.Common;
 using NortaTro.ViewModels;
 using NortaTro.PopupScreens;
 using NortaTro.Views;
-using NortaTro.Interfaces;
 using NortaTro.Models;
 using NortaTro.Resources;
 
@@ -20,6 +19,11 @@ namespace NortaTro.ViewModels
     /// </summary>
     public class InSourceNonCatVM : InsourceNonCatModel
     {
+        /// <summary>
+        /// The work order the user enters in WO_Popup.
+        /// </summary>
+        public string WO { get; set; }
+
         public InSourceNonCatVM()
         {
             //Stack ani

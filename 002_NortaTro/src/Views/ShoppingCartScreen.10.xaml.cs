@@ -168,16 +168,14 @@ namespace NortaTro.Views
 
             /// <summary>
             /// Resolves a resource the way a XAML StaticResource would: the nearest ancestor whose
-            /// Resources are already created and hold the key wins. Ancestors with uncreated
-            /// Resources are skipped so that looking does not create empty dictionaries.
+            /// Resources hold the key wins.
             /// </summary>
             private object FindResource(string key)
             {
                 foreach (var parent in parentValues)
                 {
-                    if (parent is IResourcesProvider provider
-                        && provider.IsResourcesCreated
-                        && provider.Resources.TryGetValue(key, out var value))
+                    if (parent is VisualElement element
+                        && element.Resources.TryGetValue(key, out var value))
                     {
                         return value;
                     }

@@ -1,6 +1,7 @@
 using Acr.UserDialogs;
 using Newtonsoft.Json;
 using GARDETRA.Jalvavia.API;
+using constants = GARDETRA.Jalvavia.API.constants;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

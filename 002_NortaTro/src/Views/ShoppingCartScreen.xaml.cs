@@ -144,7 +144,7 @@ namespace NortaTro.Views
                         shoppingCartViewModel.SCScreen.IsPageload = true;
                         if (!shoppingCartViewModel.CartUpdated)
                         {
-                            shoppingCartViewModel.BindData();
+                            _ = shoppingCartViewModel.OrderLineItemBOsLoad();
                         }
                         else
                         {
