@@ -1,4 +1,3 @@
-using NortaTro.Helpers;
 
 namespace NortaTro.BOs
 {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using NortaTro.BOs;
-using NortaTro.Help_Code;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;

@@ -11,10 +11,7 @@ using GARDETRA.Jalvavia.API.constants;
 using NortaTro.ViewModels;
 using Newtonsoft.Json;
 using System.Data;
-using static NortaTro.Helpers.Constants.ErrorDictionary;
-using static NortaTro.Helpers.Constants.DatabasePath;
 using System.Globalization;
-using NortaTro.Helpers.Common;
 using System.Diagnostics;
 using NortaTro.Enums;
 

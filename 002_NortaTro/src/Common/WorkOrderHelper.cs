@@ -1,3 +1,4 @@
+using constants = GARDETRA.Jalvavia.API.constants;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using GARDETRA.Jalvavia.API;

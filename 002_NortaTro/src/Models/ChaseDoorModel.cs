@@ -4,7 +4,6 @@ using NortaTro.ViewModels;
 using NortaTro.Views;
 using Xamarin.Forms;
 using NortaTro.BOs;
-using NortaTro.Services;
 using Sharpnado.CollectionView;
 using NortaTro.Common;
 using Xamarin.Essentials;

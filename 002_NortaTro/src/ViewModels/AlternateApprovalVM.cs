@@ -11,9 +11,7 @@ using Newtonsoft.Json;
 using NortaTro.Enums;
 using NortaTro.Resources;
 using System.Collections.ObjectModel;
-using NortaTro.Pages;
 using NortaTro.PopupScreens;
-using NortaTro.BOs.ReturnToVendor;
 using Microsoft.VisualStudio.Services.Common;
 namespace NortaTro.ViewModels
 {

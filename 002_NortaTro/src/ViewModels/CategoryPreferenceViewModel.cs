@@ -9,6 +9,7 @@ namespace NortaTro.ViewModels
     using Xamarin.Forms;
     using Xamarin.Forms.Internals;
     using NortaTro.BOs;
+    using App = NortaTro.App;
     using NortaTro.Common;
     using NortaTro.Enums;
     using NortaTro.Models;

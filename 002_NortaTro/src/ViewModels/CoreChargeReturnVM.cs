@@ -1,3 +1,4 @@
+using constants = GARDETRA.Jalvavia.API.constants;
 using NortaTro.BOs;
 using NortaTro.Models;
 using NortaTro.PopupScreens;

@@ -19,7 +19,6 @@ using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
 using NortaTro.Common;
 using NortaTro.Controls;
-using NortaTro.CustomRenderers;
 using NortaTro.Dependencies;
 using NortaTro.Enums;
 using NortaTro.Models;
@@ -28,7 +27,6 @@ using NortaTro.Resources;
 using NortaTro.Tables;
 using NortaTro.Views;
 using NortaTro.Views.FormPages;
-using IMessage = NortaTro.Dependencies.IMessage;
 
 namespace NortaTro.ViewModels
 {

@@ -21,7 +21,6 @@ using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;
 using NortaTro.Views;
-using NortaTro.WebAPICalls;
 
 namespace NortaTro.ViewModels
 {

@@ -7,14 +7,12 @@ using NortaTro.Common;
 using NortaTro.Enums;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
-using NortaTro.Response_Models;
 using NortaTro.Tables;
 using NortaTro.Views;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
-using NortaTro.Input_Models;
 
 namespace NortaTro.ViewModels
 {

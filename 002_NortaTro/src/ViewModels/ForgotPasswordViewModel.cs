@@ -2,7 +2,6 @@ using System;
 using NortaTro.Models;
 using Newtonsoft.Json;
 using System.Data;
-using GARDETRA.Jalvavia.API.operations;
 using GARDETRA.Jalvavia.API.constants;
 using NortaTro.Common;
 using NortaTro.Enums;

@@ -3,14 +3,11 @@ using System.Windows.Input;
 using Newtonsoft.Json;
 using GARDETRA.Jalvavia.API.constants;
 using Xamarin.Forms;
-using NortaTro.ApiRequests;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.LocalDBHandler;
 using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
-using NortaTro.Views.Shop;
 using NortaTro.Enums;
 using NortaTro.Views;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using NortaTro.Enums;
-using NortaTro.Managers;
 using NortaTro.Tables;
 using NortaTro.ViewModels;
 using Xamarin.Forms;
@@ -387,64 +386,18 @@ namespace NortaTro.ViewModels
         }
 
         /// <summary>
-        /// Shows the picked-confirmation popup. On OK, it sends the pick-to-deliver request and
-        /// updates the matching rows.
+        /// Shows the picked-confirmation popup, which sends the pick-to-deliver request; the
+        /// matching rows are then updated.
         /// </summary>
         public async void MakePickToDelivered(PickToDeliverReq pickToDeliverReq)
         {
             try
             {
 #pragma warning restore CA1822 // Mark members as static
-                OrderStatusBO itemlst = new OrderStatusBO();
                 var item = new ItemsPickedPopup(pickToDeliverReq);
-                // The popup reports its result as button text. It counts as OK when the text
-                // contains the localized OK label, compared case-insensitively.
-                item.ConfirmItemPicked += async (s, e) =>
-                {
-                    if (e.ToLower().Contains(AppResources.Ok.ToLower()))
-                    {
-                        await progressBar.ShowProgressBar();
-                        var responseData = await SDIAPIManagement.ProcessMakeItemDelivery(pickToDeliverReq);
-                        await progressBar.HideProgressBar();
-
-                        if (responseData.IsSuccess.ToLower().Contains("success"))
-                        {
-                            // Only the first line in the request is marked deliverable on success.
-                            // Any other lines sent in the same request keep their state.
-                            itemlst = OrderStatusObj.OdrList.Where(items => items.Line == pickToDeliverReq.LineList[0] && items.OrderNo == pickToDeliverReq.Order_No).FirstOrDefault();
-                            if (itemlst != null)
-                            {
-                                itemlst.IsDeliveryEnabled = true;
-                                itemlst.IsItemPickedVisible = true;
-                            }
-                            // This relies on the line lookup above succeeding. When itemlst is
-                            // null, this lambda dereferences it.
-                            var corechargeitem = OrderStatusObj.OdrList.Where(x => x.IsCoreChrg && x.ItemId == itemlst.ItemId && x.SupplierID == itemlst.SupplierID && x.Supplier == itemlst.Supplier && x.OrderNo == itemlst.OrderNo
-                                                                                    && x.MFGPartNo == itemlst.MFGPartNo && x.Manufacturer == itemlst.Manufacturer).FirstOrDefault();
-                            // The core charge that belongs to the picked part is enabled together
-                            // with it, so the two stay in step.
-                            if (corechargeitem != null)
-                            {
-                                corechargeitem.IsDeliveryEnabled = true;
-                                corechargeitem.IsItemPickedVisible = true;
-                            }
-                            return;
-                        }
-                        else if (!responseData.IsSuccess.ToLower().Contains("success"))
-                        {
-                            // When the call does not report success, the "picked" control is shown
-                            // again for every requested line, so the user can retry.
-                            OrderStatusObj.OdrList.FindAll(items => pickToDeliverReq.LineList.Contains(items.Line)).ForEach((items) => { items.IsItemPickedVisible = true; });
-                            return;
-                        }
-                    }
-                    else
-                    {
-                        // If the popup is dismissed without OK, the controls hidden before the
-                        // request are restored.
-                        OrderStatusObj.OdrList.FindAll(items => pickToDeliverReq.LineList.Contains(items.Line)).ForEach((items) => { items.IsItemPickedVisible = true; });
-                    }
-                };
+                // The popup sends the pick-to-deliver request itself and reports the server's
+                // reply ("No" when dismissed); POUpdateEvent applies it to the lines.
+                item.ConfirmItemPicked += (s, e) => POUpdateEvent(s, e, pickToDeliverReq);
                 await Shell.Current.Navigation.ShowPopupAsync(item);
             }
             catch (Exception ex)

@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using Newtonsoft.Json;
 using GARDETRA.Jalvavia.API.constants;
-using SDK.GARDETRA.Infrastructure;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -13,7 +13,6 @@ using NortaTro.Enums;
 using NortaTro.Models;
 using NortaTro.Resources;
 using NortaTro.Views;
-using NortaTro.Views.Shop;
 
 namespace NortaTro.ViewModels
 {

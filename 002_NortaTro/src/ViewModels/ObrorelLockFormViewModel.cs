@@ -1,3 +1,4 @@
+using constants = GARDETRA.Jalvavia.API.constants;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

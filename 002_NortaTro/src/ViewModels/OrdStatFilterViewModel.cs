@@ -8,7 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.BOs;
 using NortaTro.Models;
-using static GARDETRA.Jalvavia.API.constants;
+using GARDETRA.Jalvavia.API.constants;
 
 namespace NortaTro.ViewModels
 {

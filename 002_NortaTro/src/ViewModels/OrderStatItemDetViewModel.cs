@@ -17,7 +17,7 @@ using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;
 using NortaTro.Views;
-using static GARDETRA.Jalvavia.API.constants;
+using GARDETRA.Jalvavia.API.constants;
 
 namespace NortaTro.ViewModels
 {

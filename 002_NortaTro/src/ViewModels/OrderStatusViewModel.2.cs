@@ -7,7 +7,6 @@ using NortaTro.BOs;
 using NortaTro.Enums;
 using NortaTro.Models;
 using NortaTro.PopupScreens;
-using NortaTro.Services;
 using NortaTro.Tables;
 using NortaTro.Views;
 using Xamarin.Essentials;

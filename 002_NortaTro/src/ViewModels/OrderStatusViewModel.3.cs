@@ -15,13 +15,13 @@ namespace NortaTro.ViewModels
     using Xamarin.Forms;
     using Xamarin.Forms.Internals;
     using NortaTro.BOs;
+    using App = NortaTro.App;
     using NortaTro.Common;
     using NortaTro.Enums;
     using NortaTro.Models;
     using NortaTro.PopupScreens;
     using NortaTro.Resources;
     using NortaTro.Tables;
-    using NortaTro.TrackingAPI;
     using NortaTro.Views;
 
     #endregion Namespaces
@@ -52,7 +52,7 @@ namespace NortaTro.ViewModels
                 BuyCheckItemsCmd = new Command(BuyCheckItemsTapped);
                 AddFavPageCmd = new Command(AddFavPageTapped);
                 SearchOrderCmd = new Command(SearchByOrderNum);
-                CancelItem = new Command<OrderStatusBO>(CancelItemTapped);
+                CancelItem = new Command<OrderStatusBO>(LineCancel);
                 IsFavPage = App.Database.IsFavPage("OrderStatusScreen");
                 GotoPickupCmd = new Command<NewOrderStatusBO>(GoToPickupTapped);
                 RefreshCmd = new Command(() =>

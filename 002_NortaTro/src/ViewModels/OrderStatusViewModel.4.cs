@@ -20,19 +20,8 @@ using System.Globalization;
 
 namespace NortaTro.ViewModels
 {
-    public class OrderStatusViewModel : OrderStatusModel
+    public partial class OrderStatusViewModel : OrderStatusModel
     {
-        private OrdStatFilterModel ordStatFilterModel;
-        private OSPgLoadResponseBO oSAPIResponseBO;
-        private ProgressBarView progressBar;
-        private List<NewOrderStatusBO> objlist1, objlist2, objlist3, objlist4;
-        public OrderStatusResponseBO orderStatusResponseBO;
-        ObservableCollection<OrdStatStoreList> Installstorelist, Deliverstorelist;
-        List<NewOrderStatusBO> TotalItemList;
-        IList<EmpList> emplist;
-        ObservableCollection<string> OrderStatusList;
-        string OrderFromDate, OrderToDate;
-
         public void FilterTapped()
         {
             try

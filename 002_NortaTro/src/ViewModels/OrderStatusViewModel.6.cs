@@ -3,15 +3,9 @@ using Sharpnado.CollectionView;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using NortaTro.BLL;
 using NortaTro.BOs;
 using NortaTro.Models;
-using NortaTro.WebServices.ZenrilinMobileWS;
-using NortaTro.WSService;
-using NortaTro.WSService.OEService;
 using Xamarin.Forms;
-using NortaTro.WebServices;
-using NortaTro.Services;
 using Xamarin.CommunityToolkit.Extensions;
 using Rg.Plugins.Popup.Services;
 
@@ -90,21 +84,6 @@ namespace NortaTro.ViewModels
                  (0.0722 * ORDER_STATUS[4].ToString().ToColor().B)
              }.Sum() > 0.5f ? "Black" : "White" : "White";
                     });
-                // The grouped view holds its own copy of the order, found by the group whose first
-                // item has the same OrderDate. It needs the same four values as ItemList.
-                var date = StatusViewModel.OrderStatusView.ListSource.FirstOrDefault(x => x.ElementAt(0).OrderDate == Order.OrderDate);
-
-                var res = date.Where(x => x.OrderNo == Order.OrderNo).FirstOrDefault();
-
-                res.TextColor = ORDER_STATUS != null && count > 4 && !string.IsNullOrWhiteSpace(ORDER_STATUS[4]) ? new double[]{
-                 (0.2126 * ORDER_STATUS[4].ToString().ToColor().R),
-                 (0.7152 * ORDER_STATUS[4].ToString().ToColor().G),
-                 (0.0722 * ORDER_STATUS[4].ToString().ToColor().B)
-             }.Sum() > 0.5f ? "Black" : "White" : "White";
-                res.ColorCode = ORDER_STATUS != null && count > 4 && !string.IsNullOrWhiteSpace(ORDER_STATUS[4]) ? ORDER_STATUS[4] : "Gray";
-                res.OrdStatus = (ORDER_STATUS != null && count > 1 && !string.IsNullOrWhiteSpace(ORDER_STATUS[1])) ? ORDER_STATUS[1] : "Unknown";
-                res.StatusImg = ORDER_STATUS != null && count > 3 && !string.IsNullOrWhiteSpace(ORDER_STATUS[3]) ? "chain" + Convert.ToString(Convert.ToInt32(ORDER_STATUS[3]) - 1) : "chain0";
-
 
             });
         }

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using NortaTro.Common;
-using NortaTro.Services;
 using AscendantWare.Xamarin.Essentials.Tools;
 using NortaTro.BOs;
 using NortaTro.Resources;
@@ -39,9 +38,9 @@ namespace NortaTro.ViewModels
                     string status = (Item.ISA_LINE_STATUS);
                     string SuppId = (Item.SupplierID);
                     string SuppName = Item.Supplier;
-                    CancelItem cancelItem = new CancelItem(Line: Line, Item: item, ISA_LINE_STATUS: status, PO_Sup_ID: SuppId,
-                            Sup_Name: SuppName, OrderNumber: Item.PO_ID, OriginalItemID: Item.ItemId, Description: Item.Description,
-                            Quantity: Item.Quantity, PoLineNo: Item.PO_LINE_NO);
+                    CancelItem cancelItem = new CancelItem(Line, item, status, SuppId,
+                            SuppName, Item.PO_ID, Item.ItemId, Item.Description,
+                            Item.Quantity, Item.PO_LINE_NO);
                     CancelReq cancelReq = new CancelReq()
                     {
                         OrderNoList = new List<string>() { Item.OrderNo },

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using NortaTro.Common;
 using NortaTro.Models;
 using NortaTro.Resources;
-using NortaTro.Service;
 using NortaTro.Tables;
 using NortaTro.Views;
 
@@ -17,7 +16,7 @@ namespace NortaTro.ViewModels
         /// async void slider handler: exceptions must be caught inside, since the caller cannot
         /// await or observe them.
         /// </summary>
-        private async void pick_unpick_slider_DragCompleted(BaseModel item)
+        private async void pick_unpick_slider_DragCompleted(BaseViewModel item)
         {
             // If item is not an OrderStatusBO, obj is null and the first use throws into the catch
             // below.

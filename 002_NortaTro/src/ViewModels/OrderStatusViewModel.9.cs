@@ -17,12 +17,9 @@ using NortaTro.Models;
 using NortaTro.Tables;
 using NortaTro.Resources;
 using System.Collections.ObjectModel;
-using Dna;
-using NortaTro.Views.NortaTro.Views;
 using System.Diagnostics;
 #endregion
 using GARDETRA.Jalvavia.API;
-using NortaTro.Services;
 using AscendantWare.Xamarin.Essentials.Tools;
 
 
@@ -30,7 +27,7 @@ namespace NortaTro.ViewModels
 {
     public partial class OrderStatusViewModel : OrderStatusModel
     {
-        public async void Ordstatusdatabinding()
+        public async void NewPageLoad(string report, string ordertype, string filterorderdate, string ofromdate, string otodate, string filtersearch, string searchcriteria, string searchby, string orderstatus, bool isSearchPageLoad = false)
         {
             try
             {
@@ -287,7 +284,7 @@ namespace NortaTro.ViewModels
                             }
                             else {
                                 x.FirstOrDefault().IsOrderCancelEnabled = true;
-                                x.FirstOrDefault().CancelOrder = new Xamarin.Forms.Command<NewOrderStatusBO>(CancelOrderTapped);
+                                x.FirstOrDefault().CancelOrder = new Xamarin.Forms.Command<NewOrderStatusBO>(OrderCanel);
                             }
                         }
                         // Buy-again is turned off only when every line's supplier contains "lowe".

@@ -158,11 +158,11 @@ namespace NortaTro.ViewModels
                 try
                 {
                     BuyAgainCmd = new Command<OrderStatusBO>(BuyItemAgainTapped);
-                    ItemsPickedCommand = new Command<OrderStatusBO>(ItemPickedTapped);
+                    ItemsPickedCommand = new Command<OrderStatusBO>(pick_unpick_slider_DragCompleted);
                     BuyCheckItemsCmd = new Command(BuyCheckedLineItemsTapped);
                     CheckedItemPickupCmd = new Command(CheckedItemPickupTapped);
                     ItemTapCmd = new Command<OrderStatusBO>(ItemTapped);
-                    CancelItem = new Command<OrderStatusBO>(CancelItemTapped);
+                    CancelItem = new Command<OrderStatusBO>(LineCancel);
                     TrackingNumCommand = new Command<OrderStatusBO>(TrackingNumTapped);
                     ReturnCoreCmd = new Command<OrderStatusBO>(ReturnCoreItemTapped);
                     ReprintCoreCmd = new Command<OrderStatusBO>(ReprintCoreItemtapped);

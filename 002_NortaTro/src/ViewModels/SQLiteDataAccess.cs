@@ -1,3 +1,4 @@
+using constants = GARDETRA.Jalvavia.API.constants;
 using GARDETRA.Jalvavia.API;
 using System;
 using System.Collections.Generic;

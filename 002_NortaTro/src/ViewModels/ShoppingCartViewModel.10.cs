@@ -1,5 +1,5 @@
 #region Namespaces
-
+using constants = GARDETRA.Jalvavia.API.constants;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -16,9 +16,7 @@ using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;
-using NortaTro.Utility;
 using NortaTro.Views;
-using static NortaTro.Common.XMLParsing;
 using Xamarin.Essentials;
 using Sharpnado.CollectionView;
 using static Xamarin.Essentials.Permissions;
@@ -29,29 +27,16 @@ using Shell = Xamarin.Forms.Shell;
 using MessagingCenter = Xamarin.Forms.MessagingCenter;
 using Xamarin.Forms.Internals;
 using Xamarin.CommunityToolkit.UI.Views;
-using NortaTro.RequestModels;
 using ZXing;
 using DependencyService = Xamarin.Forms.DependencyService;
 using Newtonsoft.Json;
-using NortaTro.CustomizeAlert;
-using NortaTro.Utility.OrderDetails;
 
 #endregion Namespaces
 
 namespace NortaTro.ViewModels
 {
-    public class ShoppingCartViewModel : ShoppingCartModel
+    public partial class ShoppingCartViewModel : ShoppingCartModel
     {
-        #region Public Variable
-
-        public ShoppingCartScreen SCScreen { get; set; }
-        private int noncatCount = 0;
-        public UserProfileTable user;
-        public string SupplierID;
-        public bool SupplierNotSame { get; set; }
-        private readonly ProgressBarView progressBar;
-        public bool DueDateErrorVisible { get; set; }
-        #endregion Public Variable
 
         #region Methods
 

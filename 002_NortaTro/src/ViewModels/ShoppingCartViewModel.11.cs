@@ -11,40 +11,14 @@ using NortaTro.Common;
 using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
-using NortaTro.Services;
-using NortaTro.Services.Cart;
-using NortaTro.SQLiteDatabase;
 using NortaTro.Tables;
 using NortaTro.Views;
 using NortaTro.ViewModels;
 
 namespace NortaTro.ViewModels
 {
-    public class ShoppingCartViewModel : ShoppingCartModel
+    public partial class ShoppingCartViewModel : ShoppingCartModel
     {
-        public bool IsValidWorkOrder;
-        public bool FieldRequired;
-        public bool IsDeliveryOptionSelected;
-        public Dictionary<string, string> EmployeeListCollection;
-
-        public Dictionary<string, string> ShipToCollection;
-
-        public UserProfileTable user;
-
-        public ObservableCollection<StoreList> storeList;
-        private List<PickupVendorListTable> pickupvendorlist;
-        public string SupplierName, SupplierID;
-        private string store;
-        private readonly ProgressBarView progressBar;
-        public Xamarin.Essentials.Location CurrentUserLocation;
-        public ShoppingCartScreen SCScreen { get; set; }
-        public ObservableCollection<string> EmployeeDropdownList { get; set; }
-
-
-        public bool ShipToErrorVisible { get; set; }
-
-        public bool EmployeeIDErrorVisible { get; set; }
-        public bool CartUpdated { get; set; }
         public async Task ChooseDeliveryTapped()
         {
             try

@@ -6,7 +6,7 @@ namespace NortaTro.ViewModels
     using System.Collections.ObjectModel;
     using NortaTro.Common;
     using NortaTro.BOs;
-    using NortaTro.ControlTemplates;
+    using App = NortaTro.App;
     using Xamarin.Essentials;
     using System.Threading.Tasks;
     using Xamarin.Forms;

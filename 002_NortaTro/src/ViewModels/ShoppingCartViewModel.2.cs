@@ -20,27 +20,8 @@ using NortaTro.Resources;
 
 namespace NortaTro.ViewModels
 {
-    public class ShoppingCartViewModel : ShoppingCartModel
+    public partial class ShoppingCartViewModel : ShoppingCartModel
     {
-        readonly ProgressBarView progressBar;
-
-        public ShoppingCartScreen SCScreen { get; set; }
-        public bool SupplierNotSame { get; set; }
-        public bool SupplierIDNotSame = false;
-        public bool SupplierNameNotSame = false;
-
-        public bool WorkOrderErrorVisible { get; set; }
-        public bool CartItemsContains_Refrigerant = false;
-        public bool IsShiptoEnabled { get; set; }
-        public Dictionary<string, string> ShipToCollection;
-        public ObservableCollection<StoreList> storeList;
-        Dictionary<string, string> shiptoDt;
-        public string SupplierName = string.Empty;
-        public string ShiptoDefault;
-        string store = string.Empty;
-        string wo_country = string.Empty;
-        public GroupedOrderLineItem CurrentDeliveryOptionItem { get; set; }
-
         /// <summary>
         /// This is async void, so callers cannot await it. Exceptions are logged here and not
         /// passed on.

@@ -1,9 +1,8 @@
 #region Using clause
-
+using constants = GARDETRA.Jalvavia.API.constants;
 using AWXamarinEssentials;
 using Newtonsoft.Json;
 using GARDETRA.Jalvavia.API;
-using GARDETRA.Jalvavia.OrderingApp.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,7 +16,6 @@ using Xamarin.Forms.Internals;
 using NortaTro.BOs;
 using NortaTro.Common;
 using NortaTro.Enums;
-using NortaTro.Interfaces;
 using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
@@ -28,26 +26,8 @@ using NortaTro.Views;
 
 namespace NortaTro.ViewModels
 {
-    public class ShoppingCartViewModel : ShoppingCartModel
+    public partial class ShoppingCartViewModel : ShoppingCartModel
     {
-        public bool IsFavItem;
-        public AddFavItemScreen AddFavItemObj;
-        public ShoppingCartScreen SCScreen { get; set; }
-        CatItemDetailsBO CartBO;
-        public Dictionary<string, string> EmployeeListCollection;
-        public Dictionary<string, string> ShipToCollection;
-        private string DefaultBranch;
-        public OrderLineItemBO selectedLineItem;
-        public ObservableCollection<StoreList> storeList;
-        public ObservableCollection<HALStoreList> halstoreList;
-        public string SupplierName;
-        public string SupplierID;
-        private readonly ProgressBarView progressBar;
-        public bool ShipToErrorVisible { get; set; }
-        public bool EmployeeIDErrorVisible { get; set; }
-
-        public GroupedOrderLineItem CurrentDeliveryOptionItem { get; set; }
-
         public void DecrementQtyTapped(OrderLineItemBO obj)
         {
             try

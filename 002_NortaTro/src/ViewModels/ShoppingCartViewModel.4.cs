@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.CustomControl;
 using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;

@@ -19,7 +19,6 @@ using NortaTro.Tables;
 using NortaTro.Views;
 using System.Windows.Input;
 using System.Globalization;
-using NortaTro.JalvaviaAPIService;
 using NortaTro.Dependencies;
 using System.IO;
 using Plugin.Fingerprint;

@@ -14,13 +14,10 @@ using NortaTro.BOs;
 using NortaTro.Common;
 using NortaTro.Dependencies;
 using NortaTro.Enums;
-using NortaTro.Helpers;
 using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;
-using NortaTro.Utility;
-using NortaTro.Views.Account;
 
 namespace NortaTro.ViewModels
 {

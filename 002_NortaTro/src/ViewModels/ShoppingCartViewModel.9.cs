@@ -1,5 +1,4 @@
 using GARDETRA.Jalvavia.API.constants;
-using GARDETRA.Jalvavia.API.constants.Enums;
 using Sharpnado.MaterialFrame;
 using System;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using Xamarin.Forms.Internals;
 using static System.Net.Mime.MediaTypeNames;
 using AppResources = NortaTro.Resources.AppResources;
 using ExceptionHandling = NortaTro.Common.ExceptionHandling;
-using PageCommonUtils = NortaTro.Common.PageCommonUtils;
 using JsonConvert = Newtonsoft.Json.JsonConvert;
 using JObject = Newtonsoft.Json.Linq.JObject;
 using NortaTro.BOs;

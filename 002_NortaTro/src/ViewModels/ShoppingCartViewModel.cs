@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using System.Runtime.CompilerServices;
 using NortaTro.BOs;
 using NortaTro.Common;
-using NortaTro.Common.DataProvider;
 using NortaTro.Enums;
 using NortaTro.Models;
 using NortaTro.Views;
@@ -20,11 +19,9 @@ using NortaTro.PopupScreens;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.CommunityToolkit.Extensions;
 using Newtonsoft.Json;
-using static GARDETRA.Jalvavia.API.constants;
+using GARDETRA.Jalvavia.API.constants;
 using System.Linq;
 using GARDETRA.Jalvavia.API;
-using GARDETRA.Jalvavia.API.Util;
-using GARDETRA.Jalvavia.API.Models;
 
 namespace NortaTro.ViewModels
 {

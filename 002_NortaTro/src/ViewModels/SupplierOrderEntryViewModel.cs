@@ -1,3 +1,4 @@
+using constants = GARDETRA.Jalvavia.API.constants;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GARDETRA.Jalvavia.API;
@@ -26,7 +27,6 @@ using NortaTro.Models;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;
-using IFile = NortaTro.Dependencies.IFile;
 
 namespace NortaTro.ViewModels
 {
