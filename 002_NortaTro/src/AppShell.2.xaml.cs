@@ -1,6 +1,5 @@
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
 using NortaTro.ViewModels;

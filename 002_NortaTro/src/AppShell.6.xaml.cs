@@ -72,9 +72,9 @@ namespace NortaTro
             var label = new Label { Margin = new Thickness(20, 0, 0, 0), VerticalTextAlignment = TextAlignment.Center };
             label.SetBinding(Label.TextProperty, nameof(MenuItem.Text));
             layout.Children.Add(label);
-            var names = new NameScope();
-            NameScope.SetNameScope(layout, names);
-            names.RegisterName("FlyoutItemLabel", label);
+            var names = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(layout, names);
+            ((Xamarin.Forms.Internals.INameScope)names).RegisterName("FlyoutItemLabel", label);
             return layout;
         }
 

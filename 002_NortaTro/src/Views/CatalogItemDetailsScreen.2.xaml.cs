@@ -134,7 +134,7 @@ namespace NortaTro.Views
             cartRow.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.addtocartVisible));
 
             var attributes = new StackLayout();
-            BindableLayout.SetItemsSource(attributes, new Binding("CatItemDetailsObj.Attributes"));
+            attributes.SetBinding(BindableLayout.ItemsSourceProperty, "CatItemDetailsObj.Attributes");
             BindableLayout.SetItemTemplate(attributes, new DataTemplate(new AttributeRowTemplate { root = this }.LoadDataTemplate));
             attributes.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.CatDetailsVisible));
 
@@ -187,7 +187,7 @@ namespace NortaTro.Views
             }
 
             AlsoFitsList = new StackLayout();
-            BindableLayout.SetItemsSource(AlsoFitsList, new Binding(nameof(CatItemDetViewModel.AlsoFitsCollection)));
+            AlsoFitsList.SetBinding(BindableLayout.ItemsSourceProperty, nameof(CatItemDetViewModel.AlsoFitsCollection));
             BindableLayout.SetItemTemplate(AlsoFitsList, CreateAlsoFitItemTemplate());
             AlsoFitsDetails = new StackLayout { Children = { AlsoFitsList } };
             AlsoFitsDetails.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.AlsoFitsVisible));

@@ -252,7 +252,7 @@ namespace NortaTro.Views
 
         private object LoadTileTemplate()
         {
-            return new HomePageTile();
+            return new HomePageTileView();
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using NortaTro.ViewModels;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static NortaTro.Tables.SearchPreferenceTable;
 using Plugin.BreachDetector;
 using NortaTro.BOs;
 using Xamarin.Essentials;

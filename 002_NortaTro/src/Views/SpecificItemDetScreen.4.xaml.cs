@@ -12,7 +12,7 @@ namespace NortaTro.Views
 		/// </summary>
 		private void InitializeComponent ()
 		{
-			SetBinding (TitleProperty, nameof (SpecificItemDetViewModel.ScreenTitle));
+			this.SetBinding (TitleProperty, nameof (SpecificItemDetViewModel.ScreenTitle));
 			var itemDetails = new StackLayout ();
 			itemDetails.SetBinding (VisualElement.IsVisibleProperty, nameof (SpecificItemDetViewModel.ItemDetailsVisible));
 			foreach (var field in new[] { "HazardCode", "EquipmentTag", "PurchasingDeptSpec", "DrawingCode", "StandardLeadTime", "InspectionRequired", "Regrind", "MachineControlNum", "MachineNum", "CriticalSpare" })

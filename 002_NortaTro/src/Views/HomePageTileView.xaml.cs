@@ -8,9 +8,9 @@ namespace NortaTro.Views
     /// and the notification badge.
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HomePageTile : ContentView
+    public partial class HomePageTileView : ContentView
     {
-        public HomePageTile()
+        public HomePageTileView()
         {
             InitializeComponent();
         }
