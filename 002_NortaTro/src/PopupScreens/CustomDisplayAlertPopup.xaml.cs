@@ -14,6 +14,10 @@ namespace NortaTro.PopupScreens
 		/// the argument is true for Yes and false for No.
 		/// </summary>
 		public event EventHandler<bool> DoneClick;
+		/// <summary>
+		/// The text the user typed (the favourite order's title).
+		/// </summary>
+		public string PopupText => PopupEntry.Text;
 		public CustomDisplayAlertPopup(string Message)
 		{
 			InitializeComponent();

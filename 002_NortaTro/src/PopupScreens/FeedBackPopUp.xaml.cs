@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using NortaTro.BOs;
 using NortaTro.ViewModels;
 
 namespace NortaTro.PopupScreens
@@ -10,6 +13,16 @@ namespace NortaTro.PopupScreens
     {
         Image FirstStar, SecondStar, ThirdStar, FourthStar, FifthStar, SixthStar, SeventhStar, EightStar, NinthStar, TenthStar;
         Label TotalChar;
+
+        /// <summary>
+        /// Raised with the view model's "done" when the survey closes.
+        /// </summary>
+        public event EventHandler<string> SaveEvent;
+
+        public FeedBackPopUp(List<FeedBackQuestionBO> feedBackQuestions) : this(new FeedBackPopUpViewModel(feedBackQuestions))
+        {
+            ((FeedBackPopUpViewModel)BindingContext).SaveEvent += (sender, result) => SaveEvent?.Invoke(this, result);
+        }
 
         public FeedBackPopUp (FeedBackPopUpViewModel model)
         {
