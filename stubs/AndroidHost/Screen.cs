@@ -1,0 +1,773 @@
+// Stand-in for the phone's screen (part of the Android stand-in): what is on top (a popup of Rg.Plugins.Popup or
+// Xamarin.CommunityToolkit, else the page that Shell, NavigationPage or the modal stack shows) and its visible
+// elements, listed as text; the pages' appearing and disappearing; and the user's touches and typing on them. It
+// makes the views of list items from their templates, as a renderer would, and hands elements to the renderers
+// the app exports.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using ToolkitPopup = Xamarin.CommunityToolkit.UI.Views.Popup;
+
+namespace AndroidHost
+{
+    public sealed class Screen
+    {
+        readonly Phone phone;
+        readonly List<Page> shown = new List<Page>();
+        readonly List<Element> popups = new List<Element>();
+        readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        string lastTop;
+        VisualElement focused;
+
+        internal Screen(Phone phone)
+        {
+            this.phone = phone;
+        }
+
+        /// <summary>The element on top: the last popup opened, else the page shown.</summary>
+        public Element Top => popups.LastOrDefault() ?? Pages().LastOrDefault();
+
+        /// <summary>True while a toolkit popup waits to be dismissed.</summary>
+        internal bool HasPopup => NavigationExtensions.OpenPopups.Count > 0;
+
+        /// <summary>The pages on screen, from the main page to the one in front (a modal page hides the rest).</summary>
+        static List<Page> Pages()
+        {
+            var pages = new List<Page>();
+            var main = Application.Current?.MainPage;
+            if (main == null)
+            {
+                return pages;
+            }
+            for (var page = main.Navigation.ModalStack.LastOrDefault() ?? main; page != null; page = Inner(page))
+            {
+                pages.Add(page);
+            }
+            return pages;
+        }
+
+        static Page Inner(Page page)
+        {
+            switch (page)
+            {
+                case Shell shell:
+                    // The shell's renderer makes the page of the content shown, once.
+                    (shell.CurrentItem?.CurrentItem?.CurrentItem as IShellContentController)?.GetOrCreateContent();
+                    return shell.CurrentPage;
+                case NavigationPage navigation:
+                    return navigation.CurrentPage;
+                case FlyoutPage flyout:
+                    return flyout.IsPresented ? flyout.Flyout : flyout.Detail;
+                case MultiPage<Page> tabs:
+                    return tabs.CurrentPage;
+                default:
+                    return null;
+            }
+        }
+
+        /// <summary>After each turn of the main thread: pages that came on screen appear, those that left
+        /// disappear, popups are stacked in the order they opened, and a new top is told.</summary>
+        internal void Update()
+        {
+            var open = PopupNavigation.Instance.PopupStack.Cast<Element>().Concat(NavigationExtensions.OpenPopups).ToList();
+            popups.RemoveAll(popup => !open.Contains(popup));
+            popups.AddRange(open.Where(popup => !popups.Contains(popup)));
+
+            var pages = Pages();
+            foreach (var page in shown.Where(page => !pages.Contains(page)).Reverse().ToList())
+            {
+                shown.Remove(page);
+                page.SendDisappearing();
+            }
+            foreach (var page in pages.Concat(popups.OfType<Page>()))
+            {
+                // As a renderer does: a page on screen can show its alerts.
+                page.IsPlatformEnabled = true;
+            }
+            foreach (var page in pages)
+            {
+                if (!shown.Contains(page))
+                {
+                    shown.Add(page);
+                }
+                page.SendAppearing();
+            }
+
+            var top = Top == null ? null : Describe(Top);
+            if (top != lastTop)
+            {
+                lastTop = top;
+                if (top != null)
+                {
+                    Snapshot();
+                    phone.Print("[screen] " + top);
+                }
+            }
+        }
+
+        internal static string Describe(Element element)
+        {
+            var title = (element as Page)?.Title;
+            var kind = element is PopupPage || element is ToolkitPopup ? "popup " : "";
+            return kind + element.GetType().Name + (string.IsNullOrEmpty(title) ? "" : $" \"{title}\"");
+        }
+
+        /// <summary>Prints what is on the screen: the dialogs waiting, then the top and its visible elements.</summary>
+        public void Show()
+        {
+            foreach (var item in ((IEnumerable<Waiting>)phone.Waiting).Reverse())
+            {
+                phone.Print(item.Describe());
+            }
+            var top = Top;
+            if (top == null)
+            {
+                phone.Print("(nothing on the screen)");
+                return;
+            }
+            phone.Print(Describe(top));
+            foreach (var entry in Snapshot())
+            {
+                if (entry.Line != null)
+                {
+                    phone.Print(new string(' ', 2 * entry.Depth + 2) + entry.Line);
+                }
+            }
+        }
+
+        public void Tap(List<string> target)
+        {
+            var entries = Snapshot();
+            var entry = Find(entries, target, e => IsTappable(e.Element) || e.ItemStart);
+            if (entry == null)
+            {
+                throw new ArgumentException($"nothing to tap called '{string.Join(" ", target)}' (see 'show')");
+            }
+            var element = entry.Element;
+            if (!(element is InputView || element is SearchBar))
+            {
+                Unfocus(null);
+            }
+            switch (element)
+            {
+                case Button button when button.IsEnabled:
+                    ((IButtonController)button).SendClicked();
+                    return;
+                case ImageButton imageButton when imageButton.IsEnabled:
+                    imageButton.SendClicked();
+                    return;
+                case CheckBox checkBox when checkBox.IsEnabled:
+                    checkBox.IsChecked = !checkBox.IsChecked;
+                    return;
+                case Switch toggle when toggle.IsEnabled:
+                    toggle.IsToggled = !toggle.IsToggled;
+                    return;
+                case RadioButton radio when radio.IsEnabled:
+                    radio.IsChecked = true;
+                    return;
+                case MenuItem menuItem:
+                    ((IMenuItemController)menuItem).Activate();
+                    return;
+                case BaseShellItem shellItem:
+                    ((IShellController)Shell.Current).OnFlyoutItemSelected(shellItem);
+                    return;
+                case InputView _:
+                    Focus((VisualElement)element);
+                    return;
+            }
+            if (element is VisualElement visual && !visual.IsEnabled)
+            {
+                phone.Print($"[screen] {entry.Line} is disabled");
+                return;
+            }
+            if (entry.Span != null && entry.Span.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer spanTap)
+            {
+                spanTap.SendTapped((View)element);
+                return;
+            }
+            for (var e = element; e != null && !(e is Page); e = e.Parent)
+            {
+                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+                {
+                    if (view.IsEnabled)
+                    {
+                        tap.SendTapped(view);
+                    }
+                    return;
+                }
+                if (e == entry.ItemRoot)
+                {
+                    break;
+                }
+            }
+            if (entry.ItemNumber > 0)
+            {
+                TapItem(entry);
+                return;
+            }
+            phone.Print($"[screen] nothing happens when {entry.Line} is tapped");
+        }
+
+        static void TapItem(Spot entry)
+        {
+            switch (entry.List)
+            {
+                case ListView listView:
+                    ((IListViewController)listView).NotifyRowTapped(entry.ItemIndex, entry.Cell);
+                    break;
+                case SelectableItemsView selectable when selectable.SelectionMode != SelectionMode.None:
+                    if (selectable.SelectionMode == SelectionMode.Multiple)
+                    {
+                        if (!selectable.SelectedItems.Remove(entry.Item))
+                        {
+                            selectable.SelectedItems.Add(entry.Item);
+                        }
+                    }
+                    else
+                    {
+                        selectable.SelectedItem = entry.Item;
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>Types the text into an entry, editor or search bar (which takes the focus); a text that ends
+        /// in "\n" then presses the keyboard's enter key.</summary>
+        public void Type(List<string> target, string text)
+        {
+            var entry = Find(Snapshot(), target, e => e.Element is InputView || e.Element is SearchBar);
+            if (!(entry?.Element is InputView || entry?.Element is SearchBar))
+            {
+                throw new ArgumentException($"no field to type in called '{string.Join(" ", target)}' (see 'show')");
+            }
+            var element = (VisualElement)entry.Element;
+            if (!element.IsEnabled || (element as InputView)?.IsReadOnly == true)
+            {
+                phone.Print($"[screen] {entry.Line} does not take typing");
+                return;
+            }
+            var enter = text.EndsWith("\\n");
+            if (enter)
+            {
+                text = text.Substring(0, text.Length - 2);
+            }
+            Focus(element);
+            switch (element)
+            {
+                case Xamarin.Forms.Entry field:
+                    field.Text = field.MaxLength >= 0 && text.Length > field.MaxLength ? text.Substring(0, field.MaxLength) : text;
+                    if (enter)
+                    {
+                        ((IEntryController)field).SendCompleted();
+                    }
+                    break;
+                case Editor editor:
+                    editor.Text = enter ? text + "\n" : text;
+                    break;
+                case SearchBar searchBar:
+                    searchBar.Text = text;
+                    if (enter)
+                    {
+                        ((ISearchBarController)searchBar).OnSearchButtonPressed();
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>Sets a picker (by an item's text), a date or time picker, a switch, a check box, a radio button or
+        /// a stepper.</summary>
+        public void Pick(List<string> target, string value)
+        {
+            var entry = Find(Snapshot(), target, e => e.Element is Picker || e.Element is DatePicker || e.Element is TimePicker || e.Element is Switch || e.Element is CheckBox || e.Element is RadioButton || e.Element is Stepper);
+            if (!(entry?.Element is VisualElement element) || !element.IsEnabled)
+            {
+                throw new ArgumentException($"nothing to pick called '{string.Join(" ", target)}' (see 'show')");
+            }
+            Unfocus(null);
+            switch (element)
+            {
+                case Picker picker:
+                    var options = Options(picker);
+                    var index = options.FindIndex(option => string.Equals(option, value, StringComparison.OrdinalIgnoreCase));
+                    if (index < 0)
+                    {
+                        throw new ArgumentException($"'{value}' is not one of {string.Join(" | ", options)}");
+                    }
+                    picker.SelectedIndex = index;
+                    break;
+                case DatePicker datePicker:
+                    datePicker.Date = DateTime.Parse(value, CultureInfo.CurrentCulture).Date;
+                    break;
+                case TimePicker timePicker:
+                    timePicker.Time = TimeSpan.Parse(value, CultureInfo.InvariantCulture);
+                    break;
+                case Switch toggle:
+                    toggle.IsToggled = On(value);
+                    break;
+                case CheckBox checkBox:
+                    checkBox.IsChecked = On(value);
+                    break;
+                case RadioButton radio:
+                    radio.IsChecked = On(value);
+                    break;
+                case Stepper stepper:
+                    stepper.Value = double.Parse(value, CultureInfo.InvariantCulture);
+                    break;
+                default:
+                    throw new ArgumentException($"{entry.Line} is not picked");
+            }
+        }
+
+        static bool On(string value) => new[] { "on", "true", "yes", "checked", "1" }.Contains(value.Trim().ToLowerInvariant());
+
+        /// <summary>The back key on a popup: a toolkit popup is dismissed as by a tap outside it, a Rg popup closes
+        /// unless it takes the key itself. False when no popup is open.</summary>
+        internal bool Back()
+        {
+            switch (popups.LastOrDefault())
+            {
+                case ToolkitPopup popup:
+                    popup.LightDismiss();
+                    return true;
+                case PopupPage page:
+                    if (!page.SendBackButtonPressed())
+                    {
+                        PopupNavigation.Instance.RemovePageAsync(page);
+                    }
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        void Focus(VisualElement element)
+        {
+            if (focused == element)
+            {
+                return;
+            }
+            Unfocus(element);
+            focused = element;
+            ((IVisualElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+        }
+
+        void Unfocus(VisualElement next)
+        {
+            if (focused != null && focused != next)
+            {
+                var element = focused;
+                focused = null;
+                ((IVisualElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            }
+        }
+
+        static bool IsTappable(Element element) => element is Button || element is ImageButton || element is CheckBox || element is Switch || element is RadioButton || element is MenuItem || element is BaseShellItem
+            || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+        /// <summary>The entry that the words name: "#n" alone is list item n; "#n name" looks inside item n only.
+        /// A name matches an x:Name (StyleId) or AutomationId first, then a text, title or placeholder; among
+        /// several, the first that suits the action wins.</summary>
+        static Spot Find(List<Spot> entries, List<string> words, Func<Spot, bool> suits)
+        {
+            if (words.Count == 0)
+            {
+                return null;
+            }
+            IEnumerable<Spot> scope = entries;
+            var name = string.Join(" ", words);
+            if (words[0].StartsWith("#") && int.TryParse(words[0].Substring(1), out var number))
+            {
+                scope = entries.Where(e => e.ItemNumber == number);
+                if (words.Count == 1)
+                {
+                    return scope.FirstOrDefault(e => e.ItemStart);
+                }
+                name = string.Join(" ", words.Skip(1));
+            }
+            bool Same(string text) => text != null && string.Equals(text.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
+            var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId)).ToList();
+            var matches = named.Count > 0 ? named : scope.Where(e => e.Texts.Any(Same)).ToList();
+            return matches.FirstOrDefault(suits) ?? matches.FirstOrDefault();
+        }
+
+        /// <summary>The visible elements of the top, in order, each with its line of text.</summary>
+        List<Spot> Snapshot()
+        {
+            var entries = new List<Spot>();
+            var top = Top;
+            if (top == null)
+            {
+                return entries;
+            }
+            var items = 0;
+            if (top is Page page)
+            {
+                if (Shell.Current is Shell shell && top == shell.CurrentPage)
+                {
+                    var grouping = ((IShellController)shell).GenerateFlyoutGrouping();
+                    if (FlyoutBehaviorOf(page) == FlyoutBehavior.Flyout)
+                    {
+                        foreach (var flyoutItem in grouping.SelectMany(group => group).OfType<BaseShellItem>())
+                        {
+                            entries.Add(new Spot(flyoutItem, 0, $"Flyout \"{flyoutItem.Title}\"", flyoutItem.Title));
+                        }
+                    }
+                }
+                var titleView = Shell.GetTitleView(page) ?? NavigationPage.GetTitleView(page);
+                if (titleView != null)
+                {
+                    Walk(titleView, entries, 0, ref items, null);
+                }
+                foreach (var toolbarItem in page.ToolbarItems)
+                {
+                    entries.Add(new Spot(toolbarItem, 0, $"ToolbarItem \"{toolbarItem.Text}\"", toolbarItem.Text));
+                }
+            }
+            Walk(top, entries, 0, ref items, null);
+            return entries;
+        }
+
+        /// <summary>The flyout behaviour the page gets: its own, else its section's, item's or the shell's.</summary>
+        static FlyoutBehavior FlyoutBehaviorOf(Page page)
+        {
+            for (Element element = page; element != null; element = element.Parent)
+            {
+                if (element.IsSet(Shell.FlyoutBehaviorProperty) || element is Shell)
+                {
+                    return (FlyoutBehavior)element.GetValue(Shell.FlyoutBehaviorProperty);
+                }
+            }
+            return FlyoutBehavior.Disabled;
+        }
+
+        void Walk(Element element, List<Spot> entries, int depth, ref int items, Spot item)
+        {
+            if (element is VisualElement visual)
+            {
+                if (!visual.IsVisible)
+                {
+                    return;
+                }
+                if (Xamarin.Forms.Platform.Android.Platform.GetRenderer(visual) == null && phone.Activity != null)
+                {
+                    var renderer = Xamarin.Forms.Platform.Android.Platform.CreateRendererWithContext(visual, phone.Activity);
+                    if (renderer != null)
+                    {
+                        Xamarin.Forms.Platform.Android.Platform.SetRenderer(visual, renderer);
+                    }
+                }
+            }
+            var entry = Describe(element, item);
+            if (entry != null)
+            {
+                entry.Depth = depth;
+                entries.Add(entry);
+            }
+            var inner = depth + (entry?.Line != null ? 1 : 0);
+            switch (element)
+            {
+                case ListView listView:
+                    WalkList(listView, entries, inner, ref items);
+                    return;
+                case ItemsView itemsView:
+                    WalkItems(itemsView, entries, inner, ref items);
+                    return;
+                case Layout layout when IsItemsLayout(layout):
+                    foreach (var child in layout.Children)
+                    {
+                        WalkItem((View)child, child.BindingContext, layout, -1, null, entries, inner, ref items);
+                    }
+                    return;
+                case Label label when label.FormattedText != null:
+                    foreach (var span in label.FormattedText.Spans.Where(s => s.GestureRecognizers.Count > 0))
+                    {
+                        entries.Add(new Spot(label, depth + 1, $"Span \"{span.Text}\" (tap)", span.Text, item) { Span = span });
+                    }
+                    return;
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+            {
+                Walk(child, entries, inner, ref items, item);
+            }
+        }
+
+        static bool IsItemsLayout(Layout layout) => BindableLayout.GetItemsSource(layout) != null || layout.GetType().GetProperty("ItemsSource")?.GetValue(layout) is IEnumerable;
+
+        void WalkList(ListView listView, List<Spot> entries, int depth, ref int items)
+        {
+            if (listView.HeaderElement is Element header)
+            {
+                Walk(header, entries, depth, ref items, null);
+            }
+            ITemplatedItemsList<Cell> templated = listView.TemplatedItems;
+            var groups = listView.IsGroupingEnabled ? Enumerable.Range(0, templated.Count).Select(g => templated.GetGroup(g)).ToList() : new List<ITemplatedItemsList<Cell>> { templated };
+            foreach (var group in groups)
+            {
+                if (listView.IsGroupingEnabled)
+                {
+                    WalkCell(group.HeaderContent, entries, depth, ref items, null);
+                }
+                for (var i = 0; i < group.Count; i++)
+                {
+                    WalkItem(null, group[i].BindingContext, listView, i, group[i], entries, depth, ref items);
+                }
+            }
+            if (listView.FooterElement is Element footer)
+            {
+                Walk(footer, entries, depth, ref items, null);
+            }
+        }
+
+        void WalkCell(Cell cell, List<Spot> entries, int depth, ref int items, Spot item)
+        {
+            switch (cell)
+            {
+                case ViewCell viewCell when viewCell.View != null:
+                    Walk(viewCell.View, entries, depth, ref items, item);
+                    break;
+                case TextCell textCell:
+                    entries.Add(new Spot(textCell, depth, $"\"{textCell.Text}\"" + (string.IsNullOrEmpty(textCell.Detail) ? "" : $" \"{textCell.Detail}\""), textCell.Text, item));
+                    break;
+            }
+        }
+
+        void WalkItems(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
+        {
+            var source = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+            if (source.Count == 0)
+            {
+                switch (itemsView.EmptyView)
+                {
+                    case View view:
+                        Walk(view, entries, depth, ref items, null);
+                        break;
+                    case string text:
+                        entries.Add(new Spot(itemsView, depth, $"(empty) \"{text}\"", text));
+                        break;
+                }
+                return;
+            }
+            var views = itemViews.GetOrCreateValue(itemsView);
+            for (var i = 0; i < source.Count; i++)
+            {
+                var item = source[i];
+                if (item == null)
+                {
+                    continue;
+                }
+                if (!views.TryGetValue(item, out var view))
+                {
+                    var template = itemsView.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, itemsView) : itemsView.ItemTemplate;
+                    var content = template?.CreateContent();
+                    view = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item.ToString() };
+                    view.BindingContext = item;
+                    view.Parent = itemsView;
+                    views[item] = view;
+                }
+                WalkItem(view, item, itemsView, i, null, entries, depth, ref items);
+            }
+        }
+
+        void WalkItem(View view, object item, Element list, int index, Cell cell, List<Spot> entries, int depth, ref int items)
+        {
+            var number = ++items;
+            var start = new Spot(cell ?? (Element)view, depth, $"#{number}", null) { ItemNumber = number, ItemStart = true, List = list, Item = item, ItemIndex = index, Cell = cell, ItemRoot = view ?? (cell as ViewCell)?.View };
+            entries.Add(start);
+            if (cell != null)
+            {
+                WalkCell(cell, entries, depth + 1, ref items, start);
+            }
+            else
+            {
+                Walk(view, entries, depth + 1, ref items, start);
+            }
+        }
+
+        /// <summary>The entry of one element, or null for a plain container; its line is null when there is no
+        /// text to show.</summary>
+        static Spot Describe(Element element, Spot item)
+        {
+            var name = element.StyleId ?? element.AutomationId;
+            var named = string.IsNullOrEmpty(name) ? "" : " " + name;
+            var tap = element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? " (tap)" : "";
+            var disabled = element is VisualElement visual && !visual.IsEnabled ? " (disabled)" : "";
+            string line;
+            var texts = new List<string>();
+            switch (element)
+            {
+                case Button button:
+                    line = $"Button{named} \"{button.Text}\"";
+                    texts.Add(button.Text);
+                    break;
+                case ImageButton imageButton:
+                    line = $"ImageButton{named} ({Source(imageButton.Source)})";
+                    texts.Add(Source(imageButton.Source));
+                    break;
+                case Label label:
+                    var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+                    if (string.IsNullOrEmpty(text) && named.Length == 0)
+                    {
+                        return null;
+                    }
+                    line = $"Label{named} \"{text}\"";
+                    texts.Add(text);
+                    break;
+                case Xamarin.Forms.Entry field:
+                    line = $"Entry{named} = \"{(field.IsPassword ? new string('*', field.Text?.Length ?? 0) : field.Text)}\" [{field.Placeholder}]" + (field.IsReadOnly ? " (read-only)" : "");
+                    texts.Add(field.Placeholder);
+                    break;
+                case Editor editor:
+                    line = $"Editor{named} = \"{editor.Text}\" [{editor.Placeholder}]" + (editor.IsReadOnly ? " (read-only)" : "");
+                    texts.Add(editor.Placeholder);
+                    break;
+                case SearchBar searchBar:
+                    line = $"SearchBar{named} = \"{searchBar.Text}\" [{searchBar.Placeholder}]";
+                    texts.Add(searchBar.Placeholder);
+                    break;
+                case Picker picker:
+                    line = $"Picker{named} = \"{(picker.SelectedIndex >= 0 ? Options(picker).ElementAtOrDefault(picker.SelectedIndex) : "")}\" [{picker.Title}] of {string.Join(" | ", Options(picker))}";
+                    texts.Add(picker.Title);
+                    break;
+                case DatePicker datePicker:
+                    line = $"DatePicker{named} = {datePicker.Date.ToString(string.IsNullOrEmpty(datePicker.Format) ? "d" : datePicker.Format, CultureInfo.CurrentCulture)}";
+                    break;
+                case TimePicker timePicker:
+                    line = $"TimePicker{named} = {timePicker.Time}";
+                    break;
+                case Switch toggle:
+                    line = $"Switch{named} = {(toggle.IsToggled ? "on" : "off")}";
+                    break;
+                case CheckBox checkBox:
+                    line = $"CheckBox{named} = {(checkBox.IsChecked ? "checked" : "unchecked")}";
+                    break;
+                case RadioButton radio:
+                    line = $"RadioButton{named} \"{radio.Content}\" = {(radio.IsChecked ? "on" : "off")}";
+                    texts.Add(radio.Content?.ToString());
+                    break;
+                case Stepper stepper:
+                    line = $"Stepper{named} = {stepper.Value}";
+                    break;
+                case ProgressBar progressBar:
+                    line = $"ProgressBar{named} = {progressBar.Progress:P0}";
+                    break;
+                case ActivityIndicator indicator:
+                    if (!indicator.IsRunning)
+                    {
+                        return null;
+                    }
+                    line = $"ActivityIndicator{named} (running)";
+                    break;
+                case WebView webView:
+                    line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
+                    break;
+                case Image image:
+                    if (named.Length == 0 && tap.Length == 0)
+                    {
+                        return null;
+                    }
+                    line = $"Image{named} ({Source(image.Source)})";
+                    texts.Add(Source(image.Source));
+                    break;
+                case View other when tap.Length > 0 || named.Length > 0 && !(other is Layout) && !(other is ContentView):
+                    line = other.GetType().Name + named;
+                    break;
+                default:
+                    return named.Length > 0 ? new Spot(element, 0, null, null, item) : null;
+            }
+            return new Spot(element, 0, line + tap + disabled, null, item, texts);
+        }
+
+        static List<string> Options(Picker picker)
+        {
+            if (picker.ItemsSource == null)
+            {
+                return picker.Items.ToList();
+            }
+            return picker.ItemsSource.Cast<object>().Select(option =>
+            {
+                if (picker.ItemDisplayBinding is Binding binding && option != null)
+                {
+                    var probe = new Label { BindingContext = option };
+                    probe.SetBinding(Label.TextProperty, new Binding(binding.Path, converter: binding.Converter, converterParameter: binding.ConverterParameter, stringFormat: binding.StringFormat));
+                    return probe.Text;
+                }
+                return option?.ToString();
+            }).ToList();
+        }
+
+        static string Source(ImageSource source)
+        {
+            switch (source)
+            {
+                case FileImageSource file:
+                    return file.File;
+                case UriImageSource uri:
+                    return uri.Uri?.ToString();
+                case FontImageSource font:
+                    return "icon " + font.Glyph;
+                case null:
+                    return "no image";
+                default:
+                    return source.GetType().Name;
+            }
+        }
+
+        /// <summary>One visible element and its line on the screen; list items start with an entry of their
+        /// own ("#n").</summary>
+        sealed class Spot
+        {
+            public Spot(Element element, int depth, string line, string text, Spot item = null, List<string> texts = null)
+            {
+                Element = element;
+                Depth = depth;
+                Line = line;
+                Texts = texts ?? new List<string>();
+                if (text != null)
+                {
+                    Texts.Add(text);
+                }
+                if (item != null)
+                {
+                    ItemNumber = item.ItemNumber;
+                    List = item.List;
+                    Item = item.Item;
+                    ItemIndex = item.ItemIndex;
+                    Cell = item.Cell;
+                    ItemRoot = item.ItemRoot;
+                }
+            }
+
+            public Element Element { get; }
+
+            public int Depth { get; set; }
+
+            public string Line { get; }
+
+            public List<string> Texts { get; }
+
+            public Span Span { get; set; }
+
+            public int ItemNumber { get; set; }
+
+            public bool ItemStart { get; set; }
+
+            public Element List { get; set; }
+
+            public object Item { get; set; }
+
+            public int ItemIndex { get; set; }
+
+            public Cell Cell { get; set; }
+
+            public Element ItemRoot { get; set; }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for Plugin.CurrentActivity: Init records the activity in front, which Activity then gives back.
+using Android.App;
+using Android.OS;
+
+namespace Plugin.CurrentActivity
+{
+    public interface ICurrentActivity
+    {
+        Activity Activity { get; set; }
+
+        void Init(Activity activity, Bundle bundle);
+    }
+
+    public static class CrossCurrentActivity
+    {
+        public static ICurrentActivity Current { get; } = new CurrentActivityImplementation();
+
+        class CurrentActivityImplementation : ICurrentActivity
+        {
+            public Activity Activity { get; set; }
+
+            public void Init(Activity activity, Bundle bundle) => Activity = activity;
+        }
+    }
+}
