@@ -70,6 +70,7 @@ namespace NortaTro.BOs
         private bool _CreatedDateVisiblity, _BusinessUnitVisiblity, _statusVisiblity, _OrderEnteredForVisiblity, _PAVisiblity, _ChkLnNumber;
         private string _category;
         private bool _isReqApr,iscategoryvisible;
+        private Color _SelectedColor;
 
 
         #endregion

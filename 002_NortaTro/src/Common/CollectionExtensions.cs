@@ -7,6 +7,7 @@ namespace NortaTro.Common
 
     public static class CollectionExtensions
     {
+#if !NET6_0_OR_GREATER
         public static IEnumerable<T> DistinctBy<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
             var uniqueKeys = new HashSet<TKey>();
@@ -16,5 +17,6 @@ namespace NortaTro.Common
                     yield return item;
             }
         }
+#endif
     }
 }

@@ -10,6 +10,7 @@ using NortaTro.BOs;
 using NortaTro.Tables;
 using Rg.Plugins.Popup.Extensions;
 using NortaTro.Converter;
+using NortaTro.Dependencies;
 #endregion
 
 namespace NortaTro.Common

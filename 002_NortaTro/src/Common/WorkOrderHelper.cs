@@ -236,7 +236,7 @@ namespace NortaTro.Common
                 }
                 if (!IsPickupSupplierSelected)
                 {
-                    HomePageViewModel objhomepageviewmodel = new HomePageViewModel(_isaddsupplier: true);
+                    HomePageViewModel objhomepageviewmodel = new HomePageViewModel(true);
                     await Shell.Current.Navigation.ShowPopupAsync(new PickupSupplierPopup(objhomepageviewmodel));
                     string Ispickupsupplierselected = Preferences.Get("IspickupSupplier", PreferenceState.NotSelected.ToString());
                     shipmentType = Convert.ToString(Ispickupsupplierselected);

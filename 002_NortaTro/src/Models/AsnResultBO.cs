@@ -17,5 +17,6 @@ namespace NortaTro.Models
         public String SHIP_DATE { get; set; }
         public String SHIP_QTY { get; set; }
         public String SHIP_STATUS { get; set; }
+        public String DeliveryCode { get; set; }
     }
 }

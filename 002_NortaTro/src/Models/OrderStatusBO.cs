@@ -582,6 +582,11 @@ namespace NortaTro.Models
             set { SetProperty(ref asnResultBO, value); }
         }
 
+        /// <summary>
+        /// The delivery the line belongs to; its shipment results match on it when it is set.
+        /// </summary>
+        public string DeliveryCode { get; set; }
+
         string _PO_LINE_NO;
         public string PO_LINE_NO
         {

@@ -283,7 +283,7 @@ namespace NortaTro.ViewModels
                             await progressBar.HideProgressBar();
                             // Local user records are wiped before the absolute route to the login
                             // screen is opened, so the new session starts with no stored user.
-                            App.Database.WipeUserRecords();
+                            App.Database.WipeUserRecords(true, true, false, true);
                             await Shell.Current.GoToAsync("///LoginScreen");
                         }
                         else

@@ -895,7 +895,7 @@ namespace NortaTro.ViewModels
                     }
                     InfoIconColor = "Gray";
                     var loginScreenViewModel = new LoginScreenViewModel();
-                    await loginScreenViewModel.RefreshAppData(user, isMainPage: true, clearCart: clearSC);
+                    await loginScreenViewModel.RefreshAppData(user, true, clearSC);
 
 
                 }

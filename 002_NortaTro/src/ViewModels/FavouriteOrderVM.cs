@@ -873,7 +873,7 @@ namespace NortaTro.ViewModels
                                     ItemDesc = item?.DESCR254,
                                     ItemID = item?.INV_ITEM_ID,
                                     MfgName = item?.ISA_MFG_FREEFORM,
-                                    QTY = item?.QTY_REQUESTED,
+                                    QTY = item.QTY_REQUESTED,
                                     UOM = item?.UNIT_OF_MEASURE,
                                     Business_unit_om = item?.BUSINESS_UNIT_OM,
                                     ISA_INTFC_LN = (int)item?.ISA_INTFC_LN,

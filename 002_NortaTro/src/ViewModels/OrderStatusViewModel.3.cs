@@ -95,7 +95,7 @@ namespace NortaTro.ViewModels
                 // Attach only the shipment results for this line; when the line has no delivery
                 // code, every result for the line is kept, otherwise only results with the same
                 // delivery code.
-                order.AsnResultBO = asnResultBOs?.Where(x => x.lineId == order.Line && (string.IsNullOrWhiteSpace(order.DeliveryCode)
+                order.AsnResultBO = asnResultBOs?.Where(x => x.LINE_NO == order.Line && (string.IsNullOrWhiteSpace(order.DeliveryCode)
                 || x.DeliveryCode == order.DeliveryCode)).ToList();
 
                 // In selection mode a tap toggles selection instead of opening details, so

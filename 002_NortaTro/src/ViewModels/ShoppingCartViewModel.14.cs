@@ -303,9 +303,8 @@ namespace NortaTro.ViewModels
                                 shoppingCartResponse.SurveyQues.ForEach(x =>
                                 QuesitonsList.Add(new FeedBackQuestionBO
                                 {
-                                    Question = x.Question,
-                                    QuestionType = x.QuesType,
-                                    Choices = x.Choices.Split('|').ToList(),
+                                    QuestionNo = Convert.ToInt32(x.QUESTIONNO),
+                                    Question = x.QUESTION,
                                 })
                                 );
                                 if (QuesitonsList != null && QuesitonsList.Count() > 0)

@@ -669,7 +669,7 @@ namespace NortaTro.ViewModels
                                 {
                                     CurrentOrderDetails.OrderTitle = FavPopup.PopupText;
                                 }
-                                PlaceOrder(obj);
+                                await ProccedToOrder(obj);
                             };
                             // Carts with form or punchout items skip the favorite-title popup and
                             // are placed directly.
@@ -679,7 +679,7 @@ namespace NortaTro.ViewModels
                             }
                             else
                             {
-                                PlaceOrder(obj);
+                                await ProccedToOrder(obj);
                             }
                             
                         }
@@ -688,7 +688,7 @@ namespace NortaTro.ViewModels
                     {
                         // Any value other than "true", including "false", places the order
                         // directly without the popup.
-                        PlaceOrder(obj);
+                        await ProccedToOrder(obj);
                     }
                 }
             }

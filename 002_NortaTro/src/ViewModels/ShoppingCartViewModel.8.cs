@@ -81,8 +81,7 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
-                // The logging task is discarded, not awaited.
-                _ = ExceptionHandling.writeExceptionData(ex.ToString());
+                ExceptionHandling.writeExceptionData(ex.ToString());
             }
         }
 
@@ -392,7 +391,7 @@ namespace NortaTro.ViewModels
             catch (FeatureNotSupportedException fnsEx)
             {
                 await progressBar.HideProgressBar();
-                _ = ExceptionHandling.writeExceptionData(fnsEx.ToString());
+                ExceptionHandling.writeExceptionData(fnsEx.ToString());
                 await Shell.Current.DisplayAlert(NortaTro.Resources.AppResources.Error, NortaTro.Resources.AppResources.FeatureNotSupported,
                     NortaTro.Resources.AppResources.Ok);
             }
@@ -401,7 +400,7 @@ namespace NortaTro.ViewModels
                 await progressBar.HideProgressBar();
                 DependencyService.Get<IMessage>().ShortAlert(NortaTro.Resources.AppResources.NearbyStoresError);
 
-                _ = ExceptionHandling.writeExceptionData(ex.ToString());
+                ExceptionHandling.writeExceptionData(ex.ToString());
             }
         }
         #endregion

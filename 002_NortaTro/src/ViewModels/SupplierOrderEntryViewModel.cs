@@ -191,7 +191,7 @@ namespace NortaTro.ViewModels
         {
             try
             {
-                bool hist = await WorkOrderHelper.showhistoryPopup(WORKORDER);
+                await WorkOrderHelper.showhistoryPopup(WORKORDER);
             }
             catch(Exception ex)
             {
@@ -560,7 +560,7 @@ namespace NortaTro.ViewModels
                         }
                     }
                     await BindData();
-                    bool hist = await WorkOrderHelper.showhistoryPopup(WORKORDER);
+                    await WorkOrderHelper.showhistoryPopup(WORKORDER);
                 }
                 else
                 {

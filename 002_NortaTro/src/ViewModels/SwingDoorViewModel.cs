@@ -320,7 +320,7 @@ namespace NortaTro.ViewModels
             try
             {
                 await progressBar.ShowProgressBar();
-                var results = await APIHelper.CallAPIAsync(GARDETRA.Jalvavia.API.constants.moduleNames.ShoppingCart, GARDETRA.Jalvavia.API.constants.methodNames.GetSwingFormDetails, result: null, apiType: Enums.APIType.GARDETRASecure, hasJsonContent: true);
+                var results = await APIHelper.CallAPIAsync(GARDETRA.Jalvavia.API.constants.moduleNames.ShoppingCart, GARDETRA.Jalvavia.API.constants.methodNames.GetSwingFormDetails, null, Enums.APIType.GARDETRASecure, true);
                 // The first pass turns the response into a token or string, and ToString yields
                 // the JSON table text. If the payload is a JSON string that itself holds JSON,
                 // this unwraps it; if it is already an array, this round-trips it unchanged.
