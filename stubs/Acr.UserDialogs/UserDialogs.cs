@@ -38,7 +38,7 @@ namespace Acr.UserDialogs
         IDisposable Toast(ToastConfig config);
     }
 
-    public class UserDialogs : IUserDialogs
+    public partial class UserDialogs : IUserDialogs
     {
         public static IUserDialogs Instance { get; } = new UserDialogs();
 

@@ -12,13 +12,13 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
-using Activity = Android.App.Activity;
 using Android.Content;
-using Application = Xamarin.Forms.Application;
 using Android.OS;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Activity = Android.App.Activity;
+using Application = Xamarin.Forms.Application;
 
 namespace AndroidHost
 {
@@ -87,10 +87,11 @@ namespace AndroidHost
         {
             Android.App.Application.Package = Package;
             DeviceStandIn.Opened += (kind, text) => Print($"[{kind}] {text}");
+            SystemScreen.Shown += (kind, text) => Print($"[{kind}] {text}");
             DeviceStandIn.Answer = (kind, prompt) =>
             {
                 var request = new DeviceRequest(kind, prompt);
-                Add(request);
+                waiting.Add(request);
                 return request.Task;
             };
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, arguments) => Add(new Alert(arguments)));

@@ -1,12 +1,11 @@
 // Stand-in for Android.App of Mono.Android: the Activity with its lifecycle, which Instrumentation drives as the
 // system does (the host, stubs/AndroidHost, is the system here), the manifest attributes, the application context,
-// notifications (shown on the device through DeviceStandIn of the Xamarin.Essentials stand-in) and the manifest's
+// notifications and toasts (shown on the host's screen through SystemScreen) and the manifest's
 // permission names.
 using System;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using Xamarin.Essentials;
 
 namespace Android.App
 {
@@ -191,7 +190,7 @@ namespace Android.App
         {
         }
 
-        public void Notify(int id, Notification notification) => DeviceStandIn.Open("notification", notification.Title + ": " + notification.Text);
+        public void Notify(int id, Notification notification) => SystemScreen.Show("notification", notification.Title + ": " + notification.Text);
     }
 }
 
@@ -243,7 +242,7 @@ namespace Android.Widget
 
         public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
 
-        public void Show() => DeviceStandIn.Open("toast", text);
+        public void Show() => Android.App.SystemScreen.Show("toast", text);
     }
 
     public class TextView : Android.Views.View

@@ -1,14 +1,13 @@
 // Stand-in for Android.Content, Android.Content.PM, Android.Content.Res and Android.Net of Mono.Android: Context,
 // Intent, ContentResolver (files by their file:// or content:// address), Resources with their Configuration and
 // display metrics, and the manifest enums. What a context starts goes to the device: a web address to its browser,
-// anything else is shown as a started activity (both through DeviceStandIn of the Xamarin.Essentials stand-in).
+// anything else is shown as a started activity (both on the host's screen, through SystemScreen).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
 using Android.Content.Res;
-using Xamarin.Essentials;
 
 namespace Android.Content
 {
@@ -56,11 +55,11 @@ namespace Android.Content
         {
             if (intent.Action == Intent.ActionView && (intent.Data?.Scheme == "http" || intent.Data?.Scheme == "https"))
             {
-                DeviceStandIn.Open("browser", intent.DataString);
+                Android.App.SystemScreen.Show("browser", intent.DataString);
             }
             else
             {
-                DeviceStandIn.Open("activity", intent.ToString());
+                Android.App.SystemScreen.Show("activity", intent.ToString());
             }
         }
     }

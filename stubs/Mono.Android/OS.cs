@@ -212,3 +212,15 @@ namespace Android.OS
         }
     }
 }
+
+namespace Android.App
+{
+    /// <summary>What the system shows over the app (toasts, notifications, the browser, other apps' screens): the
+    /// host's screen prints it. Not a member of the real library.</summary>
+    static class SystemScreen
+    {
+        internal static event Action<string, string> Shown;
+
+        internal static void Show(string kind, string text) => Shown?.Invoke(kind, text);
+    }
+}

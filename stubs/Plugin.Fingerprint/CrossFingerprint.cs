@@ -19,7 +19,7 @@ namespace Plugin.Fingerprint.Abstractions
 
 namespace Plugin.Fingerprint
 {
-    public static class CrossFingerprint
+    public static partial class CrossFingerprint
     {
         public static IFingerprint Current { get; } = new NoSensor();
 
