@@ -47,6 +47,19 @@ namespace NortaTro
 
         public static bool IsFingurePrintPopupScheduled { get; set; }
 
+        /// <summary>
+        /// The code of the language the user chose for the app's texts.
+        /// </summary>
+        public static string LanguageCode { get; set; } = "en-GB";
+
+        /// <summary>
+        /// Page-origin flags of the profile page's back button: a scanner page is on top, or the
+        /// page was opened from favourites or from home.
+        /// </summary>
+        public static bool ScannerPageUI { get; set; }
+        public static bool IsFavNav { get; set; }
+        public static bool IsHomeNav { get; set; }
+
         public App()
         {
             InitializeComponent();

@@ -57,4 +57,13 @@ namespace NortaTro.Enums
         FavoriteItemScreen = 2,
         FavoriteOrderScreen = 3
     }
+
+    /// <summary>
+    /// State of a PDFToHtml run. Completed is 1, so a generator that has not finished is not
+    /// Completed.
+    /// </summary>
+    public enum PDFEnum
+    {
+        Completed = 1
+    }
 }

@@ -1380,7 +1380,7 @@ namespace NortaTro.ViewModels
                 if (!string.IsNullOrWhiteSpace(AllFilePaths))
                 {
                     await progressBar.ShowProgressBar();
-                    uploadedfilepath = await AppShellViewModel.SaveAttachment(AllFilePaths);
+                    uploadedfilepath = await AppShellViewModel.SaveAttachment(AllFilePaths, "");
                     // AllFilePaths is cleared right after upload. The ItemImagePath fields below
                     // therefore always receive an empty string, and the uploaded path goes into
                     // FilePath instead.
