@@ -16,6 +16,7 @@ using Android.Content;
 using Android.OS;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using SignIn;
 using Xamarin.Forms.Internals;
 using Activity = Android.App.Activity;
 using Application = Xamarin.Forms.Application;
@@ -38,6 +39,7 @@ namespace AndroidHost
         MainThreadContext context;
         Activity activity;
         int requestsInFlight;
+        Browser browser;
 
         public Phone(TextWriter output)
         {
@@ -86,8 +88,8 @@ namespace AndroidHost
         void Launch(Type activityType)
         {
             Android.App.Application.Package = Package;
-            DeviceStandIn.Opened += (kind, text) => Print($"[{kind}] {text}");
-            SystemScreen.Shown += (kind, text) => Print($"[{kind}] {text}");
+            DeviceStandIn.Opened += Shown;
+            SystemScreen.Shown += Shown;
             DeviceStandIn.Answer = (kind, prompt) =>
             {
                 var request = new DeviceRequest(kind, prompt);
@@ -106,6 +108,69 @@ namespace AndroidHost
             instrumentation.CallActivityOnStart(activity);
             instrumentation.CallActivityOnResume(activity);
         }
+
+        /// <summary>Something the device shows: printed; the browser comes in front of the app.</summary>
+        void Shown(string kind, string text)
+        {
+            Print($"[{kind}] {text}");
+            if (kind == "browser" && Looper.MyLooper() == Looper.MainLooper && !Closed)
+            {
+                OpenBrowser(text);
+            }
+        }
+
+        /// <summary>The browser covers the app, which stops, until the user comes back (back) or a page of the
+        /// sign-in service sends the browser back to the app.</summary>
+        void OpenBrowser(string address)
+        {
+            if (browser == null)
+            {
+                new Handler(Looper.MainLooper).Post(() =>
+                {
+                    instrumentation.CallActivityOnPause(activity);
+                    instrumentation.CallActivityOnStop(activity);
+                });
+            }
+            else
+            {
+                waiting.Remove(browser);
+            }
+            browser = new Browser(this, address);
+            waiting.Add(browser);
+            var redirect = SignInService.Redirect(address);
+            if (redirect != null)
+            {
+                new Handler(Looper.MainLooper).Post(() => ReturnFromBrowser(redirect));
+            }
+        }
+
+        /// <summary>The browser closes; a redirect to an address the activity's intent filters take goes to it
+        /// as a new intent; then the activity starts and resumes again.</summary>
+        internal void ReturnFromBrowser(string redirect)
+        {
+            if (browser == null)
+            {
+                return;
+            }
+            waiting.Remove(browser);
+            browser = null;
+            if (redirect != null && Takes(new Uri(redirect)))
+            {
+                instrumentation.CallActivityOnNewIntent(activity, new Intent(Intent.ActionView, Android.Net.Uri.Parse(redirect)));
+            }
+            else if (redirect != null)
+            {
+                Print("[browser] no app opens " + redirect);
+            }
+            instrumentation.CallActivityOnStart(activity);
+            instrumentation.CallActivityOnResume(activity);
+        }
+
+        /// <summary>True when one of the activity's intent filters takes the address.</summary>
+        bool Takes(Uri address) => activity.GetType().GetCustomAttributes(typeof(IntentFilterAttribute), true).Cast<IntentFilterAttribute>()
+            .Any(filter => string.Equals(filter.DataScheme, address.Scheme, StringComparison.OrdinalIgnoreCase)
+                && (filter.DataHost == null || string.Equals(filter.DataHost, address.Host, StringComparison.OrdinalIgnoreCase))
+                && address.AbsolutePath.StartsWith(filter.DataPathPrefix ?? "", StringComparison.Ordinal));
 
         void Add(Waiting item)
         {
@@ -196,6 +261,15 @@ namespace AndroidHost
             if (top == null)
             {
                 Print("[screen] nothing is waiting for an answer");
+                return;
+            }
+            if (top is DeviceRequest request && request.Kind == "signin" && !Uri.IsWellFormedUriString(text, UriKind.Absolute) && browser != null && SignInService.IsSignInPage(browser.Address))
+            {
+                // An e-mail address given on the sign-in page: the page answers with the callback address.
+                text = SignInService.SignIn(browser.Address, text);
+                waiting.Remove(top);
+                top.Answer(text);
+                ReturnFromBrowser(null);
                 return;
             }
             if (top.Answer(text))
@@ -488,6 +562,35 @@ namespace AndroidHost
         }
 
         public override void Cancel() => arguments.SetResult(false);
+    }
+
+    /// <summary>The browser in front of the app, at an address; on a sign-in page of the single sign-on service the
+    /// answer is the e-mail address to sign in with.</summary>
+    sealed class Browser : Waiting
+    {
+        readonly Phone phone;
+
+        public Browser(Phone phone, string address)
+        {
+            this.phone = phone;
+            Address = address;
+        }
+
+        public string Address { get; }
+
+        public override string Describe() => $"[browser] {Address} " + (SignInService.IsSignInPage(Address) ? "(a sign-in page: answer with your e-mail address; back returns to the app)" : "(back returns to the app)");
+
+        public override bool Answer(string text)
+        {
+            if (!SignInService.IsSignInPage(Address))
+            {
+                return false;
+            }
+            phone.ReturnFromBrowser(SignInService.SignIn(Address, text));
+            return true;
+        }
+
+        public override void Cancel() => phone.ReturnFromBrowser(null);
     }
 
     sealed class ActionSheet : Waiting

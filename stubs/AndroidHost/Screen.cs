@@ -126,6 +126,11 @@ namespace AndroidHost
             foreach (var item in ((IEnumerable<Waiting>)phone.Waiting).Reverse())
             {
                 phone.Print(item.Describe());
+                if (item is Browser)
+                {
+                    // The browser covers the app.
+                    return;
+                }
             }
             var top = Top;
             if (top == null)

@@ -3,6 +3,7 @@
 // notifications and toasts (shown on the host's screen through SystemScreen) and the manifest's
 // permission names.
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
@@ -18,15 +19,53 @@ namespace Android.App
 
     public class Application : Context
     {
+        static readonly List<IActivityLifecycleCallbacks> callbacks = new List<IActivityLifecycleCallbacks>();
+
         /// <summary>The package the app is installed as; the host sets it.</summary>
         internal static string Package { get; set; } = "";
 
         public static Context Context { get; } = new Application();
+
+        public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
+        {
+            lock (callbacks)
+            {
+                callbacks.Add(callback);
+            }
+        }
+
+        public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
+        {
+            lock (callbacks)
+            {
+                callbacks.Remove(callback);
+            }
+        }
+
+        internal static void DispatchActivityResumed(Activity activity)
+        {
+            IActivityLifecycleCallbacks[] current;
+            lock (callbacks)
+            {
+                current = callbacks.ToArray();
+            }
+            foreach (var callback in current)
+            {
+                callback.OnActivityResumed(activity);
+            }
+        }
+
+        public interface IActivityLifecycleCallbacks
+        {
+            void OnActivityResumed(Activity activity);
+        }
     }
 
     public class Activity : Context
     {
         public Intent Intent { get; set; }
+
+        public Application Application => (Application)Application.Context;
 
         public Android.Views.Window Window { get; } = new Android.Views.Window();
 
@@ -77,7 +116,11 @@ namespace Android.App
 
         public virtual void CallActivityOnStart(Activity activity) => activity.OnStart();
 
-        public virtual void CallActivityOnResume(Activity activity) => activity.OnResume();
+        public virtual void CallActivityOnResume(Activity activity)
+        {
+            activity.OnResume();
+            Application.DispatchActivityResumed(activity);
+        }
 
         public virtual void CallActivityOnPause(Activity activity) => activity.OnPause();
 

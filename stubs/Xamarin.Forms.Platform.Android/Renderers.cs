@@ -9,13 +9,13 @@ namespace Xamarin.Forms.Platform.Android
 {
     public class FormsAppCompatActivity : global::Android.App.Activity
     {
-        Application application;
+        Xamarin.Forms.Application application;
         bool started;
 
-        protected void LoadApplication(Application application)
+        protected void LoadApplication(Xamarin.Forms.Application application)
         {
             this.application = application ?? throw new ArgumentNullException(nameof(application));
-            Application.SetCurrentApplication(application);
+            Xamarin.Forms.Application.SetCurrentApplication(application);
         }
 
         /// <summary>The first start starts the app; a start after a stop resumes it.</summary>
