@@ -36,6 +36,7 @@ namespace NortaTro.ViewModels
         private readonly PredictiveSearchBO predictiveSearchBO = new PredictiveSearchBO();
         private readonly string make = "", model = "", asset = "";
         private bool isLoading;
+        private Tuple<string, bool, ImageUploaddetailsBO> pendingLoad;
         private DataSet filterSet = new DataSet();
         private SRFilterModel filterModel;
 
@@ -178,13 +179,15 @@ namespace NortaTro.ViewModels
         }
 
         /// <summary>
-        /// Runs the search and fills SearchResultList and SearchList. A load that starts while
-        /// another one runs is dropped.
+        /// Runs the search and fills SearchResultList and SearchList. A load asked for while
+        /// another one runs follows it (only the last such request), so the page ends showing
+        /// the latest search.
         /// </summary>
         public async Task PageLoad(string searchvalue, bool IsImageSearch, ImageUploaddetailsBO ItemDetails = null)
         {
             if (isLoading)
             {
+                pendingLoad = Tuple.Create(searchvalue, IsImageSearch, ItemDetails);
                 return;
             }
             isLoading = true;
@@ -305,6 +308,12 @@ namespace NortaTro.ViewModels
             finally
             {
                 isLoading = false;
+            }
+            if (pendingLoad != null)
+            {
+                var next = pendingLoad;
+                pendingLoad = null;
+                await PageLoad(next.Item1, next.Item2, next.Item3);
             }
         }
 
