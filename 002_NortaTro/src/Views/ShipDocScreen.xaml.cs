@@ -3,6 +3,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using NortaTro.Common;
+using NortaTro.Enums;
 using NortaTro.Converter;
 using NortaTro.Resources;
 
