@@ -32,10 +32,30 @@ namespace Sharpnado.CollectionView.RenderedViews
         public CollectionViewLayout ListLayout { get; }
     }
 
+    // In XAML its content is the DataTemplate whose views it makes.
+    [ContentProperty(nameof(Template))]
     public class SizedDataTemplate : DataTemplate
     {
-        public SizedDataTemplate()
+        readonly TemplateBox box;
+
+        public SizedDataTemplate() : this(new TemplateBox())
         {
+        }
+
+        SizedDataTemplate(TemplateBox box) : base(() => box.Template?.CreateContent())
+        {
+            this.box = box;
+        }
+
+        public DataTemplate Template
+        {
+            get => box?.Template;
+            set => box.Template = value;
+        }
+
+        sealed class TemplateBox
+        {
+            public DataTemplate Template;
         }
 
         public SizedDataTemplate(Type type) : base(type)
