@@ -420,10 +420,9 @@ namespace AndroidHost
                     var grouping = ((IShellController)shell).GenerateFlyoutGrouping();
                     if (FlyoutBehaviorOf(page) == FlyoutBehavior.Flyout)
                     {
-                        foreach (var flyoutItem in grouping.SelectMany(group => group).OfType<BaseShellItem>())
-                        {
-                            entries.Add(new Spot(flyoutItem, 0, $"Flyout \"{flyoutItem.Title}\"", flyoutItem.Title));
-                        }
+                        var flyoutItems = grouping.SelectMany(group => group).OfType<BaseShellItem>().Where(item => !string.IsNullOrEmpty(item.Title)).ToList();
+                        entries.Add(new Spot(shell, 0, "Flyout: " + string.Join(" | ", flyoutItems.Select(item => item.Title)), null));
+                        entries.AddRange(flyoutItems.Select(item => new Spot(item, 0, null, item.Title)));
                     }
                 }
                 var titleView = Shell.GetTitleView(page) ?? NavigationPage.GetTitleView(page);

@@ -65,8 +65,6 @@ namespace Android.App
     {
         public Intent Intent { get; set; }
 
-        public Application Application => (Application)Application.Context;
-
         public Android.Views.Window Window { get; } = new Android.Views.Window();
 
         public bool IsFinishing { get; private set; }
@@ -356,5 +354,25 @@ namespace Android.OS
 
     public class Binder : Java.Lang.Object, IBinder
     {
+    }
+}
+
+namespace Android.Provider
+{
+    public static class Settings
+    {
+        public const string ActionApplicationDetailsSettings = "android.settings.APPLICATION_DETAILS_SETTINGS";
+    }
+}
+
+namespace Android
+{
+    /// <summary>The system's own resources.</summary>
+    public static class Resource
+    {
+        public static class Drawable
+        {
+            public const int IcDialogInfo = 17301659;
+        }
     }
 }

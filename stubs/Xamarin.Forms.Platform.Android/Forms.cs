@@ -150,13 +150,20 @@ namespace Xamarin.Forms
             protected override void EnableTimer()
             {
                 enabled = true;
-                handler.Post(() =>
+                handler.Post(Tick);
+            }
+
+            /// <summary>One frame: every running animation ends; one started meanwhile ends at the next.</summary>
+            void Tick()
+            {
+                if (enabled)
                 {
-                    if (enabled)
-                    {
-                        SendFinish();
-                    }
-                });
+                    SendFinish();
+                }
+                if (enabled)
+                {
+                    handler.Post(Tick);
+                }
             }
 
             protected override void DisableTimer() => enabled = false;

@@ -1,7 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using NortaTro.CustomRenderer;
+using NortaTro;
 using NortaTro.Droid;
+
+[assembly: ExportRenderer(typeof(BorderlessEntry), typeof(BorderlessEntryRenderer))]
 
 namespace NortaTro.Droid
 {

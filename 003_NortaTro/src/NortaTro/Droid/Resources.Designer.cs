@@ -2,7 +2,7 @@
 namespace NortaTro.Droid {
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
+    // GeneratedCode stands once, on the part in Resource.Designer.cs: the attribute may not repeat.
     public partial class Resource {
         static Resource() {
             global::Android.Runtime.ResourceIdManager.UpdateIdValues();
