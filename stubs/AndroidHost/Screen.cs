@@ -478,6 +478,12 @@ namespace AndroidHost
             var inner = depth + (entry?.Line != null ? 1 : 0);
             switch (element)
             {
+                case ToolkitPopup popup:
+                    if (popup.Content != null)
+                    {
+                        Walk(popup.Content, entries, inner, ref items, item);
+                    }
+                    return;
                 case ListView listView:
                     WalkList(listView, entries, inner, ref items);
                     return;
