@@ -722,7 +722,7 @@ namespace AndroidHost
                 case UriImageSource uri:
                     return uri.Uri?.ToString();
                 case FontImageSource font:
-                    return "icon " + font.Glyph;
+                    return "icon " + string.Join(" ", (font.Glyph ?? "").EnumerateRunes().Select(rune => $"U+{rune.Value:X4}"));
                 case null:
                     return "no image";
                 default:
