@@ -2,7 +2,6 @@ using System;
 using System.Net.Mail;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
-using AWXamarinEssentials;
 
 namespace NortaTro.PopupScreens
 {

@@ -19,7 +19,6 @@ namespace NortaTro.ViewModels
     using NortaTro.Resources;
     using Xamarin.Forms.Internals;
     using NortaTro.Models;
-    using AWXamarinEssentials;
 
     public partial class ShoppingCartViewModel : ShoppingCartModel
     {

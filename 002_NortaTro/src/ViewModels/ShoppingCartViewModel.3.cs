@@ -1,6 +1,5 @@
 #region Using clause
 using constants = GARDETRA.Jalvavia.API.constants;
-using AWXamarinEssentials;
 using Newtonsoft.Json;
 using GARDETRA.Jalvavia.API;
 using System;

@@ -1,4 +1,3 @@
-using AWXamarinEssentials;
 
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
