@@ -31,25 +31,36 @@ namespace NortaTro.Server
         };
 
         /// <summary>
-        /// POST token (password grant). Errors as LoginScreenViewModel branches on them: "1" unknown user, "3" wrong
-        /// password, "5" account locked, "4" password must be changed first, invalid_grant for single sign-on.
+        /// POST token (password grant; with no user name, single sign-on: the sign-in service's ID token in authToken).
+        /// Errors as LoginScreenViewModel branches on them: "1" unknown user, "3" wrong password, "5" account locked,
+        /// "4" password must be changed first, invalid_grant for an ID token that is not valid or of no user.
         /// </summary>
         public static IResult Token(Data data, string username, string password, string authToken)
         {
-            if (string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(authToken))
+            bool singleSignOn = string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(authToken);
+            User user;
+            if (singleSignOn)
             {
-                return Json.Refuse("invalid_grant", "Single sign-on is not available; sign in with your user ID and password.");
+                string email = SignIn.IdTokens.EmailOf(authToken, data.Config.ClientId);
+                user = email == null ? null : data.Users.FirstOrDefault(u => string.Equals(u.Email, email, StringComparison.OrdinalIgnoreCase));
+                if (user == null)
+                {
+                    return Json.Refuse("invalid_grant", "The single sign-on is not valid or belongs to no user; sign in with your user ID and password.");
+                }
             }
-            User user = data.FindUser(username);
-            if (user == null)
+            else
             {
-                return Json.Refuse("1", "The user ID is not known.");
+                user = data.FindUser(username);
+                if (user == null)
+                {
+                    return Json.Refuse("1", "The user ID is not known.");
+                }
             }
             if (user.Locked)
             {
                 return Json.Refuse("5", "The account is locked after too many wrong passwords. Use Forgot Password to reset it.");
             }
-            if (user.Password != password)
+            if (!singleSignOn && user.Password != password)
             {
                 user.FailedAttempts++;
                 if (data.Config.LockAfterFailures > 0 && user.FailedAttempts >= data.Config.LockAfterFailures)
@@ -60,7 +71,7 @@ namespace NortaTro.Server
                 return Json.Refuse("3", "The user ID or password is not correct.");
             }
             user.FailedAttempts = 0;
-            if (user.MustChangePassword)
+            if (!singleSignOn && user.MustChangePassword)
             {
                 return Json.Refuse("4", "The password must be changed before you sign in.");
             }
@@ -70,12 +81,18 @@ namespace NortaTro.Server
             Session session = new Session { UserID = user.UserID, Issued = issued, Expires = issued.AddSeconds(data.Config.TokenLifetimeSeconds) };
             data.Sessions[token] = session;
             Console.WriteLine($"token: {user.UserID} signed in");
+            Dictionary<string, object> userData = Json.DataSet(new[] { UserData(data, user) });
+            if (singleSignOn)
+            {
+                // The user's secret, which the app keeps in place of the password it did not get typed.
+                userData["SpecialExtra"] = new[] { new Dictionary<string, string> { ["Something"] = user.Password } };
+            }
             return Results.Json(new Dictionary<string, object>
             {
                 ["access_token"] = token,
                 ["token_type"] = "bearer",
                 ["expires_in"] = (long)data.Config.TokenLifetimeSeconds,
-                ["userData"] = Json.Serialize(Json.DataSet(new[] { UserData(data, user) })),
+                ["userData"] = Json.Serialize(userData),
                 [".issued"] = session.Issued,
                 [".expires"] = session.Expires
             }, Json.Options);
