@@ -1,8 +1,12 @@
 using System;
 using System.IO;
+using System.Runtime.ExceptionServices;
 using AndroidHost;
 using NortaTro.Droid;
+using NortaTro.PopupScreens;
+using NortaTro.ViewModels;
 using NortaTro.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace NortaTro.Tests
@@ -30,6 +34,70 @@ namespace NortaTro.Tests
             {
                 return Output.ToString();
             }
+        }
+
+        /// <summary>Runs one screen command and returns what the phone printed meanwhile.</summary>
+        public string Send(string line)
+        {
+            var start = Printed().Length;
+            Phone.Send(line);
+            return Printed().Substring(start);
+        }
+
+        /// <summary>Runs app code on the main thread, as the app's own handlers run; returns once the app is idle.</summary>
+        public void Run(Action action)
+        {
+            Exception error = null;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception ex)
+                {
+                    error = ex;
+                }
+            });
+            Phone.Send("");
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Throw(error);
+            }
+        }
+
+        public T Run<T>(Func<T> read)
+        {
+            var value = default(T);
+            Run(() => { value = read(); });
+            return value;
+        }
+
+        /// <summary>The page the shell shows, under any popup.</summary>
+        public Page Page => Run(() => Shell.Current?.CurrentPage);
+
+        /// <summary>Signs in on the sign-in page as a user does; closes the release notes shown at the first
+        /// sign-in. Returns what the phone printed.</summary>
+        public string SignIn(string user, string password)
+        {
+            var said = Send("tap \"Sign in with\"");
+            said += Send($"type \"Login ID\" {user}");
+            said += Send($"type pwdTxt {password}");
+            said += Send("tap \"LOG IN\"");
+            if (Phone.Screen.Top is ReleaseNotesPopup)
+            {
+                said += Send("tap \"icon U+E5CD\"");
+            }
+            return said;
+        }
+
+        /// <summary>Logs out as the flyout's Logout does, answering Yes.</summary>
+        public string SignOut()
+        {
+            var start = Printed().Length;
+            Run(() => ((AppShellViewModel)Shell.Current.BindingContext).LogoutTappedCommand.Execute(null));
+            Send("answer Yes");
+            return Printed().Substring(start);
         }
     }
 
