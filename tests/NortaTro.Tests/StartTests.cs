@@ -130,8 +130,15 @@ namespace NortaTro.Tests
         public void LinkWithATrackingNumberIsKeptForTheHomePage()
         {
             fixture.Phone.Send("intent https://ordering-portal.example/track?trackingnumber=AB12");
-
-            Assert.Equal("AB12", Xamarin.Forms.Application.Current.Properties["TrackingNumber"]);
+            try
+            {
+                Assert.Equal("AB12", Xamarin.Forms.Application.Current.Properties["TrackingNumber"]);
+            }
+            finally
+            {
+                // Not kept for the next sign-in of the other tests, which would check that work order.
+                fixture.Run(() => Application.Current.Properties.Remove("TrackingNumber"));
+            }
         }
     }
 }
