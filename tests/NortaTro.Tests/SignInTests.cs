@@ -58,6 +58,16 @@ namespace NortaTro.Tests
         }
 
         [Fact]
+        public void MissingPasswordIsAskedForBeforeAnyCall()
+        {
+            var said = fixture.SignIn("JSMITH", "\" \"");
+            fixture.Send("answer OK");
+
+            Assert.Contains($"[alert] {AppResources.LoginFailed}!: {AppResources.invalidId_Password}", said);
+            Assert.IsType<LoginScreen>(fixture.Page);
+        }
+
+        [Fact]
         public void UserOfAnotherBusinessUnitIsRefused()
         {
             var said = fixture.SignIn("KLEE", "Other#2024bu");

@@ -80,6 +80,11 @@ namespace NortaTro.Tests
         /// sign-in. Returns what the phone printed.</summary>
         public string SignIn(string user, string password)
         {
+            if (Run(() => App.Database?.GetCurrentUserDetails()) != null)
+            {
+                // A session that a failed test left open.
+                SignOut();
+            }
             var said = Send("tap \"Sign in with\"");
             said += Send($"type \"Login ID\" {user}");
             said += Send($"type pwdTxt {password}");
