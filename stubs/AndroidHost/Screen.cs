@@ -423,6 +423,11 @@ namespace AndroidHost
                         var flyoutItems = grouping.SelectMany(group => group).OfType<BaseShellItem>().Where(item => !string.IsNullOrEmpty(item.Title)).ToList();
                         entries.Add(new Spot(shell, 0, "Flyout: " + string.Join(" | ", flyoutItems.Select(item => item.Title)), null));
                         entries.AddRange(flyoutItems.Select(item => new Spot(item, 0, null, item.Title)));
+                        // The flyout's footer shows with its items.
+                        if (((IShellController)shell).FlyoutFooter is View footer)
+                        {
+                            Walk(footer, entries, 1, ref items, null);
+                        }
                     }
                 }
                 var titleView = Shell.GetTitleView(page) ?? NavigationPage.GetTitleView(page);

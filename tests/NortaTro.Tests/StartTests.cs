@@ -4,7 +4,6 @@ using System.Runtime.ExceptionServices;
 using AndroidHost;
 using NortaTro.Droid;
 using NortaTro.PopupScreens;
-using NortaTro.ViewModels;
 using NortaTro.Views;
 using Xamarin.Forms;
 using Xunit;
@@ -96,13 +95,10 @@ namespace NortaTro.Tests
             return said;
         }
 
-        /// <summary>Logs out as the flyout's Logout does, answering Yes.</summary>
+        /// <summary>Logs out with the flyout footer's Logout, answering Yes.</summary>
         public string SignOut()
         {
-            var start = Printed().Length;
-            Run(() => ((AppShellViewModel)Shell.Current.BindingContext).LogoutTappedCommand.Execute(null));
-            Send("answer Yes");
-            return Printed().Substring(start);
+            return Send("tap Logout") + Send("answer Yes");
         }
     }
 
