@@ -8,61 +8,6 @@ namespace NortaTro
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AppShell : Xamarin.Forms.Shell
     {
-        public AppShell()
-        {
-            // Components from XAML must exist before routes and bindings are set up on top of
-            // them.
-            InitializeComponent();         
-
-            RegisterRoute();
-
-            SetBinding();
-        }
-
-        /// <summary>
-        /// Each route name is the view's type name, so navigation strings must match class names
-        /// exactly; Shell throws if the same route is registered twice, so this must run only once
-        /// per process.
-        /// </summary>
-        void RegisterRoute()
-        {
-            Routing.RegisterRoute(nameof(ChangePasswordView), typeof(ChangePasswordView));
-            Routing.RegisterRoute(nameof(ForgetPasswordView), typeof(ForgetPasswordView));
-            Routing.RegisterRoute(nameof(HomeView), typeof(HomeView));
-            Routing.RegisterRoute(nameof(BasketView), typeof(BasketView));
-            Routing.RegisterRoute(nameof(CheckoutView), typeof(CheckoutView));
-            Routing.RegisterRoute(nameof(SettingView), typeof(SettingView));
-            Routing.RegisterRoute(nameof(VenueDetailView), typeof(VenueDetailView));
-            Routing.RegisterRoute(nameof(OrderDetailView), typeof(OrderDetailView));
-            Routing.RegisterRoute(nameof(FaVView), typeof(FaVView));
-            Routing.RegisterRoute(nameof(OrderHistoryView), typeof(OrderHistoryView));
-            Routing.RegisterRoute(nameof(TrackOrderView), typeof(TrackOrderView));
-            Routing.RegisterRoute(nameof(RedeemPointView), typeof(RedeemPointView));
-            Routing.RegisterRoute(nameof(MyPointOverviewView), typeof(MyPointOverviewView));
-            Routing.RegisterRoute(nameof(MyPointTranxView), typeof(MyPointTranxView));
-            Routing.RegisterRoute(nameof(CongratulationView), typeof(CongratulationView));
-            Routing.RegisterRoute(nameof(GetStartedView), typeof(GetStartedView));
-            Routing.RegisterRoute(nameof(LoginView), typeof(LoginView));
-            Routing.RegisterRoute(nameof(SignUpView), typeof(SignUpView));
-            Routing.RegisterRoute(nameof(OTPView), typeof(OTPView));
-            Routing.RegisterRoute(nameof(RegisterConfirmView), typeof(RegisterConfirmView));
-            Routing.RegisterRoute(nameof(LanguageView), typeof(LanguageView));
-            Routing.RegisterRoute(nameof(MembershipView), typeof(MembershipView));
-            Routing.RegisterRoute(nameof(RedeemView), typeof(RedeemView));
-            Routing.RegisterRoute(nameof(OrderListView), typeof(OrderListView));
-            Routing.RegisterRoute(nameof(PostalCodeEnquiryView), typeof(PostalCodeEnquiryView));
-            Routing.RegisterRoute(nameof(ZenrilinMMAppWebView), typeof(ZenrilinMMAppWebView));
-            ;
-        }
-        /// <summary>
-        /// Kept as a separate step after route registration so bindings are set once the shell is
-        /// ready.
-        /// </summary>
-        void SetBinding()
-        {
-
-        }
-
         /// <summary>
         /// Builds the flyout footer in code: a divider, a row with the QR scan button and info
         /// icon, then a row that launches the companion app.
@@ -191,14 +136,6 @@ namespace NortaTro
                 default:
                     return 0;
             }
-        }
-
-        static BindingBase Translate(string key)
-        {
-            // Calls the markup extension in code so footer labels get the same translated binding
-            // as XAML text; ProvideValue is given null, so the extension must not depend on a
-            // service provider.
-            return ((IMarkupExtension<BindingBase>)new TranslateExtension { Text = key }).ProvideValue(null);
         }
 
         static Style MediumTextStyle()

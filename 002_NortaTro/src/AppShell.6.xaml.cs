@@ -78,9 +78,16 @@ namespace NortaTro
             return layout;
         }
 
+        /// <summary>
+        /// The side-menu footer: the scan and launch rows under the menu items, then the
+        /// refresh/logout bar and the contact block.
+        /// </summary>
         private object CreateFlyoutFooterTemplate()
         {
-            return new cb { parentValues = new object[] { this } }.LoadDataTemplate();
+            var footer = new StackLayout { Spacing = 0 };
+            footer.Children.Add(LoadFooterTemplate());
+            footer.Children.Add((View)new cb { parentValues = new object[] { this } }.LoadDataTemplate());
+            return footer;
         }
 
         /// <summary>
