@@ -556,6 +556,24 @@ namespace AndroidHost
 
         void WalkItems(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
         {
+            // A header or footer view shows above or below the items, with the list's binding context as on a phone.
+            var structured = itemsView as StructuredItemsView;
+            WalkHeader(structured?.Header, itemsView, entries, depth, ref items);
+            WalkItemsBody(itemsView, entries, depth, ref items);
+            WalkHeader(structured?.Footer, itemsView, entries, depth, ref items);
+        }
+
+        void WalkHeader(object header, ItemsView itemsView, List<Spot> entries, int depth, ref int items)
+        {
+            if (header is View view)
+            {
+                view.Parent ??= itemsView;
+                Walk(view, entries, depth, ref items, null);
+            }
+        }
+
+        void WalkItemsBody(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
+        {
             var source = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             if (source.Count == 0)
             {
