@@ -23,6 +23,11 @@ namespace NortaTro.Server
         public List<Notification> Notifications { get; set; } = new List<Notification>();
         public List<CartLine> CartLines { get; set; } = new List<CartLine>();
 
+        // Work orders, their trades and the assets they name (issue 20).
+        public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
+        public List<Trade> Trades { get; set; } = new List<Trade>();
+        public List<Asset> Assets { get; set; } = new List<Asset>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
@@ -310,5 +315,41 @@ namespace NortaTro.Server
         public string Platform { get; set; }
         public string FirebaseToken { get; set; }
         public long TokenExpiresIn { get; set; }
+    }
+
+    /// <summary>A store's work order (tracking number) from the service-management system.</summary>
+    public class WorkOrder
+    {
+        public string Number { get; set; }
+        public string BusinessUnit { get; set; }
+        /// <summary>The store (ShipTo CustID) the work is for.</summary>
+        public string ShipTo { get; set; }
+        public string AssetID { get; set; }
+        public string Priority { get; set; }
+        public string Trade { get; set; }
+        public string Category { get; set; }
+        public string NTE { get; set; }
+        public string Type { get; set; }
+        public string PurchaseNumber { get; set; }
+        public string Notes { get; set; }
+    }
+
+    /// <summary>A work order trade and the catalogue categories of its parts.</summary>
+    public class Trade
+    {
+        public string Name { get; set; }
+        public List<string> Categories { get; set; } = new List<string>();
+    }
+
+    /// <summary>A machine at a store; its QR code is its asset ID; Parts are the item IDs of its parts list.</summary>
+    public class Asset
+    {
+        public string AssetID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string Description { get; set; }
+        public string Make { get; set; }
+        public string Model { get; set; }
+        public string SerialNo { get; set; }
+        public List<string> Parts { get; set; } = new List<string>();
     }
 }

@@ -1,0 +1,91 @@
+// Stand-in backend: work orders and the asset tools (ServiceChannel_GetStoreData, SupplierOrderEntry_PageLoad,
+// GetTradeCategoryList, ShoppingCart_ClearUserCart), over the work orders, trades and assets of seed.json.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GARDETRA.Jalvavia.API.constants;
+
+namespace NortaTro.Server
+{
+    public static class WorkOrderHandlers
+    {
+        /// <summary>
+        /// Parameter: {WorkOrder, Session_THIRDPARTY_COMP_ID, UserType, Aseem}. A work order of the user's business unit:
+        /// Table, its header (the store's place as numbers), and Table1, the parts already ordered against it. A work
+        /// order that is not there is an empty answer, on which the app says the work order is invalid.
+        /// </summary>
+        [Method(methodNames.ServiceChannel_GetStoreData)]
+        public static object GetStoreData(Call call)
+        {
+            Data data = call.Data;
+            string number = call.Get("WorkOrder")?.Trim();
+            WorkOrder order = data.WorkOrders.FirstOrDefault(w => w.Number == number && string.Equals(w.BusinessUnit, call.User?.BusinessUnit, StringComparison.OrdinalIgnoreCase));
+            if (order == null)
+            {
+                return "";
+            }
+            ShipTo store = data.ShipTos.FirstOrDefault(s => s.CustID == order.ShipTo) ?? new ShipTo { CustID = order.ShipTo };
+            var header = new Dictionary<string, object>
+            {
+                ["LOCATION"] = store.CustID, ["AssetTag"] = order.AssetID ?? "", ["Priority"] = order.Priority ?? "", ["LATITUDE"] = store.Latitude,
+                ["LONGITUDE"] = store.Longitude, ["Category"] = order.Category ?? "", ["COUNTRY"] = store.Country ?? "", ["NTE"] = order.NTE ?? "",
+                ["WO_Type"] = order.Type ?? "", ["PurchaseNumber"] = order.PurchaseNumber ?? "", ["Notes"] = order.Notes ?? "",
+                ["Trade"] = order.Trade ?? "", ["DESCR"] = store.Name ?? ""
+            };
+            var parts = data.Orders.Where(o => o.WorkOrder == order.Number).OrderBy(o => o.OrderDate)
+                .SelectMany(o => o.Lines.Select(l => (o, l, item: data.FindItem(l.ItemID))))
+                .Select(p => new Dictionary<string, string>
+                {
+                    ["ORDER_NO"] = p.o.OrderNo, ["ITEM_ID"] = p.l.ItemID, ["ORDERED_DATE"] = p.o.OrderDate.ToString("MM/dd/yyyy"), ["VENDOR_ID"] = p.l.SupplierID,
+                    ["MFG_ITM_ID"] = p.item?.MfgPartNumber ?? "", ["ISA_MFG_FREEFORM"] = data.FindManufacturer(p.item?.ManufacturerID)?.Name ?? "",
+                    ["DESCR254"] = p.item?.Description ?? p.l.ItemID, ["ISA_ORIG_URL"] = p.item?.Image ?? "zenrilin_default", ["SOURCING"] = "false"
+                }).ToList();
+            return new Dictionary<string, object> { ["Table"] = new[] { header }, ["Table1"] = parts };
+        }
+
+        /// <summary>
+        /// One method, several request forms: {WorkOrderAssetID, EmailFlag} (a work order's asset), {qr, ct, _BU} (a
+        /// scanned asset code), {Mach, Ship}, and Item1 (asset), Item2 (store), Item3 (business unit). SupplierOrderEntrytable
+        /// holds the asset (no row: not an asset of the site); Vendortable and VendorSeqtable the call-in suppliers.
+        /// </summary>
+        [Method(methodNames.SupplierOrderEntry_PageLoad)]
+        public static object SupplierOrderEntryPageLoad(Call call)
+        {
+            Data data = call.Data;
+            string assetId = (call.Get("WorkOrderAssetID") ?? call.Get("qr") ?? call.Get("Mach") ?? call.Get("Item1"))?.Trim();
+            string businessUnit = call.Get("_BU") ?? call.Get("Item3") ?? call.User?.BusinessUnit;
+            Asset asset = data.Assets.FirstOrDefault(a => string.Equals(a.AssetID, assetId, StringComparison.OrdinalIgnoreCase)
+                && (businessUnit == null || string.Equals(a.BusinessUnit, businessUnit, StringComparison.OrdinalIgnoreCase)));
+            var assets = asset == null ? new List<Dictionary<string, string>>() : new List<Dictionary<string, string>>
+            {
+                new Dictionary<string, string> { ["ISA_ASSET_MFG"] = asset.Make, ["ISA_ASSET_MFG_ITM"] = asset.Model, ["ISA_ASSET_SERIALID"] = asset.SerialNo, ["DESCR"] = asset.Description }
+            };
+            return new Dictionary<string, object>
+            {
+                ["SupplierOrderEntrytable"] = assets,
+                ["Vendortable"] = new List<Dictionary<string, string>>(),
+                ["VendorSeqtable"] = new List<Dictionary<string, object>>()
+            };
+        }
+
+        /// <summary>Parameter: {Trade}. The catalogue categories of a work order's trade (the app keeps the first).</summary>
+        [Method(methodNames.GetTradeCategoryList)]
+        public static object GetTradeCategoryList(Call call)
+        {
+            Trade trade = call.Data.Trades.FirstOrDefault(t => string.Equals(t.Name, call.Get("Trade"), StringComparison.OrdinalIgnoreCase));
+            return Json.DataSet((trade?.Categories ?? new List<string>()).Select(c => new Dictionary<string, string> { ["DESCR"] = c }));
+        }
+
+        /// <summary>
+        /// Parameter: (UserID, BU, WEBSITEID) as Item1..Item3, {userid, buid, websiteID} or {UserID, BusinessUnit,
+        /// Session_WEBSITEID}. Empties the user's cart on the server.
+        /// </summary>
+        [Method(methodNames.ShoppingCart_ClearUserCart)]
+        public static object ClearUserCart(Call call)
+        {
+            User user = call.Data.FindUser(call.Get("Item1") ?? call.Get("userid")) ?? call.User;
+            call.Data.CartLines.RemoveAll(l => string.Equals(l.UserID, user?.UserID, StringComparison.OrdinalIgnoreCase));
+            return "Success";
+        }
+    }
+}
