@@ -89,8 +89,8 @@ namespace NortaTro.Views
             addressListView.ItemTemplate = CreateDropDownItemTemplate();
 
             // The vendor's addresses (AddrListBO), opened by the vendor address label.
-            var vendorAddressListView = new ListView { ItemTemplate = CreateAddressItemTemplate() };
-            vendorAddressListView.SetBinding(ListView.ItemsSourceProperty, "AddrList");
+            var vendorAddressListView = new CollectionView { ItemTemplate = CreateAddressItemTemplate() };
+            vendorAddressListView.SetBinding(ItemsView.ItemsSourceProperty, "AddrList");
             vendorAddressListView.SetBinding(VisualElement.IsVisibleProperty, "AddrDDVisibility");
 
             // Kept in a field so other members of the page can reach the phone label; tapping it
@@ -121,7 +121,7 @@ namespace NortaTro.Views
             var pickupCheckBox = new CheckBox();
             pickupCheckBox.SetBinding(CheckBox.IsCheckedProperty, "IsPickupChecked");
 
-            var commentsEditor = new Editor();
+            var commentsEditor = new Editor { Placeholder = AppResources.Comments };
             commentsEditor.SetBinding(Editor.TextProperty, "USERCOMMENTS");
 
             var fileList = new CollectionView { ItemTemplate = FileNameItemTemplate };
