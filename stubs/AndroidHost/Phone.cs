@@ -216,11 +216,14 @@ namespace AndroidHost
                 case "intent":
                     DeliverIntent(words.Skip(1).ToList());
                     break;
+                case "location":
+                    DeviceStandIn.Location = new Location(double.Parse(Arg(1), System.Globalization.CultureInfo.InvariantCulture), double.Parse(Arg(2), System.Globalization.CultureInfo.InvariantCulture));
+                    break;
                 case "quit":
                     Quit();
                     break;
                 default:
-                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, quit");
+                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, location, quit");
                     break;
             }
         }
