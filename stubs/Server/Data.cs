@@ -27,6 +27,10 @@ namespace NortaTro.Server
         public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
         public List<Trade> Trades { get; set; } = new List<Trade>();
         public List<Asset> Assets { get; set; } = new List<Asset>();
+        /// <summary>The branches suppliers take call-in requests at; the requests and uploaded files (path to bytes) sent.</summary>
+        public List<SupplierBranch> SupplierBranches { get; set; } = new List<SupplierBranch>();
+        public List<SupplierRequest> SupplierRequests { get; set; } = new List<SupplierRequest>();
+        public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
 
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
@@ -351,5 +355,33 @@ namespace NortaTro.Server
         public string Model { get; set; }
         public string SerialNo { get; set; }
         public List<string> Parts { get; set; } = new List<string>();
+    }
+
+    /// <summary>A supplier's branch; Location (its address code) is blank where it takes no call-in requests.</summary>
+    public class SupplierBranch
+    {
+        public string SupplierID { get; set; }
+        public string Location { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Phone { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    /// <summary>A supplier call-in request (InsertSupplier_Entry).</summary>
+    public class SupplierRequest
+    {
+        public string ReqID { get; set; }
+        public string UserID { get; set; }
+        public string SupplierID { get; set; }
+        public string Location { get; set; }
+        public string WorkOrder { get; set; }
+        public string ShipTo { get; set; }
+        public string AssetID { get; set; }
+        public string Comments { get; set; }
+        public bool Pickup { get; set; }
+        public List<string> Files { get; set; } = new List<string>();
     }
 }

@@ -1,8 +1,11 @@
-// Stand-in backend: work orders and the asset tools (ServiceChannel_GetStoreData, SupplierOrderEntry_PageLoad,
-// GetTradeCategoryList, ShoppingCart_ClearUserCart), over the work orders, trades and assets of seed.json.
+// Stand-in backend: work orders, supplier call-in and the asset tools (ServiceChannel_GetStoreData,
+// SupplierOrderEntry_PageLoad, GetTradeCategoryList, ShoppingCart_ClearUserCart, Mobile_FileUpload, InsertSupplier_Entry),
+// over the work orders, trades, assets and supplier branches of seed.json.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Text.Json;
 using GARDETRA.Jalvavia.API.constants;
 
 namespace NortaTro.Server
@@ -63,9 +66,68 @@ namespace NortaTro.Server
             return new Dictionary<string, object>
             {
                 ["SupplierOrderEntrytable"] = assets,
-                ["Vendortable"] = new List<Dictionary<string, string>>(),
-                ["VendorSeqtable"] = new List<Dictionary<string, object>>()
+                ["Vendortable"] = data.SupplierBranches.Select(b => new Dictionary<string, string>
+                {
+                    ["NAME1"] = data.FindSupplier(b.SupplierID)?.Name ?? b.SupplierID, ["VENDOR_ID"] = b.SupplierID, ["ADDRESS1"] = b.Address1, ["CITY"] = b.City,
+                    ["STATE"] = b.State, ["PHONE"] = b.Phone, ["ADDR_FIELD3"] = b.Location ?? "",
+                    ["LATITUDE"] = b.Latitude.ToString(CultureInfo.InvariantCulture), ["LONGITUDE"] = b.Longitude.ToString(CultureInfo.InvariantCulture)
+                }).ToList(),
+                ["VendorSeqtable"] = data.SupplierBranches.Select((b, i) => new Dictionary<string, object> { ["VENDOR_ID"] = b.SupplierID, ["ADDR_SEQ_NUM_ORDR"] = (double)(i + 1) }).ToList()
             };
+        }
+
+        /// <summary>
+        /// Parameter: [{ItemID, IsImage, UploadedFilesList: [{FileName, Files (base64)}]}]. Keeps each file under a new
+        /// path of the site's file folder and answers [{FileName, FilePath}].
+        /// </summary>
+        [Method(methodNames.Mobile_FileUpload)]
+        public static object FileUpload(Call call)
+        {
+            Data data = call.Data;
+            var saved = new List<Dictionary<string, string>>();
+            if (call.Parameter.ValueKind != JsonValueKind.Array)
+            {
+                return saved;
+            }
+            foreach (JsonElement request in call.Parameter.EnumerateArray())
+            {
+                JsonElement files = Json.Object(request, "UploadedFilesList");
+                foreach (JsonElement file in files.ValueKind == JsonValueKind.Array ? files.EnumerateArray() : Enumerable.Empty<JsonElement>())
+                {
+                    string name = Json.Text(file, "FileName") ?? "file";
+                    string path = $"{data.Config.NonCatalogFilePath}{DateTime.Now:yyMMdd_HHmmss}_{data.Uploads.Count + 1}_{name}";
+                    data.Uploads[path] = Convert.FromBase64String(Json.Text(file, "Files") ?? "");
+                    saved.Add(new Dictionary<string, string> { ["FileName"] = name, ["FilePath"] = path });
+                }
+            }
+            return saved;
+        }
+
+        /// <summary>
+        /// Parameter: the call-in request (SupplierOrderEntryModel as JSON: VENDORID, ADDR_FIELD3, WORKORDER, SHIPTO, ASSETID,
+        /// USERCOMMENTS, PICKUPFLAG, FilePath "|path|path" of uploaded files...). Keeps it and answers [{ReqID, quote}]; a
+        /// supplier branch that takes no requests, or a file that was not uploaded, is refused with no row.
+        /// </summary>
+        [Method(methodNames.InsertSupplier_Entry)]
+        public static object InsertSupplierEntry(Call call)
+        {
+            Data data = call.Data;
+            string supplierId = call.Get("VENDORID");
+            string location = call.Get("ADDR_FIELD3");
+            List<string> files = (call.Get("FilePath") ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries).ToList();
+            if (!data.SupplierBranches.Any(b => b.SupplierID == supplierId && !string.IsNullOrEmpty(b.Location) && b.Location == location)
+                || files.Any(f => !data.Uploads.ContainsKey(f)))
+            {
+                return new List<object>();
+            }
+            var request = new SupplierRequest
+            {
+                ReqID = (900100 + data.SupplierRequests.Count + 1).ToString(), UserID = call.Get("userID") ?? call.User?.UserID, SupplierID = supplierId,
+                Location = location, WorkOrder = call.Get("WORKORDER"), ShipTo = call.Get("SHIPTO"), AssetID = call.Get("ASSETID"),
+                Comments = call.Get("USERCOMMENTS"), Pickup = call.Get("PICKUPFLAG") == "true", Files = files
+            };
+            data.SupplierRequests.Add(request);
+            return new[] { new Dictionary<string, string> { ["ReqID"] = request.ReqID, ["quote"] = "" } };
         }
 
         /// <summary>Parameter: {Trade}. The catalogue categories of a work order's trade (the app keeps the first).</summary>
