@@ -702,7 +702,8 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
-                    if (named.Length == 0 && tap.Length == 0)
+                    // Shown when named or tapped, itself or as the content of a view that takes taps (a frame's copy icon).
+                    if (named.Length == 0 && tap.Length == 0 && !(image.Parent is View holder && holder.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
