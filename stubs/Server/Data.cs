@@ -31,6 +31,8 @@ namespace NortaTro.Server
         public List<SupplierBranch> SupplierBranches { get; set; } = new List<SupplierBranch>();
         public List<SupplierRequest> SupplierRequests { get; set; } = new List<SupplierRequest>();
         public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
+        /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
+        public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
 
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
@@ -383,5 +385,16 @@ namespace NortaTro.Server
         public string Comments { get; set; }
         public bool Pickup { get; set; }
         public List<string> Files { get; set; } = new List<string>();
+    }
+
+    public class PurchaseOrder
+    {
+        public string POID { get; set; }
+        public string OrderNo { get; set; }
+        public string UserID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string SupplierID { get; set; }
+        public string WorkOrder { get; set; }
+        public DateTime Created { get; set; }
     }
 }
