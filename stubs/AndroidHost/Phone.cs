@@ -216,6 +216,9 @@ namespace AndroidHost
                 case "intent":
                     DeliverIntent(words.Skip(1).ToList());
                     break;
+                case "callback":
+                    Screen.Callback(words.Skip(1).Take(1).ToList(), Rest(2));
+                    break;
                 case "location":
                     DeviceStandIn.Location = new Location(double.Parse(Arg(1), System.Globalization.CultureInfo.InvariantCulture), double.Parse(Arg(2), System.Globalization.CultureInfo.InvariantCulture));
                     break;
@@ -223,7 +226,7 @@ namespace AndroidHost
                     Quit();
                     break;
                 default:
-                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, location, quit");
+                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, callback, location, quit");
                     break;
             }
         }

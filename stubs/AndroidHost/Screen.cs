@@ -47,7 +47,8 @@ namespace AndroidHost
             {
                 return pages;
             }
-            for (var page = main.Navigation.ModalStack.LastOrDefault() ?? main; page != null; page = Inner(page))
+            // A shell shows its modal pages itself (its current page) and stays on screen under them.
+            for (var page = main is Shell ? main : main.Navigation.ModalStack.LastOrDefault() ?? main; page != null; page = Inner(page))
             {
                 pages.Add(page);
             }
@@ -242,6 +243,19 @@ namespace AndroidHost
                     }
                     break;
             }
+        }
+
+        /// <summary>The page in a web view calls the app through its JavaScript bridge with the data, as the page's
+        /// own buttons do (a web view of the app that takes calls has InvokeAction(string)).</summary>
+        public void Callback(List<string> target, string data)
+        {
+            var entry = Find(Snapshot(), target, e => e.Element is WebView);
+            var bridge = entry?.Element.GetType().GetMethod("InvokeAction", new[] { typeof(string) });
+            if (bridge == null)
+            {
+                throw new ArgumentException($"no web view that takes calls called '{string.Join(" ", target)}' (see 'show')");
+            }
+            bridge.Invoke(entry.Element, new object[] { data });
         }
 
         /// <summary>Types the text into an entry, editor or search bar (which takes the focus); a text that ends
