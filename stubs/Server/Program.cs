@@ -62,6 +62,15 @@ namespace NortaTro.Server
                 }
             });
 
+            // The interactive diagram widget's script, which the diagram page loads from beside the API.
+            app.MapGet("/StorePRODNew/Pikclix/pikclix.min.js", () =>
+            {
+                lock (data)
+                {
+                    return Results.Content(WorkOrderHandlers.DiagramScript(data), "text/javascript");
+                }
+            });
+
             app.Run();
         }
     }

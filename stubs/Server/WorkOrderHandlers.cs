@@ -1,6 +1,6 @@
 // Stand-in backend: work orders, supplier call-in and the asset tools (ServiceChannel_GetStoreData,
-// SupplierOrderEntry_PageLoad, GetTradeCategoryList, ShoppingCart_ClearUserCart, Mobile_FileUpload, InsertSupplier_Entry),
-// over the work orders, trades, assets and supplier branches of seed.json.
+// SupplierOrderEntry_PageLoad, GetTradeCategoryList, GetBOM, ShoppingCart_ClearUserCart, Mobile_FileUpload, InsertSupplier_Entry)
+// and the interactive diagram widget's script, over the work orders, trades, assets and supplier branches of seed.json.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -128,6 +128,47 @@ namespace NortaTro.Server
             };
             data.SupplierRequests.Add(request);
             return new[] { new Dictionary<string, string> { ["ReqID"] = request.ReqID, ["quote"] = "" } };
+        }
+
+        /// <summary>Parameter: {BusinessUnit}. The site's assets (Make, Model, AssetID) the parts list is chosen from.</summary>
+        [Method(methodNames.GetBOM)]
+        public static object GetBOM(Call call)
+        {
+            string businessUnit = call.Get("BusinessUnit") ?? call.User?.BusinessUnit;
+            return Json.DataSet(call.Data.Assets.Where(a => string.Equals(a.BusinessUnit, businessUnit, StringComparison.OrdinalIgnoreCase))
+                .Select(a => new Dictionary<string, string> { ["Make"] = a.Make, ["Model"] = a.Model, ["AssetID"] = a.AssetID }));
+        }
+
+        /// <summary>
+        /// The interactive diagram widget (idw.init): for the asset model in customData (Make, Model), else for every asset
+        /// model, a button per part that calls the page's addToCart_CallBack with "manufacturer|manufacturer's part number".
+        /// </summary>
+        public static string DiagramScript(Data data)
+        {
+            var diagrams = data.Assets.GroupBy(a => a.Make + "|" + a.Model).ToDictionary(g => g.Key, g => g.SelectMany(a => a.Parts).Distinct()
+                .Select(data.FindItem).Where(i => i != null)
+                .Select(i => new { manufacturer = data.FindManufacturer(i.ManufacturerID)?.Name ?? "", part = i.MfgPartNumber, description = i.Description }).ToList());
+            return "(function () {\n  var diagrams = " + Json.Serialize(diagrams) + @";
+  window.idw = {
+    init: function (o) {
+      var d = o.customData || {}, root = document.querySelector(o.selector);
+      var models = diagrams[d.Make + '|' + d.Model] ? [d.Make + '|' + d.Model] : Object.keys(diagrams);
+      root.innerHTML = '';
+      models.forEach(function (model) {
+        var heading = document.createElement('h3');
+        heading.textContent = model.replace('|', ' ');
+        root.appendChild(heading);
+        diagrams[model].forEach(function (p) {
+          var button = document.createElement('button');
+          button.textContent = p.description + ' (' + p.manufacturer + ' ' + p.part + ')';
+          button.onclick = function () { o.addToCart_CallBack(p.manufacturer + '|' + p.part); };
+          root.appendChild(button);
+        });
+      });
+    }
+  };
+})();
+";
         }
 
         /// <summary>Parameter: {Trade}. The catalogue categories of a work order's trade (the app keeps the first).</summary>
