@@ -230,6 +230,8 @@ namespace NortaTro.Server
         public string UOM { get; set; }
         public string Image { get; set; }
         public List<Offer> Offers { get; set; } = new List<Offer>();
+        /// <summary>Attribute name and value (Size, Material...), which the search result filter offers.</summary>
+        public Dictionary<string, string> Attributes { get; set; } = new Dictionary<string, string>();
     }
 
     /// <summary>One supplier's offer of a catalogue item.</summary>
@@ -239,6 +241,8 @@ namespace NortaTro.Server
         public string SupplierPartNumber { get; set; }
         public double Price { get; set; }
         public double MinOrderQty { get; set; } = 1;
+        /// <summary>The company warehouse's stock, "quantity^location^flag": t on the user's truck, c in the crib.</summary>
+        public string Stock { get; set; }
     }
 
     public class Order

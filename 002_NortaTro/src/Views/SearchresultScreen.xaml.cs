@@ -102,7 +102,12 @@ namespace NortaTro.Views
         {
             try
             {
-                SearchResultVM.SearchTextChanged();
+                // Only typing asks for suggestions: the text the page opens with (or that a search
+                // sets) is not being typed, and its late answer would cover the results.
+                if (Searchbar.IsFocused)
+                {
+                    SearchResultVM.SearchTextChanged();
+                }
             }
             catch (Exception Ex)
             {
