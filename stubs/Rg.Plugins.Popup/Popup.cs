@@ -123,7 +123,10 @@ namespace Rg.Plugins.Popup.Services
                 }
                 pages.Add(page);
                 page.SendAppearing();
-                return Task.CompletedTask;
+                // As on the phone, the push completes when the main thread has shown the page (a posted message), not at once.
+                var shown = new TaskCompletionSource<bool>();
+                Device.BeginInvokeOnMainThread(() => shown.SetResult(true));
+                return shown.Task;
             }
 
             /// <summary>Closes the page on top; with none open there is nothing to close.</summary>
