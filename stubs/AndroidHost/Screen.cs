@@ -556,6 +556,12 @@ namespace AndroidHost
 
         void WalkItems(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
         {
+            if (itemsView is StructuredItemsView structured && structured.Header is View header)
+            {
+                // As the phone's list adds its header view: a logical child, bound as the list is.
+                header.Parent ??= itemsView;
+                Walk(header, entries, depth, ref items, null);
+            }
             var source = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             if (source.Count == 0)
             {
@@ -684,7 +690,8 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
-                    if (named.Length == 0 && tap.Length == 0)
+                    // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not.
+                    if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0)
                     {
                         return null;
                     }
