@@ -1,5 +1,5 @@
-// Stand-in backend: the catalogue search (Menu_SearchSuggestions, Searchpage_Page_Load), over the items of seed.json
-// and their suppliers' offers. A search word matches the start of a word of the item's description, ID, part
+// Stand-in backend: the catalogue search (Menu_SearchSuggestions, Searchpage_Page_Load) and the suppliers and
+// manufacturers its preferences choose from (GetSupplierManufacture), over the items of seed.json and their suppliers' offers. A search word matches the start of a word of the item's description, ID, part
 // numbers, manufacturer or category; an item matches when all words do.
 using System;
 using System.Collections.Generic;
@@ -74,6 +74,23 @@ namespace NortaTro.Server
                 answer["DidYouMean"] = DidYouMean(data, words).Select(t => new Dictionary<string, string> { ["Term"] = t }).ToList();
             }
             return answer;
+        }
+
+        /// <summary>
+        /// Parameter: {Key: "SUPPLIER"|"MANUFACTURER", Value, BusinessUnit} (or {Type, Id, BusinessUnit}). The suppliers
+        /// (NAME1, VENDOR_ID), or the manufacturers whose name holds Value (MFG_ID, the name the search takes).
+        /// </summary>
+        [Method(methodNames.GetSupplierManufacture)]
+        public static object SuppliersAndManufacturers(Call call)
+        {
+            Data data = call.Data;
+            string value = call.Get("Value") ?? call.Get("Id") ?? "";
+            if (string.Equals(call.Get("Key") ?? call.Get("Type"), "MANUFACTURER", StringComparison.OrdinalIgnoreCase))
+            {
+                return Json.DataSet(data.Manufacturers.Where(m => m.Name.Contains(value.Trim(), StringComparison.OrdinalIgnoreCase))
+                    .Select(m => new Dictionary<string, string> { ["MFG_ID"] = m.Name }));
+            }
+            return Json.DataSet(data.Suppliers.Select(s => new Dictionary<string, string> { ["NAME1"] = s.Name, ["VENDOR_ID"] = s.SupplierID }));
         }
 
         /// <summary>The SearchItemTable row of one offer, every column as text as the app reads it.</summary>

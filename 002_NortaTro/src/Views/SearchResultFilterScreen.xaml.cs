@@ -56,6 +56,8 @@ namespace NortaTro.Views
           filtervm.ProductviewVisibility = false;
           // BackPressed reads this field afterwards, and false stops it from popping the page.
           returnvalue = false;
+          // True tells the phone the press is handled, so the page stays on the filter types.
+          return true;
 
         }
         else if (filtervm.FiltertypeVisibility && !filtervm.ProductviewVisibility)
@@ -71,9 +73,7 @@ namespace NortaTro.Views
         ExceptionHandling.writeExceptionData(ex.ToString());
       }
 
-      // Returns false only after switching from the product view back to the filter types, so the
-      // back press is consumed; in every other visibility state it keeps the previous value, or
-      // the result of the base handler.
+      // In any other visibility state it keeps the previous value.
       return returnvalue;
     }
     private void BackPressed(object sender, EventArgs e)
