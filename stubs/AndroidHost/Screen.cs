@@ -570,24 +570,12 @@ namespace AndroidHost
 
         void WalkItems(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
         {
-            // A header or footer view shows above or below the items, with the list's binding context as on a phone.
-            var structured = itemsView as StructuredItemsView;
-            WalkHeader(structured?.Header, itemsView, entries, depth, ref items);
-            WalkItemsBody(itemsView, entries, depth, ref items);
-            WalkHeader(structured?.Footer, itemsView, entries, depth, ref items);
-        }
-
-        void WalkHeader(object header, ItemsView itemsView, List<Spot> entries, int depth, ref int items)
-        {
-            if (header is View view)
+            if (itemsView is StructuredItemsView structured && structured.Header is View header)
             {
-                view.Parent ??= itemsView;
-                Walk(view, entries, depth, ref items, null);
+                // As the phone's list adds its header view: a logical child, bound as the list is.
+                header.Parent ??= itemsView;
+                Walk(header, entries, depth, ref items, null);
             }
-        }
-
-        void WalkItemsBody(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
-        {
             var source = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             if (source.Count == 0)
             {
@@ -716,8 +704,10 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
-                    // Shown when named or tapped, itself or as the content of a view that takes taps (a frame's copy icon).
-                    if (named.Length == 0 && tap.Length == 0 && !(image.Parent is View holder && holder.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                    // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
+                    // one that is the content of a view taking taps (a frame's copy icon).
+                    if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0
+                        && !(image.Parent is View holder && holder.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
