@@ -262,7 +262,13 @@ namespace AndroidHost
         /// in "\n" then presses the keyboard's enter key.</summary>
         public void Type(List<string> target, string text)
         {
-            var entry = Find(Snapshot(), target, e => e.Element is InputView || e.Element is SearchBar);
+            var entries = Snapshot();
+            var entry = Find(entries, target, e => e.Element is InputView || e.Element is SearchBar);
+            if (entry != null && !(entry.Element is InputView || entry.Element is SearchBar))
+            {
+                // A field with no name or placeholder is found by the label above it.
+                entry = entries.Skip(entries.IndexOf(entry) + 1).FirstOrDefault(e => e.Element is InputView || e.Element is SearchBar);
+            }
             if (!(entry?.Element is InputView || entry?.Element is SearchBar))
             {
                 throw new ArgumentException($"no field to type in called '{string.Join(" ", target)}' (see 'show')");
@@ -705,9 +711,9 @@ namespace AndroidHost
                     break;
                 case Image image:
                     // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
-                    // one that is the content of a view taking taps (a frame's copy icon).
+                    // one whose frame takes taps (a copy icon).
                     if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0
-                        && !(image.Parent is View holder && holder.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                        && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
