@@ -29,7 +29,8 @@ namespace NortaTro.Server
 
         /// <summary>
         /// Parameter: SearchBO. The offers (one row a supplier) of the items asked for: ItemIdList (the cart's items),
-        /// else mfgpartno (and mfg: the suppliers of one item), else the words of SearchValue; narrowed by Catagorylist,
+        /// else mfgpartno (and mfg: the suppliers of one item), else the parts of an asset (AssetId, or Make and Model: the
+        /// parts list), else the words of SearchValue; narrowed by Catagorylist,
         /// ManufacturerList, SupplierIdList, IsPickupSupplier (suppliers with pickup) and IsOnlyTruckstock (stock on
         /// the truck). With no row for the words, DidYouMean holds up to three spellings found in the catalogue.
         /// </summary>
@@ -53,6 +54,10 @@ namespace NortaTro.Server
             else if (!string.IsNullOrWhiteSpace(mfgPartNo))
             {
                 items = items.Where(i => Same(i.MfgPartNumber, mfgPartNo) && (string.IsNullOrWhiteSpace(mfg) || Same(ManufacturerName(data, i), mfg)));
+            }
+            else if (WorkOrderHandlers.AssetParts(data, call.Get("AssetId"), call.Get("Make"), call.Get("Model")) is List<string> parts)
+            {
+                items = items.Where(i => parts.Contains(i.ItemID, StringComparer.OrdinalIgnoreCase));
             }
             else
             {

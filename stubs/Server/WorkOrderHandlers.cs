@@ -171,6 +171,18 @@ namespace NortaTro.Server
 ";
         }
 
+        /// <summary>The item IDs of the parts of the asset asked for by ID, else of the assets of that make and model; null when
+        /// neither is asked for (the catalogue search's parts list).</summary>
+        public static List<string> AssetParts(Data data, string assetId, string make, string model)
+        {
+            if (string.IsNullOrWhiteSpace(assetId) && (string.IsNullOrWhiteSpace(make) || string.IsNullOrWhiteSpace(model)))
+            {
+                return null;
+            }
+            return data.Assets.Where(a => string.IsNullOrWhiteSpace(assetId) ? string.Equals(a.Make, make, StringComparison.OrdinalIgnoreCase) && string.Equals(a.Model, model, StringComparison.OrdinalIgnoreCase)
+                : string.Equals(a.AssetID, assetId.Trim(), StringComparison.OrdinalIgnoreCase)).SelectMany(a => a.Parts).Distinct().ToList();
+        }
+
         /// <summary>Parameter: {Trade}. The catalogue categories of a work order's trade (the app keeps the first).</summary>
         [Method(methodNames.GetTradeCategoryList)]
         public static object GetTradeCategoryList(Call call)
