@@ -1,5 +1,6 @@
 // Stand-in backend: the catalogue search (Menu_SearchSuggestions, Searchpage_Page_Load) and the suppliers and
-// manufacturers its preferences choose from (GetSupplierManufacture), over the items of seed.json and their suppliers' offers. A search word matches the start of a word of the item's description, ID, part
+// manufacturers its preferences choose from (GetSupplierManufacture), over the items of seed.json and their suppliers' offers.
+// An image search stands in for recognising the part by reading the code on the photo's label (a QR or bar code). A search word matches the start of a word of the item's description, ID, part
 // numbers, manufacturer or category; an item matches when all words do.
 using System;
 using System.Collections.Generic;
@@ -8,6 +9,8 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using GARDETRA.Jalvavia.API.constants;
+using SkiaSharp;
+using ZXing;
 
 namespace NortaTro.Server
 {
@@ -29,7 +32,8 @@ namespace NortaTro.Server
 
         /// <summary>
         /// Parameter: SearchBO. The offers (one row a supplier) of the items asked for: ItemIdList (the cart's items),
-        /// else mfgpartno (and mfg: the suppliers of one item), else the words of SearchValue; narrowed by Catagorylist,
+        /// else mfgpartno (and mfg: the suppliers of one item), else the words of SearchValue, or with IsImageSearch of the
+        /// code on the photo (ImgByteCode, base64; none read: no row); narrowed by Catagorylist,
         /// ManufacturerList, SupplierIdList, IsPickupSupplier (suppliers with pickup) and IsOnlyTruckstock (stock on
         /// the truck). With no row for the words, DidYouMean holds up to three spellings found in the catalogue.
         /// </summary>
@@ -44,7 +48,8 @@ namespace NortaTro.Server
             List<string> suppliers = List(p, "SupplierIdList");
             string mfgPartNo = call.Get("mfgpartno");
             string mfg = call.Get("mfg");
-            List<string> words = Words(call.Get("SearchValue"));
+            bool imageSearch = call.Get("IsImageSearch") == "true";
+            List<string> words = Words(imageSearch ? ReadLabel(call.Get("ImgByteCode")) : call.Get("SearchValue"));
             IEnumerable<Item> items = data.Items;
             if (itemIds.Count > 0)
             {
@@ -56,7 +61,7 @@ namespace NortaTro.Server
             }
             else
             {
-                items = items.Where(i => Matches(Words(Text(data, i)), words));
+                items = items.Where(i => (!imageSearch || words.Count > 0) && Matches(Words(Text(data, i)), words));
             }
             items = items.Where(i => (categories.Count == 0 || categories.Contains(i.Category, StringComparer.OrdinalIgnoreCase))
                 && (manufacturers.Count == 0 || manufacturers.Contains(ManufacturerName(data, i), StringComparer.OrdinalIgnoreCase)));
@@ -135,6 +140,28 @@ namespace NortaTro.Server
                 ["mfg_part_edesc"] = item.Description,
                 ["mfg_std"] = ManufacturerName(data, item).ToUpperInvariant()
             };
+        }
+
+        /// <summary>The text of the QR or bar code on the photo; null when the photo shows none.</summary>
+        static string ReadLabel(string base64)
+        {
+            byte[] photo;
+            try
+            {
+                photo = Convert.FromBase64String(base64 ?? "");
+            }
+            catch (System.FormatException)
+            {
+                return null;
+            }
+            using SKBitmap decoded = SKBitmap.Decode(photo);
+            using SKBitmap gray = decoded?.Copy(SKColorType.Gray8);
+            if (gray == null)
+            {
+                return null;
+            }
+            var luminance = new RGBLuminanceSource(gray.Bytes, gray.Width, gray.Height, RGBLuminanceSource.BitmapFormat.Gray8);
+            return new BarcodeReaderGeneric { Options = { TryHarder = true } }.Decode(luminance)?.Text;
         }
 
         /// <summary>For the first word that matches no catalogue word: the catalogue words at most two letters away, nearest
