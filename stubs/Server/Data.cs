@@ -27,10 +27,15 @@ namespace NortaTro.Server
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
         public List<string> Logs { get; } = new List<string>();
+        /// <summary>The app's usage events (SendAnalytics), each the App record the app sent.</summary>
+        public List<Dictionary<string, string>> Analytics { get; } = new List<Dictionary<string, string>>();
+
+        /// <summary>The data the server last loaded: what a test in the server's process looks at.</summary>
+        public static Data Current { get; private set; }
 
         public static Data Load(string path)
         {
-            return JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
+            return Current = JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
         }
 
         public User FindUser(string userId)
@@ -230,6 +235,27 @@ namespace NortaTro.Server
         public string UOM { get; set; }
         public string Image { get; set; }
         public List<Offer> Offers { get; set; } = new List<Offer>();
+        /// <summary>More pictures of the item; a picture a user uploads joins them.</summary>
+        public List<string> Images { get; set; } = new List<string>();
+        /// <summary>A kit's parts, each one supplier's part in a quantity per kit.</summary>
+        public List<KitPart> Kit { get; set; } = new List<KitPart>();
+        /// <summary>Items that can be ordered in place of this one.</summary>
+        public List<string> Alternates { get; set; } = new List<string>();
+        /// <summary>The equipment (make, model) the part also fits.</summary>
+        public List<AlsoFit> AlsoFits { get; set; } = new List<AlsoFit>();
+    }
+
+    public class KitPart
+    {
+        public string SupplierID { get; set; }
+        public string SupplierPartNumber { get; set; }
+        public double Quantity { get; set; } = 1;
+    }
+
+    public class AlsoFit
+    {
+        public string Make { get; set; }
+        public string Model { get; set; }
     }
 
     /// <summary>One supplier's offer of a catalogue item.</summary>
@@ -239,6 +265,11 @@ namespace NortaTro.Server
         public string SupplierPartNumber { get; set; }
         public double Price { get; set; }
         public double MinOrderQty { get; set; } = 1;
+        /// <summary>The quantity on hand where the supplier keeps stock for the site (the company warehouse), and its bin.</summary>
+        public double? Stock { get; set; }
+        public string Location { get; set; }
+        /// <summary>The refund for the old part returned, charged until it is.</summary>
+        public double? CoreCharge { get; set; }
     }
 
     public class Order
