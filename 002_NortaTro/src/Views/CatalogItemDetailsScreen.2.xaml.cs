@@ -35,6 +35,7 @@ namespace NortaTro.Views
         private void InitializeComponent()
         {
             this.SetBinding(TitleProperty, nameof(CatItemDetViewModel.PageTitle));
+            Shell.SetTitleView(this, new Controls.TitleView());
 
             var partNoLabel = new Label { FontAttributes = FontAttributes.Bold, VerticalOptions = LayoutOptions.Center };
             // Paths given as strings reach through CatItemDetailsObj. A renamed property there is
@@ -122,7 +123,15 @@ namespace NortaTro.Views
                 CatDetails.Children.Add(label);
             }
 
-            var quantityEntry = new Entry { Keyboard = Keyboard.Numeric, WidthRequest = 70, HorizontalTextAlignment = TextAlignment.Center };
+            // The stock the warehouse holds, under the heading the view model sets (quantity available or ships by).
+            var stockHeading = new Label();
+            stockHeading.SetBinding(Label.TextProperty, nameof(CatItemDetViewModel.QtyAvailableHeading));
+            var stockLabel = new Label();
+            stockLabel.SetBinding(Label.TextProperty, "CatItemDetailsObj.CatDetailsObj.QtyAvailable");
+            var stockRow = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { stockHeading, stockLabel } };
+            stockRow.SetBinding(VisualElement.IsVisibleProperty, nameof(CatItemDetViewModel.QuantityAvailableVisible));
+
+            var quantityEntry = new Entry { StyleId = "QuantityEntry", Keyboard = Keyboard.Numeric, WidthRequest = 70, HorizontalTextAlignment = TextAlignment.Center };
             quantityEntry.SetBinding(Entry.TextProperty, "CatItemDetailsObj.CatDetailsObj.OrderQty");
             var addToCart = new Button { HorizontalOptions = LayoutOptions.FillAndExpand };
             addToCart.SetBinding(Button.TextProperty, Translate("AddToCart"));
@@ -195,7 +204,7 @@ namespace NortaTro.Views
             var root = new StackLayout
             {
                 Padding = 10,
-                Children = { header, imageGrid, indicator, CatDetails, cartRow, tabs, attributes, tabDetails, Links, AlsoFitsDetails, CreateRelatedItemsSection() }
+                Children = { header, imageGrid, indicator, CatDetails, stockRow, cartRow, tabs, attributes, tabDetails, Links, AlsoFitsDetails, CreateRelatedItemsSection() }
             };
             // Opacity is on the root, so one view-model value dims the whole screen.
             root.SetBinding(VisualElement.OpacityProperty, nameof(CatItemDetViewModel.Opacity));
