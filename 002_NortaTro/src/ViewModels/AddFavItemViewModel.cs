@@ -516,7 +516,7 @@ namespace NortaTro.ViewModels
 
             ISCoreCharge =
               !String.IsNullOrWhiteSpace(CatItemDetObj.CoreCharges) && CatItemDetObj.CoreCharges.ToString().ToLower() != "\\n" &&
-              Convert.ToDouble(CatItemDetObj.CoreCharges) > 0
+              double.TryParse(CatItemDetObj.CoreCharges, out double coreCharge) && coreCharge > 0
             ;
         }
 

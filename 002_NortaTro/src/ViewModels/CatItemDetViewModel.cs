@@ -262,6 +262,7 @@ namespace NortaTro.ViewModels
                 Mfgpartno = CatalogItemParam.MFGPartNumber;
                 IsFromTruckStock = CatalogItemParam.IsFromTruckStock;
                 Quantity = CatalogItemParam.QTY;
+                SrcObj = CatalogItemParam.SearchList;
                 IsImageCountVisible = false;              
 
                 var HomestoreValue = App.Database.GetUserDictionary("HomeStore");
