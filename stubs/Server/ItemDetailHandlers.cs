@@ -231,6 +231,47 @@ namespace NortaTro.Server
         }
 
         /// <summary>
+        /// Parameter: SearchBO{ItemIdList: the items not available, ALtPartsList, ...}. The offers of the items that
+        /// stand in for them (SearchItemTable), each naming in AlternateItemID ('|' between) the items it replaces.
+        /// </summary>
+        [Method(methodNames.AlternatePart_PageLoad)]
+        public static object AlternatePartPageLoad(Call call)
+        {
+            Data data = call.Data;
+            JsonElement ids = Json.Object(call.Parameter, "ItemIdList");
+            List<Item> missing = (ids.ValueKind == JsonValueKind.Array ? ids.EnumerateArray().Select(i => data.FindItem(i.ToString())) : Enumerable.Empty<Item>())
+                .Where(i => i != null).ToList();
+            var rows = missing.SelectMany(m => m.Alternates).Distinct(StringComparer.OrdinalIgnoreCase).Select(data.FindItem).Where(a => a != null)
+                .SelectMany(a => a.Offers.Select(o =>
+                {
+                    Dictionary<string, object> row = SearchRow(data, a, o);
+                    row["AlternateItemID"] = string.Join("|", missing.Where(m => m.Alternates.Contains(a.ItemID, StringComparer.OrdinalIgnoreCase)).Select(m => m.ItemID));
+                    row["mfg_part_edesc"] = a.Description;
+                    row["mfg_part_std"] = a.MfgPartNumber;
+                    row["mfg_std"] = row["manufacturer"];
+                    return row;
+                })).ToList();
+            return new Dictionary<string, object> { ["SearchItemTable"] = rows };
+        }
+
+        /// <summary>One supplier's offer as a SearchItemTable row.</summary>
+        static Dictionary<string, object> SearchRow(Data data, Item item, Offer offer)
+        {
+            string picture = Pictures(item).FirstOrDefault() ?? "";
+            return new Dictionary<string, object>
+            {
+                ["customerPartnumber"] = item.ItemID, ["vendor_id"] = offer.SupplierID, ["manfPartNumber"] = item.MfgPartNumber, ["manufacturer"] = Manufacturer(data, item),
+                ["supplierName"] = data.FindSupplier(offer.SupplierID)?.Name ?? "", ["supplier_part_number"] = offer.SupplierPartNumber, ["clientPartNumber"] = item.ItemID,
+                ["customer_part_number_woprefix"] = item.ItemID, ["CustomColItemID"] = item.ItemID, ["Description"] = item.Description, ["ExtndDesc"] = item.Description,
+                ["clientDesc"] = item.Description, ["UNSPSC"] = item.UNSPSC, ["UNSPSCCategory"] = item.Category, ["CategoryName"] = item.Category, ["UOM"] = item.UOM,
+                ["ItemPrice"] = SessionHandlers.Number(offer.Price), ["min_order_qty"] = SessionHandlers.Number(offer.MinOrderQty), ["package_qty"] = "1",
+                ["core_charges"] = offer.CoreCharge == null ? "" : SessionHandlers.Number(offer.CoreCharge.Value), ["variable_pricing"] = "", ["form"] = "",
+                ["AttributeName"] = "", ["AttributeValue"] = "", ["ships_within"] = "", ["shipping_specs"] = "", ["SearchImage"] = picture, ["ThumbnailImagefile"] = picture,
+                ["CatlgOrNotCatlg"] = "Y", ["actual_qty"] = ActualQty(offer), ["CustomColQOH"] = offer.Stock == null ? "0" : SessionHandlers.Number(offer.Stock.Value)
+            };
+        }
+
+        /// <summary>
         /// Parameter: AlternateItemImageBO{ImageBytes (base64), ImageName, VNDR_ITM_ID, Existing_Img_Url, ...}. The
         /// picture takes the place of the one shown (or joins the item's pictures) from the next load on.
         /// </summary>
