@@ -684,7 +684,8 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
-                    if (named.Length == 0 && tap.Length == 0)
+                    // A font icon shows even where its tap is its container's (a cart button of an icon).
+                    if (named.Length == 0 && tap.Length == 0 && !(image.Source is FontImageSource))
                     {
                         return null;
                     }
