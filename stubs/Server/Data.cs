@@ -235,6 +235,8 @@ namespace NortaTro.Server
         public string UOM { get; set; }
         public string Image { get; set; }
         public List<Offer> Offers { get; set; } = new List<Offer>();
+        /// <summary>Attribute name and value (Size, Material...), which the search result filter offers.</summary>
+        public Dictionary<string, string> Attributes { get; set; } = new Dictionary<string, string>();
         /// <summary>More pictures of the item; a picture a user uploads joins them.</summary>
         public List<string> Images { get; set; } = new List<string>();
         /// <summary>A kit's parts, each one supplier's part in a quantity per kit.</summary>
@@ -265,9 +267,8 @@ namespace NortaTro.Server
         public string SupplierPartNumber { get; set; }
         public double Price { get; set; }
         public double MinOrderQty { get; set; } = 1;
-        /// <summary>The quantity on hand where the supplier keeps stock for the site (the company warehouse), and its bin.</summary>
-        public double? Stock { get; set; }
-        public string Location { get; set; }
+        /// <summary>The company warehouse's stock, "quantity^location^flag": t on the user's truck, c in the crib.</summary>
+        public string Stock { get; set; }
         /// <summary>The refund for the old part returned, charged until it is.</summary>
         public double? CoreCharge { get; set; }
     }

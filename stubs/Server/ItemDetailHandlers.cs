@@ -22,10 +22,10 @@ namespace NortaTro.Server
             return data.FindManufacturer(item.ManufacturerID)?.Name ?? "";
         }
 
-        /// <summary>"qty^location^" where the supplier keeps stock of the item, else blank.</summary>
+        /// <summary>"qty^location^flag" where the warehouse keeps stock of the item, else blank.</summary>
         static string ActualQty(Offer offer)
         {
-            return offer?.Stock == null ? "" : $"{SessionHandlers.Number(offer.Stock.Value)}^{offer.Location}^";
+            return offer?.Stock ?? "";
         }
 
         /// <summary>The item's pictures: its own, then the others (uploads included).</summary>
@@ -102,7 +102,7 @@ namespace NortaTro.Server
                     new Dictionary<string, string> { ["IM_NOUN"] = item.Description.Split(',')[0], ["INV_ITEM_GROUP"] = item.Category, ["IM_MODIFIER"] = "", ["INV_ITEM_TYPE"] = item.Kit.Count > 0 ? "KIT" : "STK", ["CATEGORY_ID"] = item.UNSPSC }
                 },
                 ["ItemCatalogPath"] = new[] { new Dictionary<string, string> { ["ItemCatalogPath"] = item == null ? "" : $"{item.Category} > {item.Description}" } },
-                ["QuantityAvail"] = new[] { new Dictionary<string, string> { ["QuantityAvail"] = offer?.Stock == null ? "" : SessionHandlers.Number(offer.Stock.Value) } }
+                ["QuantityAvail"] = new[] { new Dictionary<string, string> { ["QuantityAvail"] = ActualQty(offer).Split('^')[0] } }
             };
         }
 
@@ -123,7 +123,7 @@ namespace NortaTro.Server
             Data data = call.Data;
             Item item = data.FindItem(call.Get("ItemID")) ?? new Item();
             string unit = call.Get("Session_BUSUNIT") ?? call.User?.BusinessUnit;
-            Offer stock = item.Offers.FirstOrDefault(o => o.SupplierID == Warehouse && o.Stock != null);
+            Offer stock = item.Offers.FirstOrDefault(o => o.SupplierID == Warehouse && !string.IsNullOrEmpty(o.Stock));
             Supplier warehouse = data.FindSupplier(Warehouse);
             var lines = data.Orders.Where(o => Same(o.BusinessUnit, unit))
                 .SelectMany(o => o.Lines.Where(l => Same(l.ItemID, item.ItemID)).Select(l => (Order: o, Line: l))).ToList();
@@ -133,8 +133,10 @@ namespace NortaTro.Server
                 User user = data.FindUser(order.UserID);
                 return new Dictionary<string, string> { ["EmpID"] = user?.EmployeeID ?? "", ["Name"] = $"{user?.FirstName} {user?.LastName}" };
             }
-            string[] bin = (stock?.Location ?? "").Split('-');
-            string onHand = stock == null ? "" : SessionHandlers.Number(stock.Stock.Value);
+            string[] stocked = ActualQty(stock).Split('^');
+            string[] bin = stocked.ElementAtOrDefault(1)?.Split('-') ?? new string[0];
+            string onHand = stocked[0];
+            double.TryParse(onHand, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out double quantity);
             switch (call.Get("TabName"))
             {
                 case "ITM":
@@ -143,8 +145,8 @@ namespace NortaTro.Server
                         new Dictionary<string, string>
                         {
                             ["BUSINESS_UNIT"] = unit, ["HAZ_CLASS_CD"] = "", ["INSPECT_CD"] = "N", ["ISA_DRAWING_CODE"] = "", ["ISA_ETAG_CODE"] = "",
-                            ["ISA_MACHINE_NO"] = "", ["ISA_PDS_CODE"] = "", ["NO_REPLENISH_FLG"] = "N", ["QTY_MAXIMUM"] = SessionHandlers.Number(stock.Stock.Value * 2),
-                            ["QTY_ONHAND"] = onHand, ["REORDER_POINT"] = SessionHandlers.Number(Math.Ceiling(stock.Stock.Value / 2)), ["STD_LEAD"] = "3"
+                            ["ISA_MACHINE_NO"] = "", ["ISA_PDS_CODE"] = "", ["NO_REPLENISH_FLG"] = "N", ["QTY_MAXIMUM"] = SessionHandlers.Number(quantity * 2),
+                            ["QTY_ONHAND"] = onHand, ["REORDER_POINT"] = SessionHandlers.Number(Math.Ceiling(quantity / 2)), ["STD_LEAD"] = "3"
                         }
                     };
                     return new Dictionary<string, object>
@@ -244,31 +246,11 @@ namespace NortaTro.Server
             var rows = missing.SelectMany(m => m.Alternates).Distinct(StringComparer.OrdinalIgnoreCase).Select(data.FindItem).Where(a => a != null)
                 .SelectMany(a => a.Offers.Select(o =>
                 {
-                    Dictionary<string, object> row = SearchRow(data, a, o);
+                    Dictionary<string, string> row = SearchHandlers.Row(data, a, o, data.FindSupplier(o.SupplierID));
                     row["AlternateItemID"] = string.Join("|", missing.Where(m => m.Alternates.Contains(a.ItemID, StringComparer.OrdinalIgnoreCase)).Select(m => m.ItemID));
-                    row["mfg_part_edesc"] = a.Description;
-                    row["mfg_part_std"] = a.MfgPartNumber;
-                    row["mfg_std"] = row["manufacturer"];
                     return row;
                 })).ToList();
             return new Dictionary<string, object> { ["SearchItemTable"] = rows };
-        }
-
-        /// <summary>One supplier's offer as a SearchItemTable row.</summary>
-        static Dictionary<string, object> SearchRow(Data data, Item item, Offer offer)
-        {
-            string picture = Pictures(item).FirstOrDefault() ?? "";
-            return new Dictionary<string, object>
-            {
-                ["customerPartnumber"] = item.ItemID, ["vendor_id"] = offer.SupplierID, ["manfPartNumber"] = item.MfgPartNumber, ["manufacturer"] = Manufacturer(data, item),
-                ["supplierName"] = data.FindSupplier(offer.SupplierID)?.Name ?? "", ["supplier_part_number"] = offer.SupplierPartNumber, ["clientPartNumber"] = item.ItemID,
-                ["customer_part_number_woprefix"] = item.ItemID, ["CustomColItemID"] = item.ItemID, ["Description"] = item.Description, ["ExtndDesc"] = item.Description,
-                ["clientDesc"] = item.Description, ["UNSPSC"] = item.UNSPSC, ["UNSPSCCategory"] = item.Category, ["CategoryName"] = item.Category, ["UOM"] = item.UOM,
-                ["ItemPrice"] = SessionHandlers.Number(offer.Price), ["min_order_qty"] = SessionHandlers.Number(offer.MinOrderQty), ["package_qty"] = "1",
-                ["core_charges"] = offer.CoreCharge == null ? "" : SessionHandlers.Number(offer.CoreCharge.Value), ["variable_pricing"] = "", ["form"] = "",
-                ["AttributeName"] = "", ["AttributeValue"] = "", ["ships_within"] = "", ["shipping_specs"] = "", ["SearchImage"] = picture, ["ThumbnailImagefile"] = picture,
-                ["CatlgOrNotCatlg"] = "Y", ["actual_qty"] = ActualQty(offer), ["CustomColQOH"] = offer.Stock == null ? "0" : SessionHandlers.Number(offer.Stock.Value)
-            };
         }
 
         /// <summary>
