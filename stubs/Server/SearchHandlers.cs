@@ -31,7 +31,8 @@ namespace NortaTro.Server
         /// Parameter: SearchBO. The offers (one row a supplier) of the items asked for: ItemIdList (the cart's items),
         /// else mfgpartno (and mfg: the suppliers of one item), else the words of SearchValue; narrowed by Catagorylist,
         /// ManufacturerList, SupplierIdList, IsPickupSupplier (suppliers with pickup) and IsOnlyTruckstock (stock on
-        /// the truck). With no row for the words, DidYouMean holds up to three spellings found in the catalogue.
+        /// the truck). With no row for the words, DidYouMean holds up to three spellings found in the catalogue. A kit's
+        /// search (IsKitSearch) names its parts' supplier part numbers in ItemIdList.
         /// </summary>
         [Method(methodNames.Searchpage_Page_Load)]
         public static object PageLoad(Call call)
@@ -45,10 +46,11 @@ namespace NortaTro.Server
             string mfgPartNo = call.Get("mfgpartno");
             string mfg = call.Get("mfg");
             List<string> words = Words(call.Get("SearchValue"));
+            bool kit = call.Get("IsKitSearch") == "true";
             IEnumerable<Item> items = data.Items;
             if (itemIds.Count > 0)
             {
-                items = items.Where(i => itemIds.Contains(i.ItemID, StringComparer.OrdinalIgnoreCase));
+                items = items.Where(i => itemIds.Contains(i.ItemID, StringComparer.OrdinalIgnoreCase) || kit && i.Offers.Any(o => itemIds.Contains(o.SupplierPartNumber, StringComparer.OrdinalIgnoreCase)));
             }
             else if (!string.IsNullOrWhiteSpace(mfgPartNo))
             {
@@ -66,7 +68,8 @@ namespace NortaTro.Server
                 .Where(r => r.Supplier != null
                     && (suppliers.Count == 0 || suppliers.Contains(r.Offer.SupplierID, StringComparer.OrdinalIgnoreCase))
                     && (!pickupOnly || r.Supplier.Pickup)
-                    && (!truckOnly || (r.Offer.Stock ?? "").EndsWith("^t")))
+                    && (!truckOnly || (r.Offer.Stock ?? "").EndsWith("^t"))
+                    && (!kit || itemIds.Contains(r.Offer.SupplierPartNumber, StringComparer.OrdinalIgnoreCase)))
                 .Select(r => Row(data, r.Item, r.Offer, r.Supplier)).ToList();
             var answer = new Dictionary<string, object> { ["SearchItemTable"] = rows };
             if (rows.Count == 0 && words.Count > 0)
@@ -102,7 +105,7 @@ namespace NortaTro.Server
                 ["ItemPrice"] = offer.Price.ToString("0.00", CultureInfo.InvariantCulture),
                 ["min_order_qty"] = offer.MinOrderQty.ToString(CultureInfo.InvariantCulture),
                 ["package_qty"] = "1",
-                ["core_charges"] = "0",
+                ["core_charges"] = offer.CoreCharge == null ? "" : SessionHandlers.Number(offer.CoreCharge.Value),
                 ["variable_pricing"] = "N",
                 ["form"] = "",
                 ["AttributeName"] = string.Join("|", item.Attributes.Keys),
@@ -113,7 +116,7 @@ namespace NortaTro.Server
                 ["ThumbnailImagefile"] = image,
                 ["CatlgOrNotCatlg"] = "Catalog",
                 ["actual_qty"] = offer.Stock ?? "",
-                ["CustomColQOH"] = stock[0],
+                ["CustomColQOH"] = stock[0] == "" ? "0" : stock[0],
                 ["mfg_part_std"] = Regex.Replace(item.MfgPartNumber, "[^A-Za-z0-9]", ""),
                 ["mfg_part_edesc"] = item.Description,
                 ["mfg_std"] = ManufacturerName(data, item).ToUpperInvariant()
