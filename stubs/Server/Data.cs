@@ -22,6 +22,9 @@ namespace NortaTro.Server
         public List<Order> Orders { get; set; } = new List<Order>();
         public List<Notification> Notifications { get; set; } = new List<Notification>();
         public List<CartLine> CartLines { get; set; } = new List<CartLine>();
+        /// <summary>The carrier's services and packages for core return labels.</summary>
+        public List<ShipService> ShipServices { get; set; } = new List<ShipService>();
+        public List<ShipPackage> ShipPackages { get; set; } = new List<ShipPackage>();
 
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
@@ -84,6 +87,8 @@ namespace NortaTro.Server
         /// <summary>Wrong passwords in a row after which the account is locked until its password is reset.</summary>
         public int LockAfterFailures { get; set; }
         public string ReleaseNotesUrl { get; set; }
+        /// <summary>The carrier's tracking page; {0} is the tracking number.</summary>
+        public string TrackingUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
     }
 
@@ -149,6 +154,8 @@ namespace NortaTro.Server
         public List<string> Privileges { get; set; } = new List<string>();
         public List<FavPage> FavPages { get; set; } = new List<FavPage>();
         public List<FavItem> FavItems { get; set; } = new List<FavItem>();
+        /// <summary>The saved order status filter (OrderStatus_btnSavePrefs_Click), as the SavedPrefTable row; null: none.</summary>
+        public Dictionary<string, string> OrderStatusPreference { get; set; }
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
     }
@@ -205,6 +212,8 @@ namespace NortaTro.Server
         public bool Pickup { get; set; }
         /// <summary>Ships to a carrier's hold-at-location.</summary>
         public bool HoldAtLocation { get; set; }
+        /// <summary>The vendor location of its pickup branch.</summary>
+        public string Location { get; set; }
     }
 
     public class Manufacturer
@@ -267,6 +276,29 @@ namespace NortaTro.Server
         public double Quantity { get; set; }
         public double Price { get; set; }
         public string UOM { get; set; }
+        /// <summary>Set for a line that is not the catalogue item's own description (a core charge, a non-catalog item).</summary>
+        public string Description { get; set; }
+        /// <summary>The line's status code (OrderStatusHandlers.Statuses); null: as the order's status.</summary>
+        public string Status { get; set; }
+        /// <summary>The supplier's pickup branch (its Location) for a line picked up there.</summary>
+        public string Location { get; set; }
+        public string TrackingNumber { get; set; }
+        /// <summary>The core return label of a core charge line.</summary>
+        public string CoreTrackingNumber { get; set; }
+        public string CoreShipDate { get; set; }
+    }
+
+    public class ShipService
+    {
+        public string ServiceID { get; set; }
+        public string Description { get; set; }
+    }
+
+    public class ShipPackage
+    {
+        public string PackageID { get; set; }
+        public string Description { get; set; }
+        public double MaxWeightLbs { get; set; }
     }
 
     public class Notification
