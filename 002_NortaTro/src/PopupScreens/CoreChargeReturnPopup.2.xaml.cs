@@ -47,13 +47,14 @@ namespace NortaTro.PopupScreens
             // change while work runs.
             options.SetBinding(VisualElement.InputTransparentProperty, nameof(CoreChargeReturnVM.IsLoading));
 
-            ServicePicker = new Picker();
+            // The views the popup's code uses carry their field name as StyleId, as x:Name gives it in XAML.
+            ServicePicker = new Picker { StyleId = nameof(ServicePicker) };
             ServicePicker.SetBinding(Picker.ItemsSourceProperty, nameof(CoreChargeReturnVM.ServiceTypeList));
             ServicePicker.SetBinding(Picker.SelectedItemProperty, nameof(CoreChargeReturnVM.SelectedServiceType));
             var serviceError = new Label();
             serviceError.SetBinding(VisualElement.IsVisibleProperty, nameof(CoreChargeReturnVM.ServiceTypeError));
 
-            Weight = new BorderlessEntry();
+            Weight = new BorderlessEntry { StyleId = nameof(Weight) };
             Weight.SetBinding(Entry.TextProperty, nameof(CoreChargeReturnVM.Weight));
             var weightValidation = new NumericValidationBehavior();
             // Behaviors do not inherit the entry's BindingContext, so this binding uses the entry
@@ -66,7 +67,7 @@ namespace NortaTro.PopupScreens
             weightError.SetBinding(Label.TextProperty, nameof(CoreChargeReturnVM.WeightErrorMsg));
             weightError.SetBinding(VisualElement.IsVisibleProperty, nameof(CoreChargeReturnVM.WeightError));
 
-            PackagePicker = new Picker();
+            PackagePicker = new Picker { StyleId = nameof(PackagePicker) };
             // The view model decides when a package type can be chosen, for example only after its
             // prerequisites are set.
             PackagePicker.SetBinding(VisualElement.IsEnabledProperty, nameof(CoreChargeReturnVM.IsPackagePickerEnabled));
@@ -76,9 +77,9 @@ namespace NortaTro.PopupScreens
             var packageError = new Label();
             packageError.SetBinding(VisualElement.IsVisibleProperty, nameof(CoreChargeReturnVM.PackageTypeError));
 
-            ShipDate = new BorderlessEntry();
+            ShipDate = new BorderlessEntry { StyleId = nameof(ShipDate) };
             ShipDate.SetBinding(Entry.TextProperty, nameof(CoreChargeReturnVM.ShipDate));
-            dtshipdate = new DatePicker();
+            dtshipdate = new DatePicker { StyleId = nameof(dtshipdate) };
             var dateError = new Label();
             dateError.SetBinding(VisualElement.IsVisibleProperty, nameof(CoreChargeReturnVM.DateError));
 
