@@ -84,6 +84,8 @@ namespace NortaTro.Server
         /// <summary>Wrong passwords in a row after which the account is locked until its password is reset.</summary>
         public int LockAfterFailures { get; set; }
         public string ReleaseNotesUrl { get; set; }
+        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize).</summary>
+        public string HelpDeskUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
     }
 
