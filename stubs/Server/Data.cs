@@ -26,6 +26,15 @@ namespace NortaTro.Server
         public List<ShipService> ShipServices { get; set; } = new List<ShipService>();
         public List<ShipPackage> ShipPackages { get; set; } = new List<ShipPackage>();
 
+        // Work orders, their trades and the assets they name (issue 20).
+        public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
+        public List<Trade> Trades { get; set; } = new List<Trade>();
+        public List<Asset> Assets { get; set; } = new List<Asset>();
+        /// <summary>The branches suppliers take call-in requests at; the requests and uploaded files (path to bytes) sent.</summary>
+        public List<SupplierBranch> SupplierBranches { get; set; } = new List<SupplierBranch>();
+        public List<SupplierRequest> SupplierRequests { get; set; } = new List<SupplierRequest>();
+        public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
@@ -89,6 +98,8 @@ namespace NortaTro.Server
         public string ReleaseNotesUrl { get; set; }
         /// <summary>The carrier's tracking page; {0} is the tracking number.</summary>
         public string TrackingUrl { get; set; }
+        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize).</summary>
+        public string HelpDeskUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
     }
 
@@ -342,5 +353,69 @@ namespace NortaTro.Server
         public string Platform { get; set; }
         public string FirebaseToken { get; set; }
         public long TokenExpiresIn { get; set; }
+    }
+
+    /// <summary>A store's work order (tracking number) from the service-management system.</summary>
+    public class WorkOrder
+    {
+        public string Number { get; set; }
+        public string BusinessUnit { get; set; }
+        /// <summary>The store (ShipTo CustID) the work is for.</summary>
+        public string ShipTo { get; set; }
+        public string AssetID { get; set; }
+        public string Priority { get; set; }
+        public string Trade { get; set; }
+        public string Category { get; set; }
+        public string NTE { get; set; }
+        public string Type { get; set; }
+        public string PurchaseNumber { get; set; }
+        public string Notes { get; set; }
+    }
+
+    /// <summary>A work order trade and the catalogue categories of its parts.</summary>
+    public class Trade
+    {
+        public string Name { get; set; }
+        public List<string> Categories { get; set; } = new List<string>();
+    }
+
+    /// <summary>A machine at a store; its QR code is its asset ID; Parts are the item IDs of its parts list.</summary>
+    public class Asset
+    {
+        public string AssetID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string Description { get; set; }
+        public string Make { get; set; }
+        public string Model { get; set; }
+        public string SerialNo { get; set; }
+        public List<string> Parts { get; set; } = new List<string>();
+    }
+
+    /// <summary>A supplier's branch; Location (its address code) is blank where it takes no call-in requests.</summary>
+    public class SupplierBranch
+    {
+        public string SupplierID { get; set; }
+        public string Location { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Phone { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    /// <summary>A supplier call-in request (InsertSupplier_Entry).</summary>
+    public class SupplierRequest
+    {
+        public string ReqID { get; set; }
+        public string UserID { get; set; }
+        public string SupplierID { get; set; }
+        public string Location { get; set; }
+        public string WorkOrder { get; set; }
+        public string ShipTo { get; set; }
+        public string AssetID { get; set; }
+        public string Comments { get; set; }
+        public bool Pickup { get; set; }
+        public List<string> Files { get; set; } = new List<string>();
     }
 }
