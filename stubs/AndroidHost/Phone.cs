@@ -221,6 +221,9 @@ namespace AndroidHost
                     break;
                 case "location":
                     DeviceStandIn.Location = new Location(double.Parse(Arg(1), System.Globalization.CultureInfo.InvariantCulture), double.Parse(Arg(2), System.Globalization.CultureInfo.InvariantCulture));
+                    // The place's postal and country code, which reverse geocoding gives for it.
+                    DeviceStandIn.PostalCode = words.Count > 4 ? Arg(3) : null;
+                    DeviceStandIn.CountryCode = words.Count > 4 ? Arg(4) : null;
                     break;
                 case "quit":
                     Quit();

@@ -153,6 +153,11 @@ namespace AndroidHost
         {
             var entries = Snapshot();
             var entry = Find(entries, target, e => IsTappable(e.Element) || e.ItemStart);
+            if (entry != null && !IsTappable(entry.Element) && !entry.ItemStart)
+            {
+                // A text in a view that takes taps (a drop-down box's "Select") goes before a field with that placeholder.
+                entry = Find(entries, target, e => TakesTaps(e.Element.Parent));
+            }
             if (entry == null)
             {
                 throw new ArgumentException($"nothing to tap called '{string.Join(" ", target)}' (see 'show')");
@@ -393,6 +398,9 @@ namespace AndroidHost
                 ((IVisualElementController)element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             }
         }
+
+        /// <summary>The view or a view around it takes taps.</summary>
+        static bool TakesTaps(Element element) => element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TakesTaps(view.Parent));
 
         static bool IsTappable(Element element) => element is Button || element is ImageButton || element is CheckBox || element is Switch || element is RadioButton || element is MenuItem || element is BaseShellItem
             || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();

@@ -1,6 +1,7 @@
 // Stand-in for the activity and renderer bases of Xamarin.Forms.Platform.Android. FormsAppCompatActivity hands the
-// application's start, sleep and resume on from the activity's lifecycle; the screen itself is the host's
-// (stubs/AndroidHost), which asks Platform for the renderers the app exports and hands them their elements.
+// application's start, sleep and resume on from the activity's lifecycle, and ends the scrolls the app asks for (nothing is
+// drawn); the screen itself is the host's (stubs/AndroidHost), which asks Platform
+// for the renderers the app exports and hands them their elements.
 using System;
 using Android.Content;
 using Android.OS;
@@ -16,6 +17,14 @@ namespace Xamarin.Forms.Platform.Android
         {
             this.application = application ?? throw new ArgumentNullException(nameof(application));
             Xamarin.Forms.Application.SetCurrentApplication(application);
+            // Nothing is drawn: a scroll the app asks a scroll view for ends at once (ScrollToAsync waits for the renderer).
+            application.DescendantAdded += (sender, e) =>
+            {
+                if (e.Element is ScrollView scrollView)
+                {
+                    scrollView.ScrollToRequested += (s, args) => ((IScrollViewController)scrollView).SendScrollFinished();
+                }
+            };
         }
 
         /// <summary>The first start starts the app; a start after a stop resumes it.</summary>
