@@ -37,6 +37,14 @@ namespace NortaTro.Server
         /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
         public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
 
+        // The cart's delivery options and submit (issue 15): the carrier's hold-at-location sites, the places of the postal
+        // codes a locator knows, the reasons a reorder may give, the order survey's questions and the answers given.
+        public List<HoldLocation> HoldLocations { get; set; } = new List<HoldLocation>();
+        public List<PostalCode> PostalCodes { get; set; } = new List<PostalCode>();
+        public List<ReorderReason> ReorderReasons { get; set; } = new List<ReorderReason>();
+        public List<SurveyQuestion> SurveyQuestions { get; set; } = new List<SurveyQuestion>();
+        public List<SurveyAnswer> SurveyAnswers { get; } = new List<SurveyAnswer>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
@@ -310,6 +318,10 @@ namespace NortaTro.Server
         /// <summary>Set when the user keeps the order as a favourite.</summary>
         public string FavCategory { get; set; }
         public string FavSubCategory { get; set; }
+        public string FavDescription { get; set; }
+        /// <summary>The GUID the app submitted the order with (GetOrderNum); the carrier's site it is held at, if any.</summary>
+        public string UniqueGuid { get; set; }
+        public string HoldAtLocation { get; set; }
         public List<OrderLine> Lines { get; set; } = new List<OrderLine>();
     }
 
@@ -371,6 +383,8 @@ namespace NortaTro.Server
         public string Priority { get; set; }
         public string EmployeeID { get; set; }
         public string ChargeCode { get; set; }
+        /// <summary>Set for a line that is not a catalogue item (a non-catalog request).</summary>
+        public string Description { get; set; }
     }
 
     public class Session
@@ -436,6 +450,8 @@ namespace NortaTro.Server
         public string Phone { get; set; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
+        /// <summary>Supplier part number and quantity on hand at the branch (real-time availability for pickup).</summary>
+        public Dictionary<string, double> Stock { get; set; } = new Dictionary<string, double>();
     }
 
     /// <summary>A supplier call-in request (InsertSupplier_Entry).</summary>
@@ -462,5 +478,50 @@ namespace NortaTro.Server
         public string SupplierID { get; set; }
         public string WorkOrder { get; set; }
         public DateTime Created { get; set; }
+    }
+
+    /// <summary>A carrier's site that holds a parcel for pickup; Opens and Closes (Monday to Saturday), none: open all day.</summary>
+    public class HoldLocation
+    {
+        public string LocationID { get; set; }
+        public string Name { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Postal { get; set; }
+        public string Country { get; set; }
+        public string Phone { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public string Opens { get; set; }
+        public string Closes { get; set; }
+    }
+
+    public class PostalCode
+    {
+        public string Code { get; set; }
+        public string Country { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    public class ReorderReason
+    {
+        public string Text { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class SurveyQuestion
+    {
+        public int QuestionNo { get; set; }
+        public string Question { get; set; }
+    }
+
+    public class SurveyAnswer
+    {
+        public string UserID { get; set; }
+        public int QuestionNo { get; set; }
+        public int Score { get; set; }
+        public string Comments { get; set; }
     }
 }
