@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using GARDETRA.Jalvavia.API.constants;
 
 namespace NortaTro.Server
@@ -91,7 +92,7 @@ namespace NortaTro.Server
                         }).ToList()
                     };
                 }).ToList();
-            return Json.Serialize(new Dictionary<string, object> { ["Pickup"] = branches });
+            return Json.Serialize(Json.Serialize(new Dictionary<string, object> { ["Pickup"] = branches }));
         }
 
         /// <summary>Great-circle distance in miles.</summary>
@@ -224,13 +225,15 @@ namespace NortaTro.Server
             else if (reordered.Count > 0 && string.IsNullOrWhiteSpace(Json.Text(order, "ReorderReason")))
             {
                 answer["isreorder"] = true;
-                answer["Orderdetails"] = order;
+                answer["Orderdetails"] = Properties(JsonNode.Parse(order.GetRawText()));
                 answer["Reasons"] = data.ReorderReasons.Select(r => new Dictionary<string, string> { ["ReorderReason"] = r.Text, ["ReorderReasonFieldValue"] = r.Value }).ToList();
             }
             else
             {
                 placed = Place(data, user, order, lines);
                 Console.WriteLine($"Mobile_SubmitOrder: order {placed.OrderNo} placed for work order {workOrder}"
+                    + string.Concat(placed.Lines.Where(l => l.Location != null).Select(l => $", line {l.LineNo} picked up at {l.Location}"))
+                    + (placed.HoldAtLocation == null ? "" : $", held at {placed.HoldAtLocation}") + (placed.FavCategory == null ? "" : $", a favourite ({placed.FavCategory}/{placed.FavSubCategory})")
                     + (reordered.Count > 0 ? $", a reorder of {string.Join(",", reordered)} (reason {Json.Text(order, "ReorderReason")}: \"{Json.Text(order, "ReorderNotes")}\")" : ""));
             }
             if (placed != null)
@@ -249,6 +252,19 @@ namespace NortaTro.Server
                     ["ACTIVE"] = "Y", ["QuestionNo"] = q.QuestionNo, ["Question"] = q.Question, ["QuesType"] = "RATING", ["Choices"] = ""
                 }).ToList()
             };
+        }
+
+        /// <summary>The order as the server writes its OrderDetailsBO: its properties, without the app's public fields (_LineItemBOs
+        /// beside LineItemBOs would give the app each line twice).</summary>
+        static JsonNode Properties(JsonNode node)
+        {
+            if (node is JsonObject members)
+            {
+                members.Where(m => m.Key.StartsWith("_")).Select(m => m.Key).ToList().ForEach(k => members.Remove(k));
+                members.ToList().ForEach(m => Properties(m.Value));
+            }
+            (node as JsonArray)?.ToList().ForEach(n => Properties(n));
+            return node;
         }
 
         /// <summary>A catalogue line's quantity is a positive multiple of its offer's minimum order quantity; another line's is positive.</summary>
