@@ -121,7 +121,7 @@ namespace NortaTro.Tests
 
             fixture.Send("tap CartIcon");
             fixture.Send("tap #1 +");
-            fixture.Send($"tap #2 \"{AppResources.RemoveItems}\"");
+            fixture.Send($"tap #2 {AppResources.Delete}");
             fixture.Send("tap " + AppResources.Yes);
             fixture.Send("back");
 

@@ -411,6 +411,7 @@ namespace NortaTro.ViewModels
                     var iterateLineItemBO = IterateLineItemBO();
                     // An empty result keeps the existing list, so the cart is not blanked.
                     CurrentOrderDetails.LineItemBOs = iterateLineItemBO.Count > 0 ? iterateLineItemBO : CurrentOrderDetails.LineItemBOs;
+                    UpdateLineTotals();
                     await PopulateRecommendedItems();
                 }
                 else

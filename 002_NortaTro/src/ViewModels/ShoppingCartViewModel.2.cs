@@ -468,6 +468,7 @@ namespace NortaTro.ViewModels
                 {
                     CurrentOrderDetails.LineItemBOs.Where(x => x.MfgPartNo == obj.MfgPartNo && x.MfgName == obj.MfgName && x.ItemID.ToLower().Replace("core-", "") == obj.ItemID.ToLower().Replace("core-", "") && x.ItemType != LineItemType.NonCatItem).ForEach(x => x.QTY = obj.QTY);
                 }
+                UpdateLineTotals();
             }
             catch (Exception ex)
             {

@@ -103,6 +103,7 @@ namespace NortaTro.ViewModels
                     // above. This runs even when no lowering happened.
                     CurrentOrderDetails.LineItemBOs.Where(x => x.MfgPartNo == obj.MfgPartNo && x.MfgName == obj.MfgName && x.ItemID.ToLower().Replace("core-", "") == obj.ItemID.ToLower().Replace("core-", "") && x.ItemType != LineItemType.NonCatItem).ForEach(x => { x.QTY = obj.QTY; });
                 }
+                UpdateLineTotals();
             }
             catch (Exception ds)
             {

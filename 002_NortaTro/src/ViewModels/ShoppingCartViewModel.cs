@@ -398,6 +398,15 @@ namespace NortaTro.ViewModels
         {
         }
 
+        /// <summary>
+        /// Sets each line's total (ExtPrice), its quantity times its unit price, as OrderLineItemBO leaves it to whoever
+        /// changes either.
+        /// </summary>
+        public void UpdateLineTotals()
+        {
+            CurrentOrderDetails?.LineItemBOs?.ForEach(x => x.ExtPrice = x.QTY * x.UnitPrice);
+        }
+
         public async void OnGoToItemDetailsTapped(OrderLineItemBO OrderLineItemObj)
         {
             try
