@@ -668,6 +668,23 @@ namespace NortaTro.ViewModels
                                 if (ex)
                                 {
                                     CurrentOrderDetails.OrderTitle = FavPopup.PopupText;
+                                    // Saved as a favourite order: its category, sub-category, description and picture are
+                                    // asked for (FavouriteOrderDetail) before it is placed.
+                                    CurrentOrderDetails.IsFavoriteOrder = true;
+                                    var orderDetail = new FavouriteOrderDetail(CurrentOrderDetails);
+                                    orderDetail.Click += async (s, details) =>
+                                    {
+                                        CurrentOrderDetails.OrderCategory = details.OrderCategory;
+                                        CurrentOrderDetails.OrderSubCategory = details.OrderSubCategory;
+                                        CurrentOrderDetails.OrderDescription = details.OrderDescription;
+                                        CurrentOrderDetails.ImageFileBytes = details.ImageByte;
+                                        CurrentOrderDetails.ImageFileName = details.FileName;
+                                        await Shell.Current.Navigation.PopAsync();
+                                        await ProccedToOrder(obj);
+                                    };
+                                    SCScreen.IsPageReload = true;
+                                    await Shell.Current.Navigation.PushAsync(orderDetail);
+                                    return;
                                 }
                                 await ProccedToOrder(obj);
                             };
