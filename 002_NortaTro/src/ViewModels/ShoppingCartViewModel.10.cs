@@ -461,16 +461,22 @@ namespace NortaTro.ViewModels
                 var sTable = ship.FirstOrDefault(x => x.LOCNAME == CurrentOrderDetails.ShipToDisplayName.Split('~')[0].TrimStart().TrimEnd());
 
                 Location location;
-                // If no ship-to row or placemark is found, no pickup location is set.
+                // If no ship-to row or placemark is found, the lockers are looked for near the phone (its location, else the
+                // ZIP and country code the user gives).
+                Placemark placemark = null;
                 if (sTable != null)
                 {
                     location = new Location(sTable.LATITUDE, sTable.LONGITUDE);
                     // Reverse geocoding is used only to get the country code for the pickup
                     // lookup; the stored coordinates are passed on unchanged.
                     var placeMarks = await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude);
-                    var placemark = placeMarks?.FirstOrDefault();
+                    placemark = placeMarks?.FirstOrDefault();
                     if (placemark != null)
                         await GetHallLocation( "", placemark.CountryCode, location);
+                }
+                if (placemark == null)
+                {
+                    await SCScreen.GetCurrentLocation(false);
                 }
                 await progressBar.HideProgressBar();
             }

@@ -170,7 +170,12 @@ namespace NortaTro.Views
                         }
                         else
                         {
-                            await Shell.Current.DisplayAlert(AppResources.Error, AppResources.Unable, AppResources.Ok);
+                            // With no fix, hold-at-location asks for a ZIP and country code ("zip+country") instead.
+                            var zipAndCountry = (await shoppingCartViewModel.AskForZipCode(false, true)).Split('+');
+                            if (zipAndCountry.Length == 2 && !string.IsNullOrWhiteSpace(zipAndCountry[0]) && !string.IsNullOrWhiteSpace(zipAndCountry[1]))
+                            {
+                                await shoppingCartViewModel.GetHallLocation(zipAndCountry[0].Trim(), zipAndCountry[1].Trim(), null);
+                            }
                             location = null;
                             return;
                         }
