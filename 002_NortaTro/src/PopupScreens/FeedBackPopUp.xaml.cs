@@ -117,7 +117,8 @@ namespace NortaTro.PopupScreens
 
         private static Image CreateStar(string score)
         {
-            var star = new Image { Source = "star_empty.png", WidthRequest = 24, HeightRequest = 24 };
+            // Named by the score it gives (Star1 to Star10), so one star can be told from another.
+            var star = new Image { Source = "star_empty.png", WidthRequest = 24, HeightRequest = 24, StyleId = "Star" + score };
             // The command receives the score as a string, "1" through "10", so the handler of
             // SelectScore gets text rather than a number.
             var tap = new TapGestureRecognizer { CommandParameter = score };
