@@ -406,8 +406,8 @@ namespace AndroidHost
             || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
         /// <summary>The entry that the words name: "#n" alone is list item n; "#n name" looks inside item n only.
-        /// A name matches an x:Name (StyleId) or AutomationId first, then a text, title or placeholder; among
-        /// several, the first that suits the action wins.</summary>
+        /// A name matches an x:Name (StyleId) or AutomationId (a templated view's, its root's) first, then a text, title or
+        /// placeholder; among several, the first that suits the action wins.</summary>
         static Spot Find(List<Spot> entries, List<string> words, Func<Spot, bool> suits)
         {
             if (words.Count == 0)
@@ -426,7 +426,7 @@ namespace AndroidHost
                 name = string.Join(" ", words.Skip(1));
             }
             bool Same(string text) => text != null && string.Equals(text.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
-            var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId)).ToList();
+            var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId) || Same((e.Element.Parent as TemplatedView)?.StyleId)).ToList();
             var matches = named.Count > 0 ? named : scope.Where(e => e.Texts.Any(Same)).ToList();
             return matches.FirstOrDefault(suits) ?? matches.FirstOrDefault();
         }
@@ -644,7 +644,8 @@ namespace AndroidHost
         /// text to show.</summary>
         static Spot Describe(Element element, Spot item)
         {
-            var name = element.StyleId ?? element.AutomationId;
+            // The root of a templated view (a drop-down box's frame) goes by the templated view's name.
+            var name = element.StyleId ?? element.AutomationId ?? (element.Parent as TemplatedView)?.StyleId;
             var named = string.IsNullOrEmpty(name) ? "" : " " + name;
             var tap = element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? " (tap)" : "";
             var disabled = element is VisualElement visual && !visual.IsEnabled ? " (disabled)" : "";
