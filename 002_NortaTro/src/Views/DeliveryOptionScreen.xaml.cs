@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Http;
 using Xamarin.Forms;
@@ -33,16 +34,23 @@ namespace NortaTro.Views
             BindingContext = viewModel;
         }
 
-        void DeliveryMethodListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
+        async void DeliveryMethodListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             try
             {
                 if (e.SelectedItem is string method)
                 {
                     // The chosen method belongs to the supplier group on show.
+                    var group = ViewModel.GroupedOrderList.First(x => x.IsVisible);
                     ViewModel.SelectedDeliveryMethod = method;
-                    ViewModel.GroupedOrderList.First(x => x.IsVisible).SelectedDeliveryMethod = method;
+                    group.SelectedDeliveryMethod = method;
                     ViewModel.IsDeliveryMethodListVisible = false;
+                    if (method == "Pick-Up")
+                    {
+                        // The group's pickup stores near the phone, as SetDeliveryMethod finds them for a pick-up-only supplier.
+                        await ViewModel.SCScreen.GetCurrentLocation(true, group);
+                        group.StoreList = new ObservableCollection<StoreList>(ViewModel.storeList.ToList());
+                    }
                 }
                 ((ListView)sender).SelectedItem = null;
             }
