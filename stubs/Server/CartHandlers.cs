@@ -293,9 +293,16 @@ namespace NortaTro.Server
                 FavCategory = favourite ? Json.Text(order, "OrderCategory")?.Trim() : null, FavSubCategory = favourite ? Json.Text(order, "OrderSubCategory")?.Trim() : null,
                 FavDescription = favourite ? (Json.Text(order, "OrderDescription") ?? Json.Text(order, "OrderTitle"))?.Trim() : null
             };
+            // A delivery chosen per supplier (the delivery options page): the branch of each supplier whose lines are picked up.
+            var pickups = Items(order, "DeliveryDetail").Where(d => Json.Text(d, "USER_CHAR2") == "PU")
+                .Select(d => (Supplier: Json.Text(d, "supplier_ID")?.Trim(), Location: Json.Text(d, "Location")?.Trim())).ToList();
             placed.Lines = lines.Select((l, i) =>
             {
                 string itemId = Json.Text(l, "ItemID"), location = Json.Text(l, "Location2")?.Trim();
+                if (string.IsNullOrEmpty(location))
+                {
+                    location = pickups.FirstOrDefault(p => Same(p.Supplier, Json.Text(l, "SupplierID"))).Location;
+                }
                 return new OrderLine
                 {
                     LineNo = i + 1, ItemID = itemId, SupplierID = Json.Text(l, "SupplierID"), Quantity = Number(Json.Text(l, "QTY")), Price = Number(Json.Text(l, "UnitPrice")),
