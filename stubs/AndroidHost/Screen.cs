@@ -399,6 +399,9 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>The name of the templated view whose control template the element is the root of.</summary>
+        static string TemplateName(Element element) => element.Parent is TemplatedView templated && templated.ControlTemplate != null ? templated.StyleId : null;
+
         /// <summary>The view or a view around it takes taps.</summary>
         static bool TakesTaps(Element element) => element is View view && (view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TakesTaps(view.Parent));
 
@@ -426,7 +429,7 @@ namespace AndroidHost
                 name = string.Join(" ", words.Skip(1));
             }
             bool Same(string text) => text != null && string.Equals(text.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
-            var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId) || Same((e.Element.Parent as TemplatedView)?.StyleId)).ToList();
+            var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId) || Same(TemplateName(e.Element))).ToList();
             var matches = named.Count > 0 ? named : scope.Where(e => e.Texts.Any(Same)).ToList();
             return matches.FirstOrDefault(suits) ?? matches.FirstOrDefault();
         }
@@ -645,7 +648,7 @@ namespace AndroidHost
         static Spot Describe(Element element, Spot item)
         {
             // The root of a templated view (a drop-down box's frame) goes by the templated view's name.
-            var name = element.StyleId ?? element.AutomationId ?? (element.Parent as TemplatedView)?.StyleId;
+            var name = element.StyleId ?? element.AutomationId ?? TemplateName(element);
             var named = string.IsNullOrEmpty(name) ? "" : " " + name;
             var tap = element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? " (tap)" : "";
             var disabled = element is VisualElement visual && !visual.IsEnabled ? " (disabled)" : "";
