@@ -185,8 +185,8 @@ namespace NortaTro.Server
         /// Parameter: {Orderdetails, Isdraftcheck, userprofile}: Isdraftcheck "true" places the order; any other form
         /// ({CurrentOrderDetails, IsOrderPlaced:false, User}, {OrderDetails, checkConfigValue, UserDetails}) saves it as the user's
         /// server cart. An order already placed with the same GUID is answered again as a duplicate; a line whose quantity is not
-        /// a positive multiple of its offer's minimum is refused; an item already ordered for the same work order asks for a
-        /// reorder reason (the order is sent back to be sent again with one).
+        /// a positive multiple of its offer's minimum is refused; a catalogue item already ordered for the same work order asks
+        /// for a reorder reason (the order is sent back to be sent again with one).
         /// </summary>
         [Method(methodNames.Mobile_SubmitOrder)]
         public static object SubmitOrder(Call call)
@@ -212,7 +212,7 @@ namespace NortaTro.Server
             string workOrder = Json.Text(order, "WorkOrder")?.Trim();
             var answer = new Dictionary<string, object> { ["sReqIdPriced"] = "", ["NONSTOCK"] = "", ["isduplicate"] = false, ["OrderCount"] = "0", ["isreorder"] = false, ["isinvalidQTY"] = false };
             Order placed = data.Orders.FirstOrDefault(o => !string.IsNullOrWhiteSpace(guid) && Same(o.UniqueGuid, guid));
-            List<string> reordered = lines.Select(l => Json.Text(l, "ItemID")).Where(i => !string.IsNullOrWhiteSpace(workOrder)
+            List<string> reordered = lines.Select(l => Json.Text(l, "ItemID")).Where(i => !string.IsNullOrWhiteSpace(workOrder) && data.FindItem(i) != null
                 && data.Orders.Any(o => Same(o.WorkOrder, workOrder) && o.Status != "Cancelled" && o.Lines.Any(x => Same(x.ItemID, i) && x.Status != "CNC"))).ToList();
             if (placed != null)
             {
