@@ -82,7 +82,9 @@ namespace NortaTro.ViewModels
             {
                 await progressBar.ShowProgressBar();
                 UserProfileTable user = App.Database.GetCurrentUserDetails();
-                allOrders = new List<OrderDetailsBO>();
+                // Filled apart and then put in place: the list's reload on return from an order's lines and the
+                // page's OnAppearing load run at once.
+                List<OrderDetailsBO> orders = new List<OrderDetailsBO>();
                 if (IsOrderApproval)
                 {
                     OrderApprovalBO request = new OrderApprovalBO
@@ -97,7 +99,7 @@ namespace NortaTro.ViewModels
                     OrderApprovalResponseBO response = JsonConvert.DeserializeObject<OrderApprovalResponseBO>((string)JsonConvert.DeserializeObject(result));
                     foreach (OrderApprovalData order in response?.OrderApprovalData ?? new List<OrderApprovalData>())
                     {
-                        allOrders.Add(new OrderDetailsBO
+                        orders.Add(new OrderDetailsBO
                         {
                             OrderNo = order.ORDER_NO,
                             WorkOrder = order.ISA_WORK_ORDER_NO,
@@ -127,7 +129,7 @@ namespace NortaTro.ViewModels
                     WaitingRequstAppovalResponseBO response = JsonConvert.DeserializeObject<WaitingRequstAppovalResponseBO>((string)JsonConvert.DeserializeObject(result));
                     foreach (WaitReqApprovalDt order in response?.WaitReqApprovalDt ?? new List<WaitReqApprovalDt>())
                     {
-                        allOrders.Add(new OrderDetailsBO
+                        orders.Add(new OrderDetailsBO
                         {
                             OrderNo = order.ORDER_NO,
                             WorkOrder = order.WRK_ORDR_NUM,
@@ -142,6 +144,7 @@ namespace NortaTro.ViewModels
                         });
                     }
                 }
+                allOrders = orders;
                 SearchOrder();
             }
             catch (Exception ex)
