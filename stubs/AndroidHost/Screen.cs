@@ -378,8 +378,8 @@ namespace AndroidHost
             || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
         /// <summary>The entry that the words name: "#n" alone is list item n; "#n name" looks inside item n only.
-        /// A name matches an x:Name (StyleId) or AutomationId first, then a text, title or placeholder; among
-        /// several, the first that suits the action wins.</summary>
+        /// A name matches an x:Name (StyleId) or AutomationId first, then a text, title or placeholder (inside an
+        /// item, then a kind); among several, the first that suits the action wins.</summary>
         static Spot Find(List<Spot> entries, List<string> words, Func<Spot, bool> suits)
         {
             if (words.Count == 0)
@@ -400,6 +400,11 @@ namespace AndroidHost
             bool Same(string text) => text != null && string.Equals(text.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
             var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId)).ToList();
             var matches = named.Count > 0 ? named : scope.Where(e => e.Texts.Any(Same)).ToList();
+            if (matches.Count == 0 && scope != entries)
+            {
+                // Inside an item, a view with no name or text is named by its kind: "tap #2 CheckBox".
+                matches = scope.Where(e => Same(e.Element.GetType().Name)).ToList();
+            }
             return matches.FirstOrDefault(suits) ?? matches.FirstOrDefault();
         }
 
