@@ -261,7 +261,6 @@ namespace NortaTro.ViewModels
             try
             {
                 Approvorlist = new List<AlternateApprovorTable>();
-                Approvaltxt = String.Empty;
 
                 await progressBar.ShowProgressBar();
                 var APIResponse = await APIHelper.CallAPIAsync(GARDETRA.Jalvavia.API.constants.moduleNames.UserProfile, GARDETRA.Jalvavia.API.constants.methodNames.GetAlternateApproval, new { userid = user.UserID, rolecode = user.Session_THIRDPARTY_COMP_ID, siteid = user.BusinessUnit }, APIType.GARDETRASecure, true);
@@ -292,6 +291,9 @@ namespace NortaTro.ViewModels
                 // DDownList is rebuilt from the cached list, so SubmitTap only accepts names from
                 // the latest load.
                 DDownList = new ObservableCollection<string>(Approvorlist.Select(x => x.EMP_TEXT));
+                // Cleared once the list is in place: the page's text handler then shows the whole list (cleared
+                // before, it put the list of no load yet in the view's place).
+                Approvaltxt = String.Empty;
             }
             catch (Exception ex)
             {
