@@ -434,6 +434,13 @@ namespace AndroidHost
                             Walk(footer, entries, 1, ref items, null);
                         }
                     }
+                    // The bottom tabs: the sections of the shell's current item, while the page shows the tab bar.
+                    var tabs = ((IShellItemController)shell.CurrentItem).GetItems().Where(section => !string.IsNullOrEmpty(section.Title)).ToList();
+                    if (tabs.Count > 1 && Shell.GetTabBarIsVisible(page))
+                    {
+                        entries.Add(new Spot(shell.CurrentItem, 0, "Tabs: " + string.Join(" | ", tabs.Select(tab => tab.Title)), null));
+                        entries.AddRange(tabs.Select(tab => new Spot(tab, 0, null, tab.Title)));
+                    }
                 }
                 var titleView = Shell.GetTitleView(page) ?? NavigationPage.GetTitleView(page);
                 if (titleView != null)
@@ -689,7 +696,8 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
-                    if (named.Length == 0 && tap.Length == 0)
+                    // An unnamed image shows when it or its parent (an icon's frame) takes taps.
+                    if (named.Length == 0 && tap.Length == 0 && !(image.Parent is View parent && parent.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
