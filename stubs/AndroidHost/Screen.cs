@@ -696,8 +696,9 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
-                    // An unnamed image shows when it or its parent (an icon's frame) takes taps.
-                    if (named.Length == 0 && tap.Length == 0 && !(image.Parent is View parent && parent.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                    // An unnamed image shows in a list item (a tick, a status icon) or when it or its parent (an icon's
+                    // frame) takes taps.
+                    if (named.Length == 0 && tap.Length == 0 && item == null && !(image.Parent is View parent && parent.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
