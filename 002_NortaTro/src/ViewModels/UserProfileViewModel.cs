@@ -159,6 +159,9 @@ namespace NortaTro.ViewModels
                 BiometricAuthCheckComplete = false;
                 IsBiometricEnrolled = App.Database.GetUserDictionary("IsBiometricAuthEnrolled")?.Value == "Yes";
                 BiometricAuthCheckComplete = true;
+                // The text changes loaddata raised are past; a home store that did not change raised none, and the
+                // flag left set ate the user's first keystroke.
+                IsPageLoad = false;
             }
             catch (Exception ex)
             {
