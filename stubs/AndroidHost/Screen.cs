@@ -434,9 +434,10 @@ namespace AndroidHost
                             Walk(footer, entries, 1, ref items, null);
                         }
                     }
-                    // The bottom tabs: the sections of the shell's current item, while the page shows the tab bar.
+                    // The bottom tabs: the sections of the shell's current item, while the page (not a modal one) shows
+                    // the tab bar.
                     var tabs = ((IShellItemController)shell.CurrentItem).GetItems().Where(section => !string.IsNullOrEmpty(section.Title)).ToList();
-                    if (tabs.Count > 1 && Shell.GetTabBarIsVisible(page))
+                    if (tabs.Count > 1 && Shell.GetTabBarIsVisible(page) && !shell.Navigation.ModalStack.Contains(page))
                     {
                         entries.Add(new Spot(shell.CurrentItem, 0, "Tabs: " + string.Join(" | ", tabs.Select(tab => tab.Title)), null));
                         entries.AddRange(tabs.Select(tab => new Spot(tab, 0, null, tab.Title)));
