@@ -85,6 +85,8 @@ namespace NortaTro.Server
         public int LockAfterFailures { get; set; }
         public string ReleaseNotesUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
+        /// <summary>The reasons an approver may give for declining an order or a line.</summary>
+        public List<string> DeclineReasons { get; set; } = new List<string>();
     }
 
     public class ReleaseNote
@@ -149,6 +151,10 @@ namespace NortaTro.Server
         public List<string> Privileges { get; set; } = new List<string>();
         public List<FavPage> FavPages { get; set; } = new List<FavPage>();
         public List<FavItem> FavItems { get; set; } = new List<FavItem>();
+        /// <summary>The user who approves requests in this user's place (UserID), if any.</summary>
+        public string AlternateApprover { get; set; }
+        /// <summary>The order statuses this user is e-mailed about (EMAILCRE01 ... EMAILDLF16).</summary>
+        public List<string> OrderStatusEmails { get; set; } = new List<string>();
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
     }
@@ -267,6 +273,10 @@ namespace NortaTro.Server
         public double Quantity { get; set; }
         public double Price { get; set; }
         public string UOM { get; set; }
+        /// <summary>The approver's decision on the line (Approved or Declined); null while it waits.</summary>
+        public string Approval { get; set; }
+        public string DeclineReason { get; set; }
+        public string DeclineComments { get; set; }
     }
 
     public class Notification
