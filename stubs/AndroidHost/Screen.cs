@@ -694,12 +694,12 @@ namespace AndroidHost
                     line = $"ActivityIndicator{named} (running)";
                     break;
                 case WebView webView:
-                    line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
+                    line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters: \"{Text(html.Html)}\"" : "empty")})";
                     break;
                 case Image image:
-                    // An unnamed image shows in a list item (a tick, a status icon) or when it or its parent (an icon's
-                    // frame) takes taps.
-                    if (named.Length == 0 && tap.Length == 0 && item == null && !(image.Parent is View parent && parent.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                    // An unnamed image shows in a list item (a tick, a status icon), when it takes taps or when its frame
+                    // does (an icon button).
+                    if (named.Length == 0 && tap.Length == 0 && item == null && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
@@ -713,6 +713,12 @@ namespace AndroidHost
                     return named.Length > 0 ? new Spot(element, 0, null, null, item) : null;
             }
             return new Spot(element, 0, line + tap + disabled, null, item, texts);
+        }
+
+        /// <summary>What a page of HTML reads: its text without the tags.</summary>
+        static string Text(string html)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", " "), @"\s+", " ").Trim();
         }
 
         static List<string> Options(Picker picker)
