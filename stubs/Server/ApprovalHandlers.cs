@@ -179,6 +179,8 @@ namespace NortaTro.Server
                     line.Approval = approve ? "Approved" : "Declined";
                     line.DeclineReason = approve ? null : reason;
                     line.DeclineComments = approve ? null : call.Get("Comments");
+                    // A declined line shows as cancelled on the order's status (OrderStatusHandlers' line code).
+                    line.Status = approve ? line.Status : "CNC";
                 }
                 if (order.Lines.All(l => l.Approval != null))
                 {
