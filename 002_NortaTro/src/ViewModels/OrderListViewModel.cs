@@ -302,7 +302,14 @@ namespace NortaTro.ViewModels
                 await progressBar.HideProgressBar();
                 if (!string.IsNullOrWhiteSpace(result) && result.ToLower().Contains("success"))
                 {
-                    DependencyService.Get<IMessage>().ShortAlert(approve ? AppResources.Approved : AppResources.Declined);
+                    if (approve)
+                    {
+                        DependencyService.Get<IMessage>().ShortAlert(AppResources.Approved);
+                    }
+                    else
+                    {
+                        await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new DeclinePopup(true));
+                    }
                 }
                 else
                 {
