@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using NortaTro.BOs;
+using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.ViewModels;
 using NortaTro.Views;
@@ -64,17 +65,18 @@ namespace NortaTro.Tests
                 fixture.Send("tap DECLINE");
                 Assert.Contains("is disabled", fixture.Send("tap DeclineBtn"));
                 fixture.Send("pick ReasonPicker \"Too expensive\"");
-                var said = fixture.Send("tap DeclineBtn");
+                fixture.Send("tap DeclineBtn");
 
-                Assert.Contains("[toast] " + AppResources.Declined, said);
-                Assert.IsType<OrderListScreen>(fixture.Page);
+                Assert.IsType<DeclinePopup>(fixture.Phone.Screen.Top);
+                fixture.Send("tap Done");
+                Assert.IsType<OrderListScreen>(fixture.Phone.Screen.Top);
                 Assert.Equal(new[] { "W1019003", "W1019004" }, Orders());
                 fixture.Send("tap W1019003");
                 Assert.Equal(new[] { "W01-200115" }, Lines());
                 fixture.Send("back");
 
                 fixture.Send("tap #2 CheckBox");
-                said = fixture.Send("tap APPROVE");
+                var said = fixture.Send("tap APPROVE");
                 Assert.Contains("[toast] " + AppResources.Approved, said);
                 Assert.Equal(new[] { "W1019003" }, Orders());
             }
