@@ -47,7 +47,8 @@ namespace AndroidHost
             {
                 return pages;
             }
-            for (var page = main.Navigation.ModalStack.LastOrDefault() ?? main; page != null; page = Inner(page))
+            // A shell shows its modal pages itself (its current page) and stays on screen under them.
+            for (var page = main is Shell ? main : main.Navigation.ModalStack.LastOrDefault() ?? main; page != null; page = Inner(page))
             {
                 pages.Add(page);
             }
@@ -244,11 +245,30 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>The page in a web view calls the app through its JavaScript bridge with the data, as the page's
+        /// own buttons do (a web view of the app that takes calls has InvokeAction(string)).</summary>
+        public void Callback(List<string> target, string data)
+        {
+            var entry = Find(Snapshot(), target, e => e.Element is WebView);
+            var bridge = entry?.Element.GetType().GetMethod("InvokeAction", new[] { typeof(string) });
+            if (bridge == null)
+            {
+                throw new ArgumentException($"no web view that takes calls called '{string.Join(" ", target)}' (see 'show')");
+            }
+            bridge.Invoke(entry.Element, new object[] { data });
+        }
+
         /// <summary>Types the text into an entry, editor or search bar (which takes the focus); a text that ends
         /// in "\n" then presses the keyboard's enter key.</summary>
         public void Type(List<string> target, string text)
         {
-            var entry = Find(Snapshot(), target, e => e.Element is InputView || e.Element is SearchBar);
+            var entries = Snapshot();
+            var entry = Find(entries, target, e => e.Element is InputView || e.Element is SearchBar);
+            if (entry != null && !(entry.Element is InputView || entry.Element is SearchBar))
+            {
+                // A field with no name or placeholder is found by the label above it.
+                entry = entries.Skip(entries.IndexOf(entry) + 1).FirstOrDefault(e => e.Element is InputView || e.Element is SearchBar);
+            }
             if (!(entry?.Element is InputView || entry?.Element is SearchBar))
             {
                 throw new ArgumentException($"no field to type in called '{string.Join(" ", target)}' (see 'show')");
@@ -569,24 +589,12 @@ namespace AndroidHost
 
         void WalkItems(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
         {
-            // A header or footer view shows above or below the items, with the list's binding context as on a phone.
-            var structured = itemsView as StructuredItemsView;
-            WalkHeader(structured?.Header, itemsView, entries, depth, ref items);
-            WalkItemsBody(itemsView, entries, depth, ref items);
-            WalkHeader(structured?.Footer, itemsView, entries, depth, ref items);
-        }
-
-        void WalkHeader(object header, ItemsView itemsView, List<Spot> entries, int depth, ref int items)
-        {
-            if (header is View view)
+            if (itemsView is StructuredItemsView structured && structured.Header is View header)
             {
-                view.Parent ??= itemsView;
-                Walk(view, entries, depth, ref items, null);
+                // As the phone's list adds its header view: a logical child, bound as the list is.
+                header.Parent ??= itemsView;
+                Walk(header, entries, depth, ref items, null);
             }
-        }
-
-        void WalkItemsBody(ItemsView itemsView, List<Spot> entries, int depth, ref int items)
-        {
             var source = itemsView.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
             if (source.Count == 0)
             {
@@ -715,9 +723,10 @@ namespace AndroidHost
                     line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters: \"{Text(html.Html)}\"" : "empty")})";
                     break;
                 case Image image:
-                    // An unnamed image shows in a list item (a tick, a status icon), when it takes taps or when its frame
-                    // does (an icon button).
-                    if (named.Length == 0 && tap.Length == 0 && item == null && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
+                    // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
+                    // one whose frame takes taps (a copy icon), nor a font icon whose tap is its container's (a cart button of an icon).
+                    if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0 && !(image.Source is FontImageSource)
+                        && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
