@@ -90,7 +90,7 @@ namespace NortaTro.Tests
 
         /// <summary>Each tab asks for its own records (TabName) and its details page shows them.</summary>
         [Theory]
-        [InlineData("Purchase History", "Purchase History", "W1000101")]
+        [InlineData("Purchase History", "Purchase History", "W01-100234")]
         [InlineData("Transactions", "Transactions", "RECV")]
         [InlineData("Issues", "Issues", "Jane Smith")]
         [InlineData("Bin location", "Inventory Details", "6 EA")]
