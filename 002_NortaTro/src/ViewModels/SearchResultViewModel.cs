@@ -245,7 +245,9 @@ namespace NortaTro.ViewModels
                     suppliersuggestion = false,
                     priority_cd = !string.IsNullOrWhiteSpace(orderHeader?.WOPriority) ? "Y" : "N",
                     category = !string.IsNullOrWhiteSpace(trade?.Value) ? trade.Value : " ",
-                    IsPickupSupplier = PickupSuppliersOnly || PickupSupplier,
+                    // The page's Pick Up / Ship To choice; it starts from the stored preference,
+                    // which the search page's pickup-only toggle sets.
+                    IsPickupSupplier = PickupSupplier,
                     IsOnlyTruckstock = TruckstockOnly,
                     IsImageSearch = IsImageSearch,
                     ImageName = IsImageSearch ? System.IO.Path.GetFileName(ItemDetails?.FilePath) : "",
