@@ -23,14 +23,30 @@ namespace NortaTro.Server
         public List<Notification> Notifications { get; set; } = new List<Notification>();
         public List<CartLine> CartLines { get; set; } = new List<CartLine>();
 
+        // Work orders, their trades and the assets they name (issue 20).
+        public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
+        public List<Trade> Trades { get; set; } = new List<Trade>();
+        public List<Asset> Assets { get; set; } = new List<Asset>();
+        /// <summary>The branches suppliers take call-in requests at; the requests and uploaded files (path to bytes) sent.</summary>
+        public List<SupplierBranch> SupplierBranches { get; set; } = new List<SupplierBranch>();
+        public List<SupplierRequest> SupplierRequests { get; set; } = new List<SupplierRequest>();
+        public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
+        /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
+        public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
         public List<string> Logs { get; } = new List<string>();
+        /// <summary>The app's usage events (SendAnalytics), each the App record the app sent.</summary>
+        public List<Dictionary<string, string>> Analytics { get; } = new List<Dictionary<string, string>>();
+
+        /// <summary>The data the server last loaded: what a test in the server's process looks at.</summary>
+        public static Data Current { get; private set; }
 
         public static Data Load(string path)
         {
-            return JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
+            return Current = JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
         }
 
         public User FindUser(string userId)
@@ -232,6 +248,27 @@ namespace NortaTro.Server
         public List<Offer> Offers { get; set; } = new List<Offer>();
         /// <summary>Attribute name and value (Size, Material...), which the search result filter offers.</summary>
         public Dictionary<string, string> Attributes { get; set; } = new Dictionary<string, string>();
+        /// <summary>More pictures of the item; a picture a user uploads joins them.</summary>
+        public List<string> Images { get; set; } = new List<string>();
+        /// <summary>A kit's parts, each one supplier's part in a quantity per kit.</summary>
+        public List<KitPart> Kit { get; set; } = new List<KitPart>();
+        /// <summary>Items that can be ordered in place of this one.</summary>
+        public List<string> Alternates { get; set; } = new List<string>();
+        /// <summary>The equipment (make, model) the part also fits.</summary>
+        public List<AlsoFit> AlsoFits { get; set; } = new List<AlsoFit>();
+    }
+
+    public class KitPart
+    {
+        public string SupplierID { get; set; }
+        public string SupplierPartNumber { get; set; }
+        public double Quantity { get; set; } = 1;
+    }
+
+    public class AlsoFit
+    {
+        public string Make { get; set; }
+        public string Model { get; set; }
     }
 
     /// <summary>One supplier's offer of a catalogue item.</summary>
@@ -243,6 +280,8 @@ namespace NortaTro.Server
         public double MinOrderQty { get; set; } = 1;
         /// <summary>The company warehouse's stock, "quantity^location^flag": t on the user's truck, c in the crib.</summary>
         public string Stock { get; set; }
+        /// <summary>The refund for the old part returned, charged until it is.</summary>
+        public double? CoreCharge { get; set; }
     }
 
     public class Order
@@ -314,5 +353,80 @@ namespace NortaTro.Server
         public string Platform { get; set; }
         public string FirebaseToken { get; set; }
         public long TokenExpiresIn { get; set; }
+    }
+
+    /// <summary>A store's work order (tracking number) from the service-management system.</summary>
+    public class WorkOrder
+    {
+        public string Number { get; set; }
+        public string BusinessUnit { get; set; }
+        /// <summary>The store (ShipTo CustID) the work is for.</summary>
+        public string ShipTo { get; set; }
+        public string AssetID { get; set; }
+        public string Priority { get; set; }
+        public string Trade { get; set; }
+        public string Category { get; set; }
+        public string NTE { get; set; }
+        public string Type { get; set; }
+        public string PurchaseNumber { get; set; }
+        public string Notes { get; set; }
+    }
+
+    /// <summary>A work order trade and the catalogue categories of its parts.</summary>
+    public class Trade
+    {
+        public string Name { get; set; }
+        public List<string> Categories { get; set; } = new List<string>();
+    }
+
+    /// <summary>A machine at a store; its QR code is its asset ID; Parts are the item IDs of its parts list.</summary>
+    public class Asset
+    {
+        public string AssetID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string Description { get; set; }
+        public string Make { get; set; }
+        public string Model { get; set; }
+        public string SerialNo { get; set; }
+        public List<string> Parts { get; set; } = new List<string>();
+    }
+
+    /// <summary>A supplier's branch; Location (its address code) is blank where it takes no call-in requests.</summary>
+    public class SupplierBranch
+    {
+        public string SupplierID { get; set; }
+        public string Location { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Phone { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    /// <summary>A supplier call-in request (InsertSupplier_Entry).</summary>
+    public class SupplierRequest
+    {
+        public string ReqID { get; set; }
+        public string UserID { get; set; }
+        public string SupplierID { get; set; }
+        public string Location { get; set; }
+        public string WorkOrder { get; set; }
+        public string ShipTo { get; set; }
+        public string AssetID { get; set; }
+        public string Comments { get; set; }
+        public bool Pickup { get; set; }
+        public List<string> Files { get; set; } = new List<string>();
+    }
+
+    public class PurchaseOrder
+    {
+        public string POID { get; set; }
+        public string OrderNo { get; set; }
+        public string UserID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string SupplierID { get; set; }
+        public string WorkOrder { get; set; }
+        public DateTime Created { get; set; }
     }
 }
