@@ -55,7 +55,8 @@ namespace NortaTro.Tests
 
         static readonly (string, string)[] Valves =
         {
-            ("W01-100234", "V000101"), ("W01-100234", "W999999999"), ("W01-100871", "V000101"), ("W01-300915", "V000303")
+            ("W01-100234", "V000101"), ("W01-100234", "W999999999"), ("W01-100871", "V000101"), ("W01-100900", "V000101"),
+            ("W01-300915", "V000303")
         };
 
         [Fact]
@@ -64,7 +65,11 @@ namespace NortaTro.Tests
             fixture.Send("type SearchInputEntry val");
             var vm = SearchPage();
             Assert.True(fixture.Run(() => vm.SugListVisible));
-            Assert.Equal(new[] { "Ball valve, 1/2 in, brass", "Flush valve repair kit", "Gas valve, 1/2 in, 24 V" }, fixture.Run(() => vm.SugList.ToArray()));
+            Assert.Equal(new[]
+            {
+                "Ball valve, 1/2 in, brass", "Flush valve repair kit", "Restroom valve service kit", "Ball valve, 1/2 in, bronze (no longer sold)",
+                "Gas valve, 1/2 in, 24 V"
+            }, fixture.Run(() => vm.SugList.ToArray()));
 
             fixture.Send("tap \"Gas valve, 1/2 in, 24 V\"");
             fixture.Send("tap Apply");
@@ -95,10 +100,11 @@ namespace NortaTro.Tests
         public void SuggestionsStartAtTheFirstLetterAndFollowEachChangeAtOnceButNotBlankText()
         {
             var vm = SearchPage();
+            var both = new[] { "Ball valve, 1/2 in, brass", "Ball valve, 1/2 in, bronze (no longer sold)", "Brightway" };
             fixture.Send("type SearchInputEntry b");
-            Assert.Equal(new[] { "Ball valve, 1/2 in, brass", "Brightway" }, fixture.Run(() => vm.SugList.ToArray()));
+            Assert.Equal(both, fixture.Run(() => vm.SugList.ToArray()));
             fixture.Send("type SearchInputEntry br");
-            Assert.Equal(new[] { "Ball valve, 1/2 in, brass", "Brightway" }, fixture.Run(() => vm.SugList.ToArray()));
+            Assert.Equal(both, fixture.Run(() => vm.SugList.ToArray()));
             fixture.Send("type SearchInputEntry bri");
             Assert.Equal(new[] { "Brightway" }, fixture.Run(() => vm.SugList.ToArray()));
             Assert.True(fixture.Run(() => vm.SugListVisible));
@@ -136,7 +142,7 @@ namespace NortaTro.Tests
             Assert.DoesNotContain("Carver Electrical", fixture.Send("show"));
             fixture.Send("tap \"Ridgeway Plumbing Supply\"");
             fixture.Send("tap \"Apply Filter\"");
-            Assert.Equal(new[] { ("W01-100234", "V000101"), ("W01-100871", "V000101") }, Results());
+            Assert.Equal(new[] { ("W01-100234", "V000101"), ("W01-100871", "V000101"), ("W01-100900", "V000101") }, Results());
 
             fixture.Send("tap filter_icon");
             fixture.Send("tap Attribute");
@@ -153,7 +159,7 @@ namespace NortaTro.Tests
             fixture.Send("tap Plumbing");
             fixture.Send("tap \"Save Preferences\"");
             Search("valve");
-            Assert.Equal(Valves.Take(3), Results());
+            Assert.Equal(Valves.Take(4), Results());
             fixture.Send("back");
 
             fixture.Send("tap \"Clear Preferences\"");
@@ -162,7 +168,7 @@ namespace NortaTro.Tests
             fixture.Send("tap \"Halden HVAC Parts\"");
             fixture.Send("tap \"Save Preferences\"");
             Search("valve");
-            Assert.Equal(Valves.Skip(3), Results());
+            Assert.Equal(Valves.Skip(4), Results());
             fixture.Send("back");
 
             fixture.Send("tap \"Clear Preferences\"");
@@ -174,7 +180,7 @@ namespace NortaTro.Tests
             var vm = SearchPage();
             Assert.Equal("Aqualine", fixture.Run(() => vm.SelectedManfText));
             Search("valve");
-            Assert.Equal(Valves.Take(3), Results());
+            Assert.Equal(Valves.Take(4), Results());
             fixture.Send("back");
 
             fixture.Send("tap \"Clear Preferences\"");
