@@ -93,8 +93,10 @@ namespace NortaTro.Server
         /// <summary>Wrong passwords in a row after which the account is locked until its password is reset.</summary>
         public int LockAfterFailures { get; set; }
         public string ReleaseNotesUrl { get; set; }
-        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize).</summary>
+        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize) and TechVault's address
+        /// (GetEncryptedCredentials) (issue 21).</summary>
         public string HelpDeskUrl { get; set; }
+        public string TechVaultUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
     }
 
@@ -162,6 +164,10 @@ namespace NortaTro.Server
         public List<FavItem> FavItems { get; set; } = new List<FavItem>();
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
+        /// <summary>The user's sign-ins to outside sites ("user|password") by kind, L Microsoft, H the equipment portal;
+        /// the day of the last refresh (issue 21).</summary>
+        public Dictionary<string, string> SiteLogins { get; set; } = new Dictionary<string, string>();
+        public string LastRefresh { get; set; }
     }
 
     public class FavPage

@@ -27,12 +27,12 @@ namespace NortaTro.Tests
                 var page = Assert.IsType<HomePageScreen>(fixture.Page);
                 var tiles = fixture.Run(() => ((HomePageViewModel)page.BindingContext).TileList.ToList());
 
-                // The site has every feature but TechVault; the user's menus give Order Status and Requestor Approval.
+                // The site has every feature; the user's menus give Order Status and Requestor Approval.
                 Assert.Equal(new[]
                 {
                     AppResources.Search, AppResources.TruckStock, AppResources.SupplierCallIn, "Interactive Images", AppResources.PunchOut,
                     AppResources.NonCatalogRequest, AppResources.Order_Status, AppResources.RequestorApproval, AppResources.Tech_Hub,
-                    AppResources.Incidents, "Launch Zenrilin MM"
+                    AppResources.TechVault, AppResources.Incidents, "Launch Zenrilin MM"
                 }, tiles.Select(t => t.TileName));
                 var approvals = tiles.Single(t => t.TileName == AppResources.RequestorApproval);
                 Assert.True(approvals.DisplayNotifCount);
