@@ -1,14 +1,15 @@
 // Stand-in for the phone's screen (part of the Android stand-in): what is on top (a popup of Rg.Plugins.Popup or
 // Xamarin.CommunityToolkit, else the page that Shell, NavigationPage or the modal stack shows) and its visible
 // elements, listed as text; the pages' appearing and disappearing; and the user's touches and typing on them. It
-// makes the views of list items from their templates, as a renderer would, and hands elements to the renderers
-// the app exports.
+// makes the views of list items from their templates, as a renderer would, hands elements to the renderers the app
+// exports, and has web views go to their addresses (the pages themselves are not fetched or run here).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Extensions;
@@ -24,6 +25,7 @@ namespace AndroidHost
         readonly List<Page> shown = new List<Page>();
         readonly List<Element> popups = new List<Element>();
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        readonly ConditionalWeakTable<WebView, object> webViews = new ConditionalWeakTable<WebView, object>();
         string lastTop;
         VisualElement focused;
 
@@ -473,6 +475,10 @@ namespace AndroidHost
                         Xamarin.Forms.Platform.Android.Platform.SetRenderer(visual, renderer);
                     }
                 }
+                if (visual is WebView webView && !webViews.TryGetValue(webView, out _))
+                {
+                    Browse(webView);
+                }
             }
             var entry = Describe(element, item);
             if (entry != null)
@@ -512,6 +518,48 @@ namespace AndroidHost
             {
                 Walk(child, entries, inner, ref items, item);
             }
+        }
+
+        /// <summary>A web view that came on the screen goes to its address, and to each address it gets later; the
+        /// scripts the app runs on its pages are printed.</summary>
+        void Browse(WebView webView)
+        {
+            webViews.Add(webView, null);
+            webView.EvaluateJavaScriptRequested += script =>
+            {
+                phone.Print("[webview] runs " + script);
+                return Task.FromResult("null");
+            };
+            webView.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == WebView.SourceProperty.PropertyName)
+                {
+                    GoTo(webView);
+                }
+            };
+            GoTo(webView);
+        }
+
+        /// <summary>As a phone's web view: Navigating, and unless the app cancels, the page ([webview]) and
+        /// Navigated.</summary>
+        void GoTo(WebView webView)
+        {
+            if (!(webView.Source is UrlWebViewSource source) || string.IsNullOrEmpty(source.Url))
+            {
+                return;
+            }
+            var url = source.Url;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+                webView.SendNavigating(navigating);
+                if (navigating.Cancel)
+                {
+                    return;
+                }
+                phone.Print("[webview] " + url);
+                webView.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
+            });
         }
 
         static bool IsItemsLayout(Layout layout) => BindableLayout.GetItemsSource(layout) != null || layout.GetType().GetProperty("ItemsSource")?.GetValue(layout) is IEnumerable;
