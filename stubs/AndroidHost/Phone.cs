@@ -1,5 +1,6 @@
 // Stand-in for the Android system on a phone, for one app: it starts the app's activity as Android does (OnCreate,
-// OnStart, OnResume; later links and pushes to OnNewIntent between OnPause and OnResume), runs the one main thread
+// OnStart, OnResume; later links and pushes to OnNewIntent between OnPause and OnResume) and its push receiver (the
+// push service stand-in hands it the pushes the user sends), keeps its notifications for a tap, runs the one main thread
 // (the main looper), and shows the app's dialogs and the device's requests (photo, file, scanned code, sign-in) on
 // its screen (Screen). Each command runs on the main thread, and the next is taken once the app is idle: nothing due
 // on the main thread, no request in flight, and no handler still running unless it waits for the user.
@@ -14,6 +15,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Firebase.Messaging;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using SignIn;
@@ -107,6 +109,7 @@ namespace AndroidHost
             instrumentation.CallActivityOnCreate(activity, null);
             instrumentation.CallActivityOnStart(activity);
             instrumentation.CallActivityOnResume(activity);
+            PushService.Start(activityType.Assembly);
         }
 
         /// <summary>Something the device shows: printed; the browser comes in front of the app.</summary>
@@ -216,6 +219,16 @@ namespace AndroidHost
                 case "intent":
                     DeliverIntent(words.Skip(1).ToList());
                     break;
+                case "push":
+                    Push(words.Skip(1).ToList());
+                    break;
+                case "notification":
+                    TapNotification(words.Skip(1).ToList());
+                    break;
+                case "install":
+                    DeviceStandIn.Apps.Add(Arg(1));
+                    Print($"[screen] an app that opens {Arg(1)}: links is installed");
+                    break;
                 case "location":
                     DeviceStandIn.Location = new Location(double.Parse(Arg(1), System.Globalization.CultureInfo.InvariantCulture), double.Parse(Arg(2), System.Globalization.CultureInfo.InvariantCulture));
                     break;
@@ -223,7 +236,7 @@ namespace AndroidHost
                     Quit();
                     break;
                 default:
-                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, location, quit");
+                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, push, notification, install, location, quit");
                     break;
             }
         }
@@ -322,9 +335,39 @@ namespace AndroidHost
                     intent.Data = Android.Net.Uri.Parse(word);
                 }
             }
+            NewIntent(intent);
+        }
+
+        void NewIntent(Intent intent)
+        {
             instrumentation.CallActivityOnPause(activity);
             instrumentation.CallActivityOnNewIntent(activity, intent);
             instrumentation.CallActivityOnResume(activity);
+        }
+
+        /// <summary>A push from the push service to the app: "push key=value ...".</summary>
+        void Push(List<string> words)
+        {
+            var data = words.Where(word => word.IndexOf('=') > 0).ToDictionary(word => word.Substring(0, word.IndexOf('=')), word => word.Substring(word.IndexOf('=') + 1));
+            if (!PushService.Send(data))
+            {
+                Print("[screen] the app takes no pushes");
+            }
+        }
+
+        /// <summary>A tap on a notification in the notification area, the last one or the last whose text has the
+        /// words: it goes, and its intent goes to the activity.</summary>
+        void TapNotification(List<string> words)
+        {
+            var text = string.Join(" ", words);
+            var posted = NotificationManager.Instance.Posted;
+            var notification = posted.LastOrDefault(n => $"{n.Title}: {n.Text}".Contains(text, StringComparison.OrdinalIgnoreCase))
+                ?? throw new ArgumentException($"no notification '{text}' is shown");
+            posted.Remove(notification);
+            if (notification.ContentIntent != null)
+            {
+                NewIntent(notification.ContentIntent.Intent);
+            }
         }
 
         void Quit()

@@ -1,7 +1,7 @@
 // Stand-in for Android.App of Mono.Android: the Activity with its lifecycle, which Instrumentation drives as the
 // system does (the host, stubs/AndroidHost, is the system here), the manifest attributes, the application context,
-// notifications and toasts (shown on the host's screen through SystemScreen) and the manifest's
-// permission names.
+// services, notifications (shown on the host's screen through SystemScreen, where a tap sends their intent to the
+// activity) and toasts, and the manifest's permission names.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -107,6 +107,37 @@ namespace Android.App
         public virtual void Finish() => IsFinishing = true;
     }
 
+    /// <summary>A service of the app, which the system starts (the push service's receiver).</summary>
+    public class Service : Context
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public bool Exported { get; set; }
+    }
+
+    [Flags]
+    public enum PendingIntentFlags
+    {
+        UpdateCurrent = 0x8000000,
+        Immutable = 0x4000000
+    }
+
+    /// <summary>An intent the system sends later for the app, e.g. when its notification is tapped.</summary>
+    public class PendingIntent : Java.Lang.Object
+    {
+        PendingIntent(Intent intent)
+        {
+            Intent = intent;
+        }
+
+        internal Intent Intent { get; }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
+    }
+
     /// <summary>Calls an activity's lifecycle methods, as the system does.</summary>
     public class Instrumentation
     {
@@ -192,6 +223,8 @@ namespace Android.App
 
         internal string Text { get; private set; }
 
+        internal PendingIntent ContentIntent { get; private set; }
+
         public class Builder
         {
             readonly Notification notification = new Notification();
@@ -212,6 +245,12 @@ namespace Android.App
                 return this;
             }
 
+            public Builder SetContentIntent(PendingIntent intent)
+            {
+                notification.ContentIntent = intent;
+                return this;
+            }
+
             public Builder SetSmallIcon(int icon) => this;
 
             public Builder SetAutoCancel(bool autoCancel) => this;
@@ -220,10 +259,14 @@ namespace Android.App
         }
     }
 
-    /// <summary>Shows notifications in the device's notification area (printed by the host).</summary>
+    /// <summary>Shows notifications in the device's notification area (printed by the host, which keeps them for a
+    /// tap).</summary>
     public class NotificationManager : Java.Lang.Object
     {
         internal static NotificationManager Instance { get; } = new NotificationManager();
+
+        /// <summary>The notifications in the notification area, the last posted last.</summary>
+        internal List<Notification> Posted { get; } = new List<Notification>();
 
         public bool AreNotificationsEnabled() => true;
 
@@ -231,7 +274,11 @@ namespace Android.App
         {
         }
 
-        public void Notify(int id, Notification notification) => SystemScreen.Show("notification", notification.Title + ": " + notification.Text);
+        public void Notify(int id, Notification notification)
+        {
+            Posted.Add(notification);
+            SystemScreen.Show("notification", notification.Title + ": " + notification.Text);
+        }
     }
 }
 

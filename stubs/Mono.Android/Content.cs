@@ -89,6 +89,14 @@ namespace Android.Content
             Data = uri;
         }
 
+        /// <summary>An intent for one of the app's own components (an activity), by its type.</summary>
+        public Intent(Context packageContext, Type type)
+        {
+            Component = type.Name;
+        }
+
+        internal string Component { get; }
+
         public string Action { get; set; }
 
         public Android.Net.Uri Data { get; set; }
@@ -122,6 +130,10 @@ namespace Android.Content
             if (Action != null)
             {
                 text.Append(" act=").Append(Action);
+            }
+            if (Component != null)
+            {
+                text.Append(" cmp=").Append(Component);
             }
             if (Categories.Count > 0)
             {

@@ -2,8 +2,9 @@
 // screen stand-in (stubs/AndroidHost) attaches to. What the app asks the device to open (browser, launcher, e-mail,
 // dialer, toast, loading, notification, ...) is raised through Opened; a request for a photo, a file, a scanned code
 // or a sign-in answer goes to Answer (no host attached: null, as when the user cancels). The host also sets the
-// location and takes the device off line here.
+// location, installs other apps and takes the device off line here.
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -18,6 +19,9 @@ namespace Xamarin.Essentials
         /// <summary>Answers (kind, prompt): "photo" or "file" with a path, "code" with a scanned code, "signin" with
         /// the callback address; null is a cancel.</summary>
         public static Func<string, string, Task<string>> Answer { get; set; }
+
+        /// <summary>The link schemes the phone's other apps open (the launcher opens these and the web's).</summary>
+        public static ISet<string> Apps { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Where the device is; null while unknown.</summary>
         public static Location Location { get; set; }

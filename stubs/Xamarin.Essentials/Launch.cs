@@ -55,8 +55,13 @@ namespace Xamarin.Essentials
 
         public static Task<bool> TryOpenAsync(string uri) => TryOpenAsync(new Uri(uri));
 
+        /// <summary>False when no app on the phone opens the link's scheme (DeviceStandIn.Apps, or the web's).</summary>
         public static Task<bool> TryOpenAsync(Uri uri)
         {
+            if (uri.Scheme != Uri.UriSchemeHttp && uri.Scheme != Uri.UriSchemeHttps && !DeviceStandIn.Apps.Contains(uri.Scheme))
+            {
+                return Task.FromResult(false);
+            }
             DeviceStandIn.Open("launcher", uri.OriginalString);
             return Task.FromResult(true);
         }

@@ -250,10 +250,6 @@ namespace NortaTro.Views
             {
                 ExceptionHandling.writeExceptionData("Entered current version reinstall storage clear block", true);
                 var firebaseToken = await SecureStorage.GetAsync("firebase_token");
-                if (!string.IsNullOrWhiteSpace(firebaseToken))
-                {
-                    await SecureStorage.SetAsync("firebase_token", firebaseToken);
-                }
                 if (System.IO.File.Exists(APPConstants.DatabasePath))
                 {
                     SQLiteDataAccess.database = null;
@@ -261,6 +257,10 @@ namespace NortaTro.Views
                     System.IO.File.Delete(APPConstants.DatabasePath);
                 }
                 SecureStorage.RemoveAll();
+                if (!string.IsNullOrWhiteSpace(firebaseToken))
+                {
+                    await SecureStorage.SetAsync("firebase_token", firebaseToken);
+                }
                 App.IsAndroidFirstlaunch = false;
             }
 

@@ -76,7 +76,8 @@ namespace NortaTro.Droid
         AutoVerify = true)]
     public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
     {
-        static Intent intent;
+        // The intent the notification being shown opens when tapped (CreateNotificationFromIntent).
+        internal static Intent intent;
         internal static MainActivity Instance { get; private set; }
 
         private string NotificationMsg;
@@ -313,12 +314,13 @@ namespace NortaTro.Droid
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 
-        private void CreateNotificationFromIntent(Intent intent)
+        internal static void CreateNotificationFromIntent(Intent intent)
         {
             try
             {
                 if (intent?.Extras != null)
                 {
+                    MainActivity.intent = intent;
                     // Bundle.GetString returns null for a missing key, so title or message may be
                     // null.
                     string title = intent.Extras.GetString("title");

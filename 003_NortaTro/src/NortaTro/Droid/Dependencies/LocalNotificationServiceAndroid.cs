@@ -9,7 +9,8 @@ using Xamarin.Forms;
 namespace NortaTro.Droid.Dependencies
 {
     /// <summary>
-    /// Shows a notification in the app's channel.
+    /// Shows a notification in the app's channel; a tap on it opens MainActivity with the intent it
+    /// was made from (MainActivity.CreateNotificationFromIntent) and its extras.
     /// </summary>
     public class LocalNotificationServiceAndroid : ILocalNotificationService
     {
@@ -21,13 +22,16 @@ namespace NortaTro.Droid.Dependencies
             var context = Android.App.Application.Context;
             var manager = (NotificationManager)context.GetSystemService(Context.NotificationService);
             manager.CreateNotificationChannel(new NotificationChannel(ChannelId, "NortaTro", NotificationImportance.Default));
+            var id = Interlocked.Increment(ref notificationId);
+            var open = PendingIntent.GetActivity(context, id, MainActivity.intent ?? new Intent(context, typeof(MainActivity)), PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable);
             var notification = new Notification.Builder(context, ChannelId)
                 .SetContentTitle(title)
                 .SetContentText(message)
                 .SetSmallIcon(Android.Resource.Drawable.IcDialogInfo)
                 .SetAutoCancel(true)
+                .SetContentIntent(open)
                 .Build();
-            manager.Notify(Interlocked.Increment(ref notificationId), notification);
+            manager.Notify(id, notification);
         }
     }
 }
