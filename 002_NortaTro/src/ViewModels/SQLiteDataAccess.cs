@@ -584,7 +584,7 @@ namespace NortaTro.ViewModels
             {
                 if (!TableExists<BentonvilleStoreListTable>(database))
                     database.CreateTable<BentonvilleStoreListTable>();
-                if (database.Table<ShipToTable>().ToList() != null)
+                if (database.Table<BentonvilleStoreListTable>().ToList() != null)
                 {
                     database.DeleteAll<BentonvilleStoreListTable>();
                 }
