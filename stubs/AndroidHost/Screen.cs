@@ -2,13 +2,17 @@
 // Xamarin.CommunityToolkit, else the page that Shell, NavigationPage or the modal stack shows) and its visible
 // elements, listed as text; the pages' appearing and disappearing; and the user's touches and typing on them. It
 // makes the views of list items from their templates, as a renderer would, hands elements to the renderers the app
-// exports, and has web views go to their addresses (the pages themselves are not fetched or run here).
+// exports, and has web views go to their addresses (a page of this machine's stand-ins is fetched for its links, which
+// the user can follow; no page is run here); a scroll the app asks for is done at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
@@ -26,6 +30,10 @@ namespace AndroidHost
         readonly List<Element> popups = new List<Element>();
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         readonly ConditionalWeakTable<WebView, object> webViews = new ConditionalWeakTable<WebView, object>();
+        readonly ConditionalWeakTable<ScrollView, object> scrollViews = new ConditionalWeakTable<ScrollView, object>();
+        /// <summary>The page each web view is at: its address and its links (text, address).</summary>
+        static readonly ConditionalWeakTable<WebView, Tuple<string, List<(string Text, string Href)>>> pages = new ConditionalWeakTable<WebView, Tuple<string, List<(string Text, string Href)>>>();
+        static readonly HttpClient pageClient = new HttpClient();
         string lastTop;
         VisualElement focused;
 
@@ -190,6 +198,11 @@ namespace AndroidHost
                 case InputView _:
                     Focus((VisualElement)element);
                     return;
+            }
+            if (entry.Href != null)
+            {
+                GoTo((WebView)element, entry.Href);
+                return;
             }
             if (element is VisualElement visual && !visual.IsEnabled)
             {
@@ -499,6 +512,12 @@ namespace AndroidHost
                 {
                     Browse(webView);
                 }
+                if (visual is ScrollView scrollView && !scrollViews.TryGetValue(scrollView, out _))
+                {
+                    // As its renderer does once scrolled, so that the app's ScrollToAsync returns.
+                    scrollViews.Add(scrollView, null);
+                    ((IScrollViewController)scrollView).ScrollToRequested += (sender, e) => ((IScrollViewController)scrollView).SendScrollFinished();
+                }
             }
             var entry = Describe(element, item);
             if (entry != null)
@@ -526,6 +545,9 @@ namespace AndroidHost
                     {
                         WalkItem((View)child, child.BindingContext, layout, -1, null, entries, inner, ref items);
                     }
+                    return;
+                case WebView webView when pages.TryGetValue(webView, out var page):
+                    entries.AddRange(page.Item2.Select(link => new Spot(webView, inner, $"Link \"{link.Text}\" ({link.Href})", link.Text, item) { Href = link.Href }));
                     return;
                 case Label label when label.FormattedText != null:
                     foreach (var span in label.FormattedText.Spans.Where(s => s.GestureRecognizers.Count > 0))
@@ -560,11 +582,12 @@ namespace AndroidHost
             GoTo(webView);
         }
 
-        /// <summary>As a phone's web view: Navigating, and unless the app cancels, the page ([webview]) and
-        /// Navigated.</summary>
-        void GoTo(WebView webView)
+        /// <summary>As a phone's web view, at its address or a link followed on its page: Navigating, and unless the
+        /// app cancels, the page ([webview]; one of this machine is fetched for its links) and Navigated.</summary>
+        void GoTo(WebView webView, string link = null)
         {
-            if (!(webView.Source is UrlWebViewSource source) || string.IsNullOrEmpty(source.Url))
+            var source = link == null ? webView.Source as UrlWebViewSource : new UrlWebViewSource { Url = link };
+            if (source == null || string.IsNullOrEmpty(source.Url))
             {
                 return;
             }
@@ -578,8 +601,31 @@ namespace AndroidHost
                     return;
                 }
                 phone.Print("[webview] " + url);
+                pages.AddOrUpdate(webView, Tuple.Create(url, Links(url)));
                 webView.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
             });
+        }
+
+        /// <summary>The links (text, address) of the page at the address, when it is a page of this machine; none else.</summary>
+        static List<(string Text, string Href)> Links(string url)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out var address) || !address.IsLoopback || !address.Scheme.StartsWith("http"))
+            {
+                return new List<(string, string)>();
+            }
+            string html;
+            try
+            {
+                html = pageClient.GetStringAsync(address).Result;
+            }
+            catch (AggregateException)
+            {
+                // Not there: a page with no links.
+                return new List<(string, string)>();
+            }
+            return Regex.Matches(html, @"<a\b[^>]*\bhref\s*=\s*""([^""]*)""[^>]*>(.*?)</a>", RegexOptions.IgnoreCase | RegexOptions.Singleline)
+                .Select(m => (WebUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "<[^>]+>", "")).Trim(), new Uri(address, WebUtility.HtmlDecode(m.Groups[1].Value)).ToString()))
+                .ToList();
         }
 
         static bool IsItemsLayout(Layout layout) => BindableLayout.GetItemsSource(layout) != null || layout.GetType().GetProperty("ItemsSource")?.GetValue(layout) is IEnumerable;
@@ -755,7 +801,7 @@ namespace AndroidHost
                     line = $"ActivityIndicator{named} (running)";
                     break;
                 case WebView webView:
-                    line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
+                    line = $"WebView{named} ({(pages.TryGetValue(webView, out var page) ? page.Item1 : null) ?? (webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
                     break;
                 case Image image:
                     // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
@@ -846,6 +892,9 @@ namespace AndroidHost
             public List<string> Texts { get; }
 
             public Span Span { get; set; }
+
+            /// <summary>The address of a link on a web view's page.</summary>
+            public string Href { get; set; }
 
             public int ItemNumber { get; set; }
 
