@@ -34,6 +34,12 @@ namespace NortaTro.Server
         /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
         public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
 
+        // Non-catalog requests and punch-out (issue 18): the users' sourced non-catalog carts, kept on the server; the
+        // suppliers' web shops and the baskets made in them (by basket ID, which the shop's link back names).
+        public List<NonCatalogLine> NonCatalogLines { get; } = new List<NonCatalogLine>();
+        public List<PunchoutShop> PunchoutShops { get; set; } = new List<PunchoutShop>();
+        public Dictionary<string, PunchoutBasket> PunchoutBaskets { get; } = new Dictionary<string, PunchoutBasket>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
@@ -408,5 +414,52 @@ namespace NortaTro.Server
         public string SupplierID { get; set; }
         public string WorkOrder { get; set; }
         public DateTime Created { get; set; }
+    }
+
+    /// <summary>A line of a user's sourced non-catalog cart (JalvaviaNonCatalog_*).</summary>
+    public class NonCatalogLine
+    {
+        public int UniqNum { get; set; }
+        public string UserID { get; set; }
+        public string ItemID { get; set; }
+        public string Description { get; set; }
+        public string Manufacturer { get; set; }
+        public string MfgPartNumber { get; set; }
+        public string UOM { get; set; }
+        public double Quantity { get; set; }
+        /// <summary>"R" for a rush line, else blank.</summary>
+        public string Priority { get; set; }
+        public string Supplier { get; set; }
+        public string SupplierPartNumber { get; set; }
+        /// <summary>The uploaded files, "path|path".</summary>
+        public string Files { get; set; }
+    }
+
+    /// <summary>A supplier's web shop that the punch-out opens, with the parts it sells.</summary>
+    public class PunchoutShop
+    {
+        public string SupplierID { get; set; }
+        public string Name { get; set; }
+        public string BusinessUnit { get; set; }
+        public List<ShopPart> Parts { get; set; } = new List<ShopPart>();
+    }
+
+    public class ShopPart
+    {
+        public string PartID { get; set; }
+        public string Description { get; set; }
+        public double Price { get; set; }
+        public string UOM { get; set; }
+        public string Manufacturer { get; set; }
+        public string MfgPartNumber { get; set; }
+    }
+
+    /// <summary>A user's basket in a supplier's shop: part ID to quantity.</summary>
+    public class PunchoutBasket
+    {
+        public string ID { get; set; }
+        public string UserID { get; set; }
+        public string SupplierID { get; set; }
+        public Dictionary<string, double> Parts { get; } = new Dictionary<string, double>();
     }
 }

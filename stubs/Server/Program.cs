@@ -44,7 +44,7 @@ namespace NortaTro.Server
                 string token = authorization.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? authorization.Substring(7).Trim() : null;
                 lock (data)
                 {
-                    Call call = new Call(data, apiType, envelope.RootElement, data.UserOfToken(token));
+                    Call call = new Call(data, apiType, envelope.RootElement, data.UserOfToken(token)) { BaseUrl = $"{http.Request.Scheme}://{http.Request.Host}/" };
                     string name = Enum.IsDefined(typeof(methodNames), call.MethodId) ? ((methodNames)call.MethodId).ToString() : call.MethodId.ToString();
                     if (call.NeedsToken && call.TokenUser == null)
                     {
@@ -70,6 +70,24 @@ namespace NortaTro.Server
                     return Results.Content(WorkOrderHandlers.DiagramScript(data), "text/javascript");
                 }
             });
+
+            // The suppliers' web shops that the punch-out opens: their logos, pages and the link back with the basket.
+            app.MapGet("/PunchoutLogos/{file}", (string file) =>
+            {
+                lock (data)
+                {
+                    byte[] logo = PunchoutHandlers.Logo(data, file);
+                    return logo == null ? Results.NotFound() : Results.Bytes(logo, "image/png");
+                }
+            });
+            app.MapGet("/Punchout/Shop", (string basket, string add) =>
+            {
+                lock (data)
+                {
+                    return Results.Content(PunchoutHandlers.ShopPage(data, basket, add), "text/html");
+                }
+            });
+            app.MapGet("/Punchout/Return", () => Results.Content(PunchoutHandlers.ReturnPage, "text/html"));
 
             app.Run();
         }
@@ -115,6 +133,9 @@ namespace NortaTro.Server
         public string Model { get; }
         public JsonElement Parameter { get; }
         public User TokenUser { get; }
+
+        /// <summary>The server's address as the app calls it, for addresses the answer gives (a punch-out shop's page).</summary>
+        public string BaseUrl { get; init; }
 
         /// <summary>The signed-in user: the token's, else the UserID the call names.</summary>
         public User User => TokenUser ?? Data.FindUser(UserID);
