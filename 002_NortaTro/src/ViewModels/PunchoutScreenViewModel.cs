@@ -120,7 +120,7 @@ namespace NortaTro.ViewModels
                 {
                     VendorId = dataRow.Field<string>("VENDOR_ID"),
                     VendorName = dataRow.Field<string>("PUNCHOUT_NAME"),
-                    VendorIconURL = (dataRow.Field<string>("LOGOIMAGE").StartsWith("https://") ? dataRow.Field<string>("LOGOIMAGE") : "https://mobileapi.example/QA/" + dataRow.Field<string>("LOGOIMAGE")
+                    VendorIconURL = (dataRow.Field<string>("LOGOIMAGE").StartsWith("https://") ? dataRow.Field<string>("LOGOIMAGE") : (Environment.GetEnvironmentVariable("NORTATRO_API_URL") ?? "https://mobileapi.example/QA/") + dataRow.Field<string>("LOGOIMAGE")
                     ),
                     VendorOrgName = string.IsNullOrWhiteSpace(dataRow.Field<string>("NAME1").ToUpper()) ? "-" : dataRow.Field<string>("NAME1").ToUpper()
                 }

@@ -35,6 +35,22 @@ namespace NortaTro.Views
             scroll.Scrolled += scroll_Scrolled;
             var form = new StackLayout { Padding = new Thickness(15), Spacing = 10 };
 
+            // Quick item entry: with the box ticked, an item ID (Search), or the manufacturer and part number below
+            // (Check Catalog), opens the catalogue item.
+            var catCheck = new CheckBox { StyleId = "CatalogCheck" };
+            catCheck.SetBinding(CheckBox.IsCheckedProperty, "IsCatCheck");
+            form.Children.Add(new StackLayout { Orientation = StackOrientation.Horizontal, Children = { catCheck, new Label { Text = AppResources.QuickItemEntry, VerticalOptions = LayoutOptions.Center } } });
+            var itemGrid = new Grid();
+            itemGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            itemGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+            var itemEntry = new BorderlessEntry { Placeholder = AppResources.ItemID };
+            itemEntry.SetBinding(Entry.TextProperty, "QuickItemID");
+            itemGrid.Children.Add(new Frame { Padding = new Thickness(10, 0), HasShadow = false, Content = itemEntry }, 0, 0);
+            var itemButton = new Button { Text = AppResources.Search };
+            itemButton.SetBinding(Button.CommandProperty, "CheckQuickItemCmd");
+            itemGrid.Children.Add(itemButton, 1, 0);
+            form.Children.Add(itemGrid);
+
             MFGNO_Frame = new Frame { Padding = new Thickness(10, 0), HasShadow = false };
             MFG_Entry = new BorderlessEntry { Placeholder = AppResources.MfgPartNum };
             MFG_Entry.SetBinding(Entry.TextProperty, "MFGNumber");
@@ -49,6 +65,10 @@ namespace NortaTro.Views
             MFG_Name_Frame.Content = MFG_Name_Entry;
             MFG_Name_Frame.Triggers.Add(CreateErrorTrigger("MFGNameError"));
             form.Children.Add(MFG_Name_Frame);
+
+            var checkCatalogButton = new Button { Text = AppResources.CheckCatalog };
+            checkCatalogButton.SetBinding(Button.CommandProperty, "CheckCatalogCmd");
+            form.Children.Add(checkCatalogButton);
 
             var supplierEntry = new BorderlessEntry { Placeholder = AppResources.Supplier };
             supplierEntry.SetBinding(Entry.TextProperty, "RcmdSupplier");
