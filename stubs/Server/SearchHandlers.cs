@@ -1,5 +1,6 @@
-// Stand-in backend: the catalogue search (Menu_SearchSuggestions, Searchpage_Page_Load), over the items of seed.json
-// and their suppliers' offers. A search word matches the start of a word of the item's description, ID, part
+// Stand-in backend: the catalogue search (Menu_SearchSuggestions, Searchpage_Page_Load) and the suppliers and
+// manufacturers its preferences choose from (GetSupplierManufacture), over the items of seed.json and their suppliers' offers.
+// An image search stands in for recognising the part by reading the code on the photo's label (a QR or bar code). A search word matches the start of a word of the item's description, ID, part
 // numbers, manufacturer or category; an item matches when all words do.
 using System;
 using System.Collections.Generic;
@@ -8,6 +9,8 @@ using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using GARDETRA.Jalvavia.API.constants;
+using SkiaSharp;
+using ZXing;
 
 namespace NortaTro.Server
 {
@@ -29,7 +32,9 @@ namespace NortaTro.Server
 
         /// <summary>
         /// Parameter: SearchBO. The offers (one row a supplier) of the items asked for: ItemIdList (the cart's items),
-        /// else mfgpartno (and mfg: the suppliers of one item), else the words of SearchValue; narrowed by Catagorylist,
+        /// else mfgpartno (and mfg: the suppliers of one item), else the parts of an asset (AssetId, or Make and Model: the
+        /// parts list), else the words of SearchValue, or with IsImageSearch of the code on the photo (ImgByteCode, base64;
+        /// none read: no row); narrowed by Catagorylist,
         /// ManufacturerList, SupplierIdList, IsPickupSupplier (suppliers with pickup) and IsOnlyTruckstock (stock on
         /// the truck). With no row for the words, DidYouMean holds up to three spellings found in the catalogue. A kit's
         /// search (IsKitSearch) names its parts' supplier part numbers in ItemIdList.
@@ -45,7 +50,8 @@ namespace NortaTro.Server
             List<string> suppliers = List(p, "SupplierIdList");
             string mfgPartNo = call.Get("mfgpartno");
             string mfg = call.Get("mfg");
-            List<string> words = Words(call.Get("SearchValue"));
+            bool imageSearch = call.Get("IsImageSearch") == "true";
+            List<string> words = Words(imageSearch ? ReadLabel(call.Get("ImgByteCode")) : call.Get("SearchValue"));
             bool kit = call.Get("IsKitSearch") == "true";
             IEnumerable<Item> items = data.Items;
             if (itemIds.Count > 0)
@@ -56,9 +62,13 @@ namespace NortaTro.Server
             {
                 items = items.Where(i => Same(i.MfgPartNumber, mfgPartNo) && (string.IsNullOrWhiteSpace(mfg) || Same(ManufacturerName(data, i), mfg)));
             }
+            else if (WorkOrderHandlers.AssetParts(data, call.Get("AssetId"), call.Get("Make"), call.Get("Model")) is List<string> parts)
+            {
+                items = items.Where(i => parts.Contains(i.ItemID, StringComparer.OrdinalIgnoreCase));
+            }
             else
             {
-                items = items.Where(i => Matches(Words(Text(data, i)), words));
+                items = items.Where(i => (!imageSearch || words.Count > 0) && Matches(Words(Text(data, i)), words));
             }
             items = items.Where(i => (categories.Count == 0 || categories.Contains(i.Category, StringComparer.OrdinalIgnoreCase))
                 && (manufacturers.Count == 0 || manufacturers.Contains(ManufacturerName(data, i), StringComparer.OrdinalIgnoreCase)));
@@ -77,6 +87,23 @@ namespace NortaTro.Server
                 answer["DidYouMean"] = DidYouMean(data, words).Select(t => new Dictionary<string, string> { ["Term"] = t }).ToList();
             }
             return answer;
+        }
+
+        /// <summary>
+        /// Parameter: {Key: "SUPPLIER"|"MANUFACTURER", Value, BusinessUnit} (or {Type, Id, BusinessUnit}). The suppliers
+        /// (NAME1, VENDOR_ID), or the manufacturers whose name holds Value (MFG_ID, the name the search takes).
+        /// </summary>
+        [Method(methodNames.GetSupplierManufacture)]
+        public static object SuppliersAndManufacturers(Call call)
+        {
+            Data data = call.Data;
+            string value = call.Get("Value") ?? call.Get("Id") ?? "";
+            if (string.Equals(call.Get("Key") ?? call.Get("Type"), "MANUFACTURER", StringComparison.OrdinalIgnoreCase))
+            {
+                return Json.DataSet(data.Manufacturers.Where(m => m.Name.Contains(value.Trim(), StringComparison.OrdinalIgnoreCase))
+                    .Select(m => new Dictionary<string, string> { ["MFG_ID"] = m.Name }));
+            }
+            return Json.DataSet(data.Suppliers.Select(s => new Dictionary<string, string> { ["NAME1"] = s.Name, ["VENDOR_ID"] = s.SupplierID }));
         }
 
         /// <summary>The SearchItemTable row of one offer, every column as text as the app reads it.</summary>
@@ -121,6 +148,28 @@ namespace NortaTro.Server
                 ["mfg_part_edesc"] = item.Description,
                 ["mfg_std"] = ManufacturerName(data, item).ToUpperInvariant()
             };
+        }
+
+        /// <summary>The text of the QR or bar code on the photo; null when the photo shows none.</summary>
+        static string ReadLabel(string base64)
+        {
+            byte[] photo;
+            try
+            {
+                photo = Convert.FromBase64String(base64 ?? "");
+            }
+            catch (System.FormatException)
+            {
+                return null;
+            }
+            using SKBitmap decoded = SKBitmap.Decode(photo);
+            using SKBitmap gray = decoded?.Copy(SKColorType.Gray8);
+            if (gray == null)
+            {
+                return null;
+            }
+            var luminance = new RGBLuminanceSource(gray.Bytes, gray.Width, gray.Height, RGBLuminanceSource.BitmapFormat.Gray8);
+            return new BarcodeReaderGeneric { Options = { TryHarder = true } }.Decode(luminance)?.Text;
         }
 
         /// <summary>For the first word that matches no catalogue word: the catalogue words at most two letters away, nearest
