@@ -177,7 +177,7 @@ namespace NortaTro.Server
             {
                 OrderNo = prefix + next.ToString("000000", CultureInfo.InvariantCulture), UserID = user.UserID, BusinessUnit = user.BusinessUnit,
                 ShipTo = Json.Text(order, "ShipTo"), WorkOrder = Json.Text(order, "WorkOrder"), Status = "New", OrderDate = DateTime.Now,
-                Lines = lines.Select((l, i) => new OrderLine { LineNo = i + 1, ItemID = l.ItemID, SupplierID = "", Quantity = l.Quantity, UOM = l.UOM }).ToList()
+                Lines = lines.Select((l, i) => new OrderLine { LineNo = i + 1, ItemID = l.ItemID, SupplierID = "", Quantity = l.Quantity, UOM = l.UOM, Description = l.Description }).ToList()
             };
             data.Orders.Add(placed);
             data.NonCatalogLines.RemoveAll(lines.Contains);
