@@ -806,7 +806,7 @@ namespace AndroidHost
                 case Image image:
                     // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
                     // one whose frame takes taps (a copy icon), nor a font icon whose tap is its container's (a cart button of an icon).
-                    if (named.Length == 0 && tap.Length == 0 && !(image.Source is FontImageSource) && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0
+                    if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0 && !(image.Source is FontImageSource)
                         && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
