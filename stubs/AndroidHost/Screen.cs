@@ -413,8 +413,8 @@ namespace AndroidHost
             || element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
         /// <summary>The entry that the words name: "#n" alone is list item n; "#n name" looks inside item n only.
-        /// A name matches an x:Name (StyleId) or AutomationId first, then a text, title or placeholder; among
-        /// several, the first that suits the action wins.</summary>
+        /// A name matches an x:Name (StyleId) or AutomationId first, then a text, title or placeholder (inside an
+        /// item, then a kind); among several, the first that suits the action wins.</summary>
         static Spot Find(List<Spot> entries, List<string> words, Func<Spot, bool> suits)
         {
             if (words.Count == 0)
@@ -435,6 +435,11 @@ namespace AndroidHost
             bool Same(string text) => text != null && string.Equals(text.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
             var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId)).ToList();
             var matches = named.Count > 0 ? named : scope.Where(e => e.Texts.Any(Same)).ToList();
+            if (matches.Count == 0 && scope != entries)
+            {
+                // Inside an item, a view with no name or text is named by its kind: "tap #2 CheckBox".
+                matches = scope.Where(e => Same(e.Element.GetType().Name)).ToList();
+            }
             return matches.FirstOrDefault(suits) ?? matches.FirstOrDefault();
         }
 
@@ -463,6 +468,14 @@ namespace AndroidHost
                         {
                             Walk(footer, entries, 1, ref items, null);
                         }
+                    }
+                    // The bottom tabs: the sections of the shell's current item, while the page (not a modal one) shows
+                    // the tab bar.
+                    var tabs = ((IShellItemController)shell.CurrentItem).GetItems().Where(section => !string.IsNullOrEmpty(section.Title)).ToList();
+                    if (tabs.Count > 1 && Shell.GetTabBarIsVisible(page) && !shell.Navigation.ModalStack.Contains(page))
+                    {
+                        entries.Add(new Spot(shell.CurrentItem, 0, "Tabs: " + string.Join(" | ", tabs.Select(tab => tab.Title)), null));
+                        entries.AddRange(tabs.Select(tab => new Spot(tab, 0, null, tab.Title)));
                     }
                 }
                 var titleView = Shell.GetTitleView(page) ?? NavigationPage.GetTitleView(page);
@@ -801,7 +814,7 @@ namespace AndroidHost
                     line = $"ActivityIndicator{named} (running)";
                     break;
                 case WebView webView:
-                    line = $"WebView{named} ({(pages.TryGetValue(webView, out var page) ? page.Item1 : null) ?? (webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
+                    line = $"WebView{named} ({(pages.TryGetValue(webView, out var page) ? page.Item1 : null) ?? (webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters: \"{Text(html.Html)}\"" : "empty")})";
                     break;
                 case Image image:
                     // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
@@ -821,6 +834,12 @@ namespace AndroidHost
                     return named.Length > 0 ? new Spot(element, 0, null, null, item) : null;
             }
             return new Spot(element, 0, line + tap + disabled, null, item, texts);
+        }
+
+        /// <summary>What a page of HTML reads: its text without the tags.</summary>
+        static string Text(string html)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", " "), @"\s+", " ").Trim();
         }
 
         static List<string> Options(Picker picker)

@@ -116,6 +116,8 @@ namespace NortaTro.Server
         public string HelpDeskUrl { get; set; }
         public string TechVaultUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
+        /// <summary>The reasons an approver may give for declining an order or a line.</summary>
+        public List<string> DeclineReasons { get; set; } = new List<string>();
     }
 
     public class ReleaseNote
@@ -182,6 +184,10 @@ namespace NortaTro.Server
         public List<FavItem> FavItems { get; set; } = new List<FavItem>();
         /// <summary>The saved order status filter (OrderStatus_btnSavePrefs_Click), as the SavedPrefTable row; null: none.</summary>
         public Dictionary<string, string> OrderStatusPreference { get; set; }
+        /// <summary>The user who approves requests in this user's place (UserID), if any.</summary>
+        public string AlternateApprover { get; set; }
+        /// <summary>The order statuses this user is e-mailed about (EMAILCRE01 ... EMAILDLF16).</summary>
+        public List<string> OrderStatusEmails { get; set; } = new List<string>();
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
         /// <summary>The user's sign-ins to outside sites ("user|password") by kind, L Microsoft, H the equipment portal;
@@ -343,6 +349,10 @@ namespace NortaTro.Server
         /// <summary>The core return label of a core charge line.</summary>
         public string CoreTrackingNumber { get; set; }
         public string CoreShipDate { get; set; }
+        /// <summary>The approver's decision on the line (Approved or Declined); null while it waits.</summary>
+        public string Approval { get; set; }
+        public string DeclineReason { get; set; }
+        public string DeclineComments { get; set; }
     }
 
     public class ShipService
