@@ -1,14 +1,19 @@
 // Stand-in for the phone's screen (part of the Android stand-in): what is on top (a popup of Rg.Plugins.Popup or
 // Xamarin.CommunityToolkit, else the page that Shell, NavigationPage or the modal stack shows) and its visible
 // elements, listed as text; the pages' appearing and disappearing; and the user's touches and typing on them. It
-// makes the views of list items from their templates, as a renderer would, and hands elements to the renderers
-// the app exports.
+// makes the views of list items from their templates, as a renderer would, hands elements to the renderers the app
+// exports, and has web views go to their addresses (a page of this machine's stand-ins is fetched for its links, which
+// the user can follow; no page is run here); a scroll the app asks for is done at once.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Extensions;
@@ -24,6 +29,11 @@ namespace AndroidHost
         readonly List<Page> shown = new List<Page>();
         readonly List<Element> popups = new List<Element>();
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        readonly ConditionalWeakTable<WebView, object> webViews = new ConditionalWeakTable<WebView, object>();
+        readonly ConditionalWeakTable<ScrollView, object> scrollViews = new ConditionalWeakTable<ScrollView, object>();
+        /// <summary>The page each web view is at: its address and its links (text, address).</summary>
+        static readonly ConditionalWeakTable<WebView, Tuple<string, List<(string Text, string Href)>>> pages = new ConditionalWeakTable<WebView, Tuple<string, List<(string Text, string Href)>>>();
+        static readonly HttpClient pageClient = new HttpClient();
         string lastTop;
         VisualElement focused;
 
@@ -193,6 +203,11 @@ namespace AndroidHost
                 case InputView _:
                     Focus((VisualElement)element);
                     return;
+            }
+            if (entry.Href != null)
+            {
+                GoTo((WebView)element, entry.Href);
+                return;
             }
             if (element is VisualElement visual && !visual.IsEnabled)
             {
@@ -410,7 +425,7 @@ namespace AndroidHost
 
         /// <summary>The entry that the words name: "#n" alone is list item n; "#n name" looks inside item n only.
         /// A name matches an x:Name (StyleId) or AutomationId (a templated view's, its root's) first, then a text, title or
-        /// placeholder; among several, the first that suits the action wins.</summary>
+        /// placeholder (inside an item, then a kind); among several, the first that suits the action wins.</summary>
         static Spot Find(List<Spot> entries, List<string> words, Func<Spot, bool> suits)
         {
             if (words.Count == 0)
@@ -431,6 +446,11 @@ namespace AndroidHost
             bool Same(string text) => text != null && string.Equals(text.Trim(), name.Trim(), StringComparison.OrdinalIgnoreCase);
             var named = scope.Where(e => Same(e.Element.StyleId) || Same(e.Element.AutomationId) || Same(TemplateName(e.Element))).ToList();
             var matches = named.Count > 0 ? named : scope.Where(e => e.Texts.Any(Same)).ToList();
+            if (matches.Count == 0 && scope != entries)
+            {
+                // Inside an item, a view with no name or text is named by its kind: "tap #2 CheckBox".
+                matches = scope.Where(e => Same(e.Element.GetType().Name)).ToList();
+            }
             return matches.FirstOrDefault(suits) ?? matches.FirstOrDefault();
         }
 
@@ -459,6 +479,14 @@ namespace AndroidHost
                         {
                             Walk(footer, entries, 1, ref items, null);
                         }
+                    }
+                    // The bottom tabs: the sections of the shell's current item, while the page (not a modal one) shows
+                    // the tab bar.
+                    var tabs = ((IShellItemController)shell.CurrentItem).GetItems().Where(section => !string.IsNullOrEmpty(section.Title)).ToList();
+                    if (tabs.Count > 1 && Shell.GetTabBarIsVisible(page) && !shell.Navigation.ModalStack.Contains(page))
+                    {
+                        entries.Add(new Spot(shell.CurrentItem, 0, "Tabs: " + string.Join(" | ", tabs.Select(tab => tab.Title)), null));
+                        entries.AddRange(tabs.Select(tab => new Spot(tab, 0, null, tab.Title)));
                     }
                 }
                 var titleView = Shell.GetTitleView(page) ?? NavigationPage.GetTitleView(page);
@@ -504,6 +532,16 @@ namespace AndroidHost
                         Xamarin.Forms.Platform.Android.Platform.SetRenderer(visual, renderer);
                     }
                 }
+                if (visual is WebView webView && !webViews.TryGetValue(webView, out _))
+                {
+                    Browse(webView);
+                }
+                if (visual is ScrollView scrollView && !scrollViews.TryGetValue(scrollView, out _))
+                {
+                    // As its renderer does once scrolled, so that the app's ScrollToAsync returns.
+                    scrollViews.Add(scrollView, null);
+                    ((IScrollViewController)scrollView).ScrollToRequested += (sender, e) => ((IScrollViewController)scrollView).SendScrollFinished();
+                }
             }
             var entry = Describe(element, item);
             if (entry != null)
@@ -532,6 +570,9 @@ namespace AndroidHost
                         WalkItem((View)child, child.BindingContext, layout, -1, null, entries, inner, ref items);
                     }
                     return;
+                case WebView webView when pages.TryGetValue(webView, out var page):
+                    entries.AddRange(page.Item2.Select(link => new Spot(webView, inner, $"Link \"{link.Text}\" ({link.Href})", link.Text, item) { Href = link.Href }));
+                    return;
                 case Label label when label.FormattedText != null:
                     foreach (var span in label.FormattedText.Spans.Where(s => s.GestureRecognizers.Count > 0))
                     {
@@ -543,6 +584,72 @@ namespace AndroidHost
             {
                 Walk(child, entries, inner, ref items, item);
             }
+        }
+
+        /// <summary>A web view that came on the screen goes to its address, and to each address it gets later; the
+        /// scripts the app runs on its pages are printed.</summary>
+        void Browse(WebView webView)
+        {
+            webViews.Add(webView, null);
+            webView.EvaluateJavaScriptRequested += script =>
+            {
+                phone.Print("[webview] runs " + script);
+                return Task.FromResult("null");
+            };
+            webView.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == WebView.SourceProperty.PropertyName)
+                {
+                    GoTo(webView);
+                }
+            };
+            GoTo(webView);
+        }
+
+        /// <summary>As a phone's web view, at its address or a link followed on its page: Navigating, and unless the
+        /// app cancels, the page ([webview]; one of this machine is fetched for its links) and Navigated.</summary>
+        void GoTo(WebView webView, string link = null)
+        {
+            var source = link == null ? webView.Source as UrlWebViewSource : new UrlWebViewSource { Url = link };
+            if (source == null || string.IsNullOrEmpty(source.Url))
+            {
+                return;
+            }
+            var url = source.Url;
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+                webView.SendNavigating(navigating);
+                if (navigating.Cancel)
+                {
+                    return;
+                }
+                phone.Print("[webview] " + url);
+                pages.AddOrUpdate(webView, Tuple.Create(url, Links(url)));
+                webView.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
+            });
+        }
+
+        /// <summary>The links (text, address) of the page at the address, when it is a page of this machine; none else.</summary>
+        static List<(string Text, string Href)> Links(string url)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out var address) || !address.IsLoopback || !address.Scheme.StartsWith("http"))
+            {
+                return new List<(string, string)>();
+            }
+            string html;
+            try
+            {
+                html = pageClient.GetStringAsync(address).Result;
+            }
+            catch (AggregateException)
+            {
+                // Not there: a page with no links.
+                return new List<(string, string)>();
+            }
+            return Regex.Matches(html, @"<a\b[^>]*\bhref\s*=\s*""([^""]*)""[^>]*>(.*?)</a>", RegexOptions.IgnoreCase | RegexOptions.Singleline)
+                .Select(m => (WebUtility.HtmlDecode(Regex.Replace(m.Groups[2].Value, "<[^>]+>", "")).Trim(), new Uri(address, WebUtility.HtmlDecode(m.Groups[1].Value)).ToString()))
+                .ToList();
         }
 
         static bool IsItemsLayout(Layout layout) => BindableLayout.GetItemsSource(layout) != null || layout.GetType().GetProperty("ItemsSource")?.GetValue(layout) is IEnumerable;
@@ -719,14 +826,13 @@ namespace AndroidHost
                     line = $"ActivityIndicator{named} (running)";
                     break;
                 case WebView webView:
-                    line = $"WebView{named} ({(webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters" : "empty")})";
+                    line = $"WebView{named} ({(pages.TryGetValue(webView, out var page) ? page.Item1 : null) ?? (webView.Source as UrlWebViewSource)?.Url ?? (webView.Source is HtmlWebViewSource html ? $"a page of {html.Html?.Length ?? 0} characters: \"{Text(html.Html)}\"" : "empty")})";
                     break;
                 case Image image:
                     // A plain picture is left out; one that the app's state shows, hides or changes (a check mark) is not, nor
-                    // one whose frame takes taps (a copy icon), nor a font icon whose tap is its container's (a cart button).
-                    if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0
-                        && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
-                        && !(image.Source is FontImageSource))
+                    // one whose frame takes taps (a copy icon), nor a font icon whose tap is its container's (a cart button of an icon).
+                    if (named.Length == 0 && tap.Length == 0 && !image.IsSet(VisualElement.IsVisibleProperty) && image.Triggers.Count == 0 && !(image.Source is FontImageSource)
+                        && !(image.Parent is Frame frame && frame.GestureRecognizers.OfType<TapGestureRecognizer>().Any()))
                     {
                         return null;
                     }
@@ -740,6 +846,12 @@ namespace AndroidHost
                     return named.Length > 0 ? new Spot(element, 0, null, null, item) : null;
             }
             return new Spot(element, 0, line + tap + disabled, null, item, texts);
+        }
+
+        /// <summary>What a page of HTML reads: its text without the tags.</summary>
+        static string Text(string html)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", " "), @"\s+", " ").Trim();
         }
 
         static List<string> Options(Picker picker)
@@ -811,6 +923,9 @@ namespace AndroidHost
             public List<string> Texts { get; }
 
             public Span Span { get; set; }
+
+            /// <summary>The address of a link on a web view's page.</summary>
+            public string Href { get; set; }
 
             public int ItemNumber { get; set; }
 
