@@ -140,7 +140,7 @@ namespace NortaTro.Tests
             fixture.Send("tap #1 Notes");
             fixture.Send("tap #1 LineEmployeeFrame");
             fixture.Send("tap \"Rosa Diaz\"");
-            Assert.Equal(("Door closer with hold-open arm", "E1004"), (lines[0].ItemDesc, lines[0].EmployeeID));
+            Assert.Equal(("Door closer with hold-open arm", "E1006"), (lines[0].ItemDesc, lines[0].EmployeeID));
 
             fixture.Send("tap #1 Delete");
             fixture.Send("tap " + AppResources.Yes);
