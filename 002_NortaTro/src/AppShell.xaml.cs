@@ -81,6 +81,9 @@ namespace NortaTro
             // after logout.
             Routing.UnRegisterRoute(nameof(NotificationScreen));
 
+            // Signed out, the home page that the cleared stacks uncover skips its pass (it reads
+            // the wiped user) until the next sign-in reaches it.
+            App.IsPushNotificationAndroid = false;
             ClearPages();
 
 
