@@ -229,6 +229,9 @@ namespace AndroidHost
                     DeviceStandIn.Apps.Add(Arg(1));
                     Print($"[screen] an app that opens {Arg(1)}: links is installed");
                     break;
+                case "callback":
+                    Screen.Callback(words.Skip(1).Take(1).ToList(), Rest(2));
+                    break;
                 case "location":
                     DeviceStandIn.Location = new Location(double.Parse(Arg(1), System.Globalization.CultureInfo.InvariantCulture), double.Parse(Arg(2), System.Globalization.CultureInfo.InvariantCulture));
                     break;
@@ -236,7 +239,7 @@ namespace AndroidHost
                     Quit();
                     break;
                 default:
-                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, push, notification, install, location, quit");
+                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, push, notification, install, callback, location, quit");
                     break;
             }
         }

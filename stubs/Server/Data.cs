@@ -22,6 +22,9 @@ namespace NortaTro.Server
         public List<Order> Orders { get; set; } = new List<Order>();
         public List<Notification> Notifications { get; set; } = new List<Notification>();
         public List<CartLine> CartLines { get; set; } = new List<CartLine>();
+        /// <summary>The carrier's services and packages for core return labels.</summary>
+        public List<ShipService> ShipServices { get; set; } = new List<ShipService>();
+        public List<ShipPackage> ShipPackages { get; set; } = new List<ShipPackage>();
 
         // Work orders, their trades and the assets they name (issue 20).
         public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
@@ -31,15 +34,22 @@ namespace NortaTro.Server
         public List<SupplierBranch> SupplierBranches { get; set; } = new List<SupplierBranch>();
         public List<SupplierRequest> SupplierRequests { get; set; } = new List<SupplierRequest>();
         public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
+        /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
+        public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
 
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
         public List<string> Logs { get; } = new List<string>();
+        /// <summary>The app's usage events (SendAnalytics), each the App record the app sent.</summary>
+        public List<Dictionary<string, string>> Analytics { get; } = new List<Dictionary<string, string>>();
+
+        /// <summary>The data the server last loaded: what a test in the server's process looks at.</summary>
+        public static Data Current { get; private set; }
 
         public static Data Load(string path)
         {
-            return JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
+            return Current = JsonSerializer.Deserialize<Data>(File.ReadAllText(path), new JsonSerializerOptions { PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip });
         }
 
         public User FindUser(string userId)
@@ -93,6 +103,8 @@ namespace NortaTro.Server
         /// <summary>Wrong passwords in a row after which the account is locked until its password is reset.</summary>
         public int LockAfterFailures { get; set; }
         public string ReleaseNotesUrl { get; set; }
+        /// <summary>The carrier's tracking page; {0} is the tracking number.</summary>
+        public string TrackingUrl { get; set; }
         /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize) and TechVault's address
         /// (GetEncryptedCredentials) (issue 21).</summary>
         public string HelpDeskUrl { get; set; }
@@ -162,6 +174,8 @@ namespace NortaTro.Server
         public List<string> Privileges { get; set; } = new List<string>();
         public List<FavPage> FavPages { get; set; } = new List<FavPage>();
         public List<FavItem> FavItems { get; set; } = new List<FavItem>();
+        /// <summary>The saved order status filter (OrderStatus_btnSavePrefs_Click), as the SavedPrefTable row; null: none.</summary>
+        public Dictionary<string, string> OrderStatusPreference { get; set; }
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
         /// <summary>The user's sign-ins to outside sites ("user|password") by kind, L Microsoft, H the equipment portal;
@@ -222,6 +236,8 @@ namespace NortaTro.Server
         public bool Pickup { get; set; }
         /// <summary>Ships to a carrier's hold-at-location.</summary>
         public bool HoldAtLocation { get; set; }
+        /// <summary>The vendor location of its pickup branch.</summary>
+        public string Location { get; set; }
     }
 
     public class Manufacturer
@@ -247,6 +263,29 @@ namespace NortaTro.Server
         public string UOM { get; set; }
         public string Image { get; set; }
         public List<Offer> Offers { get; set; } = new List<Offer>();
+        /// <summary>Attribute name and value (Size, Material...), which the search result filter offers.</summary>
+        public Dictionary<string, string> Attributes { get; set; } = new Dictionary<string, string>();
+        /// <summary>More pictures of the item; a picture a user uploads joins them.</summary>
+        public List<string> Images { get; set; } = new List<string>();
+        /// <summary>A kit's parts, each one supplier's part in a quantity per kit.</summary>
+        public List<KitPart> Kit { get; set; } = new List<KitPart>();
+        /// <summary>Items that can be ordered in place of this one.</summary>
+        public List<string> Alternates { get; set; } = new List<string>();
+        /// <summary>The equipment (make, model) the part also fits.</summary>
+        public List<AlsoFit> AlsoFits { get; set; } = new List<AlsoFit>();
+    }
+
+    public class KitPart
+    {
+        public string SupplierID { get; set; }
+        public string SupplierPartNumber { get; set; }
+        public double Quantity { get; set; } = 1;
+    }
+
+    public class AlsoFit
+    {
+        public string Make { get; set; }
+        public string Model { get; set; }
     }
 
     /// <summary>One supplier's offer of a catalogue item.</summary>
@@ -256,6 +295,10 @@ namespace NortaTro.Server
         public string SupplierPartNumber { get; set; }
         public double Price { get; set; }
         public double MinOrderQty { get; set; } = 1;
+        /// <summary>The company warehouse's stock, "quantity^location^flag": t on the user's truck, c in the crib.</summary>
+        public string Stock { get; set; }
+        /// <summary>The refund for the old part returned, charged until it is.</summary>
+        public double? CoreCharge { get; set; }
     }
 
     public class Order
@@ -284,6 +327,29 @@ namespace NortaTro.Server
         public double Quantity { get; set; }
         public double Price { get; set; }
         public string UOM { get; set; }
+        /// <summary>Set for a line that is not the catalogue item's own description (a core charge, a non-catalog item).</summary>
+        public string Description { get; set; }
+        /// <summary>The line's status code (OrderStatusHandlers.Statuses); null: as the order's status.</summary>
+        public string Status { get; set; }
+        /// <summary>The supplier's pickup branch (its Location) for a line picked up there.</summary>
+        public string Location { get; set; }
+        public string TrackingNumber { get; set; }
+        /// <summary>The core return label of a core charge line.</summary>
+        public string CoreTrackingNumber { get; set; }
+        public string CoreShipDate { get; set; }
+    }
+
+    public class ShipService
+    {
+        public string ServiceID { get; set; }
+        public string Description { get; set; }
+    }
+
+    public class ShipPackage
+    {
+        public string PackageID { get; set; }
+        public string Description { get; set; }
+        public double MaxWeightLbs { get; set; }
     }
 
     public class Notification
@@ -391,5 +457,16 @@ namespace NortaTro.Server
         public string Comments { get; set; }
         public bool Pickup { get; set; }
         public List<string> Files { get; set; } = new List<string>();
+    }
+
+    public class PurchaseOrder
+    {
+        public string POID { get; set; }
+        public string OrderNo { get; set; }
+        public string UserID { get; set; }
+        public string BusinessUnit { get; set; }
+        public string SupplierID { get; set; }
+        public string WorkOrder { get; set; }
+        public DateTime Created { get; set; }
     }
 }
