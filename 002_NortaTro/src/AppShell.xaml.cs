@@ -99,11 +99,12 @@ namespace NortaTro
                     //remove all pages from navstack
                     var currentCount = sec.Navigation.NavigationStack.Count - 1; //pop all but the root element
                     // A stack holding only its root gives a count of zero, so nothing is removed.
-                    while (currentCount > 0)
+                    while (currentCount-- > 0)
                     {
-                        // Removes from the top index downward so lower indexes stay valid; index
-                        // 0, the root page, is never removed.
-                        sec.Navigation.RemovePage(sec.Navigation.NavigationStack[currentCount--]);
+                        // Removes the page above the root each time, so only the root is shown
+                        // again (a page below the top, uncovered, would appear on wiped data at
+                        // logout); index 0, the root page, is never removed.
+                        sec.Navigation.RemovePage(sec.Navigation.NavigationStack[1]);
                     }
 
                 }

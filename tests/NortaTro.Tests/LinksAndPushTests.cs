@@ -137,6 +137,8 @@ namespace NortaTro.Tests
 
                 Assert.IsType<ReleaseNotesHistoryWebView>(fixture.Page);
                 Assert.Contains("[webview] https://portal.example/ZEUSWM/ReleaseNotesHistory.aspx?qp_mob=", said);
+                // The page has no flyout (no Logout): back to the home page.
+                fixture.Send("back");
             });
         }
 
@@ -160,6 +162,15 @@ namespace NortaTro.Tests
             });
         }
 
+        /// <summary>Ends a session a failed test left open, so that the link or push comes while signed out.</summary>
+        void SignedOut()
+        {
+            if (fixture.Run(() => App.Database?.GetCurrentUserDetails()) != null)
+            {
+                fixture.SignOut();
+            }
+        }
+
         HomePageViewModel Home => (HomePageViewModel)fixture.Page.BindingContext;
 
         /// <summary>A link while signed in: taken when the home page appears again.</summary>
@@ -177,6 +188,7 @@ namespace NortaTro.Tests
         [Fact]
         public void LinkWhileSignedOutSetsTheWorkOrderAtSignIn()
         {
+            SignedOut();
             fixture.Send("intent nortatro://workorder?trackingnumber=84512002");
             AsJaneSmith(() =>
             {
@@ -186,8 +198,9 @@ namespace NortaTro.Tests
             });
         }
 
+        /// <summary>The rule's other half, another work order emptying the cart, is WorkOrderTests'.</summary>
         [Fact]
-        public void LinkToAnotherWorkOrderEmptiesTheCartAndToTheSameKeepsIt()
+        public void LinkToTheWorkOrderAlreadySetKeepsTheCart()
         {
             AsJaneSmith(() =>
             {
@@ -201,12 +214,10 @@ namespace NortaTro.Tests
                     }));
 
                     Link("84512001");
-                    Assert.Single(fixture.Run(() => App.Database.GetCurrentCartOrder().LineItemBOs));
 
-                    Link("84512002");
+                    Assert.Single(fixture.Run(() => App.Database.GetCurrentCartOrder().LineItemBOs));
                     var home = Home;
-                    Assert.Equal("84512002", fixture.Run(() => home.TrackingNum));
-                    Assert.Equal(0, fixture.Run(() => App.Database.GetCurrentCartOrder()?.LineItemBOs?.Count ?? 0));
+                    Assert.Equal("84512001", fixture.Run(() => home.TrackingNum));
                 }
                 finally
                 {
@@ -234,6 +245,7 @@ namespace NortaTro.Tests
         [Fact]
         public void PushTappedWhileSignedOutOpensItsPageAfterSignIn()
         {
+            SignedOut();
             fixture.Send("intent redirectscreen=OrderStatusScreen orderid=W1000102");
             AsJaneSmith(() => Assert.IsType<OrderStatusScreen>(fixture.Page));
         }
