@@ -34,7 +34,8 @@ namespace NortaTro.Server
             return SessionHandlers.CartPageLoad(call.Data, user);
         }
 
-        /// <summary>Parameter: updateLineItemDetailsBO{userID, fldToUpdate, LineNum, newValue}. A new quantity of a server cart line.</summary>
+        /// <summary>Parameter: updateLineItemDetailsBO{userID, fldToUpdate, LineNum, newValue}. A new quantity of a server cart line, or
+        /// (file_path) the file attached to it, a filled form's PDF.</summary>
         [Method(methodNames.ShoppingCart_UpdateLineLevelItem)]
         public static object UpdateLine(Call call)
         {
@@ -42,6 +43,10 @@ namespace NortaTro.Server
             if (line != null && Same(call.Get("fldToUpdate"), "QUANTITY"))
             {
                 line.Quantity = Number(call.Get("newValue"));
+            }
+            if (line != null && Same(call.Get("fldToUpdate"), "file_path"))
+            {
+                line.FilePath = string.IsNullOrWhiteSpace(call.Get("newValue")) ? new List<string>() : new List<string> { call.Get("newValue") };
             }
             return line == null ? "Line not found" : "Item Is Updated Successfully";
         }
@@ -306,7 +311,8 @@ namespace NortaTro.Server
                     UniqNum = string.IsNullOrWhiteSpace(uniqNum) ? (next++).ToString(Invariant) : uniqNum, UserID = user.UserID, ItemID = itemId,
                     SupplierID = Json.Text(l, "SupplierID"), Quantity = Number(Json.Text(l, "QTY")), DueDate = Json.Text(l, "DueDate"), Notes = Json.Text(l, "CustomerNotes"),
                     Priority = Json.Text(l, "IsPriority") == "true" ? "R" : "", EmployeeID = Json.Text(l, "EmployeeID"), ChargeCode = Json.Text(l, "ChargeCode"),
-                    Description = data.FindItem(itemId) == null ? Json.Text(l, "ItemDesc") : null
+                    Description = data.FindItem(itemId) == null ? Json.Text(l, "ItemDesc") : null,
+                    FilePath = Items(l, "FilePath").Select(f => f.ToString()).Where(f => !string.IsNullOrWhiteSpace(f)).ToList()
                 });
             }
         }

@@ -45,6 +45,12 @@ namespace NortaTro.Server
         public List<SurveyQuestion> SurveyQuestions { get; set; } = new List<SurveyQuestion>();
         public List<SurveyAnswer> SurveyAnswers { get; } = new List<SurveyAnswer>();
 
+        // Item forms (issue 14): the forms an item's Form attribute names, with their questions; the lock and key forms'
+        // drop-down values by supplier; each swing door location's hardware (GetSwingFormDetails' columns, by name).
+        public List<Form> Forms { get; set; } = new List<Form>();
+        public List<FormDropDown> FormDropDowns { get; set; } = new List<FormDropDown>();
+        public List<Dictionary<string, string>> SwingDoors { get; set; } = new List<Dictionary<string, string>>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
@@ -385,6 +391,8 @@ namespace NortaTro.Server
         public string ChargeCode { get; set; }
         /// <summary>Set for a line that is not a catalogue item (a non-catalog request).</summary>
         public string Description { get; set; }
+        /// <summary>The files attached to the line (a filled form's PDF).</summary>
+        public List<string> FilePath { get; set; } = new List<string>();
     }
 
     public class Session
@@ -523,5 +531,41 @@ namespace NortaTro.Server
         public int QuestionNo { get; set; }
         public int Score { get; set; }
         public string Comments { get; set; }
+    }
+
+    /// <summary>A form an item's Form attribute names (Name lowercase); its questions in order.</summary>
+    public class Form
+    {
+        public string Name { get; set; }
+        public List<FormQuestion> Questions { get; set; } = new List<FormQuestion>();
+    }
+
+    /// <summary>Type: text, number (Min, Max), textarea, dropdown, choice, check (Options) or attachment; the question's info
+    /// icon shows Info, else the picture at Attachment with its label and description.</summary>
+    public class FormQuestion
+    {
+        public int No { get; set; }
+        public string Text { get; set; }
+        public string Type { get; set; }
+        public bool Mandatory { get; set; }
+        public double? MaxLength { get; set; }
+        public double? Min { get; set; }
+        public double? Max { get; set; }
+        public string Placeholder { get; set; }
+        public string Prefill { get; set; }
+        public string Info { get; set; }
+        public string Attachment { get; set; }
+        public string AttachmentLabel { get; set; }
+        public string AttachmentDesc { get; set; }
+        public List<string> Options { get; set; } = new List<string>();
+    }
+
+    /// <summary>The values a supplier offers for one label (Department, Key Band Color...) of a lock or key form.</summary>
+    public class FormDropDown
+    {
+        public string SupplierID { get; set; }
+        public string Form { get; set; }
+        public string Label { get; set; }
+        public List<string> Values { get; set; } = new List<string>();
     }
 }

@@ -220,7 +220,8 @@ namespace NortaTro.Server
             };
         }
 
-        /// <summary>A server cart line in the CartItem form, with the catalogue's description, price and supplier.</summary>
+        /// <summary>A server cart line in the CartItem form, with the catalogue's description, price and supplier; the form the item
+        /// asks for (its Form attribute) while no file is attached to the line.</summary>
         public static Dictionary<string, object> CartItem(Data data, CartLine line)
         {
             Item item = data.FindItem(line.ItemID) ?? new Item { ItemID = line.ItemID };
@@ -248,7 +249,9 @@ namespace NortaTro.Server
                 ["UPriority"] = line.Priority,
                 ["EmpChgCode"] = line.EmployeeID,
                 ["ItemChgCode"] = line.ChargeCode,
-                ["CatalogAvailable"] = data.FindItem(line.ItemID) != null ? "True" : "False"
+                ["CatalogAvailable"] = data.FindItem(line.ItemID) != null ? "True" : "False",
+                ["FilePath"] = line.FilePath,
+                ["FormAttribute"] = line.FilePath.Count == 0 && item.Attributes.TryGetValue("Form", out string form) ? form : ""
             };
         }
 
