@@ -61,6 +61,8 @@ namespace AndroidHost
         /// idle.</summary>
         public void Start(Type activityType)
         {
+            // An Android app's documents folder (MyDocuments, Personal) is its private files folder.
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", FileSystem.AppDataDirectory);
             var main = new Thread(Loop) { Name = "main", IsBackground = true };
             main.Start();
             Do(() => Launch(activityType));

@@ -316,7 +316,16 @@ namespace AndroidHost
         /// a stepper.</summary>
         public void Pick(List<string> target, string value)
         {
-            var entry = Find(Snapshot(), target, e => e.Element is Picker || e.Element is DatePicker || e.Element is TimePicker || e.Element is Switch || e.Element is CheckBox || e.Element is RadioButton || e.Element is Stepper);
+            Func<Spot, bool> pickable = e => e.Element is Picker || e.Element is DatePicker || e.Element is TimePicker || e.Element is Switch || e.Element is CheckBox || e.Element is RadioButton || e.Element is Stepper;
+            var entries = Snapshot();
+            var entry = Find(entries, target, pickable);
+            if (entry != null && !pickable(entry))
+            {
+                // A check box with no name is found by its caption after it, another field by the label above it.
+                var index = entries.IndexOf(entry);
+                var before = entries.Take(index).LastOrDefault(e => e.Line != null);
+                entry = before?.Element is CheckBox ? before : entries.Skip(index + 1).FirstOrDefault(pickable);
+            }
             if (!(entry?.Element is VisualElement element) || !element.IsEnabled)
             {
                 throw new ArgumentException($"nothing to pick called '{string.Join(" ", target)}' (see 'show')");
