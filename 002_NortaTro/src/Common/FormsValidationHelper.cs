@@ -11,6 +11,7 @@ using NortaTro.Enums;
 using NortaTro.PopupScreens;
 using NortaTro.Resources;
 using NortaTro.Tables;
+using NortaTro.Views;
 using NortaTro.Views.FormPages;
 using NortaTro.ViewModels;
 
@@ -18,7 +19,8 @@ namespace NortaTro.Common
 {
     /// <summary>
     /// Decides whether a catalogue item needs a form before it is added to the order. It either
-    /// adds the item at once or fetches the form questions and opens DynamicForms.
+    /// adds the item at once or opens its form: a special form's own page, else DynamicForms with
+    /// the form questions it fetches.
     /// </summary>
     public class FormsValidationHelper
     {
@@ -148,8 +150,27 @@ namespace NortaTro.Common
                 {
                     if (formAttributeValue != null)
                     {
-                        // The trimmed, lowercased attribute value is sent as the form name.
-                        await GetFormsData(formAttributeValue);
+                        // A special form opens its own page; any other form's questions come from
+                        // the server, which is sent the trimmed, lowercased attribute value.
+                        Whichobj = FromItemDetails ? "ItemDetails" : "SearchList";
+                        switch (attributereqdenum)
+                        {
+                            case FormEnums.form_obrorel_key:
+                                await Shell.Current.Navigation.PushAsync(new ObrorelForm_Key { BindingContext = new ObrorelKeyFormViewModel(Whichobj, CatItmObj, SrcListObj) });
+                                break;
+                            case FormEnums.form_obrorel_lock:
+                                await Shell.Current.Navigation.PushAsync(new ObrorelForm_Lock { BindingContext = new ObrorelLockFormViewModel(Whichobj, CatItmObj, SrcListObj) });
+                                break;
+                            case FormEnums.form_enersys_serialno:
+                                await Shell.Current.Navigation.PushAsync(new EnersysForm(Whichobj, formAttributeValue, CatItmObj, SrcListObj));
+                                break;
+                            case FormEnums.form_swing_door:
+                                await Shell.Current.Navigation.PushAsync(new SwingForm_Door(Whichobj, doorenum, CatItmObj, SrcListObj));
+                                break;
+                            default:
+                                await GetFormsData(formAttributeValue);
+                                break;
+                        }
                     }
                     else
                     {
