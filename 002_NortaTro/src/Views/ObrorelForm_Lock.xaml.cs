@@ -2,7 +2,9 @@ using System;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
+using NortaTro.Converter;
 using NortaTro.ViewModels;
 
 namespace NortaTro.Views
@@ -60,7 +62,7 @@ namespace NortaTro.Views
 
             LockStyle_Entry = new Entry { Placeholder = "Lock Style" };
             LockStyle_Entry.SetBinding(Entry.TextProperty, nameof(ObrorelLockFormViewModel.LockStyle), BindingMode.TwoWay);
-            var filterBehavior = new EventToCommandBehavior { EventName = nameof(Entry.TextChanged) };
+            var filterBehavior = new EventToCommandBehavior { EventName = nameof(Entry.TextChanged), EventArgsConverter = new TextChangedEventArgsConverter() };
             filterBehavior.SetBinding(EventToCommandBehavior.CommandProperty, nameof(ObrorelLockFormViewModel.FilterList));
             LockStyle_Entry.Behaviors.Add(filterBehavior);
 
@@ -94,6 +96,17 @@ namespace NortaTro.Views
                 HorizontalOptions = LayoutOptions.Center,
                 Children = { cancelButton, submitButton }
             };
+
+            // The views the view model looks up by name carry it, as x:Name gives it in XAML.
+            INameScope names = new NameScope();
+            NameScope.SetNameScope(this, names);
+            foreach (var (name, view) in new (string, View)[] { (nameof(StoreNo_Entry), StoreNo_Entry), (nameof(Department_Picker), Department_Picker),
+                (nameof(KeyBandColor_Picker), KeyBandColor_Picker), (nameof(Lock_Type), Lock_Type), (nameof(QTY_Entry), QTY_Entry), (nameof(KeyNo_Entry), KeyNo_Entry),
+                (nameof(LockStyle_Entry), LockStyle_Entry) })
+            {
+                view.StyleId = name;
+                names.RegisterName(name, view);
+            }
 
             Content = new ScrollView
             {
