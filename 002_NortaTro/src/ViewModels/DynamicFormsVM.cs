@@ -118,9 +118,7 @@ namespace NortaTro.ViewModels
                 ShowBackButton = Flow.ToString() == "SingleItem" || Flow.ToString() == "MultipleItem" ? false : true;
                 orderLineItem = orderLineItemBO;
                 dynamicForms = dynamicFormsPage;
-                // No attachment collection is created in this constructor. SetAttachment and the
-                // submit check both use MutliAttachments, so they depend on the model providing
-                // one.
+                MutliAttachments = new ObservableCollection<MutliAttachmentBO>();
                 BindData(dynamicForms);
             }
             catch (Exception ex)
@@ -1925,9 +1923,9 @@ namespace NortaTro.ViewModels
                 }
                 if (!string.IsNullOrWhiteSpace(formsQA.PREFILLTEXT) && !string.IsNullOrEmpty(formsQA.PREFILLTEXT))
                 {
-                    borderlessEditor.Text = formsQA.PREFILLTEXT;
                     borderlessEditor.AutomationId = formsQA.QUESTIONNO + formsQA.QUESTIONS + "+" + formsQA.PREFILLTEXT;
                     lblText.AutomationId = formsQA.QUESTIONNO + formsQA.QUESTIONS + "+" + formsQA.PREFILLTEXT;
+                    borderlessEditor.Text = formsQA.PREFILLTEXT;
                 }
                 else
                 {
