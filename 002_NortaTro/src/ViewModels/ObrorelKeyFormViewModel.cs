@@ -411,7 +411,7 @@ namespace NortaTro.ViewModels
                         break;
 
                     case "SearchList":
-                        await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, AppResources.ObrorelLockForm,
+                        await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, AppResources.ObrorelKeyForm,
                             new string[] { SrchObj.ItemId, SrchObj.MFGPartNumber, SrchObj.Manufacturer, SrchObj.SupplierPartNumber }));
                         break;
                 }
