@@ -174,7 +174,7 @@ namespace NortaTro.ViewModels
 
                     case "ItemDetails":
 
-                        Quantity = ItmDtlsObj.OrderQty;
+                        Quantity = Convert.ToInt32(ItmDtlsObj.CatDetailsObj.OrderQty);
                         break;
 
                 }
@@ -293,7 +293,7 @@ namespace NortaTro.ViewModels
                             case "ItemDetails":
                                 // The form quantity is written back into the source object so the
                                 // cart stores the edited amount.
-                                ItmDtlsObj.OrderQty = Quantity;
+                                ItmDtlsObj.CatDetailsObj.OrderQty = Quantity.ToString();
                                 CatItemDetViewModel.AddItemsToLocalDB(WhichObject, null, ItmDtlsObj, false);
                                 break;
 

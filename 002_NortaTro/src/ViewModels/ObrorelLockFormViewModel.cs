@@ -432,7 +432,7 @@ namespace NortaTro.ViewModels
                         switch (WhichObject)
                         {
                             case "ItemDetails":
-                                ItmDtlsObj.OrderQty = Quantity;
+                                ItmDtlsObj.CatDetailsObj.OrderQty = Quantity.ToString();
                                 CatItemDetViewModel.AddItemsToLocalDB(WhichObject, null, ItmDtlsObj);
                                 break;
                             case "SearchList":
