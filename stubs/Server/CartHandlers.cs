@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using GARDETRA.Jalvavia.API.constants;
 
 namespace NortaTro.Server
@@ -96,7 +97,7 @@ namespace NortaTro.Server
                         }).ToList()
                     };
                 }).ToList();
-            return Json.Serialize(new Dictionary<string, object> { ["Pickup"] = branches });
+            return Json.Serialize(Json.Serialize(new Dictionary<string, object> { ["Pickup"] = branches }));
         }
 
         /// <summary>Great-circle distance in miles.</summary>
@@ -189,8 +190,8 @@ namespace NortaTro.Server
         /// Parameter: {Orderdetails, Isdraftcheck, userprofile}: Isdraftcheck "true" places the order; any other form
         /// ({CurrentOrderDetails, IsOrderPlaced:false, User}, {OrderDetails, checkConfigValue, UserDetails}) saves it as the user's
         /// server cart. An order already placed with the same GUID is answered again as a duplicate; a line whose quantity is not
-        /// a positive multiple of its offer's minimum is refused; an item already ordered for the same work order asks for a
-        /// reorder reason (the order is sent back to be sent again with one).
+        /// a positive multiple of its offer's minimum is refused; a catalogue item already ordered for the same work order asks
+        /// for a reorder reason (the order is sent back to be sent again with one).
         /// </summary>
         [Method(methodNames.Mobile_SubmitOrder)]
         public static object SubmitOrder(Call call)
@@ -216,7 +217,7 @@ namespace NortaTro.Server
             string workOrder = Json.Text(order, "WorkOrder")?.Trim();
             var answer = new Dictionary<string, object> { ["sReqIdPriced"] = "", ["NONSTOCK"] = "", ["isduplicate"] = false, ["OrderCount"] = "0", ["isreorder"] = false, ["isinvalidQTY"] = false };
             Order placed = data.Orders.FirstOrDefault(o => !string.IsNullOrWhiteSpace(guid) && Same(o.UniqueGuid, guid));
-            List<string> reordered = lines.Select(l => Json.Text(l, "ItemID")).Where(i => !string.IsNullOrWhiteSpace(workOrder)
+            List<string> reordered = lines.Select(l => Json.Text(l, "ItemID")).Where(i => !string.IsNullOrWhiteSpace(workOrder) && data.FindItem(i) != null
                 && data.Orders.Any(o => Same(o.WorkOrder, workOrder) && o.Status != "Cancelled" && o.Lines.Any(x => Same(x.ItemID, i) && x.Status != "CNC"))).ToList();
             if (placed != null)
             {
@@ -229,13 +230,15 @@ namespace NortaTro.Server
             else if (reordered.Count > 0 && string.IsNullOrWhiteSpace(Json.Text(order, "ReorderReason")))
             {
                 answer["isreorder"] = true;
-                answer["Orderdetails"] = order;
+                answer["Orderdetails"] = Properties(JsonNode.Parse(order.GetRawText()));
                 answer["Reasons"] = data.ReorderReasons.Select(r => new Dictionary<string, string> { ["ReorderReason"] = r.Text, ["ReorderReasonFieldValue"] = r.Value }).ToList();
             }
             else
             {
                 placed = Place(data, user, order, lines);
                 Console.WriteLine($"Mobile_SubmitOrder: order {placed.OrderNo} placed for work order {workOrder}"
+                    + string.Concat(placed.Lines.Where(l => l.Location != null).Select(l => $", line {l.LineNo} picked up at {l.Location}"))
+                    + (placed.HoldAtLocation == null ? "" : $", held at {placed.HoldAtLocation}") + (placed.FavCategory == null ? "" : $", a favourite ({placed.FavCategory}/{placed.FavSubCategory})")
                     + (reordered.Count > 0 ? $", a reorder of {string.Join(",", reordered)} (reason {Json.Text(order, "ReorderReason")}: \"{Json.Text(order, "ReorderNotes")}\")" : ""));
             }
             if (placed != null)
@@ -254,6 +257,19 @@ namespace NortaTro.Server
                     ["ACTIVE"] = "Y", ["QuestionNo"] = q.QuestionNo, ["Question"] = q.Question, ["QuesType"] = "RATING", ["Choices"] = ""
                 }).ToList()
             };
+        }
+
+        /// <summary>The order as the server writes its OrderDetailsBO: its properties, without the app's public fields (_LineItemBOs
+        /// beside LineItemBOs would give the app each line twice).</summary>
+        static JsonNode Properties(JsonNode node)
+        {
+            if (node is JsonObject members)
+            {
+                members.Where(m => m.Key.StartsWith("_")).Select(m => m.Key).ToList().ForEach(k => members.Remove(k));
+                members.ToList().ForEach(m => Properties(m.Value));
+            }
+            (node as JsonArray)?.ToList().ForEach(n => Properties(n));
+            return node;
         }
 
         /// <summary>A catalogue line's quantity is a positive multiple of its offer's minimum order quantity; another line's is positive.</summary>
@@ -282,9 +298,16 @@ namespace NortaTro.Server
                 FavCategory = favourite ? Json.Text(order, "OrderCategory")?.Trim() : null, FavSubCategory = favourite ? Json.Text(order, "OrderSubCategory")?.Trim() : null,
                 FavDescription = favourite ? (Json.Text(order, "OrderDescription") ?? Json.Text(order, "OrderTitle"))?.Trim() : null
             };
+            // A delivery chosen per supplier (the delivery options page): the branch of each supplier whose lines are picked up.
+            var pickups = Items(order, "DeliveryDetail").Where(d => Json.Text(d, "USER_CHAR2") == "PU")
+                .Select(d => (Supplier: Json.Text(d, "supplier_ID")?.Trim(), Location: Json.Text(d, "Location")?.Trim())).ToList();
             placed.Lines = lines.Select((l, i) =>
             {
                 string itemId = Json.Text(l, "ItemID"), location = Json.Text(l, "Location2")?.Trim();
+                if (string.IsNullOrEmpty(location))
+                {
+                    location = pickups.FirstOrDefault(p => Same(p.Supplier, Json.Text(l, "SupplierID"))).Location;
+                }
                 return new OrderLine
                 {
                     LineNo = i + 1, ItemID = itemId, SupplierID = Json.Text(l, "SupplierID"), Quantity = Number(Json.Text(l, "QTY")), Price = Number(Json.Text(l, "UnitPrice")),
