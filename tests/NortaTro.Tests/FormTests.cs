@@ -19,8 +19,8 @@ using Data = server::NortaTro.Server.Data;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J7: the form an item asks for before it goes into the cart (the seed's sign, paint, key blank, lock cylinder,
-    /// battery and interior door), its PDF and the cart line that carries it; LPARK's paint in the server cart lacks its form.</summary>
+    /// <summary>J7: the form an item asks for before it goes into the cart (the seed's sign, paint, restricted key, lock cylinder,
+    /// charger and interior door), its PDF and the cart line that carries it; LPARK's paint in the server cart lacks its form.</summary>
     [Collection("Phone")]
     public class FormTests : IDisposable
     {
@@ -126,7 +126,7 @@ namespace NortaTro.Tests
         [Fact]
         public void KeyBlankOpensTheKeyFormWithTheSuppliersValuesAndGoesIntoTheCartWithItsPdf()
         {
-            AddFromResults("key blank");
+            AddFromResults("restricted key");
             Assert.IsType<ObrorelForm_Key>(fixture.Page);
             Assert.Contains("Picker Department_Picker = \"\" [Select a department] of Front End | Pharmacy | Receiving", fixture.Send("show"));
             fixture.Send("type StoreNo_Entry 0100");
@@ -169,8 +169,8 @@ namespace NortaTro.Tests
         [Fact]
         public void BatteryOpensTheBatteryFormAndASerialOfARecentUnitGoesIntoTheCart()
         {
-            AddFromResults("pallet battery");
-            Assert.Equal("Battery Form", Assert.IsType<EnersysForm>(fixture.Page).Title);
+            AddFromResults("pallet charger");
+            Assert.Equal("Charger Form", Assert.IsType<EnersysForm>(fixture.Page).Title);
             fixture.Send("type Eg:0001 0100");
             fixture.Send("type Eg:RRJ023378 CZL012345");
             Assert.Contains($"{AppResources.SerialNumber} : CZL012345", fixture.Send("tap SubmitButton"));
@@ -200,7 +200,7 @@ namespace NortaTro.Tests
         [Fact]
         public void FormPdfIsDownloadedToTheAppsDocuments()
         {
-            AddFromResults("pallet battery");
+            AddFromResults("pallet charger");
             fixture.Send("type Eg:0001 0100");
             fixture.Send("type Eg:RRJ023378 CZL012345");
             fixture.Send("tap SubmitButton");
@@ -214,7 +214,7 @@ namespace NortaTro.Tests
                 Thread.Sleep(100);
             }
             var file = Directory.GetFiles(folder).OrderBy(File.GetLastWriteTimeUtc).Last();
-            Assert.StartsWith("Battery_Form_", Path.GetFileName(file));
+            Assert.StartsWith("Charger_Form_", Path.GetFileName(file));
             Assert.StartsWith("%PDF", File.ReadAllText(file));
             Assert.Contains("[toast] " + AppResources.DownloadComplete, said + fixture.Send("show"));
             File.Delete(file);
@@ -277,7 +277,7 @@ namespace NortaTro.Tests
             fixture.Send("pick Finish Satin");
             Assert.Contains("[toast] Please fill all the required fields", fixture.Send("tap \"Submit and Add to Cart\""));
 
-            AddFromResults("key blank");
+            AddFromResults("restricted key");
             fixture.Send("type StoreNo_Entry 0100");
             Assert.Contains("[toast] " + AppResources.Pleasefillallrequiredfields, fixture.Send($"tap \"{AppResources.SubmitCart}\""));
 
@@ -306,7 +306,7 @@ namespace NortaTro.Tests
         [Fact]
         public void BatterySerialMustReadAsAUnitOfTheLastThreeYears()
         {
-            AddFromResults("pallet battery");
+            AddFromResults("pallet charger");
             fixture.Send("type Eg:0001 0100");
             fixture.Send("type Eg:RRJ023378 XZL012345");
             Assert.Contains("First digit must be any of the following (C,R,M)", fixture.Send("show"));
@@ -316,13 +316,13 @@ namespace NortaTro.Tests
             Assert.Empty(Cart());
         }
 
-        /// <summary>The Form attribute names the form: obrorel-key, obrorel-lock, battery and the interior door their own
+        /// <summary>The Form attribute names the form: obrorel-key, obrorel-lock, charger and the interior door their own
         /// pages, any other one the server's questions; an item with none goes straight into the cart.</summary>
         [Fact]
         public void FormAttributeOfTheItemChoosesTheFormThatOpens()
         {
             var opened = new List<Type>();
-            foreach (var words in new[] { "key blank", "lock cylinder", "pallet battery", "interior door", "paint" })
+            foreach (var words in new[] { "restricted key", "lock cylinder", "pallet charger", "interior door", "paint" })
             {
                 AddFromResults(words);
                 opened.Add(fixture.Page.GetType());
