@@ -22,6 +22,9 @@ namespace NortaTro.Server
         public List<Order> Orders { get; set; } = new List<Order>();
         public List<Notification> Notifications { get; set; } = new List<Notification>();
         public List<CartLine> CartLines { get; set; } = new List<CartLine>();
+        /// <summary>The carrier's services and packages for core return labels.</summary>
+        public List<ShipService> ShipServices { get; set; } = new List<ShipService>();
+        public List<ShipPackage> ShipPackages { get; set; } = new List<ShipPackage>();
 
         // Work orders, their trades and the assets they name (issue 20).
         public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
@@ -33,6 +36,14 @@ namespace NortaTro.Server
         public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
         /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
         public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
+
+        // The cart's delivery options and submit (issue 15): the carrier's hold-at-location sites, the places of the postal
+        // codes a locator knows, the reasons a reorder may give, the order survey's questions and the answers given.
+        public List<HoldLocation> HoldLocations { get; set; } = new List<HoldLocation>();
+        public List<PostalCode> PostalCodes { get; set; } = new List<PostalCode>();
+        public List<ReorderReason> ReorderReasons { get; set; } = new List<ReorderReason>();
+        public List<SurveyQuestion> SurveyQuestions { get; set; } = new List<SurveyQuestion>();
+        public List<SurveyAnswer> SurveyAnswers { get; } = new List<SurveyAnswer>();
 
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
@@ -100,6 +111,10 @@ namespace NortaTro.Server
         /// <summary>Wrong passwords in a row after which the account is locked until its password is reset.</summary>
         public int LockAfterFailures { get; set; }
         public string ReleaseNotesUrl { get; set; }
+        /// <summary>The carrier's tracking page; {0} is the tracking number.</summary>
+        public string TrackingUrl { get; set; }
+        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize).</summary>
+        public string HelpDeskUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
     }
 
@@ -165,6 +180,8 @@ namespace NortaTro.Server
         public List<string> Privileges { get; set; } = new List<string>();
         public List<FavPage> FavPages { get; set; } = new List<FavPage>();
         public List<FavItem> FavItems { get; set; } = new List<FavItem>();
+        /// <summary>The saved order status filter (OrderStatus_btnSavePrefs_Click), as the SavedPrefTable row; null: none.</summary>
+        public Dictionary<string, string> OrderStatusPreference { get; set; }
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
     }
@@ -221,6 +238,8 @@ namespace NortaTro.Server
         public bool Pickup { get; set; }
         /// <summary>Ships to a carrier's hold-at-location.</summary>
         public bool HoldAtLocation { get; set; }
+        /// <summary>The vendor location of its pickup branch.</summary>
+        public string Location { get; set; }
     }
 
     public class Manufacturer
@@ -299,6 +318,10 @@ namespace NortaTro.Server
         /// <summary>Set when the user keeps the order as a favourite.</summary>
         public string FavCategory { get; set; }
         public string FavSubCategory { get; set; }
+        public string FavDescription { get; set; }
+        /// <summary>The GUID the app submitted the order with (GetOrderNum); the carrier's site it is held at, if any.</summary>
+        public string UniqueGuid { get; set; }
+        public string HoldAtLocation { get; set; }
         public List<OrderLine> Lines { get; set; } = new List<OrderLine>();
     }
 
@@ -310,6 +333,29 @@ namespace NortaTro.Server
         public double Quantity { get; set; }
         public double Price { get; set; }
         public string UOM { get; set; }
+        /// <summary>Set for a line that is not the catalogue item's own description (a core charge, a non-catalog item).</summary>
+        public string Description { get; set; }
+        /// <summary>The line's status code (OrderStatusHandlers.Statuses); null: as the order's status.</summary>
+        public string Status { get; set; }
+        /// <summary>The supplier's pickup branch (its Location) for a line picked up there.</summary>
+        public string Location { get; set; }
+        public string TrackingNumber { get; set; }
+        /// <summary>The core return label of a core charge line.</summary>
+        public string CoreTrackingNumber { get; set; }
+        public string CoreShipDate { get; set; }
+    }
+
+    public class ShipService
+    {
+        public string ServiceID { get; set; }
+        public string Description { get; set; }
+    }
+
+    public class ShipPackage
+    {
+        public string PackageID { get; set; }
+        public string Description { get; set; }
+        public double MaxWeightLbs { get; set; }
     }
 
     public class Notification
@@ -337,6 +383,8 @@ namespace NortaTro.Server
         public string Priority { get; set; }
         public string EmployeeID { get; set; }
         public string ChargeCode { get; set; }
+        /// <summary>Set for a line that is not a catalogue item (a non-catalog request).</summary>
+        public string Description { get; set; }
     }
 
     public class Session
@@ -402,6 +450,8 @@ namespace NortaTro.Server
         public string Phone { get; set; }
         public double Latitude { get; set; }
         public double Longitude { get; set; }
+        /// <summary>Supplier part number and quantity on hand at the branch (real-time availability for pickup).</summary>
+        public Dictionary<string, double> Stock { get; set; } = new Dictionary<string, double>();
     }
 
     /// <summary>A supplier call-in request (InsertSupplier_Entry).</summary>
@@ -428,5 +478,50 @@ namespace NortaTro.Server
         public string SupplierID { get; set; }
         public string WorkOrder { get; set; }
         public DateTime Created { get; set; }
+    }
+
+    /// <summary>A carrier's site that holds a parcel for pickup; Opens and Closes (Monday to Saturday), none: open all day.</summary>
+    public class HoldLocation
+    {
+        public string LocationID { get; set; }
+        public string Name { get; set; }
+        public string Address1 { get; set; }
+        public string City { get; set; }
+        public string State { get; set; }
+        public string Postal { get; set; }
+        public string Country { get; set; }
+        public string Phone { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public string Opens { get; set; }
+        public string Closes { get; set; }
+    }
+
+    public class PostalCode
+    {
+        public string Code { get; set; }
+        public string Country { get; set; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+    }
+
+    public class ReorderReason
+    {
+        public string Text { get; set; }
+        public string Value { get; set; }
+    }
+
+    public class SurveyQuestion
+    {
+        public int QuestionNo { get; set; }
+        public string Question { get; set; }
+    }
+
+    public class SurveyAnswer
+    {
+        public string UserID { get; set; }
+        public int QuestionNo { get; set; }
+        public int Score { get; set; }
+        public string Comments { get; set; }
     }
 }
