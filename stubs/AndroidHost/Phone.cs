@@ -216,6 +216,9 @@ namespace AndroidHost
                 case "intent":
                     DeliverIntent(words.Skip(1).ToList());
                     break;
+                case "pull":
+                    Screen.Pull();
+                    break;
                 case "callback":
                     Screen.Callback(words.Skip(1).Take(1).ToList(), Rest(2));
                     break;
@@ -229,7 +232,7 @@ namespace AndroidHost
                     Quit();
                     break;
                 default:
-                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, intent, callback, location, quit");
+                    Print($"[screen] unknown command '{command}': show, tap, type, pick, answer, back, pull, intent, callback, location, quit");
                     break;
             }
         }

@@ -250,6 +250,18 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>Swipes the page down: its RefreshView refreshes (runs its command), as a list pulled down does.</summary>
+        public void Pull()
+        {
+            RefreshView Find(Element element) => element as RefreshView ?? ((IElementController)element).LogicalChildren.Select(Find).FirstOrDefault(r => r != null);
+            var refresh = Top == null ? null : Find(Top);
+            if (refresh == null || !refresh.IsEnabled)
+            {
+                throw new ArgumentException("nothing on the screen refreshes when pulled down");
+            }
+            refresh.IsRefreshing = true;
+        }
+
         /// <summary>The page in a web view calls the app through its JavaScript bridge with the data, as the page's
         /// own buttons do (a web view of the app that takes calls has InvokeAction(string)).</summary>
         public void Callback(List<string> target, string data)
