@@ -200,6 +200,13 @@ namespace NortaTro.Server
         public string SubCategory { get; set; }
         public string Description { get; set; }
         public string Comments { get; set; }
+        /// <summary>The user's own picture of it (issue 17); a non-catalog item's own description, maker, part numbers and unit.</summary>
+        public string Image { get; set; }
+        public string ItemDescription { get; set; }
+        public string Manufacturer { get; set; }
+        public string MfgPartNumber { get; set; }
+        public string SupplierPartNumber { get; set; }
+        public string UOM { get; set; }
     }
 
     public class ShipTo
@@ -319,6 +326,9 @@ namespace NortaTro.Server
         public string FavCategory { get; set; }
         public string FavSubCategory { get; set; }
         public string FavDescription { get; set; }
+        /// <summary>The favourite's picture, and the colleagues (user IDs) it was shared with, who see it among theirs (issue 17).</summary>
+        public string FavImage { get; set; }
+        public List<string> FavSharedWith { get; set; } = new List<string>();
         /// <summary>The GUID the app submitted the order with (GetOrderNum); the carrier's site it is held at, if any.</summary>
         public string UniqueGuid { get; set; }
         public string HoldAtLocation { get; set; }

@@ -252,26 +252,26 @@ namespace NortaTro.Server
             };
         }
 
-        /// <summary>A favourite item in the columns CommonDataHelper reads.</summary>
-        static Dictionary<string, string> FavItemRow(Data data, FavItem favourite)
+        /// <summary>A favourite item in the columns CommonDataHelper reads; a non-catalog one with its own description.</summary>
+        public static Dictionary<string, string> FavItemRow(Data data, FavItem favourite)
         {
             Item item = data.FindItem(favourite.ItemID) ?? new Item { ItemID = favourite.ItemID };
             Offer offer = item.Offers.FirstOrDefault(o => string.Equals(o.SupplierID, favourite.SupplierID, StringComparison.OrdinalIgnoreCase)) ?? new Offer { SupplierID = favourite.SupplierID };
             return new Dictionary<string, string>
             {
                 ["ISA_CP_ITEM_ID"] = item.ItemID,
-                ["IMAGE_NAME"] = item.Image ?? "",
+                ["IMAGE_NAME"] = favourite.Image ?? item.Image ?? "",
                 ["ISA_FAVS_CATEGORY"] = favourite.Category ?? "",
                 ["ISA_FAVS_SUBCATEGORY"] = favourite.SubCategory ?? "",
                 ["ISA_CP_FAV_ALT_DSC"] = favourite.Description ?? "",
-                ["MANUFACTURER"] = data.FindManufacturer(item.ManufacturerID)?.Name ?? "",
-                ["CLIENT_MFG_PART"] = item.MfgPartNumber ?? "",
-                ["ITEM_DESC"] = item.Description ?? "",
+                ["MANUFACTURER"] = data.FindManufacturer(item.ManufacturerID)?.Name ?? favourite.Manufacturer ?? "",
+                ["CLIENT_MFG_PART"] = item.MfgPartNumber ?? favourite.MfgPartNumber ?? "",
+                ["ITEM_DESC"] = item.Description ?? favourite.ItemDescription ?? "",
                 ["ITEM_CATEGORY"] = item.Category ?? "",
-                ["UNIT_OF_MEASURE"] = item.UOM ?? "",
+                ["UNIT_OF_MEASURE"] = item.UOM ?? favourite.UOM ?? "",
                 ["SUPPLIER_ID"] = offer.SupplierID ?? "",
                 ["ISA_NONCAT_KEY"] = "",
-                ["SUPPLIER_PART_NUM"] = offer.SupplierPartNumber ?? "",
+                ["SUPPLIER_PART_NUM"] = offer.SupplierPartNumber ?? favourite.SupplierPartNumber ?? "",
                 ["SUPPLIER_NAME"] = data.FindSupplier(offer.SupplierID)?.Name ?? "",
                 ["PRICE"] = Number(offer.Price),
                 ["ISA_CATALOG_FLAG"] = data.FindItem(favourite.ItemID) != null ? "Y" : "N",
