@@ -1,6 +1,7 @@
 // Stand-in for Sharpnado.CollectionView: its XAML namespace (http://sharpnado.com), the CollectionView (one view
 // per item of ItemsSource, made from ItemTemplate or the template its selector picks, remade when the items or the
-// layout change), DraggableViewCell, SizedDataTemplate and its ObservableRangeCollection.
+// layout change, only its own when an item is replaced), DraggableViewCell, SizedDataTemplate and its
+// ObservableRangeCollection.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -177,7 +178,17 @@ namespace Sharpnado.CollectionView.RenderedViews
             MakeCells();
         }
 
-        void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e) => MakeCells();
+        void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            // A replaced item remakes only its own view, as the list's adapter rebinds only that row.
+            if (e.Action == NotifyCollectionChangedAction.Replace && e.NewItems.Count == 1 && ItemsSource is IList items && Children.Count == items.Count && MakeCell(e.NewItems[0]) is View view)
+            {
+                Children.RemoveAt(e.NewStartingIndex);
+                Children.Insert(e.NewStartingIndex, view);
+                return;
+            }
+            MakeCells();
+        }
 
         void OnCollectionLayoutChanged(CollectionViewLayout layout)
         {
@@ -195,20 +206,28 @@ namespace Sharpnado.CollectionView.RenderedViews
             }
             foreach (var item in ItemsSource)
             {
-                var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
-                var content = template?.CreateContent();
-                var view = content as View ?? (content as ViewCell)?.View;
-                if (view == null)
+                if (MakeCell(item) is View view)
                 {
-                    continue;
+                    Children.Add(view);
                 }
-                if (ItemHeight > 0)
-                {
-                    view.HeightRequest = ItemHeight;
-                }
-                view.BindingContext = item;
-                Children.Add(view);
             }
+        }
+
+        View MakeCell(object item)
+        {
+            var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
+            var content = template?.CreateContent();
+            var view = content as View ?? (content as ViewCell)?.View;
+            if (view == null)
+            {
+                return null;
+            }
+            if (ItemHeight > 0)
+            {
+                view.HeightRequest = ItemHeight;
+            }
+            view.BindingContext = item;
+            return view;
         }
     }
 }
