@@ -540,8 +540,8 @@ namespace NortaTro.ViewModels
             ImgUrl = SearchListObj.ImgUrl;
             Image = ImgUrl;
             // Same re-delimiting as the other constructor: "," becomes "~" and ";" becomes "|". A
-            // null value throws.
-            Kit_Components = SearchListObj.kit_components.Replace(",", "~").Replace(";", "|");
+            // search or supplier row carries none (null): no kit components.
+            Kit_Components = (SearchListObj.kit_components ?? "").Replace(",", "~").Replace(";", "|");
             BasePrice = SearchListObj.BasePrice;
             FileName = "";
             ShowCategorySuggestion = false;

@@ -608,7 +608,7 @@ namespace NortaTro.ViewModels
                     {
                         MultiSelectMode = false;
                     }
-                    foreach (FavItemCategory item1 in NewFavItemList.OfType<FavItemCategory>())
+                    foreach (FavItemCategory item1 in NewFavItemList.OfType<FavItemCategory>().ToList())
                     {
                         List<FavItemListBO> templist3 = new List<FavItemListBO>();
                         int check = 0;
@@ -1485,7 +1485,7 @@ namespace NortaTro.ViewModels
                 {
                     if (NewFavItemList != null)
                     {
-                        foreach (FavItemCategory item1 in NewFavItemList.OfType<FavItemCategory>())
+                        foreach (FavItemCategory item1 in NewFavItemList.OfType<FavItemCategory>().ToList())
                         {
                             List<FavItemListBO> templist3 = new List<FavItemListBO>();
                             int check = 0;

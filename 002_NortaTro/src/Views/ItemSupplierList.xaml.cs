@@ -28,10 +28,10 @@ namespace NortaTro.Views
             {
                 InitializeComponent();
                 BindingContext = supplierListPopupVM = new SupplierListPopupVM(catItemDetailsBO,isfav);
-                // Any add raised by the view model is passed on to the page's caller with the
-                // fixed text "success", whatever string the view model sent.
+                // Any add raised by the view model is passed on to the page's caller, if it
+                // listens, with the fixed text "success", whatever string the view model sent.
                 supplierListPopupVM.AddEvent += (e, str) => {
-                    AddTapped(e, "success");
+                    AddTapped?.Invoke(e, "success");
 
                 };
             }
