@@ -282,6 +282,8 @@ namespace NortaTro.Server
         public List<string> Alternates { get; set; } = new List<string>();
         /// <summary>The equipment (make, model) the part also fits.</summary>
         public List<AlsoFit> AlsoFits { get; set; } = new List<AlsoFit>();
+        /// <summary>The site storeroom's own stock, not the catalogue's (a search row's CatlgOrNotCatlg NA; issue 17).</summary>
+        public bool StoreRoom { get; set; }
     }
 
     public class KitPart

@@ -141,7 +141,7 @@ namespace NortaTro.Server
                 ["shipping_specs"] = "",
                 ["SearchImage"] = image,
                 ["ThumbnailImagefile"] = image,
-                ["CatlgOrNotCatlg"] = "Catalog",
+                ["CatlgOrNotCatlg"] = item.StoreRoom ? "NA" : "Catalog",
                 ["actual_qty"] = offer.Stock ?? "",
                 ["CustomColQOH"] = stock[0] == "" ? "0" : stock[0],
                 ["mfg_part_std"] = Regex.Replace(item.MfgPartNumber, "[^A-Za-z0-9]", ""),

@@ -252,7 +252,7 @@ namespace NortaTro.Server
             };
         }
 
-        /// <summary>A favourite item in the columns CommonDataHelper reads; a non-catalog one with its own description.</summary>
+        /// <summary>A favourite item in the columns CommonDataHelper reads; a non-catalog one with its own description (flag NA).</summary>
         public static Dictionary<string, string> FavItemRow(Data data, FavItem favourite)
         {
             Item item = data.FindItem(favourite.ItemID) ?? new Item { ItemID = favourite.ItemID };
@@ -274,7 +274,7 @@ namespace NortaTro.Server
                 ["SUPPLIER_PART_NUM"] = offer.SupplierPartNumber ?? favourite.SupplierPartNumber ?? "",
                 ["SUPPLIER_NAME"] = data.FindSupplier(offer.SupplierID)?.Name ?? "",
                 ["PRICE"] = Number(offer.Price),
-                ["ISA_CATALOG_FLAG"] = data.FindItem(favourite.ItemID) != null ? "Y" : "N",
+                ["ISA_CATALOG_FLAG"] = data.FindItem(favourite.ItemID) != null ? "Y" : "NA",
                 ["ISA_COMMENTS"] = favourite.Comments ?? "",
                 ["ISA_KIT_COMPONENTS"] = "",
                 ["CORECHARGES"] = ""
