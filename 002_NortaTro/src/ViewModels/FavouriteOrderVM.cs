@@ -543,7 +543,7 @@ namespace NortaTro.ViewModels
                     // from it when the popup is dismissed without applying.
                     Newlist.OfType<FavOrderCategory>().ForEach(x => x.Ischecked = x.Headerchecker);
                     MultiSelectMode = NewFavOrderList.OfType<OrderDetailsBO>().Count(x => x.Checked) > 0 || NewFavOrderList.OfType<FavOrderCategory>().Count(x => x.Headerchecker) > 0;
-                    foreach (FavOrderCategory item1 in NewFavOrderList.OfType<FavOrderCategory>())
+                    foreach (FavOrderCategory item1 in NewFavOrderList.OfType<FavOrderCategory>().ToList())
                     {
 
                         List<OrderDetailsBO> subcat = new List<OrderDetailsBO>();
@@ -597,7 +597,7 @@ namespace NortaTro.ViewModels
                 {
                     if (NewFavOrderList != null)
                     {
-                        foreach (FavOrderCategory item1 in NewFavOrderList.OfType<FavOrderCategory>())
+                        foreach (FavOrderCategory item1 in NewFavOrderList.OfType<FavOrderCategory>().ToList())
                         {
 
                             List<OrderDetailsBO> subcat = new List<OrderDetailsBO>();
