@@ -13,6 +13,7 @@ using Data = server::NortaTro.Server.Data;
 using FavItem = server::NortaTro.Server.FavItem;
 using FavPage = server::NortaTro.Server.FavPage;
 using Order = server::NortaTro.Server.Order;
+using CartLine = server::NortaTro.Server.CartLine;
 
 namespace NortaTro.Tests
 {
@@ -34,13 +35,15 @@ namespace NortaTro.Tests
                 saved[id + " pages"] = JsonSerializer.Serialize(Data.Current.FindUser(id).FavPages);
             }
             saved["orders"] = JsonSerializer.Serialize(Data.Current.Orders);
+            saved["cart"] = JsonSerializer.Serialize(Data.Current.CartLines);
             fixture.SignIn("JSMITH", "Parts#2024go");
         }
 
-        /// <summary>Empties the cart, signs out and puts the favourites back as the seed has them.</summary>
+        /// <summary>Empties the cart, signs out and puts the favourites, orders and server carts back as they were.</summary>
         public void Dispose()
         {
             fixture.Run(() => App.Database.ClearShoppingCart());
+            fixture.Run(() => Xamarin.Forms.Application.Current.Properties["UniqueGuid"] = "");
             for (int i = 0; i < 4 && fixture.Run(() => Xamarin.Forms.Shell.Current.Navigation.NavigationStack.Count) > 1; i++)
             {
                 // Back to the page the flyout's Logout is on.
@@ -53,6 +56,7 @@ namespace NortaTro.Tests
                 Data.Current.FindUser(id).FavPages = JsonSerializer.Deserialize<List<FavPage>>(saved[id + " pages"]);
             }
             Data.Current.Orders = JsonSerializer.Deserialize<List<Order>>(saved["orders"]);
+            Data.Current.CartLines = JsonSerializer.Deserialize<List<CartLine>>(saved["cart"]);
         }
 
         /// <summary>The number of the list item that shows the text.</summary>
@@ -264,6 +268,38 @@ namespace NortaTro.Tests
             Assert.Contains($"[toast] {AppResources.ItemAddedtoCart}", fixture.Send("tap Reorder"));
             var line = fixture.Run(() => App.Database.GetCurrentCartOrder()).LineItemBOs.Single();
             Assert.Equal(("W01-200340", 10.0), (line.ItemID, line.QTY));
+        }
+
+        /// <summary>RDIAZ submits the server cart for work order 84512001 as a favourite (Restrooms, Doors).</summary>
+        [Fact]
+        public void OrderSavedAsAFavouriteAtSubmitIsListed()
+        {
+            fixture.SignOut();
+            fixture.SignIn("RDIAZ", "Cart#2024go");
+            fixture.Send("tap \"Supplier Call-In\"");
+            fixture.Send("type WO_Text 84512001");
+            fixture.Send("tap Submit");
+            fixture.Send("tap \"icon U+E5CD\"");
+            fixture.Send("back");
+            fixture.Send("tap CartIcon");
+            fixture.Send("type EmployeeID_Entry Rosa");
+            fixture.Send("tap \"Rosa Diaz\"");
+            fixture.Send("tap SubmitButton");
+            fixture.Send("answer " + AppResources.Ok);
+            fixture.Send("type PopupEntry Restroom door");
+            fixture.Send("tap " + AppResources.Yes);
+            fixture.Send("type Order_Id_Entry Restrooms");
+            fixture.Send("type Sub_Order_Id_Entry Doors");
+            fixture.Send("tap Submit");
+            var number = Regex.Match(fixture.Send("answer " + AppResources.Cancel), $@"{AppResources.OrdNum} (\w+) {AppResources.FavOrders}").Groups[1].Value;
+            fixture.Send("answer " + AppResources.Ok);
+            fixture.Send("tap \"Maybe later\"");
+
+            var shown = Open(AppResources.FavoriteOrders);
+            Assert.True(Item(shown, "Restrooms") < Item(shown, "Doors") && Item(shown, "Doors") < Item(shown, number));
+            Assert.Contains("Restroom door", shown);
+            fixture.Send("tap " + number);
+            Assert.Contains("Door closer, heavy duty, aluminium", fixture.Send("show"));
         }
 
         [Fact]
