@@ -45,6 +45,12 @@ namespace NortaTro.Server
         public List<SurveyQuestion> SurveyQuestions { get; set; } = new List<SurveyQuestion>();
         public List<SurveyAnswer> SurveyAnswers { get; } = new List<SurveyAnswer>();
 
+        // Non-catalog requests and punch-out (issue 18): the users' sourced non-catalog carts, kept on the server; the
+        // suppliers' web shops and the baskets made in them (by basket ID, which the shop's link back names).
+        public List<NonCatalogLine> NonCatalogLines { get; } = new List<NonCatalogLine>();
+        public List<PunchoutShop> PunchoutShops { get; set; } = new List<PunchoutShop>();
+        public Dictionary<string, PunchoutBasket> PunchoutBaskets { get; } = new Dictionary<string, PunchoutBasket>();
+
         // Kept while the server runs: signed-in sessions, the devices registered for push, the app's logged errors.
         public Dictionary<string, Session> Sessions { get; } = new Dictionary<string, Session>();
         public List<Device> Devices { get; } = new List<Device>();
@@ -113,8 +119,10 @@ namespace NortaTro.Server
         public string ReleaseNotesUrl { get; set; }
         /// <summary>The carrier's tracking page; {0} is the tracking number.</summary>
         public string TrackingUrl { get; set; }
-        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize).</summary>
+        /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize) and TechVault's address
+        /// (GetEncryptedCredentials) (issue 21).</summary>
         public string HelpDeskUrl { get; set; }
+        public string TechVaultUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
         /// <summary>The reasons an approver may give for declining an order or a line.</summary>
         public List<string> DeclineReasons { get; set; } = new List<string>();
@@ -190,6 +198,10 @@ namespace NortaTro.Server
         public List<string> OrderStatusEmails { get; set; } = new List<string>();
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
+        /// <summary>The user's sign-ins to outside sites ("user|password") by kind, L Microsoft, H the equipment portal;
+        /// the day of the last refresh (issue 21).</summary>
+        public Dictionary<string, string> SiteLogins { get; set; } = new Dictionary<string, string>();
+        public string LastRefresh { get; set; }
     }
 
     public class FavPage
@@ -545,5 +557,52 @@ namespace NortaTro.Server
         public int QuestionNo { get; set; }
         public int Score { get; set; }
         public string Comments { get; set; }
+    }
+
+    /// <summary>A line of a user's sourced non-catalog cart (JalvaviaNonCatalog_*).</summary>
+    public class NonCatalogLine
+    {
+        public int UniqNum { get; set; }
+        public string UserID { get; set; }
+        public string ItemID { get; set; }
+        public string Description { get; set; }
+        public string Manufacturer { get; set; }
+        public string MfgPartNumber { get; set; }
+        public string UOM { get; set; }
+        public double Quantity { get; set; }
+        /// <summary>"R" for a rush line, else blank.</summary>
+        public string Priority { get; set; }
+        public string Supplier { get; set; }
+        public string SupplierPartNumber { get; set; }
+        /// <summary>The uploaded files, "path|path".</summary>
+        public string Files { get; set; }
+    }
+
+    /// <summary>A supplier's web shop that the punch-out opens, with the parts it sells.</summary>
+    public class PunchoutShop
+    {
+        public string SupplierID { get; set; }
+        public string Name { get; set; }
+        public string BusinessUnit { get; set; }
+        public List<ShopPart> Parts { get; set; } = new List<ShopPart>();
+    }
+
+    public class ShopPart
+    {
+        public string PartID { get; set; }
+        public string Description { get; set; }
+        public double Price { get; set; }
+        public string UOM { get; set; }
+        public string Manufacturer { get; set; }
+        public string MfgPartNumber { get; set; }
+    }
+
+    /// <summary>A user's basket in a supplier's shop: part ID to quantity.</summary>
+    public class PunchoutBasket
+    {
+        public string ID { get; set; }
+        public string UserID { get; set; }
+        public string SupplierID { get; set; }
+        public Dictionary<string, double> Parts { get; } = new Dictionary<string, double>();
     }
 }
