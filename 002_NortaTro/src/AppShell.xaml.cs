@@ -40,9 +40,9 @@ namespace NortaTro
 
                 MessagingCenter.Subscribe<string, int>(this, "hi", (s, idx) =>
                 {
-                    // idx indexes the current item's sections; an out-of-range value throws inside
-                    // the handler.
-                    CurrentItem = CurrentItem.Items[idx];
+                    // idx indexes the sections of the item on screen: a shell replaced by a new
+                    // one (sign-out) gets the message too until it is collected.
+                    Shell.Current.CurrentItem = Shell.Current.CurrentItem.Items[idx];
 
                 });
 
