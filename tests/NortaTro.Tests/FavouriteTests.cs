@@ -341,6 +341,10 @@ namespace NortaTro.Tests
         [Fact]
         public void PageHeartAddsTheFavouritePageThatFavoritePagesListsAndOpens()
         {
+            // The shell a sign-out replaced gets the message that picks a Favorites tab too, until it is collected.
+            var replaced = fixture.Run(() => Xamarin.Forms.Shell.Current);
+            fixture.SignOut();
+            fixture.SignIn("JSMITH", "Parts#2024go");
             Open(AppResources.FavoriteOrders);
             fixture.Send("tap empty_heart");
             Assert.Contains($"[toast] {AppResources.PageAdded}", fixture.Send("answer Yes"));
@@ -354,6 +358,7 @@ namespace NortaTro.Tests
             fixture.Send("back");
             fixture.Send("tap \"Favorite Order Maintenance\"");
             Assert.IsType<FavoriteOrder>(fixture.Page);
+            System.GC.KeepAlive(replaced);
 
             fixture.Send("tap filled_heart");
             Assert.Contains($"[toast] {AppResources.PageRemoved}", fixture.Send("answer Yes"));
