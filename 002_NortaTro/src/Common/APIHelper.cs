@@ -183,8 +183,6 @@ namespace NortaTro.Common
                 Stopwatch stopWatch = new Stopwatch(); stopWatch.Start();
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
-                    _httpClient.DefaultRequestHeaders.Accept.Clear();
-                    _httpClient.DefaultRequestHeaders.Clear();
                     string serviceurl = string.Empty;
                     UserProfileTable userprofile = new UserProfileTable();
                     string jsonstring = string.Empty;
@@ -193,7 +191,6 @@ namespace NortaTro.Common
                     {
                         userprofile = App.Database.GetCurrentUserDetails();
                     }
-                    serviceurl = SetApiURl(apitype, tokenkey, userprofile, modulename);
                     if (!(apiparameter is string))
                     {
                         jsonstring = JsonConvert.SerializeObject(apiparameter);
@@ -205,7 +202,15 @@ namespace NortaTro.Common
                     jsonstring = JsonConvert.SerializeObject(new { intModuleId = Convert.ToString((int)modulename), intMethodId = Convert.ToString((int)methodname), UserID = APPConstants.UserID, modelObject = jsonstring, intPlatform = "1" });
                     Console.WriteLine("Calling " + methodname.ToString() + " method");
 
-                    var httpResponse = await _httpClient.PostAsync(serviceurl, new StringContent(jsonstring, Encoding.UTF8, "application/json"));
+                    Task<HttpResponseMessage> request;
+                    lock (_httpClient)
+                    {
+                        _httpClient.DefaultRequestHeaders.Accept.Clear();
+                        _httpClient.DefaultRequestHeaders.Clear();
+                        serviceurl = SetApiURl(apitype, tokenkey, userprofile, modulename);
+                        request = _httpClient.PostAsync(serviceurl, new StringContent(jsonstring, Encoding.UTF8, "application/json"));
+                    }
+                    var httpResponse = await request;
                     if (httpResponse.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                     {
                         await Shell.Current.DisplayAlert(AppResources.Alert, "Session expired, please login again", AppResources.Ok);
