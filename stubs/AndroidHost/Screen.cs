@@ -34,6 +34,8 @@ namespace AndroidHost
         /// <summary>The page each web view is at: its address and its links (text, address).</summary>
         static readonly ConditionalWeakTable<WebView, Tuple<string, List<(string Text, string Href)>>> pages = new ConditionalWeakTable<WebView, Tuple<string, List<(string Text, string Href)>>>();
         static readonly HttpClient pageClient = new HttpClient();
+        /// <summary>The shell sections shown so far, whose pushes and pops the screen completes as the renderer does.</summary>
+        static readonly ConditionalWeakTable<ShellSection, object> sections = new ConditionalWeakTable<ShellSection, object>();
         string lastTop;
         VisualElement focused;
 
@@ -70,8 +72,13 @@ namespace AndroidHost
             switch (page)
             {
                 case Shell shell:
+                    var section = shell.CurrentItem?.CurrentItem;
+                    if (section != null && sections.TryAdd(section, null))
+                    {
+                        ((IShellSectionController)section).NavigationRequested += Navigating;
+                    }
                     // The shell's renderer makes the page of the content shown, once.
-                    (shell.CurrentItem?.CurrentItem?.CurrentItem as IShellContentController)?.GetOrCreateContent();
+                    (section?.CurrentItem as IShellContentController)?.GetOrCreateContent();
                     return shell.CurrentPage;
                 case NavigationPage navigation:
                     return navigation.CurrentPage;
@@ -81,6 +88,18 @@ namespace AndroidHost
                     return tabs.CurrentPage;
                 default:
                     return null;
+            }
+        }
+
+        /// <summary>As on the phone, an animated push or pop of the section shown completes when the main thread has
+        /// shown the page (a posted message), not at once.</summary>
+        static void Navigating(object sender, NavigationRequestedEventArgs e)
+        {
+            if (e.Animated && Shell.Current?.CurrentItem?.CurrentItem == sender)
+            {
+                var shown = new TaskCompletionSource<bool>();
+                Device.BeginInvokeOnMainThread(() => shown.SetResult(true));
+                e.Task = shown.Task;
             }
         }
 

@@ -107,10 +107,6 @@ namespace NortaTro.Tests
             {
                 fixture.Send("tap \"Maybe later\"");
             }
-            for (var i = 0; i < 200 && !(fixture.Page is HomePageScreen); i++)
-            {
-                fixture.Send("");
-            }
             return number;
         }
 
@@ -294,10 +290,6 @@ namespace NortaTro.Tests
             Assert.Equal(new[] { (1, 8, "Quick and clear"), (2, 0, "Selected may be later") },
                 Data.Current.SurveyAnswers.Where(a => a.UserID == "RDIAZ").Select(a => (a.QuestionNo, a.Score, a.Comments)));
 
-            for (var i = 0; i < 200 && !(fixture.Page is HomePageScreen); i++)
-            {
-                fixture.Send("");
-            }
             fixture.Send("tap \"Order Status\"");
             fixture.Send($"type Searchbar {number}");
             var page = fixture.Page;

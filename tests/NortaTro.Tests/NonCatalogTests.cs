@@ -31,16 +31,6 @@ namespace NortaTro.Tests
             fixture.SignOut();
         }
 
-        /// <summary>Signs in and waits for the home page (the sign-in's last steps run behind its progress popup).</summary>
-        void SignIn(string user, string password)
-        {
-            fixture.SignIn(user, password);
-            for (var i = 0; i < 200 && !(fixture.Page is HomePageScreen); i++)
-            {
-                fixture.Send("");
-            }
-        }
-
         /// <summary>Non-Catalog Request from the flyout, answering its work order popup.</summary>
         string Open(string workOrder)
         {
@@ -60,7 +50,7 @@ namespace NortaTro.Tests
         [Fact]
         public void NonCatalogRequestPutsTheLineWithItsPhotoInTheCart()
         {
-            SignIn("RVEGA", "Vendor#2024in");
+            fixture.SignIn("RVEGA", "Vendor#2024in");
             Open("84512004");
             Assert.IsType<NonCatalogRequestScreen>(fixture.Page);
             Fill("MS-2210", "Dunmore", "Mop sink faucet, wall mount", "2");
@@ -88,7 +78,7 @@ namespace NortaTro.Tests
         [Fact]
         public void NonCatalogFormNeedsThePartNumberManufacturerDescriptionAndAWholeQuantity()
         {
-            SignIn("RVEGA", "Vendor#2024in");
+            fixture.SignIn("RVEGA", "Vendor#2024in");
             Open("84512004");
             var vm = (NonCatReqViewModel)fixture.Page.BindingContext;
             Assert.Contains("[toast] " + AppResources.FillRequiredFileds, fixture.Send("tap Done"));
@@ -108,7 +98,7 @@ namespace NortaTro.Tests
         [Fact]
         public void WorkOrderThatIsNotThereIsAskedAgainAndCancelGoesHome()
         {
-            SignIn("JSMITH", "Parts#2024go");
+            fixture.SignIn("JSMITH", "Parts#2024go");
             Assert.Contains("[toast] " + AppResources.InvalidWO, Open("99999"));
             Assert.IsType<WO_Popup>(fixture.Phone.Screen.Top);
             Assert.Null(fixture.Run(() => App.Database.GetOrderHeader()));
@@ -121,7 +111,7 @@ namespace NortaTro.Tests
         [Fact]
         public void ThirdPartyOnASamsClubWorkOrderGetsTheFormAnyOtherGetsTheSourcedEntry()
         {
-            SignIn("RVEGA", "Vendor#2024in");
+            fixture.SignIn("RVEGA", "Vendor#2024in");
             Open("84512004");
             Assert.True(((NonCatReqViewModel)Assert.IsType<NonCatalogRequestScreen>(fixture.Page).BindingContext).MaingridVisible);
             fixture.Send("tap Home");
@@ -130,7 +120,7 @@ namespace NortaTro.Tests
             Assert.IsType<SourceNonCatEntryScreen>(fixture.Page);
             fixture.SignOut();
 
-            SignIn("JSMITH", "Parts#2024go");
+            fixture.SignIn("JSMITH", "Parts#2024go");
             Open("84512004");
             Assert.IsType<SourceNonCatEntryScreen>(fixture.Page);
         }
@@ -140,7 +130,7 @@ namespace NortaTro.Tests
         [Fact]
         public void QuickItemEntryFindsTheItemByItsIdOrByCheckCatalogAndPutsItInTheCart()
         {
-            SignIn("RVEGA", "Vendor#2024in");
+            fixture.SignIn("RVEGA", "Vendor#2024in");
             Open("84512004");
             fixture.Send("tap CatalogCheck");
             fixture.Send("type \"Item ID\" 999");
@@ -168,7 +158,7 @@ namespace NortaTro.Tests
         [Fact]
         public void SourcedEntryAddsChangesRemovesAndSubmitsTheLinesOfTheServersCart()
         {
-            SignIn("JSMITH", "Parts#2024go");
+            fixture.SignIn("JSMITH", "Parts#2024go");
             Open("84512002");
             var page = Assert.IsType<SourceNonCatEntryScreen>(fixture.Page);
             void Add(string mfgPartNumber, string manufacturer, string description, string quantity)
@@ -229,7 +219,7 @@ namespace NortaTro.Tests
         [Fact]
         public void PunchOutBringsTheBasketOfTheSuppliersShopIntoTheCart()
         {
-            SignIn("JSMITH", "Parts#2024go");
+            fixture.SignIn("JSMITH", "Parts#2024go");
             fixture.Send("tap Punch-Out");
             var shops = fixture.Run(() => ((System.Collections.Generic.List<NortaTro.BOs.PunchoutBO>)Xamarin.Forms.Application.Current.Properties["PunchoutVList"]).Select(v => v.VendorId).ToList());
             Assert.Equal(new[] { "V000202", "V000303" }, shops);

@@ -25,15 +25,10 @@ namespace NortaTro.Tests
             OpenOrderStatus();
         }
 
-        /// <summary>Signs in and opens Order Status from the flyout, once the home page is there (the sign-in's last steps
-        /// run behind its progress popup, which the phone takes for idle).</summary>
+        /// <summary>Signs in and opens Order Status from the flyout.</summary>
         void OpenOrderStatus()
         {
             fixture.SignIn("JSMITH", "Parts#2024go");
-            for (var i = 0; i < 200 && !(fixture.Page is HomePageScreen); i++)
-            {
-                fixture.Send("");
-            }
             fixture.Send("tap \"Order Status\"");
         }
 
