@@ -284,6 +284,18 @@ namespace AndroidHost
             }
         }
 
+        /// <summary>Swipes the page down: its RefreshView refreshes (runs its command), as a list pulled down does.</summary>
+        public void Pull()
+        {
+            RefreshView Find(Element element) => element as RefreshView ?? ((IElementController)element).LogicalChildren.Select(Find).FirstOrDefault(r => r != null);
+            var refresh = Top == null ? null : Find(Top);
+            if (refresh == null || !refresh.IsEnabled)
+            {
+                throw new ArgumentException("nothing on the screen refreshes when pulled down");
+            }
+            refresh.IsRefreshing = true;
+        }
+
         /// <summary>The page in a web view calls the app through its JavaScript bridge with the data, as the page's
         /// own buttons do (a web view of the app that takes calls has InvokeAction(string)).</summary>
         public void Callback(List<string> target, string data)
@@ -350,7 +362,16 @@ namespace AndroidHost
         /// a stepper.</summary>
         public void Pick(List<string> target, string value)
         {
-            var entry = Find(Snapshot(), target, e => e.Element is Picker || e.Element is DatePicker || e.Element is TimePicker || e.Element is Switch || e.Element is CheckBox || e.Element is RadioButton || e.Element is Stepper);
+            Func<Spot, bool> pickable = e => e.Element is Picker || e.Element is DatePicker || e.Element is TimePicker || e.Element is Switch || e.Element is CheckBox || e.Element is RadioButton || e.Element is Stepper;
+            var entries = Snapshot();
+            var entry = Find(entries, target, pickable);
+            if (entry != null && !pickable(entry))
+            {
+                // A check box with no name is found by its caption after it, another field by the label above it.
+                var index = entries.IndexOf(entry);
+                var before = entries.Take(index).LastOrDefault(e => e.Line != null);
+                entry = before?.Element is CheckBox ? before : entries.Skip(index + 1).FirstOrDefault(pickable);
+            }
             if (!(entry?.Element is VisualElement element) || !element.IsEnabled)
             {
                 throw new ArgumentException($"nothing to pick called '{string.Join(" ", target)}' (see 'show')");

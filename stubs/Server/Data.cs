@@ -45,6 +45,12 @@ namespace NortaTro.Server
         public List<SurveyQuestion> SurveyQuestions { get; set; } = new List<SurveyQuestion>();
         public List<SurveyAnswer> SurveyAnswers { get; } = new List<SurveyAnswer>();
 
+        // Item forms (issue 14): the forms an item's Form attribute names, with their questions; the lock and key forms'
+        // drop-down values by supplier; each swing door location's hardware (GetSwingFormDetails' columns, by name).
+        public List<Form> Forms { get; set; } = new List<Form>();
+        public List<FormDropDown> FormDropDowns { get; set; } = new List<FormDropDown>();
+        public List<Dictionary<string, string>> SwingDoors { get; set; } = new List<Dictionary<string, string>>();
+
         // Non-catalog requests and punch-out (issue 18): the users' sourced non-catalog carts, kept on the server; the
         // suppliers' web shops and the baskets made in them (by basket ID, which the shop's link back names).
         public List<NonCatalogLine> NonCatalogLines { get; } = new List<NonCatalogLine>();
@@ -218,6 +224,13 @@ namespace NortaTro.Server
         public string SubCategory { get; set; }
         public string Description { get; set; }
         public string Comments { get; set; }
+        /// <summary>The user's own picture of it (issue 17); a non-catalog item's own description, maker, part numbers and unit.</summary>
+        public string Image { get; set; }
+        public string ItemDescription { get; set; }
+        public string Manufacturer { get; set; }
+        public string MfgPartNumber { get; set; }
+        public string SupplierPartNumber { get; set; }
+        public string UOM { get; set; }
     }
 
     public class ShipTo
@@ -293,6 +306,8 @@ namespace NortaTro.Server
         public List<string> Alternates { get; set; } = new List<string>();
         /// <summary>The equipment (make, model) the part also fits.</summary>
         public List<AlsoFit> AlsoFits { get; set; } = new List<AlsoFit>();
+        /// <summary>The site storeroom's own stock, not the catalogue's (a search row's CatlgOrNotCatlg NA; issue 17).</summary>
+        public bool StoreRoom { get; set; }
     }
 
     public class KitPart
@@ -337,6 +352,9 @@ namespace NortaTro.Server
         public string FavCategory { get; set; }
         public string FavSubCategory { get; set; }
         public string FavDescription { get; set; }
+        /// <summary>The favourite's picture, and the colleagues (user IDs) it was shared with, who see it among theirs (issue 17).</summary>
+        public string FavImage { get; set; }
+        public List<string> FavSharedWith { get; set; } = new List<string>();
         /// <summary>The GUID the app submitted the order with (GetOrderNum); the carrier's site it is held at, if any.</summary>
         public string UniqueGuid { get; set; }
         public string HoldAtLocation { get; set; }
@@ -407,6 +425,8 @@ namespace NortaTro.Server
         public string ChargeCode { get; set; }
         /// <summary>Set for a line that is not a catalogue item (a non-catalog request).</summary>
         public string Description { get; set; }
+        /// <summary>The files attached to the line (a filled form's PDF).</summary>
+        public List<string> FilePath { get; set; } = new List<string>();
     }
 
     public class Session
@@ -545,6 +565,42 @@ namespace NortaTro.Server
         public int QuestionNo { get; set; }
         public int Score { get; set; }
         public string Comments { get; set; }
+    }
+
+    /// <summary>A form an item's Form attribute names (Name lowercase); its questions in order.</summary>
+    public class Form
+    {
+        public string Name { get; set; }
+        public List<FormQuestion> Questions { get; set; } = new List<FormQuestion>();
+    }
+
+    /// <summary>Type: text, number (Min, Max), textarea, dropdown, choice, check (Options) or attachment; the question's info
+    /// icon shows Info, else the picture at Attachment with its label and description.</summary>
+    public class FormQuestion
+    {
+        public int No { get; set; }
+        public string Text { get; set; }
+        public string Type { get; set; }
+        public bool Mandatory { get; set; }
+        public double? MaxLength { get; set; }
+        public double? Min { get; set; }
+        public double? Max { get; set; }
+        public string Placeholder { get; set; }
+        public string Prefill { get; set; }
+        public string Info { get; set; }
+        public string Attachment { get; set; }
+        public string AttachmentLabel { get; set; }
+        public string AttachmentDesc { get; set; }
+        public List<string> Options { get; set; } = new List<string>();
+    }
+
+    /// <summary>The values a supplier offers for one label (Department, Key Band Color...) of a lock or key form.</summary>
+    public class FormDropDown
+    {
+        public string SupplierID { get; set; }
+        public string Form { get; set; }
+        public string Label { get; set; }
+        public List<string> Values { get; set; } = new List<string>();
     }
 
     /// <summary>A line of a user's sourced non-catalog cart (JalvaviaNonCatalog_*).</summary>

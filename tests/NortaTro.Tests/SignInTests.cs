@@ -32,7 +32,7 @@ namespace NortaTro.Tests
                 Assert.Equal("US", user.Location);
                 Assert.False(string.IsNullOrEmpty(fixture.Run(() => SecureStorage.GetAsync("auth_token").Result)));
                 // MobileLogin's favourites, ship-tos and home store reach the local store.
-                Assert.Equal("W01-100234", Assert.Single(fixture.Run(() => App.Database.GetFavoriteItems())).ItemID);
+                Assert.Contains(fixture.Run(() => App.Database.GetFavoriteItems()), f => f.ItemID == "W01-100234");
                 Assert.Equal(3, fixture.Run(() => App.Database.GetShiptoTable()).Count);
                 Assert.Equal("0100", fixture.Run(() => App.Database.GetUserDictionary("HomeStore").Value));
             }

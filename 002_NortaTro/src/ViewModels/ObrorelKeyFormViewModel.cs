@@ -174,7 +174,7 @@ namespace NortaTro.ViewModels
 
                     case "ItemDetails":
 
-                        Quantity = ItmDtlsObj.OrderQty;
+                        Quantity = Convert.ToInt32(ItmDtlsObj.CatDetailsObj.OrderQty);
                         break;
 
                 }
@@ -293,7 +293,7 @@ namespace NortaTro.ViewModels
                             case "ItemDetails":
                                 // The form quantity is written back into the source object so the
                                 // cart stores the edited amount.
-                                ItmDtlsObj.OrderQty = Quantity;
+                                ItmDtlsObj.CatDetailsObj.OrderQty = Quantity.ToString();
                                 CatItemDetViewModel.AddItemsToLocalDB(WhichObject, null, ItmDtlsObj, false);
                                 break;
 
@@ -411,7 +411,7 @@ namespace NortaTro.ViewModels
                         break;
 
                     case "SearchList":
-                        await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, AppResources.ObrorelLockForm,
+                        await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, AppResources.ObrorelKeyForm,
                             new string[] { SrchObj.ItemId, SrchObj.MFGPartNumber, SrchObj.Manufacturer, SrchObj.SupplierPartNumber }));
                         break;
                 }
