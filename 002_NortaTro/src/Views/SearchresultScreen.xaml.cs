@@ -125,19 +125,6 @@ namespace NortaTro.Views
 
         protected override void OnAppearing()
         {
-            try
-            {
-                Appeared();
-            }
-            catch (Exception ex)
-            {
-                // A logout wipes the database before the pages above this one go, and this one shows again.
-                ExceptionHandling.writeExceptionData(ex.ToString(), false);
-            }
-        }
-
-        void Appeared()
-        {
             // Hides the suggestion list whenever the page reappears, for example after returning
             // from a detail page.
             SearchResultVM.SugListVisible = false;
