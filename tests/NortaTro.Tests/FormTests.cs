@@ -52,16 +52,7 @@ namespace NortaTro.Tests
         /// <summary>Back to the home page, searches the words and taps Add to cart on the first result.</summary>
         string AddFromResults(string words)
         {
-            for (int i = 0; i < 6 && !(fixture.Page is HomePageScreen); i++)
-            {
-                fixture.Send("back");
-            }
-            fixture.Send("tap Search");
-            fixture.Send($"type SearchInputEntry {words}\\n");
-            if (fixture.Phone.Screen.Top is PickupSupplierPopup)
-            {
-                fixture.Send("tap Apply");
-            }
+            fixture.Search(words);
             return fixture.Send("tap #1 \"Add to cart\"");
         }
 

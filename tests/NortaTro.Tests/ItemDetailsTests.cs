@@ -38,16 +38,7 @@ namespace NortaTro.Tests
         /// <summary>Back to the home page, searches the words and shows the results.</summary>
         void Search(string words)
         {
-            for (int i = 0; i < 6 && !(fixture.Page is HomePageScreen); i++)
-            {
-                fixture.Send("back");
-            }
-            fixture.Send("tap Search");
-            fixture.Send($"type SearchInputEntry {words}\\n");
-            if (fixture.Phone.Screen.Top is PickupSupplierPopup)
-            {
-                fixture.Send("tap Apply");
-            }
+            fixture.Search(words);
             Assert.IsType<SearchresultScreen>(fixture.Page);
         }
 

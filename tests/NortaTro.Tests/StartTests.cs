@@ -100,6 +100,22 @@ namespace NortaTro.Tests
         {
             return Send("tap Logout") + Send("answer Yes");
         }
+
+        /// <summary>Back to the home page, then the words searched from its Search tile (the first time, Ship To
+        /// applied in the shipment-method popup).</summary>
+        public void Search(string words)
+        {
+            for (int i = 0; i < 6 && !(Page is HomePageScreen); i++)
+            {
+                Send("back");
+            }
+            Send("tap Search");
+            Send($"type SearchInputEntry {words}\\n");
+            if (Phone.Screen.Top is PickupSupplierPopup)
+            {
+                Send("tap Apply");
+            }
+        }
     }
 
     [CollectionDefinition("Phone", DisableParallelization = true)]
