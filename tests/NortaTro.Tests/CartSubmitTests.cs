@@ -77,12 +77,15 @@ namespace NortaTro.Tests
             fixture.Send("tap \"Rosa Diaz\"");
         }
 
-        /// <summary>The cart holds only this line (the server cart too), added as from the search results.</summary>
+        /// <summary>The cart holds only this line (none: empty), the server cart too, added as from the search results.</summary>
         void CartOf(SearchListBO item)
         {
             Data.Current.CartLines.RemoveAll(l => l.UserID == "RDIAZ");
             fixture.Run(() => App.Database.ClearShoppingCart());
-            fixture.Run(() => CatItemDetViewModel.AddItemsToLocalDB("SearchList", item));
+            if (item != null)
+            {
+                fixture.Run(() => CatItemDetViewModel.AddItemsToLocalDB("SearchList", item));
+            }
         }
 
         /// <summary>Submits (not as a favourite), answers the survey later and returns the order number shown.</summary>
@@ -164,6 +167,45 @@ namespace NortaTro.Tests
             fixture.Send("tap SubmitButton");
             Assert.Contains("[toast] " + AppResources.EnterValidQty, fixture.Send("answer " + AppResources.Ok));
             Assert.DoesNotContain(Data.Current.Orders, o => o.UserID == "RDIAZ");
+        }
+
+        /// <summary>A cart submitted without a work order stops at the work order's label; an empty cart is an order with no
+        /// lines that shows the work order set before it. Nothing is logged.</summary>
+        [Fact]
+        public void SubmitWithoutAWorkOrderStopsAtItsLabelAndAnEmptyCartShowsTheWorkOrder()
+        {
+            CartOf(new SearchListBO
+            {
+                ItemId = "W01-100420", ShortDesc = "Faucet cartridge, single handle", Manufacturer = "Aqualine", MFGPartNumber = "AQ-FC100", UOM = "EA",
+                SupplierId = "W999999999", SupplierPartNumber = "W01-100420", Quantity = 1, BasePrice = 22.4
+            });
+            fixture.Send("tap CartIcon");
+            ChooseEmployee();
+            Assert.Empty(fixture.Logged(() => fixture.Send("tap SubmitButton")));
+            Assert.Contains($"Label \"{AppResources.EnterValidWO}\"", fixture.Send("show"));
+            Assert.DoesNotContain(Data.Current.Orders, o => o.UserID == "RDIAZ");
+
+            fixture.Send("back");
+            CartOf(null);
+            Assert.Empty(fixture.Logged(OpenCartForTheWorkOrder));
+            var shown = fixture.Send("show");
+            Assert.Contains($"Label \"{AppResources.Nodatafound}\"", shown);
+            Assert.Contains("Entry WO_Entry = \"84512001\"", shown);
+        }
+
+        /// <summary>An item with a core charge gets a line of its own at the core charge's price.</summary>
+        [Fact]
+        public void CoreChargeLineCarriesTheCoreCharge()
+        {
+            CartOf(new SearchListBO
+            {
+                ItemId = "W01-300777", ShortDesc = "Condenser fan motor, 1/3 HP", Manufacturer = "Coolflow", MFGPartNumber = "CF-FM033", UOM = "EA",
+                SupplierId = "V000303", SupplierPartNumber = "HH-1733", Quantity = 1, BasePrice = 189.0, Core_Charge = "25.0"
+            });
+            fixture.Send("answer " + AppResources.Proceed);
+            fixture.Send("tap CartIcon");
+            fixture.Send("tap #2 +");
+            Assert.Equal(new[] { (189.0, 378.0, false), (25.0, 50.0, true) }, Lines().Select(l => (l.UnitPrice, l.ExtPrice, l.IsCoreCharge)));
         }
 
         [Fact]

@@ -1,4 +1,8 @@
+extern alias server;
+
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Runtime.ExceptionServices;
 using AndroidHost;
@@ -63,6 +67,14 @@ namespace NortaTro.Tests
             {
                 ExceptionDispatchInfo.Throw(error);
             }
+        }
+
+        /// <summary>Does what the action does on the screen; returns the exceptions the app sent to the backend's log meanwhile.</summary>
+        public List<string> Logged(Action action)
+        {
+            var before = server::NortaTro.Server.Data.Current.Logs.Count;
+            action();
+            return server::NortaTro.Server.Data.Current.Logs.Skip(before).ToList();
         }
 
         public T Run<T>(Func<T> read)

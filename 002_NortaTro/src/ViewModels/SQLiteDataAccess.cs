@@ -1464,7 +1464,7 @@ namespace NortaTro.ViewModels
                         orderdetails.PendingApprover = orderHeader.PendingApprover;
                         orderdetails.ShipTo = orderHeader.ShipTo;
                         orderdetails.WorkOrder = orderHeader.WorkOrder;
-                        orderdetails.WOType = orderHeader.WO_Type;
+                        orderdetails.WOType = orderHeader.WO_Type ?? string.Empty;
                         // Lines are added in table order.
                         orderdetails.LineItemBOs = new ObservableCollection<OrderLineItemBO>();
                         line.ForEach(lineitem =>

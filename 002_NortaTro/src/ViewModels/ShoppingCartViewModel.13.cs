@@ -30,9 +30,10 @@ namespace NortaTro.ViewModels
             {
                 await progressBar.ShowProgressBar();
                 await ShoppingCartPageLoadUtility.ShoppingCartPageLoad(progressBar);
-                CurrentOrderDetails = App.Database.GetCurrentCartOrder();
-                IsOrderPlaced = false;
                 OrderDetailsTable orderDetails = App.Database.GetOrderHeader();
+                // An empty cart is an order with no lines that keeps its header's work order.
+                CurrentOrderDetails = App.Database.GetCurrentCartOrder() ?? new OrderDetailsBO { WorkOrder = orderDetails?.WorkOrder, LineItemBOs = new ObservableCollection<OrderLineItemBO>() };
+                IsOrderPlaced = false;
                 App.Database.GetBentanvilleStores();
                 if (orderDetails != null && !(string.IsNullOrWhiteSpace(orderDetails.Wo_Country)))
                     this.wo_country = orderDetails.Wo_Country;
@@ -42,7 +43,7 @@ namespace NortaTro.ViewModels
                 warehouseAvailBO.supplier_part_number = new List<string>();
                 bool isNonCat = false;
                 IsRefrigerantSubmitEnabled = true;
-                if (CurrentOrderDetails != null)
+                if (CurrentOrderDetails.LineItemBOs.Count > 0)
                 {
                     EmployeeListCollection = App.Database.GetEmployeeRecords();
                     await Task.Run(() =>

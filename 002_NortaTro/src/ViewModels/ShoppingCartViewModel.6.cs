@@ -182,7 +182,7 @@ namespace NortaTro.ViewModels
                             SupplierPartNum = x.SupplierPartNum,
                             Title = x.Title,
                             TotalCartItemsCount = x.TotalCartItemsCount,
-                            UnitPrice = x.UnitPrice,
+                            UnitPrice = coreValue,
                             UNSPSC = x.UNSPSC,
                             UOM = x.UOM,
                             USER_CHAR2 = x.USER_CHAR2,
