@@ -19,8 +19,8 @@ namespace NortaTro
     public partial class App : Application
     {
         /// <summary>
-        /// The local store. Null until a database key is stored (sign-in or a stored user), and
-        /// again after the user's records are wiped.
+        /// The local store. Null until a database key is stored (sign-in or a stored user); after
+        /// the user's records are wiped, a new, empty database.
         /// </summary>
         public static SQLiteDataAccess Database { get; set; }
 

@@ -81,9 +81,11 @@ namespace NortaTro
             // after logout.
             Routing.UnRegisterRoute(nameof(NotificationScreen));
 
-            // Signed out, the home page that the cleared stacks uncover skips its pass (it reads
-            // the wiped user) until the next sign-in reaches it.
+            // Signed out, the home page skips its pass (it would read the wiped user) until the
+            // next sign-in reaches it; the sign-in page is shown first, so the cleared stacks
+            // uncover no page on the wiped data.
             App.IsPushNotificationAndroid = false;
+            Shell.Current.CurrentItem = Shell.Current.Items.First(item => item.CurrentItem.CurrentItem.Route == nameof(LoginScreen));
             ClearPages();
 
 

@@ -208,6 +208,20 @@ namespace NortaTro.Tests
             Assert.Equal(new[] { (189.0, 378.0, false), (25.0, 50.0, true) }, Lines().Select(l => (l.UnitPrice, l.ExtPrice, l.IsCoreCharge)));
         }
 
+        /// <summary>Refresh answered No to clearing the cart: the cart keeps its lines and its work order, nothing logged.</summary>
+        [Fact]
+        public void RefreshKeepingTheCartKeepsItsLinesAndWorkOrder()
+        {
+            OpenCartForTheWorkOrder();
+            fixture.Send("back");
+            fixture.Send("tap Refresh");
+            fixture.Send($"answer {AppResources.Refresh}");
+            Assert.Empty(fixture.Logged(() => fixture.Send("answer " + AppResources.No)));
+            fixture.Send("tap CartIcon");
+            Assert.Equal(2, Lines().Count);
+            Assert.Contains("Entry WO_Entry = \"84512001\"", fixture.Send("show"));
+        }
+
         [Fact]
         public void PickupAtTheSuppliersNearestStoreShowsItsPhoneAndTheOrderIsPickedUpThere()
         {

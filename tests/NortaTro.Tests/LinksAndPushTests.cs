@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Firebase.Messaging;
 using NortaTro.BOs;
 using NortaTro.PopupScreens;
@@ -67,6 +68,25 @@ namespace NortaTro.Tests
                 Assert.Contains("[webview] runs document.getElementById(\"okta-signin-password\").value=\"Lift#2024up\";", said);
                 Assert.Contains("[webview] runs document.getElementById(\"okta-signin-submit\").click();", said);
             });
+        }
+
+        /// <summary>A user with no portal sign-in on record: the app's alert, the page closed, nothing logged.</summary>
+        [Fact]
+        public void EquipmentPortalWithoutASignInOnRecordClosesWithTheAlertAlone()
+        {
+            fixture.SignIn("RGRANT", "Approve#2024ok");
+            try
+            {
+                fixture.Send("tap \"Reference Sites\"");
+                fixture.Send("tap https://signin.example/");
+                Assert.Contains($"[alert] {AppResources.Error}: {AppResources.ExternalError}", fixture.Send("answer OK"));
+                Assert.Empty(fixture.Logged(() => fixture.Send("answer OK")));
+                Assert.IsType<ReferenceSitesScreen>(fixture.Page);
+            }
+            finally
+            {
+                fixture.SignOut();
+            }
         }
 
         [Fact]
@@ -152,10 +172,13 @@ namespace NortaTro.Tests
                 Assert.DoesNotContain("[toast]", fixture.Send("answer Cancel"));
                 Assert.Equal(token, fixture.Run(() => SecureStorage.GetAsync("auth_token").Result));
 
+                string Flyout() => fixture.Send("show").Split('\n').First(line => line.Contains("Flyout:"));
+                var flyout = Flyout();
                 fixture.Send("tap Refresh");
                 var said = fixture.Send($"answer {AppResources.Refresh}");
 
                 Assert.Contains("[toast] Refreshing", said);
+                Assert.Equal(flyout, Flyout());
                 Assert.NotEqual(token, fixture.Run(() => SecureStorage.GetAsync("auth_token").Result));
                 Assert.Equal("JSMITH", fixture.Run(() => App.Database.GetCurrentUserDetails().UserID));
                 Assert.IsType<HomePageScreen>(fixture.Page);

@@ -34,6 +34,24 @@ namespace NortaTro.Tests
             Assert.Equal("JSMITH", fixture.Run(() => ((LoginScreenViewModel)page.BindingContext).UserID));
         }
 
+        /// <summary>From the cart, and from a page above the first page of a menu item, Logout ends on the sign-in page
+        /// with nothing logged.</summary>
+        [Fact]
+        public void LogoutFromAnyPageEndsOnSignInWithNothingLogged()
+        {
+            fixture.SignIn("JSMITH", "Parts#2024go");
+            fixture.Send("tap CartIcon");
+            Assert.Empty(fixture.Logged(() => fixture.SignOut()));
+            Assert.IsType<LoginScreen>(fixture.Page);
+
+            fixture.SignIn("JSMITH", "Parts#2024go");
+            fixture.Send("tap \"Reference Sites\"");
+            fixture.Send("tap https://signin.example/");
+            fixture.Send("answer OK");
+            Assert.Empty(fixture.Logged(() => fixture.SignOut()));
+            Assert.IsType<LoginScreen>(fixture.Page);
+        }
+
         [Fact]
         public void CallRefusedWith401EndsTheSessionAndReturnsToSignIn()
         {

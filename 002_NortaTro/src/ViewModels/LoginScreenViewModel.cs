@@ -552,10 +552,9 @@ namespace NortaTro.ViewModels
                     await APIHelper.CallAPIAsync(GARDETRA.Jalvavia.API.constants.moduleNames.Login, GARDETRA.Jalvavia.API.constants.methodNames.Login_TokenUpdate, tokenRequestBody, APIType.GARDETRAMobile);
                     Application.Current.Properties["ShouldUpdateToken"] = true;
 
-                    // Common data is downloaded only on a fresh login; a refresh keeps what is
-                    // already stored.
-                    if (!IsRefresh)
-                        await CommonDataHelper.GetCommonDataAsync();
+                    // Common data is downloaded on a refresh too, which has wiped what was
+                    // stored.
+                    await CommonDataHelper.GetCommonDataAsync();
 
                     Tables.UserDictionaryTable userDic = new Tables.UserDictionaryTable();
                     userDic.Key = "HomeStore";
@@ -761,7 +760,7 @@ namespace NortaTro.ViewModels
 
         /// <summary>
         /// Runs the login for both password and single sign-on, stores the keys and the profile,
-        /// and on success saves the user details; IsRefresh skips the common data download.
+        /// and on success saves the user details.
         /// </summary>
         private async Task LoginBtnTapped(bool IsRefresh = false)
         {

@@ -719,14 +719,14 @@ namespace NortaTro.ViewModels
                     Task.WhenAll(myTask).GetAwaiter().GetResult();
                     if (ShouldDeleteSC)
                     {
-                        // The connection must be disposed before the file is deleted. Both
-                        // references are nulled so the next SQLiteDataAccess constructor opens a
-                        // new database.
+                        // The connection must be disposed before the file is deleted. It is
+                        // nulled so the next SQLiteDataAccess constructor opens a new database,
+                        // which App.Database holds for the pages still alive.
                         database.Dispose();
                         if (File.Exists(APPConstants.DatabasePath))
                             File.Delete(APPConstants.DatabasePath);
-                        App.Database = null;
                         database = null;
+                        App.Database = new SQLiteDataAccess();
                     }
                 }
             }

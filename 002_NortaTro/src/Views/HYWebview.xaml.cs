@@ -85,10 +85,12 @@ namespace NortaTro.Views
 				if (e.Url == "https://signin.example/")
 				{
 					// Credentials are fetched on demand the first time the sign-in page loads. If
-					// that fetch fails, cipherText stays empty.
+					// that fetch fails, cipherText stays empty: the page has closed with its alert.
 					if (string.IsNullOrWhiteSpace(cipherText))
 					{
 						await pageload();
+						if (string.IsNullOrWhiteSpace(cipherText))
+							return;
 					}
 					// The decrypted text is expected as "username|password". Without a '|', index
 					// 1 throws and the catch hides the indicator.
