@@ -297,7 +297,9 @@ namespace AndroidHost
         }
 
         /// <summary>The page in a web view calls the app through its JavaScript bridge with the data, as the page's
-        /// own buttons do (a web view of the app that takes calls has InvokeAction(string)).</summary>
+        /// own buttons do (a web view of the app that takes calls has InvokeAction(string)). On a page of the diagram
+        /// widget (its script from the backend), the button first puts the part into the cart of the user of the page's
+        /// customData, as the widget's script does.</summary>
         public void Callback(List<string> target, string data)
         {
             var entry = Find(Snapshot(), target, e => e.Element is WebView);
@@ -305,6 +307,14 @@ namespace AndroidHost
             if (bridge == null)
             {
                 throw new ArgumentException($"no web view that takes calls called '{string.Join(" ", target)}' (see 'show')");
+            }
+            var html = (((WebView)entry.Element).Source as HtmlWebViewSource)?.Html ?? "";
+            var widget = Regex.Match(html, @"https?://[^""']*/pikclix\.min\.js");
+            if (widget.Success)
+            {
+                string Custom(string key) => Regex.Match(html, $"\"{key}\":\"([^\"]*)\"").Groups[1].Value;
+                var form = new FormUrlEncodedContent(new Dictionary<string, string> { ["UserID"] = Custom("UserID"), ["BusUnit"] = Custom("BusUnit"), ["part"] = data });
+                pageClient.PostAsync(new Uri(new Uri(widget.Value), "cart"), form).Wait();
             }
             bridge.Invoke(entry.Element, new object[] { data });
         }

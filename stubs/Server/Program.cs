@@ -71,6 +71,16 @@ namespace NortaTro.Server
                 }
             });
 
+            // The widget's button: the part goes into the cart of the user the diagram page names (its customData).
+            app.MapPost("/StorePRODNew/Pikclix/cart", async (HttpContext http) =>
+            {
+                IFormCollection form = await http.Request.ReadFormAsync();
+                lock (data)
+                {
+                    return WorkOrderHandlers.AddDiagramPart(data, form["UserID"], form["BusUnit"], form["part"]) ? Results.Ok() : Results.NotFound();
+                }
+            });
+
             // The suppliers' web shops that the punch-out opens: their logos, pages and the link back with the basket.
             app.MapGet("/PunchoutLogos/{file}", (string file) =>
             {

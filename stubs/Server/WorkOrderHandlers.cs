@@ -141,7 +141,8 @@ namespace NortaTro.Server
 
         /// <summary>
         /// The interactive diagram widget (idw.init): for the asset model in customData (Make, Model), else for every asset
-        /// model, a button per part that calls the page's addToCart_CallBack with "manufacturer|manufacturer's part number".
+        /// model, a button per part that puts the part into the cart of customData's user (POST cart, beside the script), then
+        /// calls the page's addToCart_CallBack with "manufacturer|manufacturer's part number".
         /// </summary>
         public static string DiagramScript(Data data)
         {
@@ -149,6 +150,7 @@ namespace NortaTro.Server
                 .Select(data.FindItem).Where(i => i != null)
                 .Select(i => new { manufacturer = data.FindManufacturer(i.ManufacturerID)?.Name ?? "", part = i.MfgPartNumber, description = i.Description }).ToList());
             return "(function () {\n  var diagrams = " + Json.Serialize(diagrams) + @";
+  var cart = document.currentScript.src.replace(/pikclix\.min\.js.*$/, 'cart');
   window.idw = {
     init: function (o) {
       var d = o.customData || {}, root = document.querySelector(o.selector);
@@ -161,7 +163,10 @@ namespace NortaTro.Server
         diagrams[model].forEach(function (p) {
           var button = document.createElement('button');
           button.textContent = p.description + ' (' + p.manufacturer + ' ' + p.part + ')';
-          button.onclick = function () { o.addToCart_CallBack(p.manufacturer + '|' + p.part); };
+          button.onclick = function () {
+            var form = new URLSearchParams({ UserID: d.UserID || '', BusUnit: d.BusUnit || '', part: p.manufacturer + '|' + p.part });
+            fetch(cart, { method: 'POST', mode: 'no-cors', body: form }).then(function () { o.addToCart_CallBack(p.manufacturer + '|' + p.part); });
+          };
           root.appendChild(button);
         });
       });
@@ -169,6 +174,30 @@ namespace NortaTro.Server
   };
 })();
 ";
+        }
+
+        /// <summary>The widget's button: the part ("manufacturer|manufacturer's part number") goes into the cart of the user of that
+        /// business unit, from the part's first supplier, or one more of it when the line is there.</summary>
+        public static bool AddDiagramPart(Data data, string userId, string businessUnit, string part)
+        {
+            User user = data.FindUser(userId);
+            string[] names = (part ?? "").Split('|');
+            Item item = names.Length != 2 ? null : data.Items.FirstOrDefault(i => i.Offers.Count > 0 && string.Equals(i.MfgPartNumber, names[1], StringComparison.OrdinalIgnoreCase)
+                && string.Equals(data.FindManufacturer(i.ManufacturerID)?.Name, names[0], StringComparison.OrdinalIgnoreCase));
+            if (user == null || item == null || !string.Equals(user.BusinessUnit, businessUnit, StringComparison.OrdinalIgnoreCase))
+            {
+                return false;
+            }
+            Console.WriteLine($"Diagram part to the cart: {user.UserID} {item.ItemID}");
+            CartLine line = data.CartLines.FirstOrDefault(l => string.Equals(l.UserID, user.UserID, StringComparison.OrdinalIgnoreCase) && l.ItemID == item.ItemID && l.SupplierID == item.Offers[0].SupplierID);
+            if (line != null)
+            {
+                line.Quantity++;
+                return true;
+            }
+            int next = data.CartLines.Select(c => int.TryParse(c.UniqNum, out int n) ? n : 0).DefaultIfEmpty(1000).Max() + 1;
+            data.CartLines.Add(new CartLine { UniqNum = next.ToString(CultureInfo.InvariantCulture), UserID = user.UserID, ItemID = item.ItemID, SupplierID = item.Offers[0].SupplierID, Quantity = 1 });
+            return true;
         }
 
         /// <summary>The item IDs of the parts of the asset asked for by ID, else of the assets of that make and model; null when

@@ -1,3 +1,5 @@
+extern alias server;
+
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -112,6 +114,20 @@ namespace NortaTro.Tests
             var part = Assert.Single(fixture.Run(() => App.Database.GetAllInteractiveItems()));
             Assert.Equal(("Coolflow", "CF-FM033"), (part.MfgPartName, part.MfgPartNO));
             Assert.Matches(@"Grid CartIcon \(tap\)\n(    .*\n)*?    Label ""1""\n", fixture.Send("show"));
+
+            // The widget's button put the part into the server cart, which the cart page loads.
+            try
+            {
+                fixture.Send("tap CartIcon");
+                var cart = (ShoppingCartViewModel)fixture.Page.BindingContext;
+                var line = Assert.Single(fixture.Run(() => cart.CurrentOrderDetails.LineItemBOs.ToList()));
+                Assert.Equal(("W01-300777", "Halden HVAC Parts (1)", 189.0), (line.ItemID, line.ExpanderName, line.UnitPrice));
+                Assert.Empty(fixture.Run(() => App.Database.GetAllInteractiveItems()));
+            }
+            finally
+            {
+                server::NortaTro.Server.Data.Current.CartLines.RemoveAll(l => l.UserID == "JSMITH");
+            }
         }
     }
 }
