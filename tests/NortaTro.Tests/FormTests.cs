@@ -188,6 +188,35 @@ namespace NortaTro.Tests
             Assert.Equal("W01-700401", Assert.Single(Cart()).Item1);
         }
 
+        /// <summary>The chase door form (its work order and store those of the work order set): its answers required, then its
+        /// PDF, which the cart line carries.</summary>
+        [Fact]
+        public void ChaseDoorOpensItsFormWhosePdfTheCartLineCarries()
+        {
+            foreach (var step in new[] { "tap \"Supplier Call-In\"", "type WO_Text 84512001", "tap Submit", "tap \"icon U+E5CD\"", "back" })
+            {
+                fixture.Send(step);
+            }
+            AddFromResults("chase door");
+            fixture.Send("type Width_Entry 36");
+            Assert.Contains("[toast] " + AppResources.Pleasefillallrequiredfields, fixture.Send("tap SubmitButton"));
+            fixture.Send("type Height_Entry 84");
+            foreach (var check in new[] { "JambMount_Check", "SixInch_Check", "Cooler_Check", "No1_Check", "Yes2_Check" })
+            {
+                fixture.Send("tap " + check);
+            }
+            fixture.Send("tap SubmitButton");
+            fixture.Send("answer OK");
+
+            var text = PdfText();
+            Assert.Contains(AppResources.ChaseDoorForm, text);
+            Assert.Contains("36 x 84", text);
+            fixture.Send("tap OkButton");
+            var line = Assert.Single(Cart());
+            Assert.Equal("W01-700501", line.Item1);
+            Assert.EndsWith(".pdf", line.Item3);
+        }
+
         [Fact]
         public void FormPdfIsDownloadedToTheAppsDocuments()
         {
@@ -313,12 +342,12 @@ namespace NortaTro.Tests
         public void FormAttributeOfTheItemChoosesTheFormThatOpens()
         {
             var opened = new List<Type>();
-            foreach (var words in new[] { "restricted key", "lock cylinder", "pallet charger", "interior door", "paint" })
+            foreach (var words in new[] { "restricted key", "lock cylinder", "pallet charger", "interior door", "chase door", "paint" })
             {
                 AddFromResults(words);
                 opened.Add(fixture.Page.GetType());
             }
-            Assert.Equal(new[] { typeof(ObrorelForm_Key), typeof(ObrorelForm_Lock), typeof(EnersysForm), typeof(SwingForm_Door), typeof(DynamicForms) }, opened);
+            Assert.Equal(new[] { typeof(ObrorelForm_Key), typeof(ObrorelForm_Lock), typeof(EnersysForm), typeof(SwingForm_Door), typeof(ChaseDoorForm), typeof(DynamicForms) }, opened);
             Assert.Empty(Cart());
 
             Assert.Contains("[toast] " + AppResources.ItemAddedtoCart, AddFromResults("gloves"));

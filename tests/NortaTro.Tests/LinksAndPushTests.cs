@@ -250,17 +250,18 @@ namespace NortaTro.Tests
         }
 
         [Theory]
-        [InlineData("redirectscreen=OrderStatusScreen orderid=W1000102", typeof(OrderStatusScreen))]
-        [InlineData("redirectscreen=FavoriteItemScreen orderid=W01-100234", typeof(FavItemScreen))]
-        [InlineData("redirectscreen=FavoriteOrderScreen orderid=Weekly", typeof(FavoriteOrder))]
-        [InlineData("\"message=Order W1000103 is in the quote process\" orderid=W1000103", typeof(OrderStatusScreen))]
-        public void PushTappedWhileSignedInOpensThePageItNames(string extras, Type page)
+        [InlineData("redirectscreen=OrderStatusScreen orderid=W1000102", typeof(OrderStatusScreen), "W1000102")]
+        [InlineData("redirectscreen=FavoriteItemScreen orderid=W01-100234", typeof(FavItemScreen), "AQ-BV050")]
+        [InlineData("redirectscreen=FavoriteOrderScreen orderid=W1000102", typeof(FavoriteOrder), "W1000102")]
+        [InlineData("\"message=Order W1000103 is in the quote process\" orderid=W1000103", typeof(OrderStatusScreen), "W1000103")]
+        public void PushTappedWhileSignedInOpensThePageItNames(string extras, Type page, string row)
         {
             AsJaneSmith(() =>
             {
                 fixture.Send("intent " + extras);
 
                 Assert.IsType(page, fixture.Page);
+                Assert.Contains($"Label \"{row}\"", fixture.Send("show"));
                 Assert.Null(fixture.Run(() => Application.Current.Properties["orderid"]));
             });
         }

@@ -73,11 +73,13 @@ namespace NortaTro.Tests
                 Open("Favorite Order : W1000101 shared");
                 Assert.IsType<FavoriteOrder>(fixture.Page);
                 Assert.Equal("W1000101", fixture.Run(() => ((FavouriteOrderVM)Xamarin.Forms.Shell.Current.CurrentPage.BindingContext).Searchtext));
+                Assert.Contains("Label \"W1000101\" (tap)", fixture.Send("show"));
                 fixture.Send("back");
 
                 Open("Favorite Item : W01-100234 shared");
                 Assert.IsType<FavItemScreen>(fixture.Page);
                 Assert.Equal("W01-100234", fixture.Run(() => ((FavItemViewModel)Xamarin.Forms.Shell.Current.CurrentPage.BindingContext).SerachText));
+                Assert.Contains("Label \"AQ-BV050\" (tap)", fixture.Send("show"));
             }
             finally
             {

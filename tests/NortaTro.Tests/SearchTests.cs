@@ -77,8 +77,10 @@ namespace NortaTro.Tests
 
             fixture.Send("type Searchbar valve\\n");
             Assert.Equal(Valves, Results());
-            fixture.Send("tap SRGridViewImg");
             var page = (SearchresultScreen)fixture.Page;
+            // The suggestions asked for while typing are not shown over the rows searched.
+            Assert.False(fixture.Run(() => page.SearchResultVM.SugListVisible));
+            fixture.Send("tap SRGridViewImg");
             Assert.True(fixture.Run(() => page.SearchResultVM.IsGridView));
             Assert.Equal(Valves, Results());
         }

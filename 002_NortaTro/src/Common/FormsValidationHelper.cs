@@ -117,6 +117,7 @@ namespace NortaTro.Common
                     "doors interior non - firerate" => FormEnums.form_swing_door,
                     "DOORS INTERIOR NON-FIRERATE" => FormEnums.form_swing_door,
                     "doors interiornon-firerate" => FormEnums.form_swing_door,
+                    "chase door" => FormEnums.form_chase_door,
                     _ => FormEnums.DEFAULT
                 };
 
@@ -166,6 +167,9 @@ namespace NortaTro.Common
                                 break;
                             case FormEnums.form_swing_door:
                                 await Shell.Current.Navigation.PushAsync(new SwingForm_Door(Whichobj, doorenum, CatItmObj, SrcListObj));
+                                break;
+                            case FormEnums.form_chase_door:
+                                await Shell.Current.Navigation.PushAsync(new ChaseDoorForm(Whichobj, CatItmObj, SrcListObj));
                                 break;
                             default:
                                 await GetFormsData(formAttributeValue);

@@ -24,6 +24,7 @@ namespace NortaTro.Enums
         form_enersys_serialno,
         form_obrorel_key,
         form_obrorel_lock,
+        form_chase_door,
         @default,
         DEFAULT
     }

@@ -36,6 +36,8 @@ namespace NortaTro.ViewModels
         private readonly PredictiveSearchBO predictiveSearchBO = new PredictiveSearchBO();
         private readonly string make = "", model = "", asset = "";
         private bool isLoading;
+        /// <summary>The searches begun so far: suggestions that come back after a search began are not shown over its rows.</summary>
+        private int loadsBegun;
         private Tuple<string, bool, ImageUploaddetailsBO> pendingLoad;
         private DataSet filterSet = new DataSet();
         private SRFilterModel filterModel;
@@ -191,6 +193,7 @@ namespace NortaTro.ViewModels
                 return;
             }
             isLoading = true;
+            loadsBegun++;
             try
             {
                 SugListVisible = false;
@@ -547,8 +550,9 @@ namespace NortaTro.ViewModels
                     return;
                 }
                 predictiveSearchBO.keywordStartsWith = SearchTxt;
+                var loads = loadsBegun;
                 var APIres = await APIHelper.CallAPIAsync(moduleNames.Menu, methodNames.Menu_SearchSuggestions, predictiveSearchBO, APIType.GARDETRATimeout);
-                if (!APIres.ToLower().Contains("error") || APIres.Contains("["))
+                if (loads == loadsBegun && (!APIres.ToLower().Contains("error") || APIres.Contains("[")))
                 {
                     string json = (string)JsonConvert.DeserializeObject(APIres);
                     SugList = string.IsNullOrWhiteSpace(json) || json.StartsWith("[null") ? new ObservableCollection<string>() : JsonConvert.DeserializeObject<ObservableCollection<string>>(json);
