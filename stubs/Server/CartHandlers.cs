@@ -1,8 +1,9 @@
 // Stand-in backend: the server copy of the cart, the delivery options and placing an order (ShoppingCart_Pageload,
 // ShoppingCart_UpdateLineLevelItem, ShoppingCart_DeleteFromUserCart, GetQuavarixAvailability, GetHallLocations,
-// GetPostalHallLocations, GetOrderNum, Mobile_SubmitOrder, ShoppingCart_RatingSubmission), over the data's cart lines,
-// supplier branches, hold-at-location sites and postal codes. An order placed joins the data's Orders, which order status
-// and the work order's parts read; one saved as a favourite carries its category, which the favourite orders read.
+// GetPostalHallLocations, GetOrderNum, Mobile_SubmitOrder, ShoppingCart_RatingSubmission, the diagram widget's button),
+// over the data's cart lines, supplier branches, hold-at-location sites and postal codes. An order placed joins the data's
+// Orders, which order status and the work order's parts read; one saved as a favourite carries its category, which the
+// favourite orders read.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -320,10 +321,13 @@ namespace NortaTro.Server
             return placed;
         }
 
+        /// <summary>The UniqNum after the highest of the server carts' lines.</summary>
+        static int NextUniqNum(Data data) => data.CartLines.Select(c => int.TryParse(c.UniqNum, out int n) ? n : 0).DefaultIfEmpty(1000).Max() + 1;
+
         /// <summary>The user's server cart becomes the lines sent: a line keeps its UniqNum, a new one gets the next.</summary>
         static void SaveCart(Data data, User user, List<JsonElement> lines)
         {
-            int next = data.CartLines.Select(c => int.TryParse(c.UniqNum, out int n) ? n : 0).DefaultIfEmpty(1000).Max() + 1;
+            int next = NextUniqNum(data);
             data.CartLines.RemoveAll(c => Same(c.UserID, user.UserID));
             foreach (JsonElement l in lines.Where(l => !(Json.Text(l, "ItemID") ?? "").StartsWith("core", StringComparison.OrdinalIgnoreCase)))
             {
@@ -338,6 +342,29 @@ namespace NortaTro.Server
                     FilePath = Items(l, "FilePath").Select(f => f.ToString()).Where(f => !string.IsNullOrWhiteSpace(f)).ToList()
                 });
             }
+        }
+
+        /// <summary>The diagram widget's button: the part ("manufacturer|manufacturer's part number") goes into the cart of the
+        /// user of that business unit, from the part's first supplier, or one more of it when the line is there.</summary>
+        public static bool AddDiagramPart(Data data, string userId, string businessUnit, string part)
+        {
+            User user = data.FindUser(userId);
+            string[] names = (part ?? "").Split('|');
+            Item item = names.Length != 2 ? null : data.Items.FirstOrDefault(i => i.Offers.Count > 0 && Same(i.MfgPartNumber, names[1])
+                && Same(data.FindManufacturer(i.ManufacturerID)?.Name, names[0]));
+            if (user == null || item == null || !Same(user.BusinessUnit, businessUnit))
+            {
+                return false;
+            }
+            Console.WriteLine($"Diagram part to the cart: {user.UserID} {item.ItemID}");
+            CartLine line = data.CartLines.FirstOrDefault(l => Same(l.UserID, user.UserID) && l.ItemID == item.ItemID && l.SupplierID == item.Offers[0].SupplierID);
+            if (line != null)
+            {
+                line.Quantity++;
+                return true;
+            }
+            data.CartLines.Add(new CartLine { UniqNum = NextUniqNum(data).ToString(Invariant), UserID = user.UserID, ItemID = item.ItemID, SupplierID = item.Offers[0].SupplierID, Quantity = 1 });
+            return true;
         }
 
         /// <summary>Parameter: RatingSubmissionBO{Session_USERID, SurveyFeedback[{QUESTIONNO, SCORE, COMMENTS}]}. Keeps the answers; a

@@ -77,7 +77,7 @@ namespace NortaTro.Server
                 IFormCollection form = await http.Request.ReadFormAsync();
                 lock (data)
                 {
-                    return WorkOrderHandlers.AddDiagramPart(data, form["UserID"], form["BusUnit"], form["part"]) ? Results.Ok() : Results.NotFound();
+                    return CartHandlers.AddDiagramPart(data, form["UserID"], form["BusUnit"], form["part"]) ? Results.Ok() : Results.NotFound();
                 }
             });
 

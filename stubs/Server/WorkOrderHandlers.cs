@@ -176,30 +176,6 @@ namespace NortaTro.Server
 ";
         }
 
-        /// <summary>The widget's button: the part ("manufacturer|manufacturer's part number") goes into the cart of the user of that
-        /// business unit, from the part's first supplier, or one more of it when the line is there.</summary>
-        public static bool AddDiagramPart(Data data, string userId, string businessUnit, string part)
-        {
-            User user = data.FindUser(userId);
-            string[] names = (part ?? "").Split('|');
-            Item item = names.Length != 2 ? null : data.Items.FirstOrDefault(i => i.Offers.Count > 0 && string.Equals(i.MfgPartNumber, names[1], StringComparison.OrdinalIgnoreCase)
-                && string.Equals(data.FindManufacturer(i.ManufacturerID)?.Name, names[0], StringComparison.OrdinalIgnoreCase));
-            if (user == null || item == null || !string.Equals(user.BusinessUnit, businessUnit, StringComparison.OrdinalIgnoreCase))
-            {
-                return false;
-            }
-            Console.WriteLine($"Diagram part to the cart: {user.UserID} {item.ItemID}");
-            CartLine line = data.CartLines.FirstOrDefault(l => string.Equals(l.UserID, user.UserID, StringComparison.OrdinalIgnoreCase) && l.ItemID == item.ItemID && l.SupplierID == item.Offers[0].SupplierID);
-            if (line != null)
-            {
-                line.Quantity++;
-                return true;
-            }
-            int next = data.CartLines.Select(c => int.TryParse(c.UniqNum, out int n) ? n : 0).DefaultIfEmpty(1000).Max() + 1;
-            data.CartLines.Add(new CartLine { UniqNum = next.ToString(CultureInfo.InvariantCulture), UserID = user.UserID, ItemID = item.ItemID, SupplierID = item.Offers[0].SupplierID, Quantity = 1 });
-            return true;
-        }
-
         /// <summary>The item IDs of the parts of the asset asked for by ID, else of the assets of that make and model; null when
         /// neither is asked for (the catalogue search's parts list).</summary>
         public static List<string> AssetParts(Data data, string assetId, string make, string model)

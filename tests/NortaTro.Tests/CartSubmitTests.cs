@@ -62,11 +62,7 @@ namespace NortaTro.Tests
         /// <summary>Work order 84512001 (store 0100) from the home page, as its tile asks for it; then the cart.</summary>
         void OpenCartForTheWorkOrder()
         {
-            fixture.Send("tap \"Supplier Call-In\"");
-            fixture.Send("type WO_Text 84512001");
-            fixture.Send("tap Submit");
-            fixture.Send("tap \"icon U+E5CD\"");
-            fixture.Send("back");
+            fixture.SetWorkOrder();
             fixture.Send("tap CartIcon");
             Assert.IsType<ShoppingCartScreen>(fixture.Page);
         }

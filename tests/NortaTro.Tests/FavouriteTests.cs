@@ -276,11 +276,7 @@ namespace NortaTro.Tests
         {
             fixture.SignOut();
             fixture.SignIn("RDIAZ", "Cart#2024go");
-            fixture.Send("tap \"Supplier Call-In\"");
-            fixture.Send("type WO_Text 84512001");
-            fixture.Send("tap Submit");
-            fixture.Send("tap \"icon U+E5CD\"");
-            fixture.Send("back");
+            fixture.SetWorkOrder();
             fixture.Send("tap CartIcon");
             fixture.Send("type EmployeeID_Entry Rosa");
             fixture.Send("tap \"Rosa Diaz\"");

@@ -193,10 +193,7 @@ namespace NortaTro.Tests
         [Fact]
         public void ChaseDoorOpensItsFormWhosePdfTheCartLineCarries()
         {
-            foreach (var step in new[] { "tap \"Supplier Call-In\"", "type WO_Text 84512001", "tap Submit", "tap \"icon U+E5CD\"", "back" })
-            {
-                fixture.Send(step);
-            }
+            fixture.SetWorkOrder();
             AddFromResults("chase door");
             fixture.Send("type Width_Entry 36");
             Assert.Contains("[toast] " + AppResources.Pleasefillallrequiredfields, fixture.Send("tap SubmitButton"));

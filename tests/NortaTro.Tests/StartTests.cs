@@ -113,6 +113,16 @@ namespace NortaTro.Tests
             return Send("tap Logout") + Send("answer Yes");
         }
 
+        /// <summary>Work order 84512001 (store 0100) from the home page's Supplier Call-In tile: its parts popup closed, back
+        /// on the home page.</summary>
+        public void SetWorkOrder()
+        {
+            foreach (var step in new[] { "tap \"Supplier Call-In\"", "type WO_Text 84512001", "tap Submit", "tap \"icon U+E5CD\"", "back" })
+            {
+                Send(step);
+            }
+        }
+
         /// <summary>Back to the home page, then the words searched from its Search tile (the first time, Ship To
         /// applied in the shipment-method popup).</summary>
         public void Search(string words)

@@ -60,7 +60,7 @@ namespace NortaTro.ViewModels
                     // A button login always uses the password path, even after an earlier single
                     // sign-on attempt set the flag.
                     LoggedInViaAuth0 = false;
-                    await LoginBtnTapped(false);
+                    await LoginBtnTapped();
                 });
 
                 ForgotPwdCommand = new Command((obj) =>
@@ -380,7 +380,7 @@ namespace NortaTro.ViewModels
                             // later screens can tell a refresh from a fresh login.
                             Application.Current.Properties["RefreshAction"] = true;
                             Application.Current.Properties["ClearSC"] = ClearSC;
-                            await LoginBtnTapped(true);
+                            await LoginBtnTapped();
                             await progressBar.ShowProgressBar();
                             Shell.Current.FlyoutIsPresented = false;
                             MessagingCenter.Send<string>("TitleView", "UpdateCartCount");
@@ -409,7 +409,7 @@ namespace NortaTro.ViewModels
                     }
                     
                     Application.Current.Properties["RefreshAction"] = true;
-                    await LoginBtnTapped(true);
+                    await LoginBtnTapped();
                     App.refresh();
                 }
             }
@@ -514,7 +514,7 @@ namespace NortaTro.ViewModels
             }
         }
 
-        private async Task CheckBUandSaveUserDetails(Tables.UserProfileTable userprofile , long expriesin , DataSet userdata , bool IsRefresh)
+        private async Task CheckBUandSaveUserDetails(Tables.UserProfileTable userprofile , long expriesin , DataSet userdata)
         {
             try
             {
@@ -762,7 +762,7 @@ namespace NortaTro.ViewModels
         /// Runs the login for both password and single sign-on, stores the keys and the profile,
         /// and on success saves the user details.
         /// </summary>
-        private async Task LoginBtnTapped(bool IsRefresh = false)
+        private async Task LoginBtnTapped()
         {
             try
             {
@@ -827,7 +827,7 @@ namespace NortaTro.ViewModels
                             // reads its BusinessUnit, UserID and EmailAddress.
                             Tables.UserProfileTable userprofile = BindUserProfileTable(userdata, apiResponse).Result;
 
-                            await CheckBUandSaveUserDetails(userprofile, apiResponse.expires_in, userdata, IsRefresh);
+                            await CheckBUandSaveUserDetails(userprofile, apiResponse.expires_in, userdata);
 
                             stopwatch.Stop();
                             Console.WriteLine($"Total time taken for login: {stopwatch.Elapsed.Seconds} seconds");
