@@ -96,7 +96,7 @@ namespace NortaTro.BOs
     }
     public class PunchOutOrderMessageHeader
     {
-        [Newtonsoft.Json.JsonProperty(PropertyName = "@domain")]
+        [Newtonsoft.Json.JsonProperty(PropertyName = "@operationAllowed")]
         public string operationAllowed { get; set; }
         public Total Total { get; set; }
     }
