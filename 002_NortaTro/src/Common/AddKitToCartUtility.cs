@@ -102,10 +102,10 @@ namespace NortaTro.Common
                             // For a storeroom line the cart total after adding must not exceed
                             // ActualQty; a missing or non-numeric ActualQty counts as 0, so the
                             // line is rejected. item.Quantity is already scaled by QTY, so here it
-                            // is multiplied by QTY a second time: kit minimum 2 and QTY 3 gives
-                            // Quantity 6, compared as 18.
-                            if ((existItem != null && ((existItem.Quantity + (item.Quantity * Convert.ToDouble(QTY))) <= (double.TryParse(ItemObj.ActualQty, out _) ? Convert.ToDouble(ItemObj.ActualQty) : 0)))
-                                || (existItem == null && ((item.Quantity * Convert.ToDouble(QTY)) <= (double.TryParse(ItemObj.ActualQty, out _) ? Convert.ToDouble(ItemObj.ActualQty) : 0))))
+                            // is compared as it is: kit minimum 2 and QTY 3 gives
+                            // Quantity 6, compared as 6.
+                            if ((existItem != null && ((existItem.Quantity + item.Quantity) <= (double.TryParse(ItemObj.ActualQty, out _) ? Convert.ToDouble(ItemObj.ActualQty) : 0)))
+                                || (existItem == null && (item.Quantity <= (double.TryParse(ItemObj.ActualQty, out _) ? Convert.ToDouble(ItemObj.ActualQty) : 0))))
                             {
                                 OrderItems.Add(item);
                             }
