@@ -85,9 +85,17 @@ namespace NortaTro.Common
         private async Task<bool> DelFavPage(string displaypagename, string screenname)
         {
             await progressbar.ShowProgressBar();
-            // The backend needs the PAGE_ID, found by display name among the local favourites,
-            // while the local removal below matches on the screen name.
-            var deletefav = await APIHelper.CallAPIAsync(moduleNames.Menu, methodNames.Menu_DeleteFavPage, new { PAGE_ID = (App.Database.GetFavouriteUserPages().Where(x => x.DisplayPageName == displaypagename).FirstOrDefault().PAGE_ID) }, APIType.GARDETRASecure, true);
+            // The backend needs the PAGE_ID, found by display name among the local favourites, else
+            // by the screen name that the local removal below matches on.
+            var favpage = App.Database.GetFavouriteUserPages().Where(x => x.DisplayPageName == displaypagename).FirstOrDefault()
+                ?? App.Database.GetFavouriteUserPages().Where(x => x.PageName == screenname).FirstOrDefault();
+            if (favpage == null)
+            {
+                await progressbar.HideProgressBar();
+                DependencyService.Get<IMessage>().ShortAlert(AppResources.AnErrorOccured);
+                return false;
+            }
+            var deletefav = await APIHelper.CallAPIAsync(moduleNames.Menu, methodNames.Menu_DeleteFavPage, new { PAGE_ID = (favpage.PAGE_ID) }, APIType.GARDETRASecure, true);
             // Any response containing "true" in any letter case counts as success, and anything
             // else counts as failure.
             if (deletefav.ToLower().Contains("true"))
