@@ -76,7 +76,7 @@ namespace NortaTro.Common
                                     if (!assetRes.Contains("Error"))
                                     {
                                         string assetString = (string)JsonConvert.DeserializeObject(assetRes);
-                                        DataSet assetDataSet = JsonConvert.DeserializeObject<DataSet>(assetString);
+                                        DataSet assetDataSet = string.IsNullOrWhiteSpace(assetString) ? null : JsonConvert.DeserializeObject<DataSet>(assetString);
                                         if (!string.IsNullOrWhiteSpace(assetString) && assetDataSet.Tables["SupplierOrderEntrytable"].Rows.Count > 0)
                                         {
                                             orderheader.WOMake = assetDataSet.Tables["SupplierOrderEntrytable"].Rows[0].Field<string>("ISA_ASSET_MFG");
@@ -114,7 +114,7 @@ namespace NortaTro.Common
                                 userDictionary.Key = "Category";
                                 var categoryResult = await APIHelper.CallAPIAsync(constants.moduleNames.Mobile, constants.methodNames.GetTradeCategoryList,
                                             new { Trade = dt.Rows[0].Field<string>("Trade") }, APIType.GARDETRAMobile);
-                                string cateStringResult = (string)JsonConvert.DeserializeObject(categoryResult);
+                                string cateStringResult = categoryResult.Contains("Error") ? null : (string)JsonConvert.DeserializeObject(categoryResult);
                                 if (!string.IsNullOrWhiteSpace(cateStringResult))
                                 {
                                     DataSet cateDataSet = JsonConvert.DeserializeObject<DataSet>(cateStringResult);
@@ -153,6 +153,13 @@ namespace NortaTro.Common
                                 if (!isPopupAlreadyShown)
                                     await progressBar.HideProgressBar();
                                 return true;
+                            }
+                            else
+                            {
+                                if (!isPopupAlreadyShown)
+                                    await progressBar.HideProgressBar();
+                                DependencyService.Get<IMessage>().ShortAlert(Resources.AppResources.InvalidWO);
+                                return false;
                             }
                         }
                         else
