@@ -83,7 +83,7 @@ namespace NortaTro.PopupScreens
                     coreChargeReturn.IsPackagePickerEnabled = true;
                     coreChargeReturn.WeightError = false;
                     double Weight = 0;
-                    Weight = Convert.ToDouble(coreChargeReturn.Weight);
+                    Weight = Convert.ToDouble(coreChargeReturn.Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     // A weight of zero is rejected, while exactly MaxWeight is accepted. The
                     // message text says "between 0 and", but the test is 0 < weight <= MaxWeight.
                     if (Weight <= 0 || Weight > coreChargeReturn.MaxWeight)
