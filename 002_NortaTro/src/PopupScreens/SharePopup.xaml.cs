@@ -80,11 +80,11 @@ namespace NortaTro.PopupScreens
                     {
                         ViewModel.PlaceholderEmpSearchText = AppResources.Searchemployee;
                     }
-                    // Case-insensitive match on the typed text, also dropping any name that
-                    // contains the current user's first name (case-sensitive), so the user is not
-                    // offered to themselves. Empty text matches every remaining colleague.
+                    // Case-insensitive match on the typed text, also dropping the current user's own
+                    // entry (found by e-mail), so the user is not offered to themselves. Empty text
+                    // matches every remaining colleague.
                     var suggestions = ViewModel.EmpName.Where(
-                   i => i.FullName.ToLower().Contains(e.NewTextValue.ToLower()) && !i.FullName.Contains(CurrUsersName));
+                   i => i.FullName.ToLower().Contains(e.NewTextValue.ToLower()) && !i.FullName.EndsWith(" - " + CurrUsersEmail, StringComparison.OrdinalIgnoreCase));
                     // The dropdown shows only when at least one colleague matches. With no match,
                     // ItemsSource keeps the previous suggestions and is just hidden.
                     if (suggestions.Count() > 0)
