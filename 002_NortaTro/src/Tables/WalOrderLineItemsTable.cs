@@ -179,10 +179,11 @@ namespace NortaTro.Tables
 
 
         /// <summary>
-        /// SQLite-net cannot store a List&lt;string&gt; column, so persisting this property needs
-        /// an Ignore attribute or separate storage; FilePath holds the stored string.
+        /// SQLite-net cannot store a List&lt;string&gt; column, so this property is ignored;
+        /// FilePath holds the stored string.
         /// </summary>
         List<string> _filepath;
+        [SQLite.Ignore]
         public List<string> Filepaths
         {
             get => _filepath;
