@@ -213,9 +213,9 @@ namespace NortaTro.ViewModels
             try
             {
                 ApprovorName = obj;
-                // The id is the segment after the first '-', e.g. "Smith - 1042" gives "1042".
-                // Text with no '-' throws here, and the catch only logs it.
-                UserId = ApprovorName.Split('-')[1].Trim();
+                // The id is taken from the list entry whose text was tapped.
+                // Text not in the list throws here, and the catch only logs it.
+                UserId = Approvorlist.FirstOrDefault(x => x.EMP_TEXT == ApprovorName).EMPLOYEE_ID.Trim();
                 Showlistvisible = false;
                 ExistList = new List<ExistApprovorTbl>();
                 ExistList = App.Database.GetExistApprovor();
@@ -350,7 +350,7 @@ namespace NortaTro.ViewModels
                     }
                     // UserId is kept in step with the displayed name, so Delete and Submit send
                     // this id.
-                    UserId = ApprovorName.Split('-')[1].Trim();
+                    UserId = ApprovoritemName.EMPLOYEE_ID.Trim();
                     ApprovorListVisible = false;
                 }
                 else
