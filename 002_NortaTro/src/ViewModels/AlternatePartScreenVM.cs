@@ -166,7 +166,7 @@ namespace NortaTro.ViewModels
                 string ShipToID ="";
                 // Both checks must hold, so only a null or empty store value clears ShipToID. A
                 // whitespace-only value is kept here and turned into a single space further down.
-                if (string.IsNullOrEmpty(storeIDData.Value)&& string.IsNullOrWhiteSpace(storeIDData.Value))
+                if (string.IsNullOrEmpty(storeIDData?.Value)&& string.IsNullOrWhiteSpace(storeIDData?.Value))
                 {
                     ShipToID = "";
                 }
@@ -343,7 +343,7 @@ namespace NortaTro.ViewModels
 
                                     SearchResultList.Add(new SearchListBO
                                     {
-                                        ImgUrl = (drow["SearchImage"].ToString().Trim() != "") ? (drow["SearchImage"].ToString().Contains("http") ? (drow["SearchImage"].ToString().Contains("?") ? drow["SearchImage"].ToString().Substring(0, drow["SearchImage"].ToString().IndexOf("?")) : drow["SearchImage"].ToString()) : (File.Exists(itemimgurl + drow["SearchImage"].ToString().Replace("\\", "/")) ? itemimgurl + drow["SearchImage"].ToString().Replace("\\", "/") : "zenrilin_default")) : "zenrilin_default",
+                                        ImgUrl = (drow["SearchImage"].ToString().Trim() != "") ? (drow["SearchImage"].ToString().Contains("http") ? (drow["SearchImage"].ToString().Contains("?") ? drow["SearchImage"].ToString().Substring(0, drow["SearchImage"].ToString().IndexOf("?")) : drow["SearchImage"].ToString()) : itemimgurl + drow["SearchImage"].ToString().Replace("\\", "/")) : "zenrilin_default",
                                         VendorLogo = $"https://portal.example/ZEUSWM/Images/SupplierLogo/{drow["vendor_id"] ?.ToString()}.png",
                                         SupplierId = drow["vendor_id"] != null ? Convert.ToString(drow["vendor_id"]) : "",
                                         BasePrice = drow["ItemPrice"] != null ? (Double.TryParse(drow["ItemPrice"].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out Double price) ? Double.Parse(drow["ItemPrice"].ToString(), CultureInfo.InvariantCulture.NumberFormat) : 0) : 0.00,
@@ -418,9 +418,9 @@ namespace NortaTro.ViewModels
                             // When the service returns AlternateParts rows, those rows replace the
                             // stored favourite flags and comments. Otherwise every favourite gets
                             // the "N" flag and the cart-icon hint.
-                            if (Dataset.Tables.Contains("AlternateParts") && Dataset.Tables[1].Rows.Count > 0)
+                            if (Dataset.Tables.Contains("AlternateParts") && Dataset.Tables["AlternateParts"].Rows.Count > 0)
                             {
-                                var tourUpdateFlags = JsonConvert.DeserializeObject<List<FavItemListBO>>(JsonConvert.SerializeObject(Dataset.Tables[1]));
+                                var tourUpdateFlags = JsonConvert.DeserializeObject<List<FavItemListBO>>(JsonConvert.SerializeObject(Dataset.Tables["AlternateParts"]));
                                 foreach(var item in tourUpdateFlags)
                                 {
                                     App.Database.UpdateFavItem(item);
