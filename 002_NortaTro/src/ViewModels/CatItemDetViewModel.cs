@@ -740,6 +740,7 @@ namespace NortaTro.ViewModels
                         {
                             dt.AsEnumerable().ForEach(drow =>
                             {
+                                QtyAndLocation = new string[2] { "", "" };
                                 if (drow["actual_qty"] != System.DBNull.Value && !string.IsNullOrWhiteSpace(drow["actual_qty"].ToString()))
                                 {
                                     // actual_qty holds caret-separated parts; the first part is
@@ -761,11 +762,10 @@ namespace NortaTro.ViewModels
                                 }
                                 // Image rules: an empty file name gives the placeholder; a full
                                 // http URL is used with its query string removed; a relative name
-                                // is joined to the portal base path and falls back to the
-                                // placeholder when File.Exists does not find it.
+                                // is joined to the portal base path.
                                 searchresultlist.Add(new SearchListBO
                                 {
-                                    ImgUrl = !(drow["ThumbnailImagefile"].ToString().Trim() != "") ? "zenrilin_default" : (drow["ThumbnailImagefile"].ToString().Contains("http")) ? (drow["ThumbnailImagefile"].ToString().Contains("?")) ? drow["ThumbnailImagefile"].ToString().Substring(0, (drow["ThumbnailImagefile"].ToString().IndexOf('?'))) : drow["ThumbnailImagefile"].ToString() : (!File.Exists(itemimgurl + drow["ThumbnailImagefile"].ToString().Replace(@"\", @"/"))) ? "zenrilin_default" : itemimgurl + drow["ThumbnailImagefile"].ToString().Replace(@"\", @"/"),                                  
+                                    ImgUrl = !(drow["ThumbnailImagefile"].ToString().Trim() != "") ? "zenrilin_default" : (drow["ThumbnailImagefile"].ToString().Contains("http")) ? (drow["ThumbnailImagefile"].ToString().Contains("?")) ? drow["ThumbnailImagefile"].ToString().Substring(0, (drow["ThumbnailImagefile"].ToString().IndexOf('?'))) : drow["ThumbnailImagefile"].ToString() : itemimgurl + drow["ThumbnailImagefile"].ToString().Replace(@"\", @"/"),
                                     VendorLogo = "https://portal.example/ZEUSWM/Images/SupplierLogo/" + drow["vendor_id"] + ".png",
                                     SupplierId = (drow["vendor_id"] != null ? Convert.ToString(drow["vendor_id"]) : ""),
                                     BasePrice = (drow["ItemPrice"] != null ? Double.TryParse(drow["ItemPrice"].ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out double itempriceval) ? Convert.ToDouble(drow["ItemPrice"], System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : 0 : 0),
@@ -809,7 +809,7 @@ namespace NortaTro.ViewModels
                                     SAP_Article_Number = (!drow["customer_part_number_woprefix"].ToString().Contains("\\N") && !string.IsNullOrWhiteSpace(Convert.ToString(drow["customer_part_number_woprefix"]))) ? drow["customer_part_number_woprefix"].ToString() : "-",
                                     SupplierPartNumber = !Convert.IsDBNull(drow["supplier_part_number"]) ? drow["supplier_part_number"].ToString() : "",
                                     ActualQty = QtyAndLocation[0],
-                                    ItemLocation = QtyAndLocation[1],
+                                    ItemLocation = QtyAndLocation.Length > 1 ? QtyAndLocation[1] : "",
 
                                 });
                             });
@@ -1075,7 +1075,7 @@ namespace NortaTro.ViewModels
                             {
                                 vendorid = ResponseObj.ItemData[0].vendor_id.ToString() == "W999999999";
                             }
-                            CatItemDetailsObj.ItemLocation = QtyAndLocation[1];
+                            CatItemDetailsObj.ItemLocation = QtyAndLocation.Length > 1 ? QtyAndLocation[1] : "";
                             AddToCartBtnEnabled = true;
                             QtyAvailableHeading = shipsby ? AppResources.Shipsby + " " + shipsbyvalue : AppResources.ItemDetQtyAvailable + ":";
                             CatItemDetailsObj.Attributes = new ObservableCollection<AttributeNameValuePair>();
@@ -1183,20 +1183,20 @@ namespace NortaTro.ViewModels
                             CatItemDetailsObj.CoreCharges = CheckNullString(ResponseObj.ItemData[0].CORE_CHARGE);
                             CatItemDetailsObj.VariablePricing = CheckNullString(ResponseObj.ItemData[0].variable_pricing);
                             CatItemDetailsObj.CurrQuantityTotal = CheckNullString(ResponseObj.QuantityAvail[0].QuantityAvail);
-                            // A link is kept only when it has no "-" and contains "http"; any
+                            // A link is kept only when it has a value and contains "http"; any
                             // other value becomes empty, which hides that link below.
-                            CatItemDetailsObj.SpecificationsLink = !CheckNullString(ResponseObj.ItemData[0].SpecificationsLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink.Contains("http")? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink):""): "";
-                            CatItemDetailsObj.SpecificationsLink = !CheckNullString(ResponseObj.ItemData[0].SpecificationsLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink) : "") : "";
+                            CatItemDetailsObj.SpecificationsLink = CheckNullString(ResponseObj.ItemData[0].SpecificationsLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink.Contains("http")? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink):""): "";
+                            CatItemDetailsObj.SpecificationsLink = CheckNullString(ResponseObj.ItemData[0].SpecificationsLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].SpecificationsLink) : "") : "";
                             CatItemDetailsObj.IsSpecfLinkVisible = (string.IsNullOrWhiteSpace(CatItemDetailsObj.SpecificationsLink) || CatItemDetailsObj.SpecificationsLink == "-" ? 0 : 1) != 0;                          
-                            CatItemDetailsObj.DatasheetLink = !CheckNullString(ResponseObj.ItemData[0].DatasheetLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].DatasheetLink.Contains("http")? CheckNullString(ResponseObj.ItemData[0].DatasheetLink):""): "";
+                            CatItemDetailsObj.DatasheetLink = CheckNullString(ResponseObj.ItemData[0].DatasheetLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].DatasheetLink.Contains("http")? CheckNullString(ResponseObj.ItemData[0].DatasheetLink):""): "";
                             CatItemDetailsObj.IsDataSheetLinkVisible = ((!string.IsNullOrWhiteSpace(CatItemDetailsObj.DatasheetLink)) && (CatItemDetailsObj.DatasheetLink != "-") ? 1 : 0) != 0;
-                            CatItemDetailsObj.InstallationLink = !CheckNullString(ResponseObj.ItemData[0].InstallationLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].InstallationLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].InstallationLink) : "") : "";
+                            CatItemDetailsObj.InstallationLink = CheckNullString(ResponseObj.ItemData[0].InstallationLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].InstallationLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].InstallationLink) : "") : "";
                             CatItemDetailsObj.IsInstallationLinkVisible = ((string.IsNullOrWhiteSpace(CatItemDetailsObj.InstallationLink)) || (CatItemDetailsObj.InstallationLink == "-") ? 0 : 1) != 0;
-                            CatItemDetailsObj.MSDSLink = !CheckNullString(ResponseObj.ItemData[0].MSDSLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].MSDSLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].MSDSLink) : "") : "";
+                            CatItemDetailsObj.MSDSLink = CheckNullString(ResponseObj.ItemData[0].MSDSLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].MSDSLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].MSDSLink) : "") : "";
                             CatItemDetailsObj.IsMSDSLinkVisible = ((string.IsNullOrWhiteSpace(CatItemDetailsObj.MSDSLink)) || (CatItemDetailsObj.MSDSLink == "-") ? 0 : 1) != 0;
-                            CatItemDetailsObj.PartsDiagramLink = !CheckNullString(ResponseObj.ItemData[0].PartsDiagramLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].PartsDiagramLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].PartsDiagramLink) : "") : "";
+                            CatItemDetailsObj.PartsDiagramLink = CheckNullString(ResponseObj.ItemData[0].PartsDiagramLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].PartsDiagramLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].PartsDiagramLink) : "") : "";
                             CatItemDetailsObj.IsPartsDiagLinkVisible = ((string.IsNullOrWhiteSpace(CatItemDetailsObj.PartsDiagramLink)) || (CatItemDetailsObj.PartsDiagramLink == "-") ? 0 : 1) != 0;
-                            CatItemDetailsObj.CADDrawingLink = !CheckNullString(ResponseObj.ItemData[0].CADDrawingLink).Contains("-") ? CheckNullString(ResponseObj.ItemData[0].CADDrawingLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].CADDrawingLink) : "") : "";
+                            CatItemDetailsObj.CADDrawingLink = CheckNullString(ResponseObj.ItemData[0].CADDrawingLink) != "-" ? CheckNullString(ResponseObj.ItemData[0].CADDrawingLink.Contains("http") ? CheckNullString(ResponseObj.ItemData[0].CADDrawingLink) : "") : "";
                             CatItemDetailsObj.IsCADDrawingLinkVisible = ((string.IsNullOrWhiteSpace(CatItemDetailsObj.CADDrawingLink)) || (CatItemDetailsObj.CADDrawingLink == "-") ? 0 : 1) != 0;
                             CatItemDetailsObj.KitItem = CheckNullString(ResponseObj.ItemData[0].kit_Items);
                             // A kit_Items value of "-" (null or blank) gives an empty kit list;
