@@ -298,7 +298,7 @@ namespace NortaTro.ViewModels
             {
                 if (this.TemplateName != "SUPPLIER" && this.TemplateName != "MANUFACTURER")
                 {
-                    this.PreferenceList.ForEach(p => App.Database.UpdatePreference(p.Category));
+                    this.preferencelists.ForEach(p => App.Database.UpdatePreference(p.Category));
                 }
                 else
                 {
@@ -461,10 +461,10 @@ namespace NortaTro.ViewModels
                 {
                     if (this.TemplateName != "SUPPLIER" && this.TemplateName != "MANUFACTURER")
                     {
-                        // Every category is cleared, but only the categories in PreferenceList are
+                        // Every category is cleared, and every category in the cached list is
                         // written. Both come from the same AllCategories objects at load time.
                         this.AllCategories.ForEach(cat => { cat.IsSelected = false; });
-                        foreach (var preferencedata in this.PreferenceList)
+                        foreach (var preferencedata in this.preferencelists)
                         {
                             App.Database.UpdatePreference(preferencedata.Category);
                         }
