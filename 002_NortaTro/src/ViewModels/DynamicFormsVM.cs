@@ -676,10 +676,10 @@ namespace NortaTro.ViewModels
                         {
                             // Reached when nothing was entered at all. The item is still added to
                             // the cart (extra true argument), but only if no question is
-                            // mandatory, and no summary is shown.
+                            // mandatory and the form is not for a cart line, and no summary is shown.
                             if (IsAnyFieldMandatory == true)
                             {
-                                if (PropertyValues.Count == 0)
+                                if (PropertyValues.Count == 0 && orderLineItem == null)
                                 {
                                     if (isFromCatalog)
                                     {
@@ -1116,8 +1116,8 @@ namespace NortaTro.ViewModels
                                         // Expects the AutomationId to have three parts, for
                                         // example "3Width+10+20" gives min 10 and max 20. An empty
                                         // min or max becomes 0, which means no bound.
-                                        MinValue = Convert.ToDouble(Automationidarray?[1]);
-                                        MaxValue = Convert.ToDouble(Automationidarray?[2]);
+                                        Double.TryParse(Automationidarray?[1], out MinValue);
+                                        Double.TryParse(Automationidarray?[2], out MaxValue);
 
                                         // Both limits set and different: the value is accepted
                                         // within [min, max] inclusive. With 10 and 20, both 10 and
@@ -1172,15 +1172,7 @@ namespace NortaTro.ViewModels
                                         }
                                         else if (MaxValue == 0 && MinValue == 0)
                                         {
-                                            if (IntVal != MaxValue)
-                                            {
-                                                IsInValid = true;
-                                                ValidLimits.Add(questionlblautomationnId.AutomationId, "Enter number as " + MinValue.ToString());
-                                            }
-                                            else
-                                            {
-                                                PropertyValues.Add(questionlblautomationnId.AutomationId, IntVal.ToString());
-                                            }
+                                            PropertyValues.Add(questionlblautomationnId.AutomationId, IntVal.ToString());
                                         }
                                         else
                                         {
@@ -1318,16 +1310,19 @@ namespace NortaTro.ViewModels
                         // from the top is then this page, which is removed, so going back skips
                         // the deleted item's form.
                         await GetFormsData(obj.FormAttribute.ToLower().Trim(), obj);
-                        var page = Shell.Current.Navigation.NavigationStack[Shell.Current.Navigation.NavigationStack.Count - 2];
-                        Shell.Current.Navigation.RemovePage(page);
+                        var page = Shell.Current.Navigation.NavigationStack.Count > 1 ? Shell.Current.Navigation.NavigationStack[Shell.Current.Navigation.NavigationStack.Count - 2] : null;
+                        if (page != null && page == dynamicForms)
+                        {
+                            Shell.Current.Navigation.RemovePage(page);
+                        }
                     }
                     // Runs after the pop too. "FORM" is set again whenever waiting items remain,
                     // so the mode stays in line with the count.
-                    if (Items.Count == 1)
+                    if (Items != null && Items.Count == 1)
                     {
                         Preferences.Set("FORM", "SingleItem");
                     }
-                    else
+                    else if (Items != null && Items.Count > 1)
                     {
                         Preferences.Set("FORM", "MultipleItem");
                     }
@@ -1485,8 +1480,11 @@ namespace NortaTro.ViewModels
                     grid.Children.Add(Category, 0, i);
                     grid.Children.Add(optionLabel, 1, i);
                     grid.Margin = new Thickness(0, 0, 0, 10);
-                    // This runs inside the loop, so the same grid is added once per option. With
-                    // no options, no grid is added and the question has no input.
+                }
+                // The grid is added once, after all its rows. With no options, no grid is added
+                // and the question has no input.
+                if (options.Count > 0)
+                {
                     stack.Children.Add(grid);
                 }
 
@@ -2196,8 +2194,8 @@ namespace NortaTro.ViewModels
                             if (!string.IsNullOrEmpty(qEntry.AutomationId) && !string.IsNullOrWhiteSpace(qEntry.AutomationId))
                             {
                                 var idss = qEntry.AutomationId.Split('+');
-                                MinValue = Convert.ToDouble(idss?[1]);
-                                double MaxValue = Convert.ToDouble(idss?[2]);
+                                Double.TryParse(idss?[1], out MinValue);
+                                Double.TryParse(idss?[2], out double MaxValue);
                                 if (!string.IsNullOrWhiteSpace(qEntry.Text))
                                 {
                                     // Text with more than one "." is refused before parsing.
@@ -2293,16 +2291,8 @@ namespace NortaTro.ViewModels
                                                     }
                                                     else if (MaxValue == 0 && MinValue == 0)
                                                     {
-                                                        if (mobileintval != MaxValue)
-                                                        {
-                                                            lbl.IsVisible = true;
-                                                            lbl.Text = "Enter number as " + Convert.ToString(MinValue);
-                                                        }
-                                                        else
-                                                        {
-                                                            lbl.IsVisible = false;
-                                                            qEntry.Margin = new Thickness(0, 0, 0, 10);
-                                                        }
+                                                        lbl.IsVisible = false;
+                                                        qEntry.Margin = new Thickness(0, 0, 0, 10);
                                                     }
                                                     else
                                                     {
