@@ -1743,6 +1743,7 @@ namespace NortaTro.ViewModels
             catch (Exception ex)
             {
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
+                await progressBar.HideProgressBar();
             }
         }
 
@@ -2042,7 +2043,7 @@ namespace NortaTro.ViewModels
             try
             {
                 ShowSubCategorySuggestion = true;
-                TempFavCategoryList.RemoveAll(x => x.Equals(string.Empty));
+                TempFavSubCategoryList.RemoveAll(x => x.Equals(string.Empty));
                 FavCateGoryList = new ObservableCollection<string>(TempFavSubCategoryList.Where(x => x.ToLower().Contains(yourSubCategory.ToLower())).Distinct());
                 if (FavCateGoryList.Count == 0)
                 {
