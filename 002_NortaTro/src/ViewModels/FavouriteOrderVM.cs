@@ -440,6 +440,7 @@ namespace NortaTro.ViewModels
             }
             catch (Exception Ex)
             {
+                await progressBar.HideProgressBar();
                 DependencyService.Get<IMessage>(DependencyFetchTarget.GlobalInstance).ShortAlert(AppResources.AnErrorOccured);
                 ExceptionHandling.writeExceptionData(Ex.ToString(), false);
             }
@@ -490,8 +491,8 @@ namespace NortaTro.ViewModels
                             List.Add(new FavOrderSubCategory { SubGroupOrderitem = SubGroupOrder.Key });
                             // Each order is added as a new OrderDetailsBO built from the source,
                             // so the entries in NewFavOrderList are separate objects from those in
-                            // templist1. That is why checks are copied across by category rather
-                            // than by reference.
+                            // templist1. That is why checks are copied across by order ID
+                            // (FAV_ORDER_ID) rather than by reference.
                             List.AddRange(SubGroupOrder.Select(item => new OrderDetailsBO(item)));
 
                         }
@@ -610,12 +611,11 @@ namespace NortaTro.ViewModels
                                 {
                                     checkedsubcat += 1;
                                 }
-                                // Matching is by category and subcategory, not by order, so every
-                                // order in templist1 in that subcategory takes the state of the
-                                // last visible order examined for it.
+                                // Matching is by favourite order ID, so only the same order in
+                                // templist1 takes the state of the visible order.
                                 templist1.ForEach(x =>
                                 {
-                                    if (item.OrderCategory == x.OrderCategory && item.OrderSubCategory == x.OrderSubCategory)
+                                    if (item.FAV_ORDER_ID == x.FAV_ORDER_ID)
                                     {
                                         x.Checked = item.Checked;
                                     }
