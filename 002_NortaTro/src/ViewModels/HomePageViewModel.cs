@@ -58,7 +58,7 @@ namespace NortaTro.ViewModels
         public string TechHubURL = "awbs://portal.example/content/facilities-management/outsource/tools/redirect.html?page=zeusapp";
         /// <summary>
         /// The base ends in "?", and MachNo_Tech appends "&amp;name=value" pairs to it.
-        /// OpenTechValutBrowser replaces it with the token URL.
+        /// OpenTechValutBrowser opens the token URL without changing it.
         /// </summary>
         string Search_URL = "https://hub.example/teams/GARDETRAHub/jalvavia/pages/search.aspx?";
         readonly string EqCat_QP = "eqcat=";
@@ -425,13 +425,12 @@ namespace NortaTro.ViewModels
                         var Dataset = JsonConvert.DeserializeObject<DataSet>(json);
                         if (Dataset != null && Dataset.Tables.Count > 0 && Dataset.Tables.Contains("Token"))
                         {
-                            // This overwrites the Search_URL field, not a local copy. MachNo_Tech
-                            // builds its links on top of Search_URL, so once this has run, later
-                            // MachNo_Tech calls append their query pairs to the token URL instead
-                            // of the base search page. Rows[0] throws when the Token table has no
-                            // rows, and the catch then shows the internal-error alert.
-                            Search_URL = Dataset.Tables["Token"].Rows[0].Field<string>("token");
-                            await Browser.OpenAsync(Search_URL, BrowserLaunchMode.SystemPreferred);
+                            // The token URL is kept in a local, so Search_URL stays the base
+                            // search page that MachNo_Tech builds its links on. Rows[0] throws
+                            // when the Token table has no rows, and the catch then shows the
+                            // internal-error alert.
+                            string Token_URL = Dataset.Tables["Token"].Rows[0].Field<string>("token");
+                            await Browser.OpenAsync(Token_URL, BrowserLaunchMode.SystemPreferred);
                         }
                         else
                             DependencyService.Get<IMessage>().ShortAlert(AppResources.ExternalError);
