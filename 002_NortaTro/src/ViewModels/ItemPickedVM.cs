@@ -95,8 +95,8 @@ namespace NortaTro.ViewModels
                         DependencyService.Get<IMessage>().ShortAlert(AppResources.Anexternalerrorhasoccurred);
                     }
                    
-                    // The loader flags are reset only on the normal path; an exception skips these
-                    // lines and leaves them set.
+                    // The loader flags are reset here on the normal path; the catch block resets
+                    // them when an exception skips these lines.
                     IsLoading = false;
                     IsLoaderVisible = false;
                 }
@@ -106,9 +106,12 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
+                IsLoading = false;
+                IsLoaderVisible = false;
                 await progressBar.HideProgressBar();
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
                 DependencyService.Get<IMessage>().ShortAlert(AppResources.AnInternalError);
+                ItemsPickedPopup.Dismiss("");
             }
         }
 
