@@ -476,7 +476,7 @@ namespace NortaTro.ViewModels
             }
         }
 
-        private async void CheckSecureStorage(DataSet dataTable)
+        private async Task CheckSecureStorage(DataSet dataTable)
         {
             try
             {
@@ -819,9 +819,9 @@ namespace NortaTro.ViewModels
 
                             DataSet userdata = JsonConvert.DeserializeObject<DataSet>(apiResponse.userData);
 
-                            // CheckSecureStorage is async void and is not awaited, so the key
-                            // writes may still be running when the profile is bound below.
-                            CheckSecureStorage(userdata);
+                            // CheckSecureStorage is awaited, so the key writes finish before
+                            // the profile is bound below.
+                            await CheckSecureStorage(userdata);
 
                             // The profile must be bound before CheckBUandSaveUserDetails, which
                             // reads its BusinessUnit, UserID and EmailAddress.
