@@ -544,7 +544,7 @@ namespace NortaTro.ViewModels
 
         /// <summary>
         /// Downloads the UOM list and the info-label flag, stores both locally and sets the
-        /// defaults. async void: exceptions go unobserved by the constructor.
+        /// defaults. async void: exceptions are caught and logged here.
         /// </summary>
         public async void GetFromAPI()
         {
@@ -559,23 +559,30 @@ namespace NortaTro.ViewModels
             };
 
 
-            object DryRequest = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_PageLoad, NonCatReq, APIType.GARDETRASecure, true);
+            try
+            {
+                object DryRequest = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_PageLoad, NonCatReq, APIType.GARDETRASecure, true);
 
-            string JSON = JsonConvert.DeserializeObject<string>(DryRequest as string);
+                string JSON = JsonConvert.DeserializeObject<string>(DryRequest as string);
 
-            NonCatResponseBO responseBO = JsonConvert.DeserializeObject<NonCatResponseBO>(JSON);
+                NonCatResponseBO responseBO = JsonConvert.DeserializeObject<NonCatResponseBO>(JSON);
 
-            // Only the exact text "false" (in any case) hides the info label. Any other value
-            // shows it.
-            UOMInfoVisible = responseBO.FlagData[0].islblInfo1Visible.ToLower() == "false" ? false : true;
+                // Only the exact text "false" (in any case) hides the info label. Any other value
+                // shows it.
+                UOMInfoVisible = responseBO.FlagData[0].islblInfo1Visible.ToLower() == "false" ? false : true;
 
-            UOMInfoVisibility uomInfo = new UOMInfoVisibility();
+                UOMInfoVisibility uomInfo = new UOMInfoVisibility();
 
-            uomInfo.IsUOMInfoVisible = UOMInfoVisible;
+                uomInfo.IsUOMInfoVisible = UOMInfoVisible;
 
-            App.Database.InsertUOMVisibleValue(uomInfo);
+                App.Database.InsertUOMVisibleValue(uomInfo);
 
-            StoreUOMList(responseBO);
+                StoreUOMList(responseBO);
+            }
+            catch (Exception ex)
+            {
+                ExceptionHandling.writeExceptionData(ex.ToString(), false);
+            }
         }
 
         /// <summary>
@@ -1349,14 +1356,15 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
+                DependencyService.Get<IMessage>().ShortAlert(Resources.AppResources.AnInternalError);
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
             }
         }
 
         /// <summary>
         /// Uploads the attachments, builds the cart line from the form fields and inserts it into
-        /// the cart table, then records an analytics event. Failures are logged and not rethrown,
-        /// so storeinDB still resets the form and reports success.
+        /// the cart table, then records an analytics event. Failures are logged and rethrown,
+        /// so storeinDB does not reset the form or report success.
         /// </summary>
         public async Task SaveInDB()
         {
@@ -1473,6 +1481,8 @@ namespace NortaTro.ViewModels
             catch (Exception ex)
             {
                 ExceptionHandling.writeExceptionData(ex.ToString(), false);
+                await progressBar.HideProgressBar();
+                throw;
             }
         }
 
