@@ -110,7 +110,7 @@ namespace NortaTro.ViewModels
                 });
                 FilterList = new Command<object>(NewTextVal =>
                 {
-                    if (IsSearching)
+                    if (IsSearching && LockStyleHashList != null && LockStyleSuggestionList != null)
                     {
                         // Converting to lower to filter both lower and upper case text which is present in list.
                         string SearchTerm = NewTextVal.ToString().ToLowerInvariant();
