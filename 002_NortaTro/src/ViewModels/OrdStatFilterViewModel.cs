@@ -111,7 +111,7 @@ namespace NortaTro.ViewModels
                 // untrimmed name. For a 20-character name that is Substring(13, 6). Only names
                 // longer than 2 characters after trimming are sorted here.
                 DeliveryStoreList = new ObservableCollection<OrdStatStoreList>((from store in deliverstorelist.Where(y => y.StoreName.Trim().Length > 2).ToList()
-                                                                                select store).OrderBy(x => (x.StoreName.Trim().Substring(x.StoreName.Length - 7, 6))));
+                                                                                select store).OrderBy(x => (x.StoreName.Substring(Math.Max(0, x.StoreName.Length - 7), Math.Min(6, x.StoreName.Length - 1)))));
                 // Names of at most one character after trimming, including blank ones, are
                 // appended unsorted after the sorted entries.
                 if (deliverstorelist.Where(y => y.StoreName.Trim().Length <= 1).Count() > 0)
@@ -274,7 +274,7 @@ namespace NortaTro.ViewModels
                         {
                             EmpName = employeeid.ISA_EMPLOYEE_NAME,
                             EmpId = employeeid.EMP_ID,
-                            IsSelected = ordStatFilterModel == null || string.IsNullOrWhiteSpace(ordStatFilterModel.EmployeeId) ? (filter != null ? (filter.EmployeeID.Contains(employeeid.EMP_ID) ? true : false) : false) : (ordStatFilterModel.EmployeeId.Contains(employeeid.EMP_ID) ? true : false)
+                            IsSelected = ordStatFilterModel == null || string.IsNullOrWhiteSpace(ordStatFilterModel.EmployeeId) ? (filter != null ? (filter.EmployeeID.Split('|').Any(id => id.Trim() == employeeid.EMP_ID.Trim()) ? true : false) : false) : (ordStatFilterModel.EmployeeId.Split('|').Any(id => id.Trim() == employeeid.EMP_ID.Trim()) ? true : false)
                         });
                     }
                 }
@@ -295,7 +295,7 @@ namespace NortaTro.ViewModels
                         sistersites = sistersites == "" ? "'" + sisterSites + "'" : sistersites + ",'" + sisterSites + "'";
                         OrderStatusResponseObj.SiteBUFilterList.Add(sisterSites.BUSINESS_UNIT);
                     }
-                    HasSisterSites = false;
+                    HasSisterSites = true;
                 }
                 else HasSisterSites = false;
 
