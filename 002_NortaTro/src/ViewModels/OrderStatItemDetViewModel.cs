@@ -506,12 +506,12 @@ this.PODetailsCmd = new Command<string>(POTapped);
                             ItemResponse = ItemResponse + "<h2 style=\"text-align:center;border:1px solid black\">Item: " + (i + 1).ToString() + "</h2>" +
                                           "<table style=\"margin-bottom:10px;width:100%\"><tr><td><h3>Req Ln No</h3></td> " +
                                           "<td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].REQ_LINE_NBR.ToString()) + "</td></tr>" +
-                                          "<tr><td><h3>Ln No</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[0].LINE_NBR.ToString()) + "</td></tr>" +
+                                          "<tr><td><h3>Ln No</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].LINE_NBR.ToString()) + "</td></tr>" +
                                           "<tr><td><h3>Sch No</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].SCHED_NBR.ToString()) + "</td></tr>" +
                                           "<tr><td><h3>Line Status</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].CANCEL_STATUS) + "</td></tr> " +
-                                          "<tr><td><h3>Orig. Due Date</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[0].ORIG_DUE_DT) + "</td></tr>" +
+                                          "<tr><td><h3>Orig. Due Date</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].ORIG_DUE_DT) + "</td></tr>" +
                                           "<tr><td><h3>Rev. Due Date</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].DUE_DT) + "</td></tr>" +
-                                          "<tr><td><h3>Request by Date</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[0].req_by_date) + "</td></tr>" +
+                                          "<tr><td><h3>Request by Date</h3></td> <td style=\"float:left\">" + HtmlText(pOresponseBO.DetailTable[i].req_by_date) + "</td></tr>" +
                                           "<tr><td><h3>PO QTY</h3></td> <td style=\"float:left\">" + QtyPo + "</td></tr>" +
                                           "<tr><td><h3>Received Qty</h3></td> <td style=\"float:left\">" + QtyLnRecvd + "</td></tr>" +
                                           "<tr><td><h3>Rejct Qty</h3></td> <td style=\"float:left\">" + QtyLnRejcted + "</td></tr>" +
