@@ -404,6 +404,12 @@ namespace NortaTro.ViewModels
 
                         }
                     }
+                    else
+                    {
+                        await progressBar.HideProgressBar();
+
+                        DependencyService.Get<IMessage>().ShortAlert(AppResources.Anexternalerroroccurredpleasetryagainlater);
+                    }
                 }
                 else
                 {
