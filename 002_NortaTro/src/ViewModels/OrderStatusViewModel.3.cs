@@ -114,8 +114,8 @@ namespace NortaTro.ViewModels
                             // and its line is passed to the detail screen.
                             foreach (OrderStatusBO item in lst)
                             {
-                                if (order.Manufacturer == item.Manufacturer && order.MFGPartNo == order.MFGPartNo
-                                    && order.SupplierID == order.SupplierID && order.Supplier == item.Supplier)
+                                if (order.Manufacturer == item.Manufacturer && order.MFGPartNo == item.MFGPartNo
+                                    && order.SupplierID == item.SupplierID && order.Supplier == item.Supplier)
                                 {
                                     core = item;
                                 }
@@ -362,9 +362,9 @@ namespace NortaTro.ViewModels
                 await progressBar.ShowProgressBar();
                 ordStatFilterModel = null;
 
-                // Blocks on the page-load call through Task.Run; a cancelled token throws here and
+                // Awaits the page-load call through Task.Run; a cancelled token throws here and
                 // falls into the catch below.
-                string response1 = Task.Run(() =>
+                string response1 = await Task.Run(() =>
                 {
                     tokensource.Token.ThrowIfCancellationRequested();
                     return APIHelper.CallAPIAsync(moduleNames.OrderStatus, methodNames.OrderStatus_PageLoad,
@@ -377,9 +377,9 @@ namespace NortaTro.ViewModels
                             ISA_SESSION_SDIEMP = userdetails.Session_SDIEMP,
                             ISA_WO_NUMBER = "",
                         }, APIType.SDIAPI);
-                }, tokensource.Token).Result;
+                }, tokensource.Token);
                 // These three strings are the helper's error replies, and on any of them the
-                // method does nothing further and leaves the progress bar shown.
+                // method hides the progress bar and shows a short error message.
                 if (response1 != "Server Error" && response1 != "Internet Error" && response1 != "Error")
                 {
                     // An expired token clears the stored user records and sends the user back to
@@ -502,6 +502,11 @@ namespace NortaTro.ViewModels
                             SearchByOrderNum();
                         }
                     }
+                }
+                else
+                {
+                    await progressBar.HideProgressBar();
+                    DependencyService.Get<IMessage>().ShortAlert(AppResources.ExternalError);
                 }
             }
             catch (Exception ex)
