@@ -138,7 +138,7 @@ CultureInfo.InvariantCulture, DateTimeStyles.None), ToDate) <= 0)).ToList());
                                 // supplier not containing "lowe's", LineFieldc6 neither "vc" nor
                                 // "ve", and no HAL_LOC_ID.
                                 if ((string.IsNullOrWhiteSpace(x.User_Char2) || !x.User_Char2.ToLower().Contains("pu")) && (string.IsNullOrWhiteSpace(x.Location) && !x.Supplier.ToLower().Contains("lowe's")
-                                && !x.LineFieldc6.ToLower().Equals("vc") && !x.LineFieldc6.ToLower().Equals("ve") && string.IsNullOrWhiteSpace(x.HAL_LOC_ID)))
+                                && !(x.LineFieldc6 ?? string.Empty).ToLower().Equals("vc") && !(x.LineFieldc6 ?? string.Empty).ToLower().Equals("ve") && string.IsNullOrWhiteSpace(x.HAL_LOC_ID)))
                                     return true;
                                 else
                                     return false;
