@@ -195,9 +195,9 @@ namespace NortaTro.ViewModels
                 }
                 else if (filter.Report == "0")
                 {
+                    // "0" is This Month: the cutoff is the first of the month.
                     DateTime todaydate = DateTime.Now;
-                    Datetobefiltered = DateTime.ParseExact(todaydate.ToString("MM/dd/yyyy"), "MM/dd/yyyy",
-                        System.Globalization.CultureInfo.CurrentCulture);
+                    Datetobefiltered = new DateTime(todaydate.Year, todaydate.Month, 1);
                 }
                 else if (filter.Report.Contains("30"))
                 {
@@ -219,7 +219,7 @@ namespace NortaTro.ViewModels
                     // Day-range reports keep orders on or after the cutoff; OrderDate must parse
                     // as MM/dd/yyyy or the whole filter throws and the catch returns what was
                     // built so far.
-                    if (filter.Report.Contains("7") || filter.Report.Contains("15") || filter.Report.Contains("30"))
+                    if (filter.Report.Contains("7") || filter.Report.Contains("15") || filter.Report.Contains("30") || filter.Report == "0")
                         OrderStatusObj.ItemList = new List<NewOrderStatusBO>(objNewOrderStatusBO.Where(item =>
                                         DateTime.ParseExact(item.OrderDate, "MM/dd/yyyy", System.Globalization.CultureInfo.CurrentCulture)
                                         >= Datetobefiltered).ToList());
