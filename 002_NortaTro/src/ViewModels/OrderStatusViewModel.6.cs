@@ -35,6 +35,8 @@ namespace NortaTro.ViewModels
                 obj.ISA_LINE_STATUS = "DLF";
             }
             var objUI = StatusViewModel.OrderStatusObj.ItemList.Where(x => x.OrderNo == obj.OrderNo).FirstOrDefault();
+            if (objUI == null || response == null || response.Split('^').Length < 5)
+                return;
             // Field 1 of the '^' reply is the status text and field 4 is the colour.
             objUI.OrdStatus = response.Split('^')[1];
             // Field 3 of the '^' reply is the progress step. Steps up to 1 map to chain0 and steps
@@ -60,7 +62,7 @@ namespace NortaTro.ViewModels
         /// </summary>
         private async void LengthUpdateEvents(object s, string response, NewOrderStatusBO Order)
         {
-            await Task.Run(() =>
+            await Device.InvokeOnMainThreadAsync(() =>
             {
                 // Fields are split on "@@@": 1 is status text, 3 is step and 4 is colour. Each
                 // read checks count first, so a short reply falls back to "Unknown", "Gray" and
