@@ -91,7 +91,7 @@ namespace NortaTro.ViewModels
                         statusBOsInLine.OrdStatus = status1;
                         if (StatusViewModel != null && StatusViewModel.objNewOrderStatusBO != null && StatusViewModel.objNewOrderStatusBO.Count > 0)
                         {
-                            NewOrderStatusBO newOrderStatusBO = StatusViewModel.objNewOrderStatusBO.Where(x => x.OrderNo == Item.OrderNo).FirstOrDefault();
+                            NewOrderStatusBO newOrderStatusBO = StatusViewModel.objNewOrderStatusBO.Where(x => x.OrderNo == Item.OrderNo && x.Line == Item.Line).FirstOrDefault();
                             if (newOrderStatusBO != null)
                             {
                                 // Maps the shown text back to a status code: "Cancelled" becomes
@@ -99,11 +99,11 @@ namespace NortaTro.ViewModels
                                 // code unchanged.
                                 if (Item.OrdStatus == "Cancelled")
                                 {
-                                    StatusViewModel.objNewOrderStatusBO.Where(x => x.OrderNo == Item.OrderNo).FirstOrDefault().ISA_LINE_STATUS = "CNC";
+                                    newOrderStatusBO.ISA_LINE_STATUS = "CNC";
                                 }
                                 else if (Item.OrdStatus == "Pending Cancel")
                                 {
-                                    StatusViewModel.objNewOrderStatusBO.Where(x => x.OrderNo == Item.OrderNo).FirstOrDefault().ISA_LINE_STATUS = "PNC";
+                                    newOrderStatusBO.ISA_LINE_STATUS = "PNC";
                                 }
                             }
                         }
