@@ -337,6 +337,7 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
+                await progressBar.HideProgressBar();
                 Common.ExceptionHandling.writeExceptionData(ex.ToString(), false);
             }
         }
