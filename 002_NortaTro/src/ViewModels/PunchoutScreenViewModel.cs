@@ -122,7 +122,7 @@ namespace NortaTro.ViewModels
                     VendorName = dataRow.Field<string>("PUNCHOUT_NAME"),
                     VendorIconURL = (dataRow.Field<string>("LOGOIMAGE").StartsWith("https://") ? dataRow.Field<string>("LOGOIMAGE") : (Environment.GetEnvironmentVariable("NORTATRO_API_URL") ?? "https://mobileapi.example/QA/") + dataRow.Field<string>("LOGOIMAGE")
                     ),
-                    VendorOrgName = string.IsNullOrWhiteSpace(dataRow.Field<string>("NAME1").ToUpper()) ? "-" : dataRow.Field<string>("NAME1").ToUpper()
+                    VendorOrgName = string.IsNullOrWhiteSpace(dataRow.Field<string>("NAME1")?.ToUpper()) ? "-" : dataRow.Field<string>("NAME1").ToUpper()
                 }
 
                  ).ToList();
@@ -372,9 +372,9 @@ namespace NortaTro.ViewModels
                         orderlineitem.IsPunchoutItem = true;
                         if (xmlItemIn.Name == "ItemIn")
                         {
-                            // Parsed with the device culture. A missing quantity attribute throws
+                            // Parsed with the invariant culture. A missing quantity attribute throws
                             // and stops the loop, and items already added stay in the cart.
-                            orderlineitem.Quantity = Convert.ToDouble(xmlItemIn.Attributes.GetNamedItem("quantity").Value);
+                            orderlineitem.Quantity = Convert.ToDouble(xmlItemIn.Attributes.GetNamedItem("quantity").Value, CultureInfo.InvariantCulture.NumberFormat);
                             // For vendors "W000000091" and "0000006911", the part number comes
                             // from SupplierPartAuxiliaryID. All other vendors use SupplierPartID.
                             if ((vendorID != null) && ((vendorID == "W000000091") || (vendorID == "0000006911")))
@@ -532,6 +532,7 @@ namespace NortaTro.ViewModels
                             return;
                         }
                     }
+                    await progressBar.HideProgressBar();
                     DependencyService.Get<IMessage>().ShortAlert(AppResources.ItemToShoppingCart);
                     await Shell.Current.Navigation.PushAsync(new Views.ShoppingCartScreen());
                 }
