@@ -410,7 +410,8 @@ namespace NortaTro.ViewModels
                                 {
                                     FilterString = drow[FilterLevel].ToString(),
                                     RightChevronVisible = string.IsNullOrWhiteSpace(drow[FilterLevel + 1].ToString()) || FilterLevel + 1 >= Dt.Columns.Count - 1 ? false : true,
-                                    FilterListCmd = new Command<FilterBO>(FilterListTapped)
+                                    FilterListCmd = new Command<FilterBO>(FilterListTapped),
+                                    CheckiconVisible = Convert.ToBoolean(drow["IsSelected"])
                                 });
                             }
                         }
@@ -420,11 +421,12 @@ namespace NortaTro.ViewModels
                     {
                         // There is no break here. Every row whose value at this level matches is
                         // toggled to the same state, so duplicates stay consistent.
+                        bool selected = !selectFilterBO.CheckiconVisible;
                         foreach (DataRow drow in Dt.Rows)
                         {
                             if (drow[FilterLevel].ToString() == selectFilterBO.FilterString)
                             {
-                                selectFilterBO.CheckiconVisible = !selectFilterBO.CheckiconVisible;
+                                selectFilterBO.CheckiconVisible = selected;
                                 if (selectFilterBO.CheckiconVisible)
                                 {
                                     drow["IsSelected"] = true;
@@ -521,9 +523,9 @@ namespace NortaTro.ViewModels
                 // still hidden either way.
                 if (SearchTxt.Trim() != "")
                 {
-                    SearchTxt.Replace("'", "");
-                    SearchTxt.Replace("+", "");
-                    SearchTxt.Replace("-", "");
+                    SearchTxt = SearchTxt.Replace("'", "");
+                    SearchTxt = SearchTxt.Replace("+", "");
+                    SearchTxt = SearchTxt.Replace("-", "");
                     PassSearchvalue?.Invoke(this, SearchTxt);
                     Shell.Current.Navigation.PopAsync();
                 }
