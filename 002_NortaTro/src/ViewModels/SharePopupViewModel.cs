@@ -250,7 +250,7 @@ namespace NortaTro.ViewModels
                 // the filtered list from FetchEmployeeDetails is kept.
                 if (string.IsNullOrEmpty(SelectedRegion))
                 {
-                    EmpName = new ObservableCollection<ShrEmpList>(fetched.Select(x => new ShrEmpList() { FullName = x.FirstName + " - " + x.Email,Firstname = x.FirstName}));
+                    EmpName = new ObservableCollection<ShrEmpList>(fetched.Select(x => new ShrEmpList() { FullName = x.FirstName + " - " + x.Email,Firstname = x.FirstName, IsSelected = EmpName.Any(e => e.IsSelected && e.FullName == x.FirstName + " - " + x.Email)}));
                     // Rows sharing both first name and email collapse to one entry, so a person
                     // listed under several regions appears once.
                     EmpName = new ObservableCollection<ShrEmpList>(EmpName.DistinctBy(item => item.FullName));
@@ -430,7 +430,7 @@ namespace NortaTro.ViewModels
 
                 UserProfileTable UserData = App.Database.GetCurrentUserDetails();
 
-                var picker = SearchEmployees.Where(y => y.FullName.ToLower().Contains(EmployeePicker.ToLower())).FirstOrDefault().EmployeeID;
+                var picker = SearchEmployees.Where(y => y.FullName.ToLower().Contains(EmployeePicker.ToLower())).FirstOrDefault()?.EmployeeID;
 
                 List<InsertCatFavItemIBO> FavItems = new List<InsertCatFavItemIBO>();
                 // One request entry is built per favourite item, all carrying the same session
@@ -557,7 +557,7 @@ namespace NortaTro.ViewModels
                     return false;
                 }
 
-                var picker = SearchEmployees.Where(y => y.FullName.ToLower().Contains(EmployeePicker.ToLower())).FirstOrDefault().EmployeeID;
+                var picker = SearchEmployees.Where(y => y.FullName.ToLower().Contains(EmployeePicker.ToLower())).FirstOrDefault()?.EmployeeID;
 
                 // Blank dates, or dates containing "-", are replaced with today's date in
                 // MM/dd/yyyy form; the lambda changes the original order objects, and ToList
