@@ -202,7 +202,7 @@ namespace NortaTro.ViewModels
                     case "doors interior non - firerate":
                         formEnum = FormEnums.form_swing_door;
                         break;
-                    case "DOORS INTERIOR NON-FIRERATE":
+                    case "doors interior non-firerate":
                         formEnum = FormEnums.form_swing_door;
                         break;
                     case "doors interiornon-firerate":
