@@ -388,7 +388,7 @@ namespace NortaTro.ViewModels
             // A blank supplier part number falls back to the ItemID, except for "noncat" IDs,
             // which keep the blank value.
             x.SupplierPartNumber = string.IsNullOrWhiteSpace(x?.SupplierPartNumber) ?
-                                    ((x?.ItemID.ToLower().StartsWith("noncat") ?? false) ? x?.SupplierPartNumber : x?.ItemID)
+                                    ((x?.ItemID?.ToLower().StartsWith("noncat") ?? false) ? x?.SupplierPartNumber : x?.ItemID)
                                     :
                                     x?.SupplierPartNumber;
             // The order-level notes are appended after " ---- " whenever either the line notes or
