@@ -86,7 +86,7 @@ namespace NortaTro.ViewModels
                     x.IsFavIconVisible = false;
                 }
 
-                if (!x.AttributeName.ToLower().Contains("form") && !x.ItemID.ToLower().Contains("noncat") && !x.IsCoreCharge )
+                if (!x.AttributeName.ToLower().Contains("form") && !string.IsNullOrWhiteSpace(x.ItemID) && !x.ItemID.ToLower().Contains("noncat") && !x.IsCoreCharge )
                 {
                     if (!x.IsAvailFromCatalog)
                     {
@@ -228,7 +228,7 @@ namespace NortaTro.ViewModels
                         return false;
                     }
 
-                    SCScreen.WarehousesAvailableStores = vGTDict.Select(v => result.Where(a => a.Code == v.Key && a.isEnabled == true).FirstOrDefault()).OrderBy(hal => hal.Distance).ToObservableCollection();
+                    SCScreen.WarehousesAvailableStores = vGTDict.Select(v => result.Where(a => a.Code == v.Key && a.isEnabled == true).FirstOrDefault()).Where(hal => hal != null).OrderBy(hal => hal.Distance).ToObservableCollection();
                     SCScreen.WarehousesAvailableStores.ForEach(i =>
                     {
                         if (SCScreen.SelectedWarehouse == i && SCScreen.WarehousesAvailableStores.Count > 1)
@@ -303,7 +303,7 @@ namespace NortaTro.ViewModels
                     {
                         item.IsFavIconVisible = false;
                     }
-                    if (!item.AttributeName.ToLower().Contains("form") && !item.ItemID.ToLower().Contains("noncat") && !item.IsCoreCharge)
+                    if ((string.IsNullOrWhiteSpace(item.AttributeName) || !item.AttributeName.ToLower().Contains("form")) && !string.IsNullOrWhiteSpace(item.ItemID) && !item.ItemID.ToLower().Contains("noncat") && !item.IsCoreCharge)
                     {
                         item.IsUnavailableItem = true;
                         item.IsFavIconVisible = false;
@@ -361,11 +361,11 @@ namespace NortaTro.ViewModels
         /// </summary>
         void BuildingGroupedItems()
         {
-            var result = from item in Items
+            var result = (from item in Items
                          group item
                          by item.SupplierID into grp
                          orderby grp.Key
-                         select new GroupedOrderLineItem(grp) { GroupKey = grp.Key };
+                         select new GroupedOrderLineItem(grp) { GroupKey = grp.Key }).ToList();
 
             pickupList = result.Where(item => string.IsNullOrWhiteSpace(item.GroupKey)).ToList();
             GroupedItems = result.Where(item => string.IsNullOrWhiteSpace(item.GroupKey) == false).ToList();
