@@ -60,8 +60,8 @@ namespace NortaTro.ViewModels
                     SupplierNotSame = false;
                     SupplierNameNotSame = false;
                     SupplierIDNotSame = false;
-                    SupplierID = CurrentOrderDetails?.LineItemBOs[0]?.SupplierID;
-                    SupplierName = CurrentOrderDetails?.LineItemBOs[0]?.Supplier;
+                    SupplierID = CurrentOrderDetails?.LineItemBOs?.FirstOrDefault()?.SupplierID;
+                    SupplierName = CurrentOrderDetails?.LineItemBOs?.FirstOrDefault()?.Supplier;
                     QuavarixAPIInputItems.quavarixItems = new List<QuavarixItems>();
 
                     if (user != null)
@@ -99,9 +99,9 @@ namespace NortaTro.ViewModels
                     int counter = 5;
                     for (int i = 1; i <= counter; i++)
                     {
-                        // Weekdays are read from local time, but the offset is later added to
-                        // DateTime.UtcNow, so near midnight the two can fall on different days.
-                        DateTime date = DateTime.Now;
+                        // Weekdays are read from UTC, the same clock the offset is later added
+                        // to, so both refer to the same day.
+                        DateTime date = DateTime.UtcNow;
                         date = date.AddDays(i);
                         if (date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday)
                         {
@@ -167,12 +167,12 @@ namespace NortaTro.ViewModels
                         }
                         // Catalog form items with no attached files are marked as having no form
                         // available. The final pass then hides their favourite icon.
-                        if (item.ItemType == LineItemType.CatalogItem && !string.IsNullOrWhiteSpace(item.FormAttribute) && item.FilePath.Count == 0 && item.IsAvailFromCatalog)
+                        if (item.ItemType == LineItemType.CatalogItem && !string.IsNullOrWhiteSpace(item.FormAttribute) && (item.FilePath?.Count ?? 0) == 0 && item.IsAvailFromCatalog)
                         {
                             item.FormAvailable = false;
                         }
 
-                        if (item.ItemType == LineItemType.CatalogItem && !string.IsNullOrWhiteSpace(item.FormAttribute) && item.FilePath.Count == 0 && item.IsAvailFromCatalog || item.ItemType == LineItemType.CatalogItem && !string.IsNullOrWhiteSpace(item.FormAttribute) && item.AttributeName.ToLower().Contains("form"))
+                        if (item.ItemType == LineItemType.CatalogItem && !string.IsNullOrWhiteSpace(item.FormAttribute) && (item.FilePath?.Count ?? 0) == 0 && item.IsAvailFromCatalog || item.ItemType == LineItemType.CatalogItem && !string.IsNullOrWhiteSpace(item.FormAttribute) && item.AttributeName?.ToLower().Contains("form") == true)
                         {
                             item.IsFavIconVisible = false;
                         }
