@@ -127,7 +127,7 @@ namespace NortaTro.ViewModels
                      // A blank SupplierPartNumber falls back to ItemID, unless ItemID starts with
                      // "noncat", in which case it stays blank.
                      x.SupplierPartNumber = string.IsNullOrWhiteSpace(x?.SupplierPartNumber) ? (x?.ItemID
-                                                    .ToLower().StartsWith("noncat") ?? false ? x?.SupplierPartNumber
+                                                    ?.ToLower().StartsWith("noncat") ?? false ? x?.SupplierPartNumber
                                                                         : x?.ItemID) : x?.SupplierPartNumber;
                      if (!string.IsNullOrWhiteSpace(x.CustomerNotes) || !string.IsNullOrWhiteSpace(CurrentOrderDetails.CustomerNotes))
                      {
