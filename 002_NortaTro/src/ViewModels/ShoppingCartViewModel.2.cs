@@ -125,6 +125,7 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
+                await progressBar.HideProgressBar();
                 ExceptionHandling.writeExceptionData($"Exception occured while validating WO in shopping cart {ex}");
             }
         }
@@ -137,8 +138,8 @@ namespace NortaTro.ViewModels
                 Preferences.Set("FORM", "FromShoppingCart");
                 OrderLineItemBO items = (OrderLineItemBO)obj;
                 // The form attribute is lower-cased and trimmed before lookup. If FormAttribute is
-                // null, this throws, the error is logged and then rethrown from an async void.
-                await GetFormsData(items.FormAttribute.ToLower().Trim(), items);
+                // null, a null name is passed on and handled as a blank name.
+                await GetFormsData(items.FormAttribute?.ToLower().Trim(), items);
 
             }
             catch (Exception ex)
@@ -378,10 +379,10 @@ namespace NortaTro.ViewModels
         /// </summary>
         public void IncrementQtyTapped(OrderLineItemBO obj)
         {
+            var AddSucessfull = false;
             try
             {
                 var qty = obj.QTY;
-                var AddSucessfull = false;
                 if (obj.ItemType == LineItemType.NonCatItem)
                 {
                     // The quantity is capped by the length of its text form, five characters. A
@@ -415,7 +416,7 @@ namespace NortaTro.ViewModels
                     }
 
                 }
-                else if ((obj.QTY + Convert.ToDouble(obj.min_order_qty)) <= Convert.ToDouble(obj.QtyAvailable))
+                else if ((obj.QTY + (obj.min_order_qty == 0 ? 1 : Convert.ToDouble(obj.min_order_qty))) <= Convert.ToDouble(obj.QtyAvailable))
                 {
                     if (obj.min_order_qty == 0)
                     {
@@ -473,9 +474,10 @@ namespace NortaTro.ViewModels
             catch (Exception ex)
             {
 
-                // On any failure the line's quantity still goes up by its package quantity, not by
-                // one or by the minimum order quantity.
-                CurrentOrderDetails.LineItemBOs[CurrentOrderDetails.LineItemBOs.IndexOf(obj)].QTY += Convert.ToDouble(obj.package_qty);
+                // On a failure before the quantity was raised, the line's quantity goes up by its
+                // package quantity, not by one or by the minimum order quantity.
+                if (!AddSucessfull && CurrentOrderDetails.LineItemBOs.Contains(obj))
+                    CurrentOrderDetails.LineItemBOs[CurrentOrderDetails.LineItemBOs.IndexOf(obj)].QTY += Convert.ToDouble(obj.package_qty);
                 ExceptionHandling.writeExceptionData(ex.ToString());
             }
         }
