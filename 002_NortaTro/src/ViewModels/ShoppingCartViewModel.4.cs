@@ -44,7 +44,7 @@ namespace NortaTro.ViewModels
         }
         /// <summary>
         /// Sets RTAMessage and AllAvailable on cart lines. AllAvailable is "yes" only when the
-        /// ordered quantity equals the branch quantity exactly and the message starts with
+        /// branch quantity covers the ordered quantity and the message starts with
         /// "Available" with no "estimated"; otherwise it is "partial". Without a usable branch
         /// reply, lines get "Contact Branch" with "Quavarixno" or "OtherSuppliersno".
         /// </summary>
@@ -79,9 +79,9 @@ namespace NortaTro.ViewModels
 
                                 qtyavailable = pickupitems.items.FirstOrDefault(z => z.itemId == item.SupplierPartNum)?.quantityAvailable ?? 0;
 
-                                // An ordered 5 against 8 available gives "partial", because the
-                                // quantities must be equal, not merely sufficient.
-                                item.AllAvailable = qtyfromordered == qtyavailable && rtamessage != null && rtamessage.StartsWith("Available") && !rtamessage.Contains("estimated") ? "yes" : "partial";
+                                // An ordered 5 against 8 available gives "yes", because the
+                                // available quantity only needs to be sufficient.
+                                item.AllAvailable = qtyfromordered <= qtyavailable && rtamessage != null && rtamessage.StartsWith("Available") && !rtamessage.Contains("estimated") ? "yes" : "partial";
                             }
                         }
                         else
@@ -129,7 +129,7 @@ namespace NortaTro.ViewModels
 
                                 qtyavailable = resp.items.FirstOrDefault(z => z.itemId == item.SupplierPartNum)?.quantityAvailable ?? 0;
 
-                                item.AllAvailable = qtyfromordered == qtyavailable && rtamessage != null && rtamessage.StartsWith("Available") && !rtamessage.Contains("estimated") ? "yes" : "partial";
+                                item.AllAvailable = qtyfromordered <= qtyavailable && rtamessage != null && rtamessage.StartsWith("Available") && !rtamessage.Contains("estimated") ? "yes" : "partial";
                             }
                         }
                         else
