@@ -158,8 +158,8 @@ namespace NortaTro.ViewModels
                                                 // gives null and this line throws. The empty catch
                                                 // below then skips only this store and the loop goes
                                                 // on.
-                                                store.LATITUDE = locations.FirstOrDefault().Latitude.ToString();
-                                                store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString();
+                                                store.LATITUDE = locations.FirstOrDefault().Latitude.ToString(CultureInfo.InvariantCulture);
+                                                store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString(CultureInfo.InvariantCulture);
                                             }
 
                                             //find closest store
@@ -209,8 +209,8 @@ namespace NortaTro.ViewModels
                                             if (String.IsNullOrWhiteSpace(store.LATITUDE) || String.IsNullOrWhiteSpace(store.LONGITUDE))
                                             {
                                                 IEnumerable<Location> locations = await Geocoding.GetLocationsAsync(store.ADDRESS1 + " " + store.CITY + " " + store.STATE + " " + store.POSTAL);
-                                                store.LATITUDE = locations.FirstOrDefault().Latitude.ToString();
-                                                store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString();
+                                                store.LATITUDE = locations.FirstOrDefault().Latitude.ToString(CultureInfo.InvariantCulture);
+                                                store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString(CultureInfo.InvariantCulture);
                                             }
                                             //find closest store
                                             if (!String.IsNullOrWhiteSpace(store.LATITUDE) && !String.IsNullOrWhiteSpace(store.LONGITUDE))
@@ -258,15 +258,15 @@ namespace NortaTro.ViewModels
                                 if (String.IsNullOrWhiteSpace(store.LATITUDE) || String.IsNullOrWhiteSpace(store.LONGITUDE))
                                 {
                                     IEnumerable<Location> locations = await Geocoding.GetLocationsAsync(store.ADDRESS1 + " " + store.CITY + " " + store.STATE + " " + store.POSTAL);
-                                    store.LATITUDE = locations.FirstOrDefault().Latitude.ToString();
-                                    store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString();
+                                    store.LATITUDE = locations.FirstOrDefault().Latitude.ToString(CultureInfo.InvariantCulture);
+                                    store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString(CultureInfo.InvariantCulture);
                                 }
 
                                 //find closest store
                                 if (!String.IsNullOrWhiteSpace(store.LATITUDE) && !String.IsNullOrWhiteSpace(store.LONGITUDE))
                                 {
-                                    StoreDistance0 = Location.CalculateDistance(Convert.ToDouble(store.LATITUDE),
-                                        Convert.ToDouble(store.LONGITUDE),
+                                    StoreDistance0 = Location.CalculateDistance(Convert.ToDouble(store.LATITUDE, CultureInfo.InvariantCulture.NumberFormat),
+                                        Convert.ToDouble(store.LONGITUDE, CultureInfo.InvariantCulture.NumberFormat),
                                         CurrentUserLocation.Latitude, CurrentUserLocation.Longitude, DistanceUnits.Miles);
 
                                     storeList.Add(new StoreList
@@ -307,8 +307,8 @@ namespace NortaTro.ViewModels
                                     if (String.IsNullOrWhiteSpace(store.LATITUDE) || String.IsNullOrWhiteSpace(store.LONGITUDE))
                                     {
                                         IEnumerable<Location> locations = await Geocoding.GetLocationsAsync(store.ADDRESS1 + " " + store.CITY + " " + store.STATE + " " + store.POSTAL);
-                                        store.LATITUDE = locations.FirstOrDefault().Latitude.ToString();
-                                        store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString();
+                                        store.LATITUDE = locations.FirstOrDefault().Latitude.ToString(CultureInfo.InvariantCulture);
+                                        store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString(CultureInfo.InvariantCulture);
                                     }
 
                                     //find closest store
@@ -350,8 +350,8 @@ namespace NortaTro.ViewModels
                                     if (String.IsNullOrWhiteSpace(store.LATITUDE) || String.IsNullOrWhiteSpace(store.LONGITUDE))
                                     {
                                         IEnumerable<Location> locations = await Geocoding.GetLocationsAsync(store.ADDRESS1 + " " + store.CITY + " " + store.STATE + " " + store.POSTAL);
-                                        store.LATITUDE = locations.FirstOrDefault().Latitude.ToString();
-                                        store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString();
+                                        store.LATITUDE = locations.FirstOrDefault().Latitude.ToString(CultureInfo.InvariantCulture);
+                                        store.LONGITUDE = locations.FirstOrDefault().Longitude.ToString(CultureInfo.InvariantCulture);
                                     }
 
                                     //find closest store
