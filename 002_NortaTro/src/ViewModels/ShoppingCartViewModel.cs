@@ -437,12 +437,12 @@ namespace NortaTro.ViewModels
                         {
                             // Items match on part number, manufacturer, supplier and item ID, each
                             // compared case-insensitively with surrounding whitespace trimmed, so
-                            // " ABC " and "abc" count as the same. Any of these being null on
-                            // either side throws inside the handler.
-                            if (x.MfgPartNo.ToLower().TrimStart().TrimEnd() == lineitem.MfgPartNo.ToLower().TrimStart().TrimEnd()
-                                && x.MfgName.ToLower().TrimStart().TrimEnd() == lineitem.MfgName.ToLower().TrimStart().TrimEnd()
-                                && x.SupplierID.ToLower().TrimStart().TrimEnd() == lineitem.SupplierID.ToLower().TrimStart().TrimEnd()
-                                && x.ItemID.ToLower().TrimStart().TrimEnd() == lineitem.ItemID.ToLower().TrimStart().TrimEnd())
+                            // " ABC " and "abc" count as the same. A null value on either side
+                            // matches only a null value on the other side.
+                            if (x.MfgPartNo?.ToLower().TrimStart().TrimEnd() == lineitem.MfgPartNo?.ToLower().TrimStart().TrimEnd()
+                                && x.MfgName?.ToLower().TrimStart().TrimEnd() == lineitem.MfgName?.ToLower().TrimStart().TrimEnd()
+                                && x.SupplierID?.ToLower().TrimStart().TrimEnd() == lineitem.SupplierID?.ToLower().TrimStart().TrimEnd()
+                                && x.ItemID?.ToLower().TrimStart().TrimEnd() == lineitem.ItemID?.ToLower().TrimStart().TrimEnd())
                             {
                                 // Every cart line matching all four keys takes the new quantity,
                                 // so duplicate lines for one item all change together.
