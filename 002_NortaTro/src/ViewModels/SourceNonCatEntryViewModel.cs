@@ -426,7 +426,7 @@ namespace NortaTro.ViewModels
                 // The chosen display name is compared after trimming against the ship-to values. A
                 // name no longer in the collection is blanked, which then triggers the
                 // required-field error below.
-                var ST = ShipToCollection.Where(x => x.Value == CurrentOrderDetails.ShipToDisplayName.TrimStart().TrimEnd());
+                var ST = (ShipToCollection ?? new Dictionary<string, string>()).Where(x => x.Value == CurrentOrderDetails.ShipToDisplayName.TrimStart().TrimEnd());
                 if (ST.Count() == 0)
                 {
                     CurrentOrderDetails.ShipToDisplayName = "";
@@ -1440,7 +1440,7 @@ namespace NortaTro.ViewModels
                     App.Database.WipeUserRecords(true, true, false, true);
                     await Shell.Current.GoToAsync($"//{nameof(LoginScreen)}");
                     // This alert is shown on the token-expired path before returning.
-                    DependencyService.Get<IMessage>().ShortAlert(AppResources.ItemAddedtoCart);
+                    DependencyService.Get<IMessage>().ShortAlert(AppResources.LoginTokenExpired);
                     return;
                 }
                 var cartResponse = JsonConvert.DeserializeObject<WalLineItemResponseBO>((string)JsonConvert.DeserializeObject(response));
@@ -1750,8 +1750,8 @@ namespace NortaTro.ViewModels
                         shiptoDic.Add(item.CUSTID, item.LOCNAME + " ~ " + string.Format("{0:F2}", Xamarin.Essentials.Location.CalculateDistance(orderheader.WO_Store_Lat, orderheader.WO_Store_Lon, item.LATITUDE, item.LONGITUDE, Xamarin.Essentials.DistanceUnits.Miles)) + " Miles");
                     }
                 }
-                // shiptoDt and ShipToCollection refer to the same dictionary instance.
-                shiptoDt = shiptoDic;
+                // shiptoDt is rebuilt below from ShipToCollection, with the user's default listed first.
+                shiptoDt = new Dictionary<string, string>();
 
                 ShipToCollection = shiptoDic;
                 // Ship-to is editable only while the work order is read-only, that is, validated.
@@ -1779,7 +1779,7 @@ namespace NortaTro.ViewModels
                     if (!string.IsNullOrWhiteSpace(orderdetails.Shipto_Saved))
                     {
                         updatedDetails.ShipTo = orderdetails.Shipto_Saved;
-                        updatedDetails.ShipToDisplayName = ShipToCollection.FirstOrDefault(x => x.Key == orderdetails.ShipTo).Value;
+                        updatedDetails.ShipToDisplayName = ShipToCollection.FirstOrDefault(x => x.Key == orderdetails.Shipto_Saved).Value;
                     }
                     else if (ShipToCollection.Where(x => x.Value == ShiptoDefault).Count() > 0)
                     {
