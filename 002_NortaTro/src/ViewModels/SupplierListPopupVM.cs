@@ -379,7 +379,7 @@ namespace NortaTro.ViewModels
                                     ImgUrl =
                                     drow["ThumbnailImagefile"].ToString().Trim() == "" ? "zenrilin_default" :
                                     !drow["ThumbnailImagefile"].ToString().Contains("http") ?
-                                    File.Exists(itemimgurl + drow["ThumbnailImagefile"].ToString().Replace("\\", "/")) ?
+                                    Uri.IsWellFormedUriString(itemimgurl + drow["ThumbnailImagefile"].ToString().Replace("\\", "/"), UriKind.Absolute) ?
                                     $"{itemimgurl}{drow["ThumbnailImagefile"].ToString().Replace("\\", "/")}" : $"zenrilin_default" :
                                     !drow["ThumbnailImagefile"].ToString().Contains("?") ?
                                     drow["ThumbnailImagefile"].ToString() :
@@ -498,6 +498,12 @@ namespace NortaTro.ViewModels
                     // Reached on every non-error response path except token expiry, which returns
                     // early.
                     await progressBar.HideProgressBar();
+                }
+                else
+                {
+                    await progressBar.HideProgressBar();
+                    DependencyService.Get<IMessage>().ShortAlert(AppResources.AnInternalError);
+                    await Shell.Current.Navigation.PopAsync();
                 }
             }
             catch (Exception ex)
