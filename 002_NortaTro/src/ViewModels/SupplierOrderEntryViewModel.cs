@@ -692,7 +692,7 @@ namespace NortaTro.ViewModels
                 }
                 BU = App.Database.GetCurrentUserDetails().BusinessUnit;
                 IsAssetEdit = !string.IsNullOrWhiteSpace(ASSETID);
-                var strresponse = await APIHelper.CallAPIAsync(constants.moduleNames.Mobile, constants.methodNames.SupplierOrderEntry_PageLoad, new t<string, string, string>(ASSETID, orderheader.ShipTo, BU), APIType.GARDETRAMobile);
+                var strresponse = await APIHelper.CallAPIAsync(constants.moduleNames.Mobile, constants.methodNames.SupplierOrderEntry_PageLoad, new t<string, string, string>(ASSETID, orderheader?.ShipTo, BU), APIType.GARDETRAMobile);
                 if (!string.IsNullOrWhiteSpace(strresponse))
                 {
                     if (!strresponse.Contains("Error"))
@@ -1025,7 +1025,7 @@ namespace NortaTro.ViewModels
                             uploadfileimages.ForEach(x =>
                             {
 
-                                string filename = x.Split().LastOrDefault();
+                                string filename = x.Split('/').LastOrDefault();
                                 if (!string.IsNullOrWhiteSpace(x))
                                 {
                                     files.Add(new UploadFiles
