@@ -547,11 +547,11 @@ namespace NortaTro.ViewModels
                         }
                         if (IsCheckedPullplate)
                         {
-                            PropertyValues.Add(AppResources.Panic + "/" + AppResources.ExitDevice, push);
+                            PropertyValues.Add(AppResources.PullPlate, pull);
                         }
                         if (IsCheckedPushplate)
                         {
-                            PropertyValues.Add(AppResources.ExitTrim, pull);
+                            PropertyValues.Add(AppResources.PushPlate, push);
                         }
                         if (IsCheckedCloser)
                         {
@@ -852,7 +852,7 @@ namespace NortaTro.ViewModels
                         // column.
                         if (IsCheckedShutter)
                         {
-                            PropertyValues.Add(AppResources.LightKit, shutter);
+                            PropertyValues.Add(AppResources.Shutter, shutter);
                         }
                         if (IsCheckedCloser)
                         {
