@@ -28,10 +28,9 @@ namespace NortaTro.Views
         {
             if (sender is CheckBox chkBox)
             {
-                // Entries are stored with a trailing comma, so "A,B," splits into "A", "B" and an
-                // empty last item.
-                var val = DoorHeight.Split(',');
-                if (val.Contains(chkBox.Color.ToString()))
+                // Entries are stored with a trailing comma, so an entry is found with its comma
+                // (a colour's text holds commas of its own).
+                if (DoorHeight.Contains(chkBox.Color.ToString() + ","))
                 {
                     DoorHeight = DoorHeight.Replace(chkBox.Color.ToString() + ",", "");
                 }
