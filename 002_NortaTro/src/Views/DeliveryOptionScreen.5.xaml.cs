@@ -52,6 +52,7 @@ namespace NortaTro.Views
                 if ((displayStoreCountAfterSearch == 0) && (filterEntry.Text.Length >= ZenrilinApplication.searchedAddressOrStoreName.Length + 3))
                 {
                     OpenBrowser(filterEntry.Text);
+                    ZenrilinApplication.searchedAddressOrStoreName = filterEntry.Text;
                 }
             }
 
@@ -63,8 +64,9 @@ namespace NortaTro.Views
             // widens the results again.
             popupViewModel.AllStoreLocations = new ObservableCollection<StoreList>(ZenrilinApplication.firstDispalyedAllStoreLocation.Where(x => x.StoreAddress.ToLower().Contains(text) || x.StoreName.ToLower().Contains(text)));
 
-            // Stored after filtering so the next keystroke measures its length against this text.
-            ZenrilinApplication.searchedAddressOrStoreName = filterEntry.Text;
+            // Stored only while the filter has matches, so later keystrokes measure their length against the last matching text.
+            if (popupViewModel.AllStoreLocations.Count > 0)
+                ZenrilinApplication.searchedAddressOrStoreName = filterEntry.Text;
         }
     }
 }
