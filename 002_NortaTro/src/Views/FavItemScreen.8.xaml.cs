@@ -50,9 +50,9 @@ namespace NortaTro.Views
                     VerticalOptions = LayoutOptions.FillAndExpand,
                     Spacing = 0d
                 };
-                // Each cell binds its visibility to the filter list's ShowCategoryList rather than
+                // Each cell binds its visibility to ShowCategoryList on the filter list's binding context rather than
                 // to its own item, so all category rows show or hide together with the list.
-                cellLayout.SetBinding(IsVisibleProperty, new Binding("ShowCategoryList", source: FilterList));
+                cellLayout.SetBinding(IsVisibleProperty, new Binding("BindingContext.ShowCategoryList", source: FilterList));
 
                 var categoryTap = new TapGestureRecognizer();
                 // The command is looked up on the filter list's binding context, because each
