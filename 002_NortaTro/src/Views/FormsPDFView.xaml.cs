@@ -470,6 +470,13 @@ namespace NortaTro.Views
                             await Shell.Current.Navigation.PushAsync(new DynamicForms(obj, formAttribute));
                             return;
                         }
+                        else
+                        {
+                            await progressBar.HideProgressBar();
+                            DependencyService.Get<IMessage>().ShortAlert(AppResources.AnExternalErrorOccurred);
+                            await Shell.Current.Navigation.PopAsync();
+                            return;
+                        }
                     }
                     else
                     {
