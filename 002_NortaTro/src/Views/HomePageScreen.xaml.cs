@@ -93,8 +93,8 @@ namespace NortaTro.Views
                 // App.IsPushNotificationAndroid is true and no earlier pass is still running.
                 // RedirectOnlyOnce is set before the first await, so a second OnAppearing fired
                 // while this one is suspended skips the body. Both flags are reset at the end of
-                // the try. If an exception is thrown, RedirectOnlyOnce stays true and later
-                // appearances skip this block.
+                // the try. If an exception is thrown, RedirectOnlyOnce is reset in the catch so
+                // later appearances run this block again.
                 if (App.IsPushNotificationAndroid && !RedirectOnlyOnce)
                 {
                     RedirectOnlyOnce = true;
@@ -504,13 +504,14 @@ namespace NortaTro.Views
                     }
                 }
 
-                // The flags are reset only on success, so that the next appearance runs the full
+                // The flags are reset here on success, so that the next appearance runs the full
                 // refresh again.
                 RedirectOnlyOnce = false;
                 App.IsPushNotificationAndroid = true;
             }
             catch (Exception ex)
             {
+                RedirectOnlyOnce = false;
                 // The progress bar is hidden and work order details are shown again, so a failure
                 // does not leave the page stuck in a loading state.
                 await progressBar.HideProgressBar();
