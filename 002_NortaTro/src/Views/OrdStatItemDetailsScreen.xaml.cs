@@ -25,10 +25,10 @@ namespace NortaTro.Views
             BindingContext = OrdStatItemDetObj;
             Order = orderStatusBO;
             trackingshipvia = orderStatusBO.TrackingShipVia;
-            // Supplier is lowered without a null check, so this throws if Location is blank and
-            // Supplier is null.
+            // Supplier is only lowered when it is present; a null Supplier does not count as a
+            // pickup.
             if (!string.IsNullOrWhiteSpace(orderStatusBO.Location) 
-                                     || orderStatusBO.Supplier.ToLower().Contains("lowe's")|| (!string.IsNullOrWhiteSpace(orderStatusBO.USER1)&&orderStatusBO.USER1.ToLower()=="p"))
+                                     || (orderStatusBO.Supplier != null && orderStatusBO.Supplier.ToLower().Contains("lowe's"))|| (!string.IsNullOrWhiteSpace(orderStatusBO.USER1)&&orderStatusBO.USER1.ToLower()=="p"))
             {
                 shiptolabel.Text = NortaTro.Resources.AppResources.PickupVendorLoc;
             }
