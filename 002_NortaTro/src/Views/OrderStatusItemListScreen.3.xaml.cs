@@ -12,7 +12,7 @@ namespace NortaTro.Views
         public OrderStatusItemListScreen()
         {
             BuildLayout();
-            new App().CartQuantChanged += OrderStatusItemListScreen_CartQuantChanged;
+            ((App)Application.Current).CartQuantChanged += OrderStatusItemListScreen_CartQuantChanged;
         }
 
         private void BuildLayout()
