@@ -68,12 +68,12 @@ namespace NortaTro.Views
                 if (e.Url.Contains("fileName="))
                 {
                     webViewHtml.IsVisible = false;
-                    // Splitting on every '=' keeps only the text between the first and second '=';
-                    // "x?fileName=a.xml" gives "a.xml", but "x?fileName=a&k=v" gives "a&k".
-                    string[] fileName = e.Url.Split('=');
-                    if (!string.IsNullOrWhiteSpace(fileName[1]))
+                    // Takes the text after "fileName=" up to the next '&' or '#';
+                    // "x?k=v&fileName=a.xml&k=v" gives "a.xml".
+                    string[] fileName = e.Url.Substring(e.Url.IndexOf("fileName=") + "fileName=".Length).Split('&', '#');
+                    if (!string.IsNullOrWhiteSpace(fileName[0]))
                     {
-                        this.punchoutScreenViewModel.GetItemDetailsFromVendorSite(fileName[1]);
+                        this.punchoutScreenViewModel.GetItemDetailsFromVendorSite(fileName[0]);
                     }
                 }
             }
