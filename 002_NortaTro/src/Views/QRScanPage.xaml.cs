@@ -33,7 +33,7 @@ namespace NortaTro.Views
                     try
                     {
                         // An empty result is ignored and scanning keeps going.
-                        if (!string.IsNullOrEmpty(result.Text))
+                        if (!string.IsNullOrEmpty(result.Text) && Scanner.IsScanning)
                         {
                             // Stop scanning before anything else, so that further results cannot
                             // store a second value or pop the page again.
