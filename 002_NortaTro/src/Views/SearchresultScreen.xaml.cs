@@ -58,7 +58,10 @@ namespace NortaTro.Views
         {
             try
             {
+                InitializeComponent();
                 SearchResultVM = new SearchResultViewModel(searchvalue, false, this, false, null);
+                BindingContext = SearchResultVM;
+                BindData(searchvalue, false, null);
             }
             catch (Exception Ex)
             {
