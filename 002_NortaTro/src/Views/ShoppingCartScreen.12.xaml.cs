@@ -113,29 +113,23 @@ namespace NortaTro.Views
 
             }
 
-            // Builds each day as "Day-hours Days" or "Day-CLOSED", joined by commas, so the result
-            // can be split back apart below. The hours text must not contain ',', because that
-            // shifts every later index. Only the text up to the next '-' after the day name
-            // survives the split. For example, "Mon- 9am Days" yields " 9am Days", but " 9am-5pm
-            // Days" yields only " 9am".
-            var formattableString = $"Sun-{(sunday == "CLOSED" ? sunday : $"{sunday} Days")},Mon-{(monday == "CLOSED" ? monday : $"{monday} Days")},Tue-{(tuesday == "CLOSED" ? tuesday : $"{tuesday} Days")},Wed-{(wednesday == "CLOSED" ? wednesday : $"{wednesday} Days")},Thu-{(thursday == "CLOSED" ? thursday : $"{thursday} Days")},Fri-{(friday == "CLOSED" ? friday : $"{friday} Days")},Sat-{(saturday == "CLOSED" ? saturday : $"{saturday} Days")}";
-
-            // Uses ':' instead of '-' as its separator. The flag is always "OPEN", "CLOSED" or
+            // Each day as "Day:flag", joined by commas. The flag is always "OPEN", "CLOSED" or
             // empty, so each value splits cleanly.
             var isOpenFormattableString = $"Sun:{isOpenSun},Mon:{isOpenMon},Tue:{isOpenTue},Wed:{isOpenWed},Thu:{isOpenThu},Fri:{isOpenFri},Sat:{isOpenSat}";
 
-            // Index n in both strings refers to the same day, so the description, code and open
-            // flag of each entry stay aligned. StoreDayCode here becomes the three-letter day
-            // label, not the numeric code from the input.
+            // Index n in isOpenFormattableString gives the day label and open flag, and each
+            // description comes from the matching day value, so each entry stays aligned.
+            // StoreDayCode here becomes the three-letter day label, not the numeric code from the
+            // input.
             Shours = new()
             {
-                new StoreHours{StoreDayDesc = formattableString.Split(',')[0].Split('-')[1], StoreDayCode = formattableString.Split(',')[0].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[0].Split(':')[1] },
-                new StoreHours{ StoreDayDesc = formattableString.Split(',')[1].Split('-')[1], StoreDayCode = formattableString.Split(',')[1].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[1].Split(':')[1]},
-                new StoreHours{ StoreDayDesc = formattableString.Split(',')[2].Split('-')[1], StoreDayCode = formattableString.Split(',')[2].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[2].Split(':')[1]},
-                new StoreHours{ StoreDayDesc = formattableString.Split(',')[3].Split('-')[1], StoreDayCode = formattableString.Split(',')[3].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[3].Split(':')[1]},
-                new StoreHours{ StoreDayDesc = formattableString.Split(',')[4].Split('-')[1], StoreDayCode = formattableString.Split(',')[4].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[4].Split(':')[1]},
-                new StoreHours{ StoreDayDesc = formattableString.Split(',')[5].Split('-')[1], StoreDayCode = formattableString.Split(',')[5].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[5].Split(':')[1]},
-                new StoreHours{ StoreDayDesc = formattableString.Split(',')[6].Split('-')[1], StoreDayCode = formattableString.Split(',')[6].Split('-')[0], StoreisOPen = isOpenFormattableString.Split(',')[6].Split(':')[1]},
+                new StoreHours{StoreDayDesc = sunday == "CLOSED" ? sunday : $"{sunday} Days", StoreDayCode = isOpenFormattableString.Split(',')[0].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[0].Split(':')[1] },
+                new StoreHours{ StoreDayDesc = monday == "CLOSED" ? monday : $"{monday} Days", StoreDayCode = isOpenFormattableString.Split(',')[1].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[1].Split(':')[1]},
+                new StoreHours{ StoreDayDesc = tuesday == "CLOSED" ? tuesday : $"{tuesday} Days", StoreDayCode = isOpenFormattableString.Split(',')[2].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[2].Split(':')[1]},
+                new StoreHours{ StoreDayDesc = wednesday == "CLOSED" ? wednesday : $"{wednesday} Days", StoreDayCode = isOpenFormattableString.Split(',')[3].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[3].Split(':')[1]},
+                new StoreHours{ StoreDayDesc = thursday == "CLOSED" ? thursday : $"{thursday} Days", StoreDayCode = isOpenFormattableString.Split(',')[4].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[4].Split(':')[1]},
+                new StoreHours{ StoreDayDesc = friday == "CLOSED" ? friday : $"{friday} Days", StoreDayCode = isOpenFormattableString.Split(',')[5].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[5].Split(':')[1]},
+                new StoreHours{ StoreDayDesc = saturday == "CLOSED" ? saturday : $"{saturday} Days", StoreDayCode = isOpenFormattableString.Split(',')[6].Split(':')[0], StoreisOPen = isOpenFormattableString.Split(',')[6].Split(':')[1]},
             };
 
             return Shours;
