@@ -374,17 +374,18 @@ namespace NortaTro.Views
             });
 
 
-            // Appends every FilePath entry to ItemImagePath with a '|' separator. This runs after
-            // conversion, so appended paths are never base64-encoded in the step above.
+            // Appends each FilePath entry not already present to ItemImagePath with a '|'
+            // separator. This runs after conversion, so appended paths are never base64-encoded in
+            // the step above.
             shoppingCartViewModel.CurrentOrderDetails.LineItemBOs.ForEach(x =>
             {
                 if (x.FilePath != null && x.FilePath.Count > 0)
                 {
                     x.FilePath.ForEach(y =>
                     {
-                        // Each call appends again. On a second call, paths already appended by an
-                        // earlier call are added once more.
-                        x.ItemImagePath = x.ItemImagePath + "|" + y;
+                        // Paths already appended by an earlier call are not added again.
+                        if (!(x.ItemImagePath ?? string.Empty).Split('|').Contains(y))
+                            x.ItemImagePath = x.ItemImagePath + "|" + y;
                     });
                 }
             });
@@ -656,6 +657,10 @@ namespace NortaTro.Views
             }
             catch (Exception ex)
             {
+                await progressBar.HideProgressBar();
+                shoppingCartViewModel.IsHALChecked = false;
+                HALcheckbox.IsChecked = false;
+                shoppingCartViewModel.AssignPickupVisibility();
                 ExceptionHandling.writeExceptionData(ex.ToString());
             }
         }
