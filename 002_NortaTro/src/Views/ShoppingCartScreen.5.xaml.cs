@@ -109,11 +109,12 @@ namespace NortaTro.Views
                     // description in parentheses.
                     ShoppingCartViewModel.Instance.CurrentOrderDetails.SupplierDescription = sc.Supplier.Supplier_CorporateOrBuyinggroup + " (" + sc.Supplier.Supplier_Description + ")";
                     // Without a branch ID the supplier ID alone becomes the current key, and the
-                    // order's SupplierBranchID keeps whatever value it already had.
+                    // order's SupplierBranchID takes the supplier's empty branch ID.
                     if (string.IsNullOrEmpty(ShoppingCartViewModel.Instance.Supplier.Supplier_BranchID))
                     {
                         ZenrilinContext.Instance.currentSupplierBranchID = ShoppingCartViewModel.Instance.Supplier.Supplier_ID;
                         ShoppingCartViewModel.Instance.CurrentOrderDetails.SupplierID = ShoppingCartViewModel.Instance.Supplier.Supplier_ID;
+                        ShoppingCartViewModel.Instance.CurrentOrderDetails.SupplierBranchID = ShoppingCartViewModel.Instance.Supplier.Supplier_BranchID;
                     }
                     else
                     {
