@@ -369,14 +369,13 @@ namespace NortaTro.Views
             {
                 if (string.IsNullOrWhiteSpace(e.NewTextValue))
                 {
-                    // The line item is found by its current employee name; when none matches,
-                    // lineitem is null and the next line throws, which is caught and logged.
-                    lineitem = shoppingCartViewModel.CurrentOrderDetails.LineItemBOs.Where(x => x.EmployeeName == e.NewTextValue).FirstOrDefault();
+                    // The line item is the row the field belongs to.
+                    lineitem = ((BindableObject)sender).BindingContext as OrderLineItemBO;
                     lineitem.Lineitem_EmployeeIDListVisible = false;
                 }
                 else
                 {
-                    lineitem = shoppingCartViewModel.CurrentOrderDetails.LineItemBOs.Where(x => x.EmployeeName == e.NewTextValue).FirstOrDefault();
+                    lineitem = ((BindableObject)sender).BindingContext as OrderLineItemBO;
                     // If the typed text already equals a line item's employee name, a selection
                     // was just made, so the list stays closed instead of reopening.
                     if (shoppingCartViewModel.CurrentOrderDetails.LineItemBOs.Any(x => x.EmployeeName == e.NewTextValue))
