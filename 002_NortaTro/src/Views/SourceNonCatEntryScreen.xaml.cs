@@ -98,7 +98,7 @@ namespace NortaTro.Views
             // Validation runs only when focus leaves the work order field, not on every keystroke.
             if (!e.IsFocused)
             {
-                sourceNonCat.ValidateWO(WO_Entry.Text.ToString());
+                sourceNonCat.ValidateWO(WO_Entry.Text ?? string.Empty);
 
             }
         }
