@@ -97,6 +97,8 @@ namespace NortaTro.Views
                         {
                             TechHubWebView.Source = cipherText;
                         }
+
+                        cipherText = "";
                     }
                 }
                 else
@@ -215,7 +217,7 @@ namespace NortaTro.Views
                     }
 
                     // Credentials are fetched here only when nothing has been stored yet; a value
-                    // left by the constructor's fetch is reused as is.
+                    // left by an earlier credential fetch is reused as is.
                     if (cipherText == "")
                     {
                         await GetCredentials(false);
