@@ -265,7 +265,7 @@ namespace NortaTro.Views
             if (!string.IsNullOrEmpty(VMObj.ConfirmPwd))
             {
                 VMObj.PwdMatchError = e.NewTextValue != VMObj.ConfirmPwd;
-                VMObj.MatchErrVis = VMObj.PwdError;
+                VMObj.MatchErrVis = VMObj.PwdMatchError;
             }
         }
         public void Switch_Toggled(object sender, ToggledEventArgs e)
