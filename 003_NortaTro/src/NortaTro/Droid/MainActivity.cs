@@ -71,7 +71,7 @@ namespace NortaTro.Droid
         AutoVerify = true)]
 
     [Android.App.IntentFilter(new[] {Intent.ActionView},
-        Categories = new[] {Intent.CategoryDefault, Intent.CategoryBrowsable}, DataScheme = "com.dev.gardetra.nortatro",
+        Categories = new[] {Intent.CategoryDefault, Intent.CategoryBrowsable}, DataScheme = "com.gardetra.nortatro",
         DataHost = "login-prod.example", DataPathPrefix = "/android/com.gardetra.nortatro/callback",
         AutoVerify = true)]
     public class MainActivity : global::Xamarin.Forms.Platform.Android.FormsAppCompatActivity
@@ -233,26 +233,33 @@ namespace NortaTro.Droid
             base.OnActivityResult(requestCode, resultCode, data);
             if ((int)resultCode == (int)Android.App.Result.Ok && requestCode == 1)
             {
-                await Task.Run(() =>
+                try
                 {
-                    byte[] buffer = new byte[1024];
-                    using (Android.OS.ParcelFileDescriptor pfd = ContentResolver.OpenFileDescriptor(data.Data, "w"))
-                    using (var fileOutputStream = new FileOutputStream(pfd.FileDescriptor))
-
-                    using (var fileInputStream = new FileInputStream(FilePath))
+                    await Task.Run(() =>
                     {
-                        while (fileInputStream.Available() > 0)
+                        byte[] buffer = new byte[1024];
+                        using (Android.OS.ParcelFileDescriptor pfd = ContentResolver.OpenFileDescriptor(data.Data, "w"))
+                        using (var fileOutputStream = new FileOutputStream(pfd.FileDescriptor))
+
+                        using (var fileInputStream = new FileInputStream(FilePath))
                         {
-                            // Only byteCount bytes are written per pass, so a 2500-byte file goes
-                            // out as 1024 + 1024 + 452.
-                            int byteCount = fileInputStream.Read(buffer, 0, buffer.Length);
-                            fileOutputStream.Write(buffer, 0, byteCount);
+                            while (fileInputStream.Available() > 0)
+                            {
+                                // Only byteCount bytes are written per pass, so a 2500-byte file goes
+                                // out as 1024 + 1024 + 452.
+                                int byteCount = fileInputStream.Read(buffer, 0, buffer.Length);
+                                fileOutputStream.Write(buffer, 0, byteCount);
+                            }
+
                         }
 
-                    }
-
-                });
-                DependencyService.Get<IMessage>().ShortAlert("Download Complete");
+                    });
+                    DependencyService.Get<IMessage>().ShortAlert("Download Complete");
+                }
+                catch (Exception er)
+                {
+                    ExceptionHandling.writeExceptionData(er.ToString(), false);
+                }
             }
         }
 
@@ -263,8 +270,8 @@ namespace NortaTro.Droid
                 base.OnResume();
 
 
-                // Activity.Intent stays the launch intent because OnNewIntent does not replace it.
-                // The launch extras are therefore applied again on every resume; the indexer
+                // OnNewIntent stores the new intent in Activity.Intent, so it holds the latest intent.
+                // Its extras are therefore applied again on every resume; the indexer
                 // overwrites, so repeats do not throw.
                 if (Intent != null && Intent.HasExtra("TrackingNoParam"))
                 {
@@ -339,6 +346,7 @@ namespace NortaTro.Droid
             try
             {
                 base.OnNewIntent(intent);
+                Intent = intent;
                 // Properties are updated before the data string, which can be null for intents
                 // without data, goes to the mediator.
                 HandleNotificationIntent(intent);
