@@ -147,7 +147,7 @@ namespace NortaTro.ViewModels
                 }
 
 
-                if (Convert.ToDouble(Weight) > MaxWeight)
+                if (Convert.ToDouble(Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) > MaxWeight)
                 {
                     DependencyService.Get<IMessage>().LongAlert(AppResources.RestrictWeight + " " + Convert.ToString(MaxWeight));
                     return;
@@ -236,7 +236,7 @@ namespace NortaTro.ViewModels
                     weight = new ItmWeight()
                     {
                         units = "LB",
-                        value = Convert.ToDecimal(Weight),
+                        value = Convert.ToDecimal(Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture),
                     },
                 });
                 requestedShipment.requestedPackageLineItems = requestedPackageLineItemslist;
