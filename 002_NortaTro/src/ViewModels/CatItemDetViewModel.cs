@@ -268,7 +268,7 @@ namespace NortaTro.ViewModels
                 var HomestoreValue = App.Database.GetUserDictionary("HomeStore");
                 // A blank or whitespace HomeStore value leaves ship_To empty; the request below
                 // then carries "" as Ship_To.
-                if (string.IsNullOrEmpty(HomestoreValue.Value) && string.IsNullOrWhiteSpace(HomestoreValue.Value))
+                if (string.IsNullOrEmpty(HomestoreValue?.Value) && string.IsNullOrWhiteSpace(HomestoreValue?.Value))
                 {
                     ship_To = "";
                 }

@@ -351,7 +351,7 @@ namespace NortaTro.ViewModels
                         CurrentOrderDetails.ShipTo = orderdetails.ShipTo;
                         CurrentOrderDetails.ShipToDisplayName = (ShipToCollection.FirstOrDefault(x => x.Key == orderdetails.ShipTo)).Value;
                     }
-                    else if (!string.IsNullOrWhiteSpace(userHomeStore.Key) && !string.IsNullOrWhiteSpace(userHomeStore.Value))
+                    else if (!string.IsNullOrWhiteSpace(userHomeStore?.Key) && !string.IsNullOrWhiteSpace(userHomeStore.Value))
                     {
                         CurrentOrderDetails.ShipTo = userHomeStore.Key;
                         CurrentOrderDetails.ShipToDisplayName = (ShipToCollection.FirstOrDefault(x => x.Key == userHomeStore.Key)).Value;

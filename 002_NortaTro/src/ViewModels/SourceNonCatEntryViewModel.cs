@@ -1798,7 +1798,7 @@ namespace NortaTro.ViewModels
                         updatedDetails.ShipTo = orderdetails.ShipTo;
                         updatedDetails.ShipToDisplayName = ShipToCollection.FirstOrDefault(x => x.Key == orderdetails.ShipTo).Value;
                     }
-                    else if (!string.IsNullOrWhiteSpace(userHomeStore.Key) && !string.IsNullOrWhiteSpace(userHomeStore.Value))
+                    else if (!string.IsNullOrWhiteSpace(userHomeStore?.Key) && !string.IsNullOrWhiteSpace(userHomeStore.Value))
                     {
                         updatedDetails.ShipTo = userHomeStore.Key;
                         updatedDetails.ShipToDisplayName = ShipToCollection.FirstOrDefault(x => x.Key == userHomeStore.Key).Value;
