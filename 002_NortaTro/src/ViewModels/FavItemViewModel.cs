@@ -1261,9 +1261,7 @@ namespace NortaTro.ViewModels
                                             ? drow["SearchImage"].ToString().Contains("?")
                                             ? drow["SearchImage"].ToString()
                                             : drow["SearchImage"].ToString()
-                                            : File.Exists(itemimgurl + drow["SearchImage"].ToString().Replace("\\", "/"))
-                                            ? itemimgurl + drow["SearchImage"].ToString().Replace("\\", "/")
-                                            : "zenrilin_default"
+                                            : itemimgurl + drow["SearchImage"].ToString().Replace("\\", "/")
                                             : "zenrilin_default";
                                         item.Manufacturer = drow["manufacturer"].ToString();
                                         // Falls back to CustomColItemID when the row has no
