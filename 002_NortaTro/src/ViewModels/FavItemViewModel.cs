@@ -1003,7 +1003,7 @@ namespace NortaTro.ViewModels
                                     {
                                         templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).IsCheckBoxEnabled = true;
                                         templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).QtyAvailable = Convert.ToDouble(splitString[0]);
-                                        templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).ItemLocation = splitString[1];
+                                        templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).ItemLocation = splitString.Length > 1 ? splitString[1] : "";
                                     }
                                     else
                                     {
@@ -1279,7 +1279,7 @@ namespace NortaTro.ViewModels
                                         // available, but only for the warehouse supplier. Every
                                         // other supplier gets 0.
                                         item.QtyAvailable = (!string.IsNullOrWhiteSpace(splitString[0]) && Convert.ToString(drow["vendor_id"]).ToLower() == "w999999999") ?   double.Parse(splitString[0]) : 0;
-                                        item.ItemLocation =  splitString[1];
+                                        item.ItemLocation =  splitString.Length > 1 ? splitString[1] : "";
                                         // The price is parsed with invariant culture. A missing or
                                         // unparsable value gives 0.0.
                                         item.BasePrice = drow["ItemPrice"] != null ? double.TryParse(drow["ItemPrice"].ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out double basePrice) ? double.Parse(drow["ItemPrice"].ToString(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) : 0.0 : 0.0;
