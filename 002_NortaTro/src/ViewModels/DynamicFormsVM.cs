@@ -1428,6 +1428,13 @@ namespace NortaTro.ViewModels
                             await progressBar.HideProgressBar();
                             await Shell.Current.Navigation.PushAsync(new DynamicForms(obj, formAttribute));
                         }
+                        else
+                        {
+                            await progressBar.HideProgressBar();
+                            DependencyService.Get<IMessage>().ShortAlert(AppResources.AnExternalErrorOccurred);
+                            await Shell.Current.Navigation.PopAsync();
+                            return;
+                        }
                     }
                     else
                     {
