@@ -115,7 +115,7 @@ namespace NortaTro.Common
                     "charger" or "battery" => FormEnums.form_enersys_serialno,
                     "doors interior non-fire rated" => FormEnums.form_swing_door,
                     "doors interior non - firerate" => FormEnums.form_swing_door,
-                    "DOORS INTERIOR NON-FIRERATE" => FormEnums.form_swing_door,
+                    "doors interior non-firerate" => FormEnums.form_swing_door,
                     "doors interiornon-firerate" => FormEnums.form_swing_door,
                     "chase door" => FormEnums.form_chase_door,
                     _ => FormEnums.DEFAULT

@@ -1300,7 +1300,7 @@ namespace NortaTro.ViewModels
                                 break;
                             case "doors�interior non-fire rated":
                             case "doors interior non - firerate":
-                            case "DOORS INTERIOR NON-FIRERATE":
+                            case "doors interior non-firerate":
                             case "doors interiornon-firerate":
                                 formdes = FormEnums.form_swing_door;
                                 break;
