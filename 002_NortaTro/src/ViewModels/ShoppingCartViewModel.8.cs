@@ -126,8 +126,8 @@ namespace NortaTro.ViewModels
                                                                  POSTAL = dr["POSTAL"].ToString(),
                                                                  PHONE = dr["PHONE"].ToString(),
                                                                  NAME1 = dr["NAME1"].ToString(),
-                                                                 LATITUDE = Convert.IsDBNull(dr["LATITUDE"]) ? "" : dr["LATITUDE"].ToString(),
-                                                                 LONGITUDE = Convert.IsDBNull(dr["LONGITUDE"]) ? "" : dr["LONGITUDE"].ToString(),
+                                                                 LATITUDE = Convert.IsDBNull(dr["LATITUDE"]) ? "" : Convert.ToString(dr["LATITUDE"], CultureInfo.InvariantCulture),
+                                                                 LONGITUDE = Convert.IsDBNull(dr["LONGITUDE"]) ? "" : Convert.ToString(dr["LONGITUDE"], CultureInfo.InvariantCulture),
                                                                  VENDOR_ID = dr["VENDOR_ID"].ToString()
 
 
