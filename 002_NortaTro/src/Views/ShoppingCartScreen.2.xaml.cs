@@ -672,7 +672,7 @@ namespace NortaTro.Views
             {
                 // A work order is validated only at exactly 9 characters. Any other length shows
                 // the error.
-                if (WorkOrder.Length == 9)
+                if (WorkOrder?.Length == 9)
                 {
                     shoppingCartViewModel.ValidateWO();
                 }
