@@ -699,7 +699,7 @@ namespace NortaTro.ViewModels
                     {
                         var str = (string)JsonConvert.DeserializeObject(strresponse);
 
-                        ds = JsonConvert.DeserializeObject<DataSet>(str);
+                        ds = string.IsNullOrWhiteSpace(str) ? new DataSet() : JsonConvert.DeserializeObject<DataSet>(str);
                         App.Database.GetPickupVendors();
                         if (!string.IsNullOrWhiteSpace(str))
                         {
