@@ -117,9 +117,10 @@ namespace NortaTro.ViewModels
                          }
                          x.FilePath.ForEach(y =>
                          {
-                             // Each path is appended with a leading '|', the same separator that
-                             // is split on above.
-                             x.ItemImagePath += ("|" + y);
+                             // Each path not already present is appended with a leading '|', the
+                             // same separator that is split on above.
+                             if (!(x.ItemImagePath ?? string.Empty).Split('|').Contains(y))
+                                 x.ItemImagePath += ("|" + y);
                          });
                      }
                      // Every line is sent as a non-catalog item regardless of its original type.
