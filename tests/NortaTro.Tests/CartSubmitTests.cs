@@ -2,6 +2,7 @@ extern alias server;
 
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using NortaTro.BOs;
@@ -45,6 +46,7 @@ namespace NortaTro.Tests
             var data = Data.Current;
             data.CartLines.RemoveAll(l => l.UserID == "RDIAZ");
             data.CartLines.AddRange(serverCart);
+            data.CartLines.RemoveAll(l => l.UserID == "RVEGA");
             data.Orders.RemoveAll(o => o.UserID == "RDIAZ");
             data.SurveyAnswers.RemoveAll(a => a.UserID == "RDIAZ");
         }
@@ -165,8 +167,9 @@ namespace NortaTro.Tests
             Assert.DoesNotContain(Data.Current.Orders, o => o.UserID == "RDIAZ");
         }
 
-        /// <summary>A cart submitted without a work order stops at the work order's label; an empty cart is an order with no
-        /// lines that shows the work order set before it. Nothing is logged.</summary>
+        /// <summary>A cart submitted without a work order stops at the work order's label; an empty cart without one shows the
+        /// label when its field is tapped and left untouched, and is an order with no lines that shows the work order set before
+        /// it. Nothing is logged.</summary>
         [Fact]
         public void SubmitWithoutAWorkOrderStopsAtItsLabelAndAnEmptyCartShowsTheWorkOrder()
         {
@@ -183,6 +186,12 @@ namespace NortaTro.Tests
 
             fixture.Send("back");
             CartOf(null);
+            fixture.Send("tap CartIcon");
+            Assert.DoesNotContain($"Label \"{AppResources.EnterValidWO}\"", fixture.Send("show"));
+            fixture.Send("tap WO_Entry");
+            Assert.Empty(fixture.Logged(() => fixture.Send("tap WO")));
+            Assert.Contains($"Label \"{AppResources.EnterValidWO}\"", fixture.Send("show"));
+            fixture.Send("back");
             Assert.Empty(fixture.Logged(OpenCartForTheWorkOrder));
             var shown = fixture.Send("show");
             Assert.Contains($"Label \"{AppResources.Nodatafound}\"", shown);
@@ -394,6 +403,44 @@ namespace NortaTro.Tests
             fixture.Send("type ReasonsEntryBox Clogged after a week");
             var order = Order(Placed(fixture.Send("tap SubmitButton")));
             Assert.Equal("W01-300502", Assert.Single(order.Lines).ItemID);
+        }
+
+        /// <summary>A non-catalog line with its photo (RVEGA, the SamsClub work order's form) beside a catalogue line: the cart
+        /// page left twice for the catalogue line's details saves the photo's path once in the line's image path.</summary>
+        [Fact]
+        public void CartLeftTwiceSavesTheAttachedPhotoPathOnce()
+        {
+            fixture.SignOut();
+            fixture.SignIn("RVEGA", "Vendor#2024in");
+            fixture.Send("tap \"Non-Catalog Request\"");
+            fixture.Send("type WO_Text 84512004");
+            fixture.Send("tap Submit");
+            fixture.Send("tap CatalogCheck");
+            fixture.Send("type \"Item ID\" 100871");
+            fixture.Send("tap Search");
+            fixture.Send("type Quantity 1");
+            fixture.Send("tap Submit");
+            fixture.Send("type \"MFG Part Number\" MS-2210");
+            fixture.Send("type \"Manufacturer Name\" Dunmore");
+            fixture.Send("type Supplier \"Ridgeway Plumbing Supply\"");
+            fixture.Send("type Description \"Mop sink faucet, wall mount\"");
+            fixture.Send("type Qty 2");
+            var photo = Path.Combine(Path.GetTempPath(), "faucet-" + Guid.NewGuid().ToString("N") + ".jpg");
+            File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            fixture.Send("tap Upload");
+            fixture.Send("answer " + AppResources.CapturefromCamera);
+            fixture.Send("answer " + photo);
+            fixture.Send("tap Done");
+            var path = Assert.Single(Lines().Single(l => l.FilePath.Count > 0).FilePath);
+
+            for (int i = 0; i < 2; i++)
+            {
+                fixture.Send("tap \"Flush valve repair kit\"");
+                Assert.IsType<CatalogItemDetailsScreen>(fixture.Page);
+                fixture.Send("back");
+            }
+            var saved = Lines().Single(l => l.FilePath.Count > 0).ItemImagePath;
+            Assert.Equal(new[] { path }, saved.Split('|', StringSplitOptions.RemoveEmptyEntries));
         }
 
         /// <summary>A submit whose answer was lost leaves its GUID: the next submit asks the server (GetOrderNum), which has the

@@ -24,7 +24,7 @@ namespace NortaTro.Tests
     {
         readonly PhoneFixture fixture;
         readonly Dictionary<string, string> saved = new Dictionary<string, string>();
-        static readonly string[] Users = { "JSMITH", "MBROWN" };
+        static readonly string[] Users = { "JSMITH", "MBROWN", "RDIAZ", "RVEGA" };
 
         public FavouriteTests(PhoneFixture fixture)
         {
@@ -44,6 +44,11 @@ namespace NortaTro.Tests
         {
             fixture.Run(() => App.Database.ClearShoppingCart());
             fixture.Run(() => Xamarin.Forms.Application.Current.Properties["UniqueGuid"] = "");
+            for (int i = 0; i < 2 && !(fixture.Phone.Screen.Top is Xamarin.Forms.Page); i++)
+            {
+                // A popup a failed step left open (the share popup) closes first.
+                fixture.Send("back");
+            }
             for (int i = 0; i < 4 && fixture.Run(() => Xamarin.Forms.Shell.Current.Navigation.NavigationStack.Count) > 1; i++)
             {
                 // Back to the page the flyout's Logout is on.
@@ -220,6 +225,42 @@ namespace NortaTro.Tests
             fixture.Send("tap EmployeeDoneButton");
             Assert.Contains($"[toast] {AppResources.SharedSuccesfully}", fixture.Send("tap ShareButton"));
             Assert.Contains(Data.Current.FindUser("MBROWN").FavItems, f => f.ItemID == "W01-200115" && f.Category == "Lighting");
+
+            // With no region, the colleague ticked in the drop-down stays picked when its button closes it before Done.
+            fixture.Send($"tap #{Item(shown, "AQ-BV050")} Share");
+            fixture.Send("tap EmployeeDropDownButton");
+            fixture.Send("tap \"Mark Brown - mark.brown@tarrow.example\"");
+            fixture.Send("tap EmployeeDropDownButton");
+            fixture.Send("tap EmployeeDoneButton");
+            Assert.Contains($"[toast] {AppResources.SharedSuccesfully}", fixture.Send("tap ShareButton"));
+            Assert.Contains(Data.Current.FindUser("MBROWN").FavItems, f => f.ItemID == "W01-100234");
+        }
+
+        /// <summary>RDIAZ (Rosa Diaz) shares a favourite: typing Rosa offers Rosa Vega, not Rosa Diaz herself.</summary>
+        [Fact]
+        public void ShareSuggestsAColleagueWithTheUsersFirstNameButNotTheUser()
+        {
+            fixture.SignOut();
+            fixture.SignIn("RDIAZ", "Cart#2024go");
+            fixture.Send("tap CartIcon");
+            fixture.Send("tap #2 empty_heart");
+            fixture.Send("type CategoryEntry Plumbing");
+            fixture.Send("type SubCategoryEntry Valves");
+            Assert.Contains($"[toast] {AppResources.Itemaddedtofavorites}", Save());
+
+            Open(AppResources.FavoriteItems);
+            fixture.Send("pull");
+            var shown = fixture.Send("show");
+            fixture.Send($"tap #{Item(shown, "AQ-BV050")} Share");
+            fixture.Send("type EmployeeSearchEntry Rosa");
+            shown = fixture.Send("show");
+            Assert.Contains("\"Rosa Vega - rosa.vega@servicepartner.example\"", shown);
+            Assert.DoesNotContain("rosa.diaz@tarrow.example", shown);
+
+            fixture.Send("tap \"Rosa Vega - rosa.vega@servicepartner.example\"");
+            fixture.Send("tap EmployeeDoneButton");
+            Assert.Contains($"[toast] {AppResources.SharedSuccesfully}", fixture.Send("tap ShareButton"));
+            Assert.Contains(Data.Current.FindUser("RVEGA").FavItems, f => f.ItemID == "W01-100234");
         }
 
         [Fact]

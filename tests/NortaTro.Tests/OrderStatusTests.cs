@@ -149,7 +149,10 @@ namespace NortaTro.Tests
                 return html;
             }
             fixture.Send("tap P10001021");
-            Assert.Contains("Carver Electrical", Document("PO Details"));
+            var po = Document("PO Details");
+            Assert.Contains("Carver Electrical", po);
+            // The PO holds both lines: the second item block shows its own PO line number.
+            Assert.Contains("<h3>Ln No</h3></td> <td style=\"float:left\">2</td>", po.Substring(po.IndexOf("Item: 2")));
             fixture.Send("tap \"Shipping Document\"");
             Assert.Contains("794612345001", Document("ShipDoc"));
 

@@ -189,6 +189,15 @@ namespace NortaTro.Tests
             fixture.Send("answer Yes");
             Search("valve");
             Assert.Equal(Valves, Results());
+            fixture.Send("back");
+
+            // A ticked category that the page's search then hides is saved too.
+            fixture.Send("tap CategoryBtn");
+            fixture.Send("tap Plumbing");
+            fixture.Send("type Searchbar hvac");
+            fixture.Send("tap \"Save Preferences\"");
+            Search("valve");
+            Assert.Equal(Valves.Take(4), Results());
         }
 
         [Fact]
