@@ -26,7 +26,7 @@ namespace NortaTro.Server
         public List<ShipService> ShipServices { get; set; } = new List<ShipService>();
         public List<ShipPackage> ShipPackages { get; set; } = new List<ShipPackage>();
 
-        // Work orders, their trades and the assets they name (issue 20).
+        // Work orders, their trades and the assets they name.
         public List<WorkOrder> WorkOrders { get; set; } = new List<WorkOrder>();
         public List<Trade> Trades { get; set; } = new List<Trade>();
         public List<Asset> Assets { get; set; } = new List<Asset>();
@@ -37,7 +37,7 @@ namespace NortaTro.Server
         /// <summary>Purchase orders raised with suppliers for work orders (advanced supplier order entry).</summary>
         public List<PurchaseOrder> PurchaseOrders { get; set; } = new List<PurchaseOrder>();
 
-        // The cart's delivery options and submit (issue 15): the carrier's hold-at-location sites, the places of the postal
+        // The cart's delivery options and submit: the carrier's hold-at-location sites, the places of the postal
         // codes a locator knows, the reasons a reorder may give, the order survey's questions and the answers given.
         public List<HoldLocation> HoldLocations { get; set; } = new List<HoldLocation>();
         public List<PostalCode> PostalCodes { get; set; } = new List<PostalCode>();
@@ -45,13 +45,13 @@ namespace NortaTro.Server
         public List<SurveyQuestion> SurveyQuestions { get; set; } = new List<SurveyQuestion>();
         public List<SurveyAnswer> SurveyAnswers { get; } = new List<SurveyAnswer>();
 
-        // Item forms (issue 14): the forms an item's Form attribute names, with their questions; the lock and key forms'
+        // Item forms: the forms an item's Form attribute names, with their questions; the lock and key forms'
         // drop-down values by supplier; each swing door location's hardware (GetSwingFormDetails' columns, by name).
         public List<Form> Forms { get; set; } = new List<Form>();
         public List<FormDropDown> FormDropDowns { get; set; } = new List<FormDropDown>();
         public List<Dictionary<string, string>> SwingDoors { get; set; } = new List<Dictionary<string, string>>();
 
-        // Non-catalog requests and punch-out (issue 18): the users' sourced non-catalog carts, kept on the server; the
+        // Non-catalog requests and punch-out: the users' sourced non-catalog carts, kept on the server; the
         // suppliers' web shops and the baskets made in them (by basket ID, which the shop's link back names).
         public List<NonCatalogLine> NonCatalogLines { get; } = new List<NonCatalogLine>();
         public List<PunchoutShop> PunchoutShops { get; set; } = new List<PunchoutShop>();
@@ -126,7 +126,7 @@ namespace NortaTro.Server
         /// <summary>The carrier's tracking page; {0} is the tracking number.</summary>
         public string TrackingUrl { get; set; }
         /// <summary>The help desk's new-incident page (PassThroughAuthe_PassAutheInitialize) and TechVault's address
-        /// (GetEncryptedCredentials) (issue 21).</summary>
+        /// (GetEncryptedCredentials).</summary>
         public string HelpDeskUrl { get; set; }
         public string TechVaultUrl { get; set; }
         public List<ReleaseNote> ReleaseNotes { get; set; } = new List<ReleaseNote>();
@@ -205,7 +205,7 @@ namespace NortaTro.Server
         /// <summary>Columns of the sign-in user data for this user alone, over the site's.</summary>
         public Dictionary<string, string> Session { get; set; } = new Dictionary<string, string>();
         /// <summary>The user's sign-ins to outside sites ("user|password") by kind, L Microsoft, H the equipment portal;
-        /// the day of the last refresh (issue 21).</summary>
+        /// the day of the last refresh.</summary>
         public Dictionary<string, string> SiteLogins { get; set; } = new Dictionary<string, string>();
         public string LastRefresh { get; set; }
     }
@@ -224,7 +224,7 @@ namespace NortaTro.Server
         public string SubCategory { get; set; }
         public string Description { get; set; }
         public string Comments { get; set; }
-        /// <summary>The user's own picture of it (issue 17); a non-catalog item's own description, maker, part numbers and unit.</summary>
+        /// <summary>The user's own picture of it; a non-catalog item's own description, maker, part numbers and unit.</summary>
         public string Image { get; set; }
         public string ItemDescription { get; set; }
         public string Manufacturer { get; set; }
@@ -306,7 +306,7 @@ namespace NortaTro.Server
         public List<string> Alternates { get; set; } = new List<string>();
         /// <summary>The equipment (make, model) the part also fits.</summary>
         public List<AlsoFit> AlsoFits { get; set; } = new List<AlsoFit>();
-        /// <summary>The site storeroom's own stock, not the catalogue's (a search row's CatlgOrNotCatlg NA; issue 17).</summary>
+        /// <summary>The site storeroom's own stock, not the catalogue's (a search row's CatlgOrNotCatlg NA).</summary>
         public bool StoreRoom { get; set; }
     }
 
@@ -352,7 +352,7 @@ namespace NortaTro.Server
         public string FavCategory { get; set; }
         public string FavSubCategory { get; set; }
         public string FavDescription { get; set; }
-        /// <summary>The favourite's picture, and the colleagues (user IDs) it was shared with, who see it among theirs (issue 17).</summary>
+        /// <summary>The favourite's picture, and the colleagues (user IDs) it was shared with, who see it among theirs.</summary>
         public string FavImage { get; set; }
         public List<string> FavSharedWith { get; set; } = new List<string>();
         /// <summary>The GUID the app submitted the order with (GetOrderNum); the carrier's site it is held at, if any.</summary>

@@ -1,4 +1,4 @@
-// Stand-in backend: the favourites (issue 17). Favourite items (FavItemMaintenance_PageLoad, _UpdateFavItem,
+// Stand-in backend: the favourites. Favourite items (FavItemMaintenance_PageLoad, _UpdateFavItem,
 // _DeleteFavItem, AddNonCatalogFavItem, ShareFavItem) are each user's FavItems; favourite orders (FavOrder_Pageload,
 // FavOrder_RemoveFavOrder, UpdateFavorder, DeleteMultipleFavorder, ShareFavOrder) are the Orders that carry a
 // FavCategory, as the home page's FavOrder_Category reads them, their FAV_ORDER_ID the order's place in Orders;

@@ -10,7 +10,7 @@ using Xunit;
 namespace NortaTro.Tests
 {
     /// <summary>
-    /// J16: requestor approval and order approval as the seed approver RGRANT, whose orders W1019001-W1019004 no other
+    /// Requestor approval and order approval as the seed approver RGRANT, whose orders W1019001-W1019004 no other
     /// test uses (approving and declining are kept by the backend stand-in).
     /// </summary>
     [Collection("Phone")]

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J20: the QR asset scan, the parts list, truck stock and interactive images, over the seed's assets A-10021
+    /// <summary>The QR asset scan, the parts list, truck stock and interactive images, over the seed's assets A-10021
     /// (rooftop unit: filter, fan motor, capacitor, switch) and A-20045, and the warehouse's truck stock.</summary>
     [Collection("Phone")]
     public class AssetToolTests : IDisposable

@@ -17,7 +17,7 @@ using Data = server::NortaTro.Server.Data;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J8 and J9: the cart page over RDIAZ's cart kept on the server (a ball valve of Ridgeway, a non-catalog door
+    /// <summary>The cart page over RDIAZ's cart kept on the server (a ball valve of Ridgeway, a non-catalog door
     /// closer), its delivery options and submitting it for work order 84512001. The server cart, RDIAZ's orders and survey
     /// answers are put back as they were at the end.</summary>
     [Collection("Phone")]

@@ -8,7 +8,7 @@ using Application = Xamarin.Forms.Application;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J6 and J8: the local cart (OrderDetailsTable and OrderLineItemsTable), as the search results, the
+    /// <summary>The local cart (OrderDetailsTable and OrderLineItemsTable), as the search results, the
     /// cart page and the server cart's loads write it.</summary>
     [Collection("Phone")]
     public class CartTests : System.IDisposable

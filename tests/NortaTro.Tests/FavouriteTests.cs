@@ -17,7 +17,7 @@ using CartLine = server::NortaTro.Server.CartLine;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J12 and J13: favourite items (list, filter, search, edit, delete, buy, share, the hearts that add
+    /// <summary>Favourite items (list, filter, search, edit, delete, buy, share, the hearts that add
     /// them), favourite orders (list, reorder, picture, delete, share) and favourite pages.</summary>
     [Collection("Phone")]
     public class FavouriteTests : System.IDisposable

@@ -19,7 +19,7 @@ using Data = server::NortaTro.Server.Data;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J7: the form an item asks for before it goes into the cart (the seed's sign, paint, restricted key, lock cylinder,
+    /// <summary>The form an item asks for before it goes into the cart (the seed's sign, paint, restricted key, lock cylinder,
     /// charger and interior door), its PDF and the cart line that carries it; LPARK's paint in the server cart lacks its form.</summary>
     [Collection("Phone")]
     public class FormTests : IDisposable

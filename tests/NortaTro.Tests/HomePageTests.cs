@@ -7,7 +7,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J3: the home page's tiles from Homepage_Pageload and Menu_GetMasterData, and the terms popup.</summary>
+    /// <summary>The home page's tiles from Homepage_Pageload and Menu_GetMasterData, and the terms popup.</summary>
     [Collection("Phone")]
     public class HomePageTests
     {

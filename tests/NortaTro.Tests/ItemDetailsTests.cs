@@ -16,7 +16,7 @@ using Data = server::NortaTro.Server.Data;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J5 and J6: an item's details from the search results, its tabs, suppliers, related items, alternates,
+    /// <summary>An item's details from the search results, its tabs, suppliers, related items, alternates,
     /// picture and heart, and adding it to the cart.</summary>
     [Collection("Phone")]
     public class ItemDetailsTests : System.IDisposable

@@ -12,7 +12,7 @@ using Application = Xamarin.Forms.Application;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J21-J23: the outside sites, the other app, contact, release notes, refresh, links and pushes.</summary>
+    /// <summary>The outside sites, the other app, contact, release notes, refresh, links and pushes.</summary>
     [Collection("Phone")]
     public class LinksAndPushTests
     {

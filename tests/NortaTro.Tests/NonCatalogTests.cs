@@ -12,7 +12,7 @@ using ServerData = server::NortaTro.Server.Data;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J14 and J15: the non-catalog request (its work order, its form, the branch to the sourced entry), quick item
+    /// <summary>The non-catalog request (its work order, its form, the branch to the sourced entry), quick item
     /// entry, the sourced non-catalog entry's cart on the server, and punch-out to a supplier's shop. RVEGA (a third party)
     /// gets the form for the SamsClub work order 84512004; everyone else gets the sourced entry.</summary>
     [Collection("Phone")]

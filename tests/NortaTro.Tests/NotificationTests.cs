@@ -7,7 +7,7 @@ using Xunit;
 namespace NortaTro.Tests
 {
     /// <summary>
-    /// J18: RGRANT's notifications (no other test uses them; archiving is kept by the backend stand-in, so a test finds a
+    /// RGRANT's notifications (no other test uses them; archiving is kept by the backend stand-in, so a test finds a
     /// notification under New or, once tapped or cleared, under Read).
     /// </summary>
     [Collection("Phone")]

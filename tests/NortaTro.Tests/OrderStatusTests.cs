@@ -11,7 +11,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J10 and J11: order status (the list, its search and filters, an order's lines and their documents) and what
+    /// <summary>Order status (the list, its search and filters, an order's lines and their documents) and what
     /// follows an order (buy again, cancel, core return, picked up, incident), over JSMITH's orders of the seed. The tests
     /// that change an order each have an order of their own.</summary>
     [Collection("Phone")]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J2: password self-service, the forced change after sign-in error "4" and Forgot Password.</summary>
+    /// <summary>Password self-service, the forced change after sign-in error "4" and Forgot Password.</summary>
     [Collection("Phone")]
     public class PasswordTests
     {

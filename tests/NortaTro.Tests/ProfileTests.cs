@@ -7,7 +7,7 @@ using Xunit;
 namespace NortaTro.Tests
 {
     /// <summary>
-    /// J16's alternate approver and J17: the User Profile tabs (My Account, Order Status Emails, Alternate Approval)
+    /// The alternate approver and the User Profile tabs (My Account, Order Status Emails, Alternate Approval)
     /// as RGRANT, whose profile no other test uses; each test leaves what it changes as it found it.
     /// </summary>
     [Collection("Phone")]

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J4: the catalogue search from the home tile Search: suggestions, results, the result filter, the
+    /// <summary>The catalogue search from the home tile Search: suggestions, results, the result filter, the
     /// search preferences and the image search, against the seed catalogue.</summary>
     [Collection("Phone")]
     public class SearchTests : IDisposable

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J22: the session ends by logout, or when the backend answers 401 to the stored token.</summary>
+    /// <summary>The session ends by logout, or when the backend answers 401 to the stored token.</summary>
     [Collection("Phone")]
     public class SessionTests
     {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J1: sign-in with user ID and password, through APIHelper against the backend stand-in.</summary>
+    /// <summary>Sign-in with user ID and password, through APIHelper against the backend stand-in.</summary>
     [Collection("Phone")]
     public class SignInTests
     {

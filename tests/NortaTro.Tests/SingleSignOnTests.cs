@@ -4,7 +4,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J1: single sign-on, through the sign-in service's page in the browser and the backend stand-in.</summary>
+    /// <summary>Single sign-on, through the sign-in service's page in the browser and the backend stand-in.</summary>
     [Collection("Phone")]
     public class SingleSignOnTests
     {

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace NortaTro.Tests
 {
-    /// <summary>J3 and J19: the work order (WO_Popup, the home page's banner), supplier call-in and advanced supplier
+    /// <summary>The work order (WO_Popup, the home page's banner), supplier call-in and advanced supplier
     /// order entry, over the seed's work orders 84512001 (store 0100, one part ordered) and 84512002 (store 0200).</summary>
     [Collection("Phone")]
     public class WorkOrderTests : System.IDisposable
