@@ -1,8 +1,0 @@
-namespace NortaTro.ViewModels
-{
-    using NortaTro.Models;
-
-    public partial class ShoppingCartViewModel : ShoppingCartModel
-    {
-    }
-}
