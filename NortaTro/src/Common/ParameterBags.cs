@@ -3,9 +3,9 @@ namespace NortaTro.Common
     /// <summary>
     /// An API request of two values, sent as Item1 and Item2.
     /// </summary>
-    public class p<T1, T2>
+    public class ParameterBag<T1, T2>
     {
-        public p(T1 item1, T2 item2)
+        public ParameterBag(T1 item1, T2 item2)
         {
             Item1 = item1;
             Item2 = item2;
@@ -18,9 +18,9 @@ namespace NortaTro.Common
     /// <summary>
     /// An API request of three values, sent as Item1 to Item3.
     /// </summary>
-    public class t<T1, T2, T3>
+    public class ParameterBag<T1, T2, T3>
     {
-        public t(T1 item1, T2 item2, T3 item3)
+        public ParameterBag(T1 item1, T2 item2, T3 item3)
         {
             Item1 = item1;
             Item2 = item2;
@@ -35,9 +35,9 @@ namespace NortaTro.Common
     /// <summary>
     /// An API request of fourteen values, sent as Item1 to Item14.
     /// </summary>
-    public class bn<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>
+    public class ParameterBag<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>
     {
-        public bn(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5, T6 item6, T7 item7, T8 item8, T9 item9, T10 item10, T11 item11, T12 item12, T13 item13, T14 item14)
+        public ParameterBag(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5, T6 item6, T7 item7, T8 item8, T9 item9, T10 item10, T11 item11, T12 item12, T13 item13, T14 item14)
         {
             Item1 = item1;
             Item2 = item2;

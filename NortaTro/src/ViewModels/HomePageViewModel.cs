@@ -579,7 +579,7 @@ namespace NortaTro.ViewModels
                         await progressBar.ShowProgressBar();
                         var supplierorderEntryResponse = await APIHelper.CallAPIAsync(API.constants.moduleNames.Mobile,
                                                 API.constants.methodNames.SupplierOrderEntry_PageLoad,
-                                                new p<string, string>(OrderHeader?.MachineNo, OrderHeader?.ShipTo),
+                                                new ParameterBag<string, string>(OrderHeader?.MachineNo, OrderHeader?.ShipTo),
                                                 NortaTro.Enums.APIType.GARDETRAMobile);
 
                         await progressBar.HideProgressBar();

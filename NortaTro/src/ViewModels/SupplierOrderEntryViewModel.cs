@@ -692,7 +692,7 @@ namespace NortaTro.ViewModels
                 }
                 BU = App.Database.GetCurrentUserDetails().BusinessUnit;
                 IsAssetEdit = !string.IsNullOrWhiteSpace(ASSETID);
-                var strresponse = await APIHelper.CallAPIAsync(constants.moduleNames.Mobile, constants.methodNames.SupplierOrderEntry_PageLoad, new t<string, string, string>(ASSETID, orderheader?.ShipTo, BU), APIType.GARDETRAMobile);
+                var strresponse = await APIHelper.CallAPIAsync(constants.moduleNames.Mobile, constants.methodNames.SupplierOrderEntry_PageLoad, new ParameterBag<string, string, string>(ASSETID, orderheader?.ShipTo, BU), APIType.GARDETRAMobile);
                 if (!string.IsNullOrWhiteSpace(strresponse))
                 {
                     if (!strresponse.Contains("Error"))

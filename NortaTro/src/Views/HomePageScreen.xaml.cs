@@ -374,7 +374,7 @@ namespace NortaTro.Views
                     // The positional arguments must match the server method's parameter order
                     // exactly. The display name is sent as "Last,First".
                     var response = await APIHelper.CallAPIAsync(SC.moduleNames.Menu, SC.methodNames.Menu_GetMasterData,
-                                new bn<string, string, string, string, bool, bool, bool, bool, bool, bool, bool, string, string,
+                                new ParameterBag<string, string, string, string, bool, bool, bool, bool, bool, bool, bool, string, string,
                                 string>(userdetails.UserID, userdetails.BusinessUnit, userdetails.Session_AGENTUSERID, userdetails.Session_AGENTUSERBU, true, false, false, false, userdetails.DisplayRequestorApproval, false, false, userdetails.Session_MULTISITEUSER, userdetails.LastName + "," + userdetails.FirstName, userdetails.Session_SDIEMP),
                                 APIType.GARDETRATimeout, true);
 
