@@ -8,7 +8,7 @@ namespace NortaTro
 {
     public partial class AppShell : Xamarin.Forms.Shell
     {
-        private sealed partial class cb
+        private sealed partial class ActionContactFooterTemplate
         {
             internal object[] parentValues;
 

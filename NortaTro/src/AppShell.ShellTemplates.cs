@@ -86,7 +86,7 @@ namespace NortaTro
         {
             var footer = new StackLayout { Spacing = 0 };
             footer.Children.Add(LoadFooterTemplate());
-            footer.Children.Add((View)new cb { parentValues = new object[] { this } }.LoadDataTemplate());
+            footer.Children.Add((View)new ActionContactFooterTemplate { parentValues = new object[] { this } }.LoadDataTemplate());
             return footer;
         }
 

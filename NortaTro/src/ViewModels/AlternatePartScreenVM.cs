@@ -420,8 +420,8 @@ namespace NortaTro.ViewModels
                             // the "N" flag and the cart-icon hint.
                             if (Dataset.Tables.Contains("AlternateParts") && Dataset.Tables["AlternateParts"].Rows.Count > 0)
                             {
-                                var tourUpdateFlags = JsonConvert.DeserializeObject<List<FavItemListBO>>(JsonConvert.SerializeObject(Dataset.Tables["AlternateParts"]));
-                                foreach(var item in tourUpdateFlags)
+                                var alternatePartFavItems = JsonConvert.DeserializeObject<List<FavItemListBO>>(JsonConvert.SerializeObject(Dataset.Tables["AlternateParts"]));
+                                foreach(var item in alternatePartFavItems)
                                 {
                                     App.Database.UpdateFavItem(item);
                                 }                                

@@ -626,7 +626,7 @@ namespace NortaTro.ViewModels
                 string itemimgurl = "https://portal.example/catalogImages/DETAIL_PAGE/";
 
                 var orderinfo = App.Database.GetOrderHeader();
-                var loginpsarams = new SearchBO()
+                var searchObject = new SearchBO()
                 {
                     Session_USERID = userdetails.UserID,
                     Session_BUSUNIT = userdetails.BusinessUnit,
@@ -678,24 +678,24 @@ namespace NortaTro.ViewModels
                 {
                     if (!string.IsNullOrWhiteSpace(holdorders.WOPriority))
                     {
-                        loginpsarams.priority_cd = "Y";
+                        searchObject.priority_cd = "Y";
                     }
                     else
-                        loginpsarams.priority_cd = "N";
+                        searchObject.priority_cd = "N";
                 }
                 else
-                    loginpsarams.priority_cd = "N";
+                    searchObject.priority_cd = "N";
 
                 var getTraddetails = App.Database.GetUserDictionary("Trade");
                 if (getTraddetails == null || string.IsNullOrWhiteSpace(getTraddetails.Value))
                 {
-                    loginpsarams.category = " ";
+                    searchObject.category = " ";
                 }
                 else
                 {
-                    loginpsarams.category = getTraddetails.Value;
+                    searchObject.category = getTraddetails.Value;
                 }
-                string APIresponse = await APIHelper.CallAPIAsync(moduleNames.Searchpage, methodNames.Searchpage_Page_Load, loginpsarams,APIType.GARDETRASecure, true);
+                string APIresponse = await APIHelper.CallAPIAsync(moduleNames.Searchpage, methodNames.Searchpage_Page_Load, searchObject,APIType.GARDETRASecure, true);
                 // These three literal strings are the failure markers returned by the API helper.
                 // Any other reply is treated as a service answer.
                 if ((APIresponse != "Server Error" && APIresponse != "Internet Error") && (APIresponse != "Error"))
@@ -705,8 +705,8 @@ namespace NortaTro.ViewModels
                     if (APIresponse.Contains("error_description"))
                     {
                         await progressBar.HideProgressBar();
-                        var seachfalerror = JsonConvert.DeserializeObject<JObject>(APIresponse);
-                        await Shell.Current.DisplayAlert(AppResources.LoadingFailed, Convert.ToString(seachfalerror["error_description"]), AppResources.Ok);
+                        var errorJson = JsonConvert.DeserializeObject<JObject>(APIresponse);
+                        await Shell.Current.DisplayAlert(AppResources.LoadingFailed, Convert.ToString(errorJson["error_description"]), AppResources.Ok);
                     }
 
                     // An expired token clears the stored user records and goes back to login, and

@@ -824,19 +824,19 @@ namespace NortaTro.ViewModels
             try
             {
                 TextInfo textInfo = CultureInfo.CurrentCulture.TextInfo;
-                string qtsareattl = textInfo.ToTitleCase(FormName.ToLower()) + " Form";
+                string pdfTitle = textInfo.ToTitleCase(FormName.ToLower()) + " Form";
                 if (isFromCatalog && orderLineItem == null)
                 {
-                    await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, qtsareattl, new string[] { CatalogItemDetailsBO.ItemID, CatalogItemDetailsBO.MFGPartNumber, CatalogItemDetailsBO.Manufacturer, CatalogItemDetailsBO.SupplierPartNumber }));
+                    await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, pdfTitle, new string[] { CatalogItemDetailsBO.ItemID, CatalogItemDetailsBO.MFGPartNumber, CatalogItemDetailsBO.Manufacturer, CatalogItemDetailsBO.SupplierPartNumber }));
 
                 }
                 else if (orderLineItem == null)
                 {
-                    await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, qtsareattl, new string[] { searchListObj.ItemId, searchListObj.MFGPartNumber, searchListObj.Manufacturer, searchListObj.SupplierPartNumber}));
+                    await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, pdfTitle, new string[] { searchListObj.ItemId, searchListObj.MFGPartNumber, searchListObj.Manufacturer, searchListObj.SupplierPartNumber}));
                 }
                 else
                 {
-                    await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, qtsareattl, new string[] { orderLineItem.ItemID, orderLineItem.MfgPartNo, orderLineItem.MfgName, orderLineItem.SupplierPartNum }));
+                    await Shell.Current.Navigation.PushAsync(new FormsPDFView(PropertyValues, pdfTitle, new string[] { orderLineItem.ItemID, orderLineItem.MfgPartNo, orderLineItem.MfgName, orderLineItem.SupplierPartNum }));
                 }
             }
             catch (Exception ex)

@@ -954,10 +954,10 @@ namespace NortaTro.ViewModels
                         {
                             if (homePageAPIResponseBO.TradeCatalogList != null)
                             {
-                                List<CategoryPreferenceTable> insertcrgry = new List<CategoryPreferenceTable>();
+                                List<CategoryPreferenceTable> newPreferences = new List<CategoryPreferenceTable>();
                                 homePageAPIResponseBO.TradeCatalogList.ForEach(cat =>
                                 {
-                                    insertcrgry.Add(new CategoryPreferenceTable()
+                                    newPreferences.Add(new CategoryPreferenceTable()
                                     {
                                         BussinessUnit = cat.BUSINESS_UNIT_OM,
                                         Description = cat.DESCR,
@@ -966,7 +966,7 @@ namespace NortaTro.ViewModels
                                     });
                                 });
 
-                                App.Database.InsertCategoryPreference(insertcrgry);
+                                App.Database.InsertCategoryPreference(newPreferences);
                             }
                         }
                     }

@@ -868,17 +868,17 @@ namespace NortaTro.ViewModels
                 {
                     // ParseExact expects MM/dd/yyyy and throws on any other text. The catch below
                     // only logs this, so no alert is shown.
-                    bool validnfzilterration = !string.IsNullOrEmpty(NFromDate) && !string.IsNullOrEmpty(NToDate) &&
+                    bool isNDateRangeValid = !string.IsNullOrEmpty(NFromDate) && !string.IsNullOrEmpty(NToDate) &&
                     DateTime.ParseExact(NFromDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date <= DateTime.ParseExact(NToDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date || (NFromDate == "" && NToDate == "");
-                    bool validofzilterration = !string.IsNullOrEmpty(OFromDate) && !string.IsNullOrEmpty(OToDate) &&
+                    bool isODateRangeValid = !string.IsNullOrEmpty(OFromDate) && !string.IsNullOrEmpty(OToDate) &&
                     DateTime.ParseExact(OFromDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date <= DateTime.ParseExact(OToDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date || (OFromDate == "" && OToDate == "");
-                    bool validrfzilterration = !string.IsNullOrEmpty(RFromDate) && !string.IsNullOrEmpty(RToDate) &&
+                    bool isRDateRangeValid = !string.IsNullOrEmpty(RFromDate) && !string.IsNullOrEmpty(RToDate) &&
                         DateTime.ParseExact(RFromDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date <= DateTime.ParseExact(RToDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date || (RFromDate == "" && RToDate == "");
 
-                    bool ValidPOfzilterration = !string.IsNullOrEmpty(PostOFromDate) && !string.IsNullOrEmpty(PostOToDate) &&
+                    bool isPostODateRangeValid = !string.IsNullOrEmpty(PostOFromDate) && !string.IsNullOrEmpty(PostOToDate) &&
                       DateTime.ParseExact(PostOFromDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date <= DateTime.ParseExact(PostOToDate, "MM/dd/yyyy", CultureInfo.CurrentCulture).Date || (PostOFromDate == "" && PostOToDate == "");
 
-                    bool validzilterration = whichfilterpage.Contains("FBDS") ? ValidPOfzilterration : validofzilterration;
+                    bool isOrderDateRangeValid = whichfilterpage.Contains("FBDS") ? isPostODateRangeValid : isODateRangeValid;
 
                     // Custom dates need both O dates even when all the pairs above are valid,
                     // because the O pair is the only range sent for a custom period.
@@ -891,7 +891,7 @@ namespace NortaTro.ViewModels
                         }
                     }
 
-                    if (validzilterration && validnfzilterration && validrfzilterration)
+                    if (isOrderDateRangeValid && isNDateRangeValid && isRDateRangeValid)
                     {
 
                         OrdStatFilterModel model = new OrdStatFilterModel

@@ -306,13 +306,13 @@ this.PODetailsCmd = new Command<string>(POTapped);
                     {
                         DataTable dataTable = JsonConvert.DeserializeObject<DataTable>(jsonResponse);
 
-                        var goForPoint = dataTable.AsEnumerable().Where(x => x.Field<string>("NAME1") == ItemDetails.Supplier && x.Field<string>("ADDRESS3") == ItemDetails.Location);
+                        var matchingPickupVendors = dataTable.AsEnumerable().Where(x => x.Field<string>("NAME1") == ItemDetails.Supplier && x.Field<string>("ADDRESS3") == ItemDetails.Location);
 
-                        if (goForPoint.Count() > 0)
+                        if (matchingPickupVendors.Count() > 0)
                         {
-                            var goForPoint1 = dataTable.AsEnumerable().Where(x => x.Field<string>("NAME1") == ItemDetails.Supplier && x.Field<string>("ADDRESS3") == ItemDetails.Location).FirstOrDefault();
+                            var pickupVendor = dataTable.AsEnumerable().Where(x => x.Field<string>("NAME1") == ItemDetails.Supplier && x.Field<string>("ADDRESS3") == ItemDetails.Location).FirstOrDefault();
 
-                            ItemDetails.PickupAddr = goForPoint1["ADDRESS1"].ToString() + " , " + goForPoint1["CITY"].ToString() + " , " + goForPoint1["STATE"].ToString();
+                            ItemDetails.PickupAddr = pickupVendor["ADDRESS1"].ToString() + " , " + pickupVendor["CITY"].ToString() + " , " + pickupVendor["STATE"].ToString();
 
                             ItemDetails.ShipTo = ItemDetails.Supplier + Environment.NewLine + ItemDetails.PickupAddr;
                         }

@@ -323,33 +323,33 @@ namespace NortaTro.ViewModels
         /// Maps an order line into a cart entry. OrderNo is blanked so the entry is treated as a
         /// new order. If a property throws, the partly filled object is still returned.
         /// </summary>
-        private OrderStatusBO ListConversion(OrderStatusLineBO sitm)
+        private OrderStatusBO ListConversion(OrderStatusLineBO lineItem)
         {
             OrderStatusBO ordstatobjlist = new OrderStatusBO();
             try
             {
-                ordstatobjlist.Description = sitm.Desc;
+                ordstatobjlist.Description = lineItem.Desc;
                 ordstatobjlist.OrderNo = "";
                 // NSTK lines drop their item ID, supplier and price, so they are re-ordered by
                 // description and manufacturer data only.
-                ordstatobjlist.ItemId = sitm.LineFieldc6 == "NSTK" ? "" : sitm.ItemId;
-                ordstatobjlist.Quantity = sitm.Qty_Req;
-                ordstatobjlist.UOM = sitm.UOM;
-                ordstatobjlist.Manufacturer = !string.IsNullOrWhiteSpace(sitm.Manufacturer) ? sitm.Manufacturer : "";
-                ordstatobjlist.MFGPartNo = !string.IsNullOrWhiteSpace(sitm.Mfg_ITM_ID) ? sitm.Mfg_ITM_ID : "";
-                ordstatobjlist.PurChPrice = sitm.PurChPrice;
-                ordstatobjlist.Supplier = sitm.LineFieldc6 == "NSTK" ? "" : sitm.Supplier;
-                ordstatobjlist.SupplierID = !string.IsNullOrWhiteSpace(sitm.Supplier_ID) ? sitm.Supplier_ID : "";
-                ordstatobjlist.ISA_WBS_ELMNT = sitm.ISA_WBS_ELMNT;
-                ordstatobjlist.SAP_ARTICLE_NUMBER = sitm.SAP_ARTICLE_NUMBER;
-                ordstatobjlist.ImgUrl = sitm.ImgUrl;
+                ordstatobjlist.ItemId = lineItem.LineFieldc6 == "NSTK" ? "" : lineItem.ItemId;
+                ordstatobjlist.Quantity = lineItem.Qty_Req;
+                ordstatobjlist.UOM = lineItem.UOM;
+                ordstatobjlist.Manufacturer = !string.IsNullOrWhiteSpace(lineItem.Manufacturer) ? lineItem.Manufacturer : "";
+                ordstatobjlist.MFGPartNo = !string.IsNullOrWhiteSpace(lineItem.Mfg_ITM_ID) ? lineItem.Mfg_ITM_ID : "";
+                ordstatobjlist.PurChPrice = lineItem.PurChPrice;
+                ordstatobjlist.Supplier = lineItem.LineFieldc6 == "NSTK" ? "" : lineItem.Supplier;
+                ordstatobjlist.SupplierID = !string.IsNullOrWhiteSpace(lineItem.Supplier_ID) ? lineItem.Supplier_ID : "";
+                ordstatobjlist.ISA_WBS_ELMNT = lineItem.ISA_WBS_ELMNT;
+                ordstatobjlist.SAP_ARTICLE_NUMBER = lineItem.SAP_ARTICLE_NUMBER;
+                ordstatobjlist.ImgUrl = lineItem.ImgUrl;
                 ordstatobjlist.QtyAvailable = 0;
                 // UnitPrice is already a double. It is round-tripped through text with the
                 // invariant culture and falls back to 0 if parsing fails.
-                ordstatobjlist.UnitPrice = sitm.LineFieldc6 == "NSTK" ? 0 : double.TryParse(sitm.UnitPrice.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out double res) ? res : 0;
-                ordstatobjlist.ItemCat = sitm.ItemCat;
-                ordstatobjlist.CoreCharge = sitm.CoreCharge;
-                ordstatobjlist.LineFieldc6 = !string.IsNullOrWhiteSpace(sitm.LineFieldc6) ? sitm.LineFieldc6 : "";
+                ordstatobjlist.UnitPrice = lineItem.LineFieldc6 == "NSTK" ? 0 : double.TryParse(lineItem.UnitPrice.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out double res) ? res : 0;
+                ordstatobjlist.ItemCat = lineItem.ItemCat;
+                ordstatobjlist.CoreCharge = lineItem.CoreCharge;
+                ordstatobjlist.LineFieldc6 = !string.IsNullOrWhiteSpace(lineItem.LineFieldc6) ? lineItem.LineFieldc6 : "";
             }
             catch (Exception ex)
             {

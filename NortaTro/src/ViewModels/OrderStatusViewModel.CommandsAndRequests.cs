@@ -195,15 +195,15 @@ namespace NortaTro.ViewModels
                 {
                     // The response is a JSON string holding more JSON, so it is decoded once to a
                     // string and then again to the list below.
-                    string crespo = (string)JsonConvert.DeserializeObject(response);
+                    string cancelResponseJson = (string)JsonConvert.DeserializeObject(response);
                     // Success is detected by the word "success" anywhere in the decoded text,
                     // compared without case.
-                    if (crespo.ToLower().Contains("success"))
+                    if (cancelResponseJson.ToLower().Contains("success"))
                     {
-                        List<CancelOrderResponseBO> Trckrespo = JsonConvert.DeserializeObject<List<CancelOrderResponseBO>>(crespo);
+                        List<CancelOrderResponseBO> cancelResponses = JsonConvert.DeserializeObject<List<CancelOrderResponseBO>>(cancelResponseJson);
                         // Only the first returned entry is used; IsSuccess is set on it before it
                         // is handed back.
-                        responseBO = Trckrespo.FirstOrDefault();
+                        responseBO = cancelResponses.FirstOrDefault();
                         responseBO.IsSuccess = true;
 
                         await Shell.Current.DisplayAlert(AppResources.Disclaimer, AppResources.CancelOrderDisclaimer, AppResources.Ok);

@@ -102,8 +102,8 @@ namespace NortaTro.ViewModels
                 var fetched = App.Database.FetchEmployeeRegionalDetails();
                 // A null region matches only rows whose Region is also null, so clearing the
                 // region leaves just those rows here.
-                var firnames = fetched.Where(x => x.Region == _SelectedRegion).Select(x => new { x.FirstName, x.Email, x.EmpId }).ToList();
-                foreach (var item in firnames)
+                var regionEmployees = fetched.Where(x => x.Region == _SelectedRegion).Select(x => new { x.FirstName, x.Email, x.EmpId }).ToList();
+                foreach (var item in regionEmployees)
                 {
                     _fullnamelist.Add(new ShrEmpList() { FullName = item.FirstName + " - " + item.Email, EmployeeID = item.EmpId, DelFileCmd = new Command<ShrEmpList>(RemoveEmployee) });
                 }

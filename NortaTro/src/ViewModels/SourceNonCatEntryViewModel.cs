@@ -646,9 +646,9 @@ namespace NortaTro.ViewModels
                         DeleteFlag = false,
                     };
                     var response = await APIHelper.CallAPIAsync(moduleNames.JalvaviaNonCatalog, methodNames.JalvaviaNonCatalog_removecartItem, DeleteItem, APIType.GARDETRASecure);
-                    var Cancelordersonsting = (string)JsonConvert.DeserializeObject(response);
+                    var removeCartResult = (string)JsonConvert.DeserializeObject(response);
                     await progressBar.HideProgressBar();
-                    if (Cancelordersonsting.ToLower().Contains("true"))
+                    if (removeCartResult.ToLower().Contains("true"))
                     {
                         Application.Current.Properties["NonCatUniqueGuid"] = "";
                         OrderStackVisible = false;

@@ -305,16 +305,16 @@ namespace NortaTro.ViewModels
                             updatesession = json.Tables["Update_Session"];
                             if (updatesession != null && updatesession.Rows.Count > 0)
                             {
-                                var summestable = updatesession.Rows[0];
+                                var sessionRow = updatesession.Rows[0];
                                 // Only one session flag is read: IsEnteredGreaterQTY is looked at
                                 // only when IsInvQtyZero is absent or DBNull.
-                                if ((updatesession.Columns.Contains("IsInvQtyZero") && !Convert.IsDBNull(summestable["IsInvQtyZero"])))
+                                if ((updatesession.Columns.Contains("IsInvQtyZero") && !Convert.IsDBNull(sessionRow["IsInvQtyZero"])))
                                 {
-                                    IsInvQtyZero = summestable["IsInvQtyZero"].ToString().ToLower() == "true" ? true : false;
+                                    IsInvQtyZero = sessionRow["IsInvQtyZero"].ToString().ToLower() == "true" ? true : false;
                                 }
-                                else if ((updatesession.Columns.Contains("IsEnteredGreaterQTY") && !Convert.IsDBNull(summestable["IsEnteredGreaterQTY"])))
+                                else if ((updatesession.Columns.Contains("IsEnteredGreaterQTY") && !Convert.IsDBNull(sessionRow["IsEnteredGreaterQTY"])))
                                 {
-                                    IsEnteredGreaterQTY = summestable["IsEnteredGreaterQTY"].ToString().ToLower() == "true" ? true : false;
+                                    IsEnteredGreaterQTY = sessionRow["IsEnteredGreaterQTY"].ToString().ToLower() == "true" ? true : false;
                                 }
                             }
                         }

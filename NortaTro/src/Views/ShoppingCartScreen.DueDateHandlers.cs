@@ -11,9 +11,9 @@ namespace NortaTro.Views
         /// The "/" in the format takes the current culture's date separator, so output may not use
         /// slashes.
         /// </summary>
-        private void nmw(object sender, DateChangedEventArgs e) => 
+        private void dtduedate_DateSelected(object sender, DateChangedEventArgs e) => 
             txtDueDate.Text = e.NewDate.ToString("MM/dd/yyyy");
 
-        private void nmx(object sender, DateChangedEventArgs e) => txtDueDate.Text = e.NewDate.ToString("MM/dd/yyyy");
+        private void DueDate_DateSelected(object sender, DateChangedEventArgs e) => txtDueDate.Text = e.NewDate.ToString("MM/dd/yyyy");
     }
 }

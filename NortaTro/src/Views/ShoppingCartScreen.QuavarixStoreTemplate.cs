@@ -16,7 +16,7 @@ namespace NortaTro.Views
 {
     public partial class ShoppingCartScreen : ContentPage
     {
-        private sealed partial class alf
+        private sealed partial class QuavarixStoreRowTemplate
         {
             internal object[] parentValues;
 

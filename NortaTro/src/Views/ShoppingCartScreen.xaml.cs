@@ -53,7 +53,7 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
-                QuavarixDDList.ItemTemplate = new DataTemplate(new alf { parentValues = new object[] { this } }.LoadDataTemplate);
+                QuavarixDDList.ItemTemplate = new DataTemplate(new QuavarixStoreRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
                 ShowTableDelivery();
                 colview = ColView;
                 scrollView = lstlistview;
@@ -90,7 +90,7 @@ namespace NortaTro.Views
             try
             {
                 InitializeComponent();
-                QuavarixDDList.ItemTemplate = new DataTemplate(new alf { parentValues = new object[] { this } }.LoadDataTemplate);
+                QuavarixDDList.ItemTemplate = new DataTemplate(new QuavarixStoreRowTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
                 ShowTableDelivery();
                 colview = ColView;
                 // Opens or closes the Shell flyout according to the caller's flag.

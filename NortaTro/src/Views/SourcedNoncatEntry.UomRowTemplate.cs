@@ -6,7 +6,7 @@ namespace NortaTro.Views
 {
     public partial class SourcedNoncatEntry : ContentPage
     {
-        private sealed partial class aln
+        private sealed partial class UomRowTemplate
         {
             internal object[] parentValues;
 

@@ -60,7 +60,7 @@ namespace NortaTro.Views
                 DatePicker = dtduedate;
                 supplierListView.ItemTemplate = CreateSupplierItemTemplate();
                 fileListView.ItemTemplate = CreateFileNameItemTemplate();
-                var uomTemplate = new aln { parentValues = new object[] { this } };
+                var uomTemplate = new UomRowTemplate { parentValues = new object[] { this } };
                 uomListView.ItemTemplate = new DataTemplate(() => new ViewCell { View = (View)uomTemplate.LoadDataTemplate() });
             }
             catch (Exception ex)
