@@ -82,11 +82,11 @@ namespace NortaTro.PopupScreens
                     coreChargeReturn.PackageType = " ";
                     coreChargeReturn.IsPackagePickerEnabled = true;
                     coreChargeReturn.WeightError = false;
-                    double Weight = 0;
-                    Weight = Convert.ToDouble(coreChargeReturn.Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                    double weight = 0;
+                    weight = Convert.ToDouble(coreChargeReturn.Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     // A weight of zero is rejected, while exactly MaxWeight is accepted. The
                     // message text says "between 0 and", but the test is 0 < weight <= MaxWeight.
-                    if (Weight <= 0 || Weight > coreChargeReturn.MaxWeight)
+                    if (weight <= 0 || weight > coreChargeReturn.MaxWeight)
                     {
                         coreChargeReturn.WeightErrorMsg = "Weights should be between 0 and " + coreChargeReturn.MaxWeight.ToString();
                         coreChargeReturn.WeightError = true;
@@ -100,9 +100,9 @@ namespace NortaTro.PopupScreens
                         // offered. For example, with a weight of 12, types rated 10, 15 and 20
                         // leave 15 and 20. If no type qualifies, the filtered list is left
                         // cleared, yet the picker stays enabled.
-                        if (coreChargeReturn.PackageTypeDT.Where(x => x.WeightValue >= Weight).Count() > 0)
+                        if (coreChargeReturn.PackageTypeDT.Where(x => x.WeightValue >= weight).Count() > 0)
                         {
-                            coreChargeReturn.FilteredPackageTypeList = coreChargeReturn.PackageTypeDT.Where(x => x.WeightValue >= Weight).Select(x => x.DESCR).ToList();
+                            coreChargeReturn.FilteredPackageTypeList = coreChargeReturn.PackageTypeDT.Where(x => x.WeightValue >= weight).Select(x => x.DESCR).ToList();
                             coreChargeReturn.WeightError = false;
                         }
                     }
@@ -214,9 +214,9 @@ namespace NortaTro.PopupScreens
                 if (!string.IsNullOrEmpty(coreChargeReturn.Weight) && !string.IsNullOrWhiteSpace(coreChargeReturn.Weight))
                 {
                     coreChargeReturn.WeightError = false;
-                    double Weight = 0;
-                    Weight = Convert.ToDouble(coreChargeReturn.Weight);
-                    if (Weight <= 0 || Weight > coreChargeReturn.MaxWeight)
+                    double weight = 0;
+                    weight = Convert.ToDouble(coreChargeReturn.Weight);
+                    if (weight <= 0 || weight > coreChargeReturn.MaxWeight)
                     {
                         coreChargeReturn.WeightErrorMsg = "Weights should be between 0 and " + coreChargeReturn.MaxWeight.ToString();
                         coreChargeReturn.WeightError = true;

@@ -61,13 +61,13 @@ namespace NortaTro.PopupScreens
                 // e.g. "A1/5/2, B2/3/0" gives two rows: A1 chose 5 with 2 available, and B2 chose
                 // 3 with 0 available. An entry with fewer than three parts throws, and the catch
                 // below handles it.
-                string[] itemId = content.Split(',');
+                string[] entries = content.Split(',');
                 string[] itemInfo;
-                foreach (string s in itemId)
+                foreach (string entry in entries)
                 {
                     // Trimming removes the space that follows each comma, so it doesn't end up in
                     // the item id.
-                    itemInfo = s.Trim(' ').Split('/');
+                    itemInfo = entry.Trim(' ').Split('/');
                     items.Add(new ItemList
                     {
                         QtyChosen = itemInfo[1],

@@ -235,10 +235,10 @@ namespace NortaTro.ViewModels
                     if (!string.IsNullOrEmpty(qr))
                     {
                         await progressBar.ShowProgressBar();
-                        var bunitres = App.Database.GetCurrentUserDetails();
-                        var getReponse = GARDETRA.Jalvavia.API.constants.methodNames.SupplierOrderEntry_PageLoad;
-                        var _BU = bunitres.BusinessUnit;
-                        string response = await APIHelper.CallAPIAsync(moduleNames.Mobile, getReponse, new { qr, ct = "", _BU }, APIType.GARDETRAMobile);
+                        var userDetails = App.Database.GetCurrentUserDetails();
+                        var methodName = GARDETRA.Jalvavia.API.constants.methodNames.SupplierOrderEntry_PageLoad;
+                        var _BU = userDetails.BusinessUnit;
+                        string response = await APIHelper.CallAPIAsync(moduleNames.Mobile, methodName, new { qr, ct = "", _BU }, APIType.GARDETRAMobile);
                         await progressBar.HideProgressBar();
                         if (!response.Contains("Error"))
                         {

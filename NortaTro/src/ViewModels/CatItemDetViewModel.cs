@@ -1070,10 +1070,10 @@ namespace NortaTro.ViewModels
                             }
                             else
                                 shipsby = true;
-                            var vendorid = false;
+                            var isWarehouseVendor = false;
                             if (!string.IsNullOrWhiteSpace(ResponseObj.ItemData[0].vendor_id))
                             {
-                                vendorid = ResponseObj.ItemData[0].vendor_id.ToString() == "W999999999";
+                                isWarehouseVendor = ResponseObj.ItemData[0].vendor_id.ToString() == "W999999999";
                             }
                             CatItemDetailsObj.ItemLocation = QtyAndLocation.Length > 1 ? QtyAndLocation[1] : "";
                             AddToCartBtnEnabled = true;
@@ -1125,10 +1125,10 @@ namespace NortaTro.ViewModels
                             // When the ships-by heading is shown, the quantity shown is a single
                             // space instead of a number.
                             CatItemDetailsObj.CatDetailsObj.QtyAvailable = shipsby ? " " : ((String.IsNullOrWhiteSpace(QtyClnd))) ? "0" : Convert.ToString(QtyClnd);
-                            WarehouseLogoVisible = vendorid;
+                            WarehouseLogoVisible = isWarehouseVendor;
                             // The available quantity is shown only for warehouse-vendor items that
                             // are not crib stock.
-                            QuantityAvailableVisible = vendorid && !IsCribHon ? true : false;                            
+                            QuantityAvailableVisible = isWarehouseVendor && !IsCribHon ? true : false;                            
                             IsTruckStock = IsTruckStk;
                             IsCrib = IsCribHon;
                             if (FromSearchResults)
@@ -2128,19 +2128,19 @@ namespace NortaTro.ViewModels
                         if (!IsPickup || (!string.IsNullOrEmpty(defaultPickupMethod) && defaultPickupMethod != "close"))
                         {
                             _ = Double.TryParse((string.IsNullOrWhiteSpace(CatItemDetailsObj.CatDetailsObj?.QtyAvailable) ? "" : CatItemDetailsObj.CatDetailsObj?.QtyAvailable), out double QtyAvailable);
-                            var holds = App.Database.GetOrderHeader();
+                            var orderHeader = App.Database.GetOrderHeader();
                             var GetUserProfile = App.Database.GetCurrentUserDetails();
-                            var customerID = App.Database.GetUserDictionary("HomeStore");
+                            var homeStore = App.Database.GetUserDictionary("HomeStore");
                             var manufacturer = new List<string>();
                             manufacturer.Add(CatItemDetailsObj.Manufacturer);
 
-                            if (customerID == null || string.IsNullOrEmpty(customerID.Value) || string.IsNullOrWhiteSpace(customerID.Value))
+                            if (homeStore == null || string.IsNullOrEmpty(homeStore.Value) || string.IsNullOrWhiteSpace(homeStore.Value))
                             {
                                 UserHomeStore = "";
                             }
                             else
                             {
-                                UserHomeStore = customerID.Value;
+                                UserHomeStore = homeStore.Value;
                             }
 
                             //======Header Info========================
@@ -2185,7 +2185,7 @@ namespace NortaTro.ViewModels
                                 Session_USESOLRSEARCH = GetUserProfile.Session_USESOLRSEARCH,
                                 chbNonCat = "TRUE",
                                 Quantity = Convert.ToString(CatItemDetailsObj.CatDetailsObj.OrderQty),
-                                WorkOrder = (holds != null && !string.IsNullOrWhiteSpace(holds.WorkOrder)) ? holds.WorkOrder : " ",
+                                WorkOrder = (orderHeader != null && !string.IsNullOrWhiteSpace(orderHeader.WorkOrder)) ? orderHeader.WorkOrder : " ",
                                 ShipToID = (!string.IsNullOrWhiteSpace(UserHomeStore)) ? UserHomeStore : "",
                                 UserId = GetUserProfile.UserID,
                                 Location = GetUserProfile.UserState,

@@ -561,9 +561,9 @@ namespace NortaTro.ViewModels
 
             try
             {
-                object DryRequest = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_PageLoad, NonCatReq, APIType.GARDETRASecure, true);
+                object pageLoadResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_PageLoad, NonCatReq, APIType.GARDETRASecure, true);
 
-                string JSON = JsonConvert.DeserializeObject<string>(DryRequest as string);
+                string JSON = JsonConvert.DeserializeObject<string>(pageLoadResponse as string);
 
                 NonCatResponseBO responseBO = JsonConvert.DeserializeObject<NonCatResponseBO>(JSON);
 
@@ -759,9 +759,9 @@ namespace NortaTro.ViewModels
 
                     await progressBar.ShowProgressBar();
 
-                    object DryRequest = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_QuickItemCheck, QuickObj, APIType.GARDETRASecure, true);
+                    object quickItemCheckResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_QuickItemCheck, QuickObj, APIType.GARDETRASecure, true);
 
-                    string _JSON = JsonConvert.DeserializeObject<string>(DryRequest as string);
+                    string _JSON = JsonConvert.DeserializeObject<string>(quickItemCheckResponse as string);
 
                     if (string.IsNullOrWhiteSpace(_JSON))
                     {
@@ -799,9 +799,9 @@ namespace NortaTro.ViewModels
                         Session_ShowPrice = UserObj.Session_ShowPrice
                     };
 
-                    object JQuery = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_getcpdata, getQuickItemDataIBO, APIType.GARDETRASecure, true);
+                    object cpDataResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_getcpdata, getQuickItemDataIBO, APIType.GARDETRASecure, true);
 
-                    string CP = JsonConvert.DeserializeObject<string>(JQuery as string);
+                    string CP = JsonConvert.DeserializeObject<string>(cpDataResponse as string);
                     DataSet dataSet = JsonConvert.DeserializeObject<DataSet>(CP);
 
                     if (dataSet.Tables[0].Rows.Count == 0)
@@ -862,9 +862,9 @@ namespace NortaTro.ViewModels
 
                     await progressBar.ShowProgressBar();
 
-                    object DryRequest = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_CheckCatalog_Click, CheckCatObj, APIType.GARDETRASecure, true);
+                    object checkCatalogResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_CheckCatalog_Click, CheckCatObj, APIType.GARDETRASecure, true);
 
-                    string _JSON = JsonConvert.DeserializeObject<string>(DryRequest as string);
+                    string _JSON = JsonConvert.DeserializeObject<string>(checkCatalogResponse as string);
 
                     // Any response containing the text "null" anywhere is treated as no match.
                     if ( _JSON == null || _JSON.Contains("null"))

@@ -264,17 +264,17 @@ namespace NortaTro.ViewModels
                 #region "Bind Employee List"
                 EmployeeList = new ObservableCollection<NortaTro.Models.Employee>();
                 EmpHashSet = new HashSet<NortaTro.Models.Employee>();
-                foreach (EmpListTable employeeid in oSAPIResponseBO.EmpListTable)
+                foreach (EmpListTable employeeRow in oSAPIResponseBO.EmpListTable)
                 {
                     // Employee ids are de-duplicated and blank ids are skipped, so each id appears
                     // once in the pick list.
-                    if (EmployeeList.Where(x => x.EmpId == employeeid.EMP_ID).Count() == 0 && !string.IsNullOrWhiteSpace(employeeid.EMP_ID))
+                    if (EmployeeList.Where(x => x.EmpId == employeeRow.EMP_ID).Count() == 0 && !string.IsNullOrWhiteSpace(employeeRow.EMP_ID))
                     {
                         EmployeeList.Add(new NortaTro.Models.Employee()
                         {
-                            EmpName = employeeid.ISA_EMPLOYEE_NAME,
-                            EmpId = employeeid.EMP_ID,
-                            IsSelected = ordStatFilterModel == null || string.IsNullOrWhiteSpace(ordStatFilterModel.EmployeeId) ? (filter != null ? (filter.EmployeeID.Split('|').Any(id => id.Trim() == employeeid.EMP_ID.Trim()) ? true : false) : false) : (ordStatFilterModel.EmployeeId.Split('|').Any(id => id.Trim() == employeeid.EMP_ID.Trim()) ? true : false)
+                            EmpName = employeeRow.ISA_EMPLOYEE_NAME,
+                            EmpId = employeeRow.EMP_ID,
+                            IsSelected = ordStatFilterModel == null || string.IsNullOrWhiteSpace(ordStatFilterModel.EmployeeId) ? (filter != null ? (filter.EmployeeID.Split('|').Any(id => id.Trim() == employeeRow.EMP_ID.Trim()) ? true : false) : false) : (ordStatFilterModel.EmployeeId.Split('|').Any(id => id.Trim() == employeeRow.EMP_ID.Trim()) ? true : false)
                         });
                     }
                 }

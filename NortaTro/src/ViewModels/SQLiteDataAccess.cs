@@ -367,9 +367,9 @@ namespace NortaTro.ViewModels
         {
             if (!TableExists<EmployeesTable>(database))
                 database.CreateTable<EmployeesTable>();
-            var number = database.Table<EmployeesTable>().ToList();
+            var employees = database.Table<EmployeesTable>().ToList();
             List<EmployeeDetailsBO> listobj = new List<EmployeeDetailsBO>();
-            foreach (EmployeesTable employee in number)
+            foreach (EmployeesTable employee in employees)
             {
                 listobj.Add(new EmployeeDetailsBO()
                 {

@@ -111,7 +111,7 @@ namespace NortaTro.Views
 
                 // Rows split 45/55 and columns 30/70 of the card. Row 0 holds the image and title,
                 // row 1 the details grid.
-                var gridcount = new Grid
+                var cardGrid = new Grid
                 {
                     Padding = 0,
                     Margin = 0,
@@ -189,7 +189,7 @@ namespace NortaTro.Views
                 gridcontent.Children.Add(graybox);
 
                 content.Content = gridcontent;
-                gridcount.Children.Add(content);
+                cardGrid.Children.Add(content);
 
                 var orderno = new Label
                 {
@@ -221,11 +221,11 @@ namespace NortaTro.Views
 
                 Grid.SetRow(stkorderno, 0);
                 Grid.SetColumn(stkorderno, 1);
-                gridcount.Children.Add(stkorderno);
+                cardGrid.Children.Add(stkorderno);
 
                 // Added after the title stack in the same cell (row 0, column 1), so it draws on
                 // top. EndAndExpand keeps it at the right edge.
-                gridcount.Children.Add(selectcheckbox);
+                cardGrid.Children.Add(selectcheckbox);
 
                 // Six fixed 20-unit rows, one per caption and value pair, making 120 units plus
                 // spacing. Column widths 125 and 70 hold the caption and value; the star column
@@ -375,7 +375,7 @@ namespace NortaTro.Views
                 };
 
                 // Share button with the same circle shape as the delete button.
-                var deleteframe1 = new Frame
+                var shareframe = new Frame
                 {
                     Padding = 10,
                     HorizontalOptions = LayoutOptions.End,
@@ -389,9 +389,9 @@ namespace NortaTro.Views
                 var sharetap = new TapGestureRecognizer();
                 sharetap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ShareTapCmd", source: SharpnadoCollectionView));
                 sharetap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-                deleteframe1.GestureRecognizers.Add(sharetap);
+                shareframe.GestureRecognizers.Add(sharetap);
 
-                deleteframe1.Content = new Image
+                shareframe.Content = new Image
                 {
                     InputTransparent = true,
                     Source = new FontImageSource { Glyph = "\uE80D", FontFamily = "MaterialDesignIcons", Color = Color.Black }
@@ -402,7 +402,7 @@ namespace NortaTro.Views
                     Children =
                             {
                                 deleteframe,
-                                deleteframe1
+                                shareframe
                             }
                 };
 
@@ -416,7 +416,7 @@ namespace NortaTro.Views
 
                 gridcon.Children.Add(StkDelete);
 
-                gridcount.Children.Add(gridcon);
+                cardGrid.Children.Add(gridcon);
 
                 var img2 = new Image
                 {
@@ -429,9 +429,9 @@ namespace NortaTro.Views
                 // Arrow spans both outer rows at the right, showing that the card can be tapped.
                 Grid.SetRowSpan(img2, 2);
 
-                gridcount.Children.Add(img2);
+                cardGrid.Children.Add(img2);
 
-                frame.Content = gridcount;
+                frame.Content = cardGrid;
 
                 // An extra ContentView wraps the frame so the cell view is a plain ContentView
                 // holding the card.

@@ -419,26 +419,26 @@ namespace NortaTro.Views
                             if (formData.Count > 0)
                             {
                                 List<FormsTable> formsTables = new List<FormsTable>();
-                                formData.ForEach(pickup =>
+                                formData.ForEach(question =>
                                 {
                                     formsTables.Add(new FormsTable()
                                     {
-                                        FORMNAME = pickup.FORMNAME,
-                                        QUESTIONNO = pickup.QUESTIONNO,
-                                        QUESTIONS = pickup.QUESTIONS,
-                                        MANDATORY = pickup.MANDATORY,
-                                        TYPE = pickup.TYPE,
-                                        MAXLENGTH = pickup.MAXLENGTH,
-                                        ISACTIVE = pickup.ISACTIVE,
-                                        PREFILLTEXT = pickup.PREFILLTEXT,
-                                        ADDITIONALINFO = pickup.ADDITIONALINFO,
-                                        MINNUMBER = pickup.MINNUMBER,
-                                        MAXNUMBER = pickup.MAXNUMBER,
-                                        PLACEHOLDERTEXT = pickup.PLACEHOLDERTEXT,
-                                        ATTACHMENT = pickup.ATTACHMENT,
-                                        ATTACHMENT_LABEL = pickup.ATTACHMENT_LABEL,
-                                        ATTACHMENT_DESC = pickup.ATTACHMENT_DESC,
-                                        ATTACHMENT_FILE_NAME = pickup.ATTACHMENT_FILE_NAME,
+                                        FORMNAME = question.FORMNAME,
+                                        QUESTIONNO = question.QUESTIONNO,
+                                        QUESTIONS = question.QUESTIONS,
+                                        MANDATORY = question.MANDATORY,
+                                        TYPE = question.TYPE,
+                                        MAXLENGTH = question.MAXLENGTH,
+                                        ISACTIVE = question.ISACTIVE,
+                                        PREFILLTEXT = question.PREFILLTEXT,
+                                        ADDITIONALINFO = question.ADDITIONALINFO,
+                                        MINNUMBER = question.MINNUMBER,
+                                        MAXNUMBER = question.MAXNUMBER,
+                                        PLACEHOLDERTEXT = question.PLACEHOLDERTEXT,
+                                        ATTACHMENT = question.ATTACHMENT,
+                                        ATTACHMENT_LABEL = question.ATTACHMENT_LABEL,
+                                        ATTACHMENT_DESC = question.ATTACHMENT_DESC,
+                                        ATTACHMENT_FILE_NAME = question.ATTACHMENT_FILE_NAME,
                                     });
                                 });
                                 // Questions are stored before the option rows that reference them

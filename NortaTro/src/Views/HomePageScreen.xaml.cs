@@ -388,115 +388,115 @@ namespace NortaTro.Views
                         jsondata = JsonConvert.DeserializeObject<string>(response);
                         if (!string.IsNullOrWhiteSpace(jsondata))
                         {
-                            var dummyJson = new MasterDataBO();
-                            dummyJson = JsonConvert.DeserializeObject<MasterDataBO>(jsondata);
-                            if (dummyJson != null && dummyJson.RequestorApprovalCount != null && dummyJson.RequestorApprovalCount.Count > 0)
+                            var masterData = new MasterDataBO();
+                            masterData = JsonConvert.DeserializeObject<MasterDataBO>(jsondata);
+                            if (masterData != null && masterData.RequestorApprovalCount != null && masterData.RequestorApprovalCount.Count > 0)
                             {
-                                MessagingCenter.Send(this, "ReqAprCount", dummyJson.RequestorApprovalCount[0].TOTAL_COUNT);
+                                MessagingCenter.Send(this, "ReqAprCount", masterData.RequestorApprovalCount[0].TOTAL_COUNT);
                             }
                             else
                             {
                                 MessagingCenter.Send(this, "ReqAprCount", "0");
                             }
-                            NotificationCountTable MenuList = new NotificationCountTable()
+                            NotificationCountTable notificationCount = new NotificationCountTable()
                             {
-                                NotificationCount = Convert.ToDouble(dummyJson.NotificationCount[0].NotificationCount),
+                                NotificationCount = Convert.ToDouble(masterData.NotificationCount[0].NotificationCount),
                                 SNo = 1
                             };
-                            App.Database.SaveUnArchiveNotificationCount(MenuList);
+                            App.Database.SaveUnArchiveNotificationCount(notificationCount);
                             MessagingCenter.Send("TitleView", "UpdateNotificationUnReadCount");
 
                             // Save Favorite Pages
-                            FavoritePagesTable FavPage = new FavoritePagesTable();
+                            FavoritePagesTable favoritePage = new FavoritePagesTable();
                             // Stored favourites are replaced in full on each successful load, so
                             // pages removed on the server disappear locally.
                             App.Database.DeleteFavpage();
-                            dummyJson.FavPages.AsEnumerable().GroupBy(x => x.PAGE_TITLE).ToList();
+                            masterData.FavPages.AsEnumerable().GroupBy(x => x.PAGE_TITLE).ToList();
                             // Server page titles are mapped to local screen names. Titles not
-                            // listed here are skipped. The one FavPage instance is reused for
+                            // listed here are skipped. The one favoritePage instance is reused for
                             // every row, so AddFavPage must store its values at the moment it is
                             // called.
-                            foreach (FavPage fav in dummyJson.FavPages)
+                            foreach (FavPage fav in masterData.FavPages)
                             {
                                 switch (fav.PAGE_TITLE)
                                 {
                                     // The "User Profile" favourite adds two local pages that share
                                     // the same PAGE_ID.
                                     case "User Profile":
-                                        FavPage.DisplayPageName = "User Profile";
-                                        FavPage.PageName = "UserProfileScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
-                                        FavPage.DisplayPageName = "Order Status Emails";
-                                        FavPage.PageName = "OrderStatusMailScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "User Profile";
+                                        favoritePage.PageName = "UserProfileScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
+                                        favoritePage.DisplayPageName = "Order Status Emails";
+                                        favoritePage.PageName = "OrderStatusMailScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Check Order Status":
-                                        FavPage.DisplayPageName = "Check Order Status";
-                                        FavPage.PageName = "OrderStatusScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Check Order Status";
+                                        favoritePage.PageName = "OrderStatusScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Pickup From Local Supplier":
-                                        FavPage.DisplayPageName = "Punch-Out";
-                                        FavPage.PageName = "PunchOutScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Punch-Out";
+                                        favoritePage.PageName = "PunchOutScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Favorite Item Maintenance":
-                                        FavPage.DisplayPageName = "Favorite Item Maintenance";
-                                        FavPage.PageName = "FavItemScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Favorite Item Maintenance";
+                                        favoritePage.PageName = "FavItemScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Non Catalog Request":
-                                        FavPage.DisplayPageName = "Non-Catalog Request";
-                                        FavPage.PageName = "NonCatalogRequestScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Non-Catalog Request";
+                                        favoritePage.PageName = "NonCatalogRequestScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Waiting Requestor Approval":
-                                        FavPage.DisplayPageName = "Waiting Requestor Approval";
-                                        FavPage.PageName = "RequestorApproval";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Waiting Requestor Approval";
+                                        favoritePage.PageName = "RequestorApproval";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Waiting Order Approval":
-                                        FavPage.DisplayPageName = "Waiting Order Approval";
-                                        FavPage.PageName = "OrderApproval";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Waiting Order Approval";
+                                        favoritePage.PageName = "OrderApproval";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Favorite Order Maintenance":
-                                        FavPage.DisplayPageName = "Favorite Order Maintenance";
-                                        FavPage.PageName = "FavoriteOrder";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Favorite Order Maintenance";
+                                        favoritePage.PageName = "FavoriteOrder";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Supplier Call-In":
-                                        FavPage.DisplayPageName = "Supplier Call-In";
-                                        FavPage.PageName = "SupplierOrderEntryScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Supplier Call-In";
+                                        favoritePage.PageName = "SupplierOrderEntryScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Shopping Cart":
-                                        FavPage.DisplayPageName = "Shopping Cart";
-                                        FavPage.PageName = "ShoppingCartScreen";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Shopping Cart";
+                                        favoritePage.PageName = "ShoppingCartScreen";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Sourced Non-Catalog Entry":
-                                        FavPage.DisplayPageName = "Sourced Non-Catalog Entry";
-                                        FavPage.PageName = "Sourced Non-Catalog Entry";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Sourced Non-Catalog Entry";
+                                        favoritePage.PageName = "Sourced Non-Catalog Entry";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                     case "Advanced Supplier Order Entry":
-                                        FavPage.DisplayPageName = "Advanced Supplier Order Entry";
-                                        FavPage.PageName = "AdvancedSupplierOrderEntry";
-                                        FavPage.PAGE_ID = fav.PAGE_ID;
-                                        App.Database.AddFavPage(FavPage);
+                                        favoritePage.DisplayPageName = "Advanced Supplier Order Entry";
+                                        favoritePage.PageName = "AdvancedSupplierOrderEntry";
+                                        favoritePage.PAGE_ID = fav.PAGE_ID;
+                                        App.Database.AddFavPage(favoritePage);
                                         break;
                                 }
                             }

@@ -121,17 +121,17 @@ namespace NortaTro.Views
             {
                 if (!string.IsNullOrWhiteSpace(data))
                 {
-                    var response = data.Split('|');
-                    var itemno = response[1];
-                    var itemname = response[0];
-                    var itemexist = App.Database.GetOrderLineItemsTable(itemno, itemname);
-                    var partexist = App.Database.GetInteractiveDiagramItem(itemno, itemname);
+                    var parts = data.Split('|');
+                    var mfgPartNo = parts[1];
+                    var mfgName = parts[0];
+                    var itemexist = App.Database.GetOrderLineItemsTable(mfgPartNo, mfgName);
+                    var partexist = App.Database.GetInteractiveDiagramItem(mfgPartNo, mfgName);
                     if (itemexist == null && partexist == null)
                     {
                         var itemtable = new InteractiveDiagramItemsTable()
                         {
-                            MfgPartNO = itemno,
-                            MfgPartName = itemname
+                            MfgPartNO = mfgPartNo,
+                            MfgPartName = mfgName
                         };
                         App.Database.InsertIteractiveDiagrams(itemtable);
                         MessagingCenter.Send<string>("TitleView", "UpdateCartCount");

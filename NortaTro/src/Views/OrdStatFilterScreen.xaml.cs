@@ -56,12 +56,12 @@ namespace NortaTro.Views
             {
                 // Matching lowercases both sides, so a search is case-insensitive and any
                 // substring of the name counts; an empty search text matches every employee.
-                var CustomersData = ordStatFilterViewModel.EmpHashSet.Where(i => i.EmpName.ToLower().Contains(e.NewTextValue.ToLower()));
+                var matchingEmployees = ordStatFilterViewModel.EmpHashSet.Where(i => i.EmpName.ToLower().Contains(e.NewTextValue.ToLower()));
                 // When nothing matches, the list keeps its previous items instead of going empty,
                 // so a typo leaves the last results on screen.
-                if (CustomersData.Count() > 0)
+                if (matchingEmployees.Count() > 0)
                 {
-                    EmpList.ItemsSource = CustomersData;
+                    EmpList.ItemsSource = matchingEmployees;
                 }
             }
             catch (Exception ex)

@@ -74,15 +74,15 @@ namespace NortaTro.Views
                 if (userdetails != null)
                 {
                     string password = await SecureStorage.GetAsync("Something");
-                    string ScoURL = " ";
+                    string releaseNotesUrl = " ";
                     string webtoken = await SecureStorage.GetAsync("auth_token");
                     string qpstring = "mob_Session_USERID=" + userdetails.UserID + "&mob_Session_BUSUNIT=" + userdetails.BusinessUnit + "&Password=" + password + @"&Token=" + webtoken;
                     string qp_mob = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(qpstring)).ToString();
-                    ScoURL = ReleaseNotesHistoryURL + "?" + "qp_mob" + "=" + qp_mob;
-                    if (!string.IsNullOrEmpty(ScoURL))
+                    releaseNotesUrl = ReleaseNotesHistoryURL + "?" + "qp_mob" + "=" + qp_mob;
+                    if (!string.IsNullOrEmpty(releaseNotesUrl))
                     {
 
-                        ReleaseNotesHistoryWebViews.Source = ScoURL;
+                        ReleaseNotesHistoryWebViews.Source = releaseNotesUrl;
                         this.LoadingLabel.IsVisible = false;
                         this.ReleaseNotesHistoryWebViews.IsVisible = true;
 

@@ -351,23 +351,23 @@ namespace NortaTro.Views
                 {
                     PathArray.ForEach(y =>
                     {
-                        var Path = y.Split('/').LastOrDefault();
+                        var fileName = y.Split('/').LastOrDefault();
                         if (!string.IsNullOrWhiteSpace(y))
                         {
-                            Dictionary<string, string> FilePath = new Dictionary<string, string>();
+                            Dictionary<string, string> fileEntry = new Dictionary<string, string>();
 
 
                             // HEIC, HEIF and WEBP files are converted to JPEG by
                             // convertImageFileToBase64, so the key's extension is renamed to
                             // match. For example, "a.b.heic" becomes "a.b.jpg".
-                            if (Path.ToLower().EndsWith("heic") || Path.ToLower().EndsWith("heif") || Path.ToLower().EndsWith("webp"))
+                            if (fileName.ToLower().EndsWith("heic") || fileName.ToLower().EndsWith("heif") || fileName.ToLower().EndsWith("webp"))
                             {
-                                var array = Path.Split('.');
+                                var array = fileName.Split('.');
                                 array[array.Length - 1] = "jpg";
-                                Path = string.Join(".", array);
+                                fileName = string.Join(".", array);
                             }
-                            FilePath.Add(Path, convertImageFileToBase64(y));
-                            x.ByteArray.Add(FilePath);
+                            fileEntry.Add(fileName, convertImageFileToBase64(y));
+                            x.ByteArray.Add(fileEntry);
                         }
                     });
                 }

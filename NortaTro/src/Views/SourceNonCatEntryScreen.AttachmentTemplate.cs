@@ -20,11 +20,11 @@ namespace NortaTro.Views
         /// Builds the tag template for each short text item; the factory runs once per item shown,
         /// so every tag gets its own frame and label instead of sharing one view.
         /// </summary>
-        private DataTemplate LoadDataTemplate() => new DataTemplate(() =>
+        private DataTemplate CreateTagTemplate() => new DataTemplate(() =>
         {
             // Colours are cast straight from application resources, so the SLQtyBorder and
             // TextColor keys must exist as Color values or building a tag throws.
-            var conceptElementMaterialFrame = new Frame
+            var tagFrame = new Frame
             {
                 HeightRequest = 28,
                 Margin = new Thickness(0, 0, 0, 0),
@@ -38,7 +38,7 @@ namespace NortaTro.Views
 
             // One line with tail truncation keeps a long value from growing the tag past its fixed
             // 28 height.
-            var conceptElementLabel = new Label
+            var tagLabel = new Label
             {
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 TextColor = (Color)Application.Current.Resources["TextColor"],
@@ -51,11 +51,11 @@ namespace NortaTro.Views
 
             // Binding to "." shows the item itself as the text, so items are expected to be plain
             // strings.
-            conceptElementLabel.SetBinding(Label.TextProperty, new Binding("."));
+            tagLabel.SetBinding(Label.TextProperty, new Binding("."));
 
-            conceptElementMaterialFrame.Content = conceptElementLabel;
+            tagFrame.Content = tagLabel;
 
-            return conceptElementMaterialFrame;
+            return tagFrame;
         });
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace NortaTro.Views
 
             internal object LoadDataTemplate()
             {
-                return root.LoadDataTemplate().CreateContent();
+                return root.CreateTagTemplate().CreateContent();
             }
         }
     }

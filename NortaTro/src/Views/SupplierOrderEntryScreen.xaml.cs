@@ -127,22 +127,22 @@ namespace NortaTro.Views
                         hashSet = new HashSet<string>(supplierOrderEntryViewModel.AddrList?.Where(it => it.IsEnabled).Select(it => it.Address).ToList());
                         // The match is a case-sensitive substring test, so typing "st" does not
                         // match "Street".
-                        var email = hashSet.Where(x => x.Contains(e.NewTextValue));
-                        if (email.Count() > 0)
+                        var matchingAddresses = hashSet.Where(x => x.Contains(e.NewTextValue));
+                        if (matchingAddresses.Count() > 0)
                         {
                             supplierOrderEntryViewModel.AddressListVisible = true;
                             // Each row is given 35 units of height, and the list is capped at 300.
                             // For example, 4 matches give 140, while 9 matches would give 315 and
                             // are held at 300, so the list scrolls.
-                            if (email.Count() * 35 <= 300)
+                            if (matchingAddresses.Count() * 35 <= 300)
                             {
-                                supplierOrderEntryViewModel.AddressListHeight = email.Count() * 35;
+                                supplierOrderEntryViewModel.AddressListHeight = matchingAddresses.Count() * 35;
                             }
                             else
                             {
                                 supplierOrderEntryViewModel.AddressListHeight = 300;
                             }
-                            addressListView.ItemsSource = email;
+                            addressListView.ItemsSource = matchingAddresses;
                         }
                         else
                         {
