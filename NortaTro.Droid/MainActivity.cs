@@ -107,8 +107,7 @@ namespace NortaTro.Droid
                 // activity is in front at that time.
                 Plugin.Fingerprint.CrossFingerprint.SetCurrentActivityResolver(() =>
                 {
-                    var currentActivity = Xamarin.Essentials.Platform.CurrentActivity;
-                    return currentActivity;
+                    return Xamarin.Essentials.Platform.CurrentActivity;
                 });
 
                 Xamarin.Forms.Forms.Init(this, savedInstanceState);
@@ -231,7 +230,7 @@ namespace NortaTro.Droid
         protected override async void OnActivityResult(int requestCode, Android.App.Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            if ((int)resultCode == (int)Android.App.Result.Ok && requestCode == 1)
+            if (resultCode == Android.App.Result.Ok && requestCode == 1)
             {
                 try
                 {

@@ -67,8 +67,7 @@ namespace NortaTro.Common
                         orderDetails.WorkOrder = WorkOrderNo;
 
                         ApiCalls.Add(Task.Run(async () => {
-                            bool done = await WorkOrderHelper.CheckWorkOrder(WorkOrderNo, true);
-                            return done;
+                            return await WorkOrderHelper.CheckWorkOrder(WorkOrderNo, true);
                         }));
                     }
                 }
@@ -199,7 +198,7 @@ namespace NortaTro.Common
                         IsRoundRobin = false
                     };
 
-                    MessagingCenter.Send("CommonDataHelper", "Progress", (double)0.65);
+                    MessagingCenter.Send("CommonDataHelper", "Progress", 0.65);
                     ApiCalls.Add(Task.Run(async () =>
                     {
 
@@ -248,7 +247,7 @@ namespace NortaTro.Common
         private static void MobileLoginContinuation(string resultData)
         {
 
-            MessagingCenter.Send("CommonDataHelper", "Progress", (double)0.85);
+            MessagingCenter.Send("CommonDataHelper", "Progress", 0.85);
 
             // The response is a JSON string that contains JSON, so it is deserialized twice.
             // Failures here and on the next line are outside every try block, so they fault the
@@ -516,8 +515,7 @@ namespace NortaTro.Common
 
                         if (!string.IsNullOrEmpty(Convert.ToString(homeMenuBO.SiteURL.FirstOrDefault())) || !String.IsNullOrWhiteSpace(Convert.ToString(homeMenuBO.SiteURL.FirstOrDefault())))
                         {
-                            string sJalvaviaURL = string.Empty;
-                            sJalvaviaURL = homeMenuBO.SiteURL.FirstOrDefault()?.Site_URL.ToString();
+                            string sJalvaviaURL = homeMenuBO.SiteURL.FirstOrDefault()?.Site_URL.ToString();
                             Preferences.Set("JalvaviaURL", sJalvaviaURL);
                         }
                     }
@@ -535,7 +533,7 @@ namespace NortaTro.Common
             {
                 // The progress value 1.0 is sent before the home store is parsed, and before the
                 // work order check has necessarily finished.
-                MessagingCenter.Send("CommonDataHelper", "Progress", (double)1.0);
+                MessagingCenter.Send("CommonDataHelper", "Progress", 1.0);
                 string HomeStore = string.Empty;
                 var tables2 = numTable.Rows[0].Field<string>(3);
                 if (!string.IsNullOrWhiteSpace(tables2))
@@ -576,7 +574,7 @@ namespace NortaTro.Common
                     string[] dbNameSplit = Convert.ToString(JsonConvert.DeserializeObject<DataSet>(JsonConvert.DeserializeObject(resultData).ToString()).Tables[0].Rows[0]["lblVersion"]).Split(':');
 
                     Application.Current.Properties["DBName"] = dbNameSplit[2];
-                    MessagingCenter.Send("CommonDataHelper", "Progress", (double)0.5);
+                    MessagingCenter.Send("CommonDataHelper", "Progress", 0.5);
                 }
             }
             catch (Exception ex) { ExceptionHandling.writeExceptionData("Exception occurred while loading environment details" + ex.ToString()); }

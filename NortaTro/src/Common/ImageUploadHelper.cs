@@ -253,8 +253,6 @@ namespace NortaTro.Common
                 if (filepath.Substring(filepath.LastIndexOf('.') + 1).ToLower() != "jpg" && filepath.Substring(filepath.LastIndexOf('.') + 1).ToLower() != "png"
             && filepath.Substring(filepath.LastIndexOf('.') + 1).ToLower() != "jpeg" && filepath.Substring(filepath.LastIndexOf('.') + 1).ToLower() != "pdf")
                 {
-                    var sizeInMb = File.ReadAllBytes(filepath).Length / 1000000;
-
                     imageArray = File.ReadAllBytes(filepath);
                     base64 = DependencyService.Get<IConvertImage>().ConvertImgToJpg(imageArray);
 

@@ -82,8 +82,7 @@ namespace NortaTro.PopupScreens
                     coreChargeReturn.PackageType = " ";
                     coreChargeReturn.IsPackagePickerEnabled = true;
                     coreChargeReturn.WeightError = false;
-                    double weight = 0;
-                    weight = Convert.ToDouble(coreChargeReturn.Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                    double weight = Convert.ToDouble(coreChargeReturn.Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     // A weight of zero is rejected, while exactly MaxWeight is accepted. The
                     // message text says "between 0 and", but the test is 0 < weight <= MaxWeight.
                     if (weight <= 0 || weight > coreChargeReturn.MaxWeight)
@@ -214,8 +213,7 @@ namespace NortaTro.PopupScreens
                 if (!string.IsNullOrEmpty(coreChargeReturn.Weight) && !string.IsNullOrWhiteSpace(coreChargeReturn.Weight))
                 {
                     coreChargeReturn.WeightError = false;
-                    double weight = 0;
-                    weight = Convert.ToDouble(coreChargeReturn.Weight);
+                    double weight = Convert.ToDouble(coreChargeReturn.Weight);
                     if (weight <= 0 || weight > coreChargeReturn.MaxWeight)
                     {
                         coreChargeReturn.WeightErrorMsg = "Weights should be between 0 and " + coreChargeReturn.MaxWeight.ToString();
@@ -237,9 +235,9 @@ namespace NortaTro.PopupScreens
                             // typing "2.5004" (four decimals) puts back the previous text,
                             // "2.500". Setting Weight again raises TextChanged once more, and that
                             // pass accepts the restored value.
-                            if (res != null && !string.IsNullOrEmpty(Convert.ToString(res)) && !string.IsNullOrWhiteSpace(Convert.ToString(res)) && res?.Length > 3)
+                            if (res != null && !string.IsNullOrEmpty(res) && !string.IsNullOrWhiteSpace(res) && res?.Length > 3)
                             {
-                                coreChargeReturn.Weight = Convert.ToString(e.OldTextValue);
+                                coreChargeReturn.Weight = e.OldTextValue;
                             }
                         }
 

@@ -49,8 +49,8 @@ namespace NortaTro.PopupScreens
                 {
                     // The database row is written before the in-memory item, so a failing update
                     // leaves the cart item's description unchanged.
-                    App.Database.UpdateNonCatItemDesc(selectedlineItemBO, Description.Text.ToString());
-                    selectedlineItemBO.ItemDesc = Description.Text.ToString();
+                    App.Database.UpdateNonCatItemDesc(selectedlineItemBO, Description.Text);
+                    selectedlineItemBO.ItemDesc = Description.Text;
                     Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(true);
                     var shopCartTable = new OrderLineItemsTable();
                     

@@ -204,7 +204,7 @@ namespace NortaTro.PopupScreens
 
                     // The code is taken from the full list with a case-sensitive substring match,
                     // so the first entry containing the tapped text wins.
-                    var selectedItem = CartViewModel.CountryCodeList.FirstOrDefault(x => x.Contains(((string)item)));
+                    var selectedItem = CartViewModel.CountryCodeList.FirstOrDefault(x => x.Contains(item));
 
                     if (selectedItem != null)
                     {

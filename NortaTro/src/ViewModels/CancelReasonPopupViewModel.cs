@@ -161,8 +161,7 @@ namespace NortaTro.ViewModels
                 // When the editor is shown the comments are returned instead of the picked reason,
                 // so a selected "Other" reason is never passed back itself; the comments may be
                 // null or blank here.
-                var dataPassToBack = (isEditorVisible) ? declineComments : cancelReason;
-                return dataPassToBack;
+                return isEditorVisible ? declineComments : cancelReason;
             }
             catch(Exception ex)
             {

@@ -274,8 +274,7 @@ namespace NortaTro.ViewModels
                     // The response body is JSON whose content is itself a JSON string, so it is
                     // deserialized twice: first to a plain string, then to ShipmentResponse.
                     string @string = (string)JsonConvert.DeserializeObject(response);
-                    ShipmentResponse objShipmentResponse = new ShipmentResponse();
-                    objShipmentResponse = JsonConvert.DeserializeObject<ShipmentResponse>(@string);
+                    ShipmentResponse objShipmentResponse = JsonConvert.DeserializeObject<ShipmentResponse>(@string);
                     // A label counts as created only when ErrorMsg reads "success" in any casing
                     // and a tracking number is present; otherwise ErrorMsg is shown to the user as
                     // the reason.

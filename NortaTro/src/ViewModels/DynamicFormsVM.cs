@@ -138,12 +138,10 @@ namespace NortaTro.ViewModels
             {
                 FormQuestionList = new List<FormDataDt>();
                 FormOptionsList = new List<OptionsDataDt>();
-                List<FormsOptionsTable> formOptionsTables = new List<FormsOptionsTable>();
-                List<FormsTable> formsTables = new List<FormsTable>();
                 // Reads all stored options, not only this form's. GetOptions filters them later by
                 // form name and question number.
-                formOptionsTables = SQLiteDataAccess.GetFormsOptions();
-                formsTables = SQLiteDataAccess.GetFormsQuestions();
+                List<FormsOptionsTable> formOptionsTables = SQLiteDataAccess.GetFormsOptions();
+                List<FormsTable> formsTables = SQLiteDataAccess.GetFormsQuestions();
 
                 foreach (var options in formOptionsTables)
                 {
@@ -261,8 +259,7 @@ namespace NortaTro.ViewModels
                 // inserted between the two.
                 for (int i = 0; i < FormQuestionList.Count; i++)
                 {
-                    var formsQA = new FormDataDt();
-                    formsQA = FormQuestionList[i];
+                    var formsQA = FormQuestionList[i];
                     Label question = new Label();
                     question.FontSize = 15;
                     // The question label's AutomationId is the question text. That text becomes
@@ -461,8 +458,7 @@ namespace NortaTro.ViewModels
         {
             try
             {
-                var formsQA = new FormDataDt();
-                formsQA = (FormDataDt)((TapGestureRecognizer)((Image)sender).GestureRecognizers[0]).CommandParameter;
+                var formsQA = (FormDataDt)((TapGestureRecognizer)((Image)sender).GestureRecognizers[0]).CommandParameter;
                 string additional = formsQA.ADDITIONALINFO;
                 if (!string.IsNullOrEmpty(additional) && !string.IsNullOrWhiteSpace(additional))
                 {
@@ -943,8 +939,7 @@ namespace NortaTro.ViewModels
                     // it.
                     if (options.Count == childrenscount)
                     {
-                        var selectedOption = string.Empty;
-                        selectedOption = string.Join(",", options.ToArray());
+                        var selectedOption = string.Join(",", options.ToArray());
 
                         PropertyValues.Add(questionlbl.AutomationId, selectedOption.ToString());
 
@@ -1466,8 +1461,7 @@ namespace NortaTro.ViewModels
         {
             try
             {
-                List<string> options = new List<string>();
-                options = GetOptions(formsQA);
+                List<string> options = GetOptions(formsQA);
                 var grid = new Grid
                 {
                     ColumnDefinitions =
@@ -1802,7 +1796,6 @@ namespace NortaTro.ViewModels
             List<string> options = new List<string>();
             try
             {
-                List<OptionsDataDt> optionsDataDts = new List<OptionsDataDt>();
                 options = FormOptionsList.Where(x => x.FORMNAME?.Trim().ToLower() == formsQA.FORMNAME?.Trim().ToLower() && x.QUESTIONNO == formsQA.QUESTIONNO).ToList().Select(y => y.OPTIONS).ToList();
             }
             catch (Exception ex)
@@ -1816,8 +1809,7 @@ namespace NortaTro.ViewModels
         {
             try
             {
-                List<string> options = new List<string>();
-                options = GetOptions(formsQA);
+                List<string> options = GetOptions(formsQA);
                 var flexLayoutComoponent = new FlexLayout
                 {
                     Padding = new Thickness(0),
@@ -1870,8 +1862,7 @@ namespace NortaTro.ViewModels
             Picker picker = new Picker();
             try
             {
-                List<string> options = new List<string>();
-                options = GetOptions(formsQA);
+                List<string> options = GetOptions(formsQA);
                 picker.FontSize = 13;
                 picker.FontFamily = "RobotoRegular";
                 picker.Margin = new Thickness(0, 0, 0, 10);

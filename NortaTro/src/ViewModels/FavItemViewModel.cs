@@ -1314,8 +1314,7 @@ namespace NortaTro.ViewModels
                     // alternate part screen. Items flagged "NA" are only listed by part number in
                     // the unavailable popup.
                     List<FavItemListBO> itemUnavailableList = SelectedItems.Where(x => (!x.IsCatalagAvailable && x.Isa_Catalog_Flag != "NA") && !x.Is_From_kit).ToList<FavItemListBO>().ConvertAll(x => new FavItemListBO(x));
-                    List<string> CatalogUnavaibleList = new List<string>();
-                    CatalogUnavaibleList = SelectedItems.Where(x => !x.IsCatalagAvailable && x.Isa_Catalog_Flag == "NA").Select(x => x.MFGPartNum).ToList();
+                    List<string> CatalogUnavaibleList = SelectedItems.Where(x => !x.IsCatalagAvailable && x.Isa_Catalog_Flag == "NA").Select(x => x.MFGPartNum).ToList();
                     // From here on, only lines matched in the catalog can reach the cart.
                     SelectedItems = SelectedItems.Where(x => x.IsCatalagAvailable == true).ToList();
                     foreach (FavItemListBO item1 in SelectedItems)

@@ -158,9 +158,8 @@ namespace NortaTro.ViewModels
                  // once into a string here and parsed again as a DataTable below. If the body were
                  // not a JSON string literal, this cast would throw and the catch would handle it.
                  string result = (string)JsonConvert.DeserializeObject(Response);
-                 var tbl_User = new UserProfileTable();
                  // The same profile is read again to get the visibility flags used for filtering.
-                 tbl_User =App.Database.GetCurrentUserDetails();
+                 var tbl_User = App.Database.GetCurrentUserDetails();
                  if (!string.IsNullOrWhiteSpace(result))
                  {
                         var FavPageList = JsonConvert.DeserializeObject<DataTable>(result);

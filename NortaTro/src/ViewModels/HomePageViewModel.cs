@@ -251,10 +251,9 @@ namespace NortaTro.ViewModels
                 // text.
                 string SearchTxt = "";
                 var imageSearchHelper = new ImageSearchHelper();
-                string isProceed = string.Empty;
 
                 //To Validate Preference Conditions. If Fails, We won't allow Image Search
-                isProceed = await WorkOrderHelper.CheckShipmentMethodPreference();
+                string isProceed = await WorkOrderHelper.CheckShipmentMethodPreference();
                 // Whitespace or "close" in any case stops the image search. OnSearchTapped
                 // compares "close" case-sensitively and also needs accepted terms.
                 if (!string.IsNullOrWhiteSpace(isProceed) && isProceed.ToLower() != "close")
@@ -1229,8 +1228,7 @@ namespace NortaTro.ViewModels
                     IsImageSearch = false;
                     ImageUploaddetailsBO ImageDetails = null;
 
-                    string isProceed = string.Empty;
-                    isProceed = await WorkOrderHelper.CheckShipmentMethodPreference();
+                    string isProceed = await WorkOrderHelper.CheckShipmentMethodPreference();
                     if (!string.IsNullOrEmpty(isProceed) && isProceed != "close" && userdetails.IsAccptTermsandCond)
                     {
                         await Shell.Current.Navigation.PushAsync(new SearchresultScreen(SearchTxt, PickupSuppliersOnly, IsImageSearch, ImageDetails));

@@ -536,9 +536,7 @@ namespace NortaTro.ViewModels
                     // true only after it returns.
                     Application.Current.Properties["ShouldUpdateToken"] = false;
                     
-                    string firebase_Token = "";
-
-                    firebase_Token = await SecureStorage.GetAsync("firebase_token");
+                    string firebase_Token = await SecureStorage.GetAsync("firebase_token");
                     
                     var tokenRequestBody = new
                     {

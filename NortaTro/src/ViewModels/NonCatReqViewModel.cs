@@ -561,9 +561,9 @@ namespace NortaTro.ViewModels
 
             try
             {
-                object pageLoadResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_PageLoad, NonCatReq, APIType.GARDETRASecure, true);
+                string pageLoadResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_PageLoad, NonCatReq, APIType.GARDETRASecure, true);
 
-                string JSON = JsonConvert.DeserializeObject<string>(pageLoadResponse as string);
+                string JSON = JsonConvert.DeserializeObject<string>(pageLoadResponse);
 
                 NonCatResponseBO responseBO = JsonConvert.DeserializeObject<NonCatResponseBO>(JSON);
 
@@ -759,9 +759,9 @@ namespace NortaTro.ViewModels
 
                     await progressBar.ShowProgressBar();
 
-                    object quickItemCheckResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_QuickItemCheck, QuickObj, APIType.GARDETRASecure, true);
+                    string quickItemCheckResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_QuickItemCheck, QuickObj, APIType.GARDETRASecure, true);
 
-                    string _JSON = JsonConvert.DeserializeObject<string>(quickItemCheckResponse as string);
+                    string _JSON = JsonConvert.DeserializeObject<string>(quickItemCheckResponse);
 
                     if (string.IsNullOrWhiteSpace(_JSON))
                     {
@@ -799,9 +799,9 @@ namespace NortaTro.ViewModels
                         Session_ShowPrice = UserObj.Session_ShowPrice
                     };
 
-                    object cpDataResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_getcpdata, getQuickItemDataIBO, APIType.GARDETRASecure, true);
+                    string cpDataResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_getcpdata, getQuickItemDataIBO, APIType.GARDETRASecure, true);
 
-                    string CP = JsonConvert.DeserializeObject<string>(cpDataResponse as string);
+                    string CP = JsonConvert.DeserializeObject<string>(cpDataResponse);
                     DataSet dataSet = JsonConvert.DeserializeObject<DataSet>(CP);
 
                     if (dataSet.Tables[0].Rows.Count == 0)
@@ -862,9 +862,9 @@ namespace NortaTro.ViewModels
 
                     await progressBar.ShowProgressBar();
 
-                    object checkCatalogResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_CheckCatalog_Click, CheckCatObj, APIType.GARDETRASecure, true);
+                    string checkCatalogResponse = await APIHelper.CallAPIAsync(moduleNames.NonCatalog, methodNames.NonCatalog_CheckCatalog_Click, CheckCatObj, APIType.GARDETRASecure, true);
 
-                    string _JSON = JsonConvert.DeserializeObject<string>(checkCatalogResponse as string);
+                    string _JSON = JsonConvert.DeserializeObject<string>(checkCatalogResponse);
 
                     // Any response containing the text "null" anywhere is treated as no match.
                     if ( _JSON == null || _JSON.Contains("null"))

@@ -130,8 +130,7 @@ this.PODetailsCmd = new Command<string>(POTapped);
 
                 await progressBar.HideProgressBar();
 
-                string ItemResponse = string.Empty;
-                ItemResponse = (string)JsonConvert.DeserializeObject(APIResponse);
+                string ItemResponse = (string)JsonConvert.DeserializeObject(APIResponse);
 
                 if (!string.IsNullOrWhiteSpace(ItemResponse) && ItemResponse.ToLower() == "success")
                 {
@@ -163,13 +162,11 @@ this.PODetailsCmd = new Command<string>(POTapped);
 
                 if (userDictionaryTable != null && !string.IsNullOrEmpty(userDictionaryTable.Value) && !string.IsNullOrWhiteSpace(userDictionaryTable.Value))
                 {
-                    CoreReturnResponse coreReturnResponse = new CoreReturnResponse();
-
                     await progressBar.ShowProgressBar();
 
                     string GlobalCoreResponse = (string)JsonConvert.DeserializeObject(await APIHelper.CallAPIAsync(moduleNames.OrderStatus, methodNames.GetCoreRetunDetails, "", APIType.GARDETRASecure, true));
 
-                    coreReturnResponse = JsonConvert.DeserializeObject<CoreReturnResponse>(GlobalCoreResponse);
+                    CoreReturnResponse coreReturnResponse = JsonConvert.DeserializeObject<CoreReturnResponse>(GlobalCoreResponse);
 
                     await progressBar.HideProgressBar();
 
@@ -377,9 +374,7 @@ this.PODetailsCmd = new Command<string>(POTapped);
                     string GlobalResponse = await APIHelper.CallAPIAsync(moduleNames.OrderStatus, methodNames.OrderStatus_ShipTo, new { order_id = ItemDetails.OrderNo, Bus_Unit = userProfileTable.BusinessUnit }, APIType.SDIAPI, true);
                     if (!GlobalResponse.Contains("error description"))
                     {
-                        object jobject = JsonConvert.DeserializeObject<ShipDocBO>((string)JsonConvert.DeserializeObject(GlobalResponse));
-                        ShipDocBO shipDocBO = new ShipDocBO();
-                        shipDocBO = (ShipDocBO)jobject;
+                        ShipDocBO shipDocBO = JsonConvert.DeserializeObject<ShipDocBO>((string)JsonConvert.DeserializeObject(GlobalResponse));
 
                         HTMLString = string.Empty;
                         string ship = "";

@@ -77,7 +77,7 @@ namespace NortaTro.ViewModels
                                         IsFormItem = (!string.IsNullOrWhiteSpace(sItem["ITEM_ID"].ToString()) && (
                                                       !sParts1.ToLower().Contains("noncat") && !string.IsNullOrWhiteSpace(sItem["IMAGE_URL"].ToString()) && sItem["IMAGE_URL"].ToString().Split('|').Count() > 1)),
                                         OrderNo = sItem["ORDER_NO"].ToString(),
-                                        LineNo = Convert.ToString(sItem["LINE_NBR"].ToString()),
+                                        LineNo = sItem["LINE_NBR"].ToString(),
                                         ItemId = sItem["ITEM_ID"].ToString(),
                                         Inv_Itm_Id = sItem["INV_ITEM_ID"].ToString(),
                                         ISA_Line_Status = sItem["ISA_LINE_STATUS"].ToString(),

@@ -55,9 +55,9 @@ namespace NortaTro.ViewModels
                         string reason = (string)await Shell.Current.Navigation.ShowPopupAsync(new CancelReasonPopup(new string[] { Item.ItemId }));
                         // The popup result can be null or blank when dismissed. Reason then stays
                         // "", which later selects the "Cancelled" path.
-                        if (!string.IsNullOrWhiteSpace(reason as string))
+                        if (!string.IsNullOrWhiteSpace(reason))
                         {
-                            cancelReq.Reason = (string)reason;
+                            cancelReq.Reason = reason;
                         }
                     }
                     // This query is lazy. It runs again at each Count() and FirstOrDefault(), both
@@ -218,9 +218,9 @@ namespace NortaTro.ViewModels
                         if (requestItems.Count() > 0)
                         {
                             string reason = (string)await Shell.Current.Navigation.ShowPopupAsync(new CancelReasonPopup(requestItems.Select(x => x.ItemId).ToArray()));
-                            if (!string.IsNullOrWhiteSpace(reason as string))
+                            if (!string.IsNullOrWhiteSpace(reason))
                             {
-                                cancelReq.Reason = (string)reason;
+                                cancelReq.Reason = reason;
                             }
                         }
                         // Every remaining non-IPR line is sent, whatever its status.

@@ -257,8 +257,8 @@ namespace NortaTro.ViewModels
                 // The API result is double-encoded JSON: first decoded to a string, then to a
                 // DataSet whose first table is read.
                 string response = (string)JsonConvert.DeserializeObject
-                        (Convert.ToString(await APIHelper.CallAPIAsync(moduleNames.WarehouseAvailability, methodNames.GetWarehouseAvailablity,
-                        warhouseobj, APIType.SDIAPI)));
+                        (await APIHelper.CallAPIAsync(moduleNames.WarehouseAvailability, methodNames.GetWarehouseAvailablity,
+                        warhouseobj, APIType.SDIAPI));
                 if (!string.IsNullOrWhiteSpace(response))
                 {
                     // Column 0 holds the item id and column 1 a caret-separated value: quantity,

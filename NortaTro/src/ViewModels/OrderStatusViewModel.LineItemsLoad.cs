@@ -38,8 +38,7 @@ namespace NortaTro.ViewModels
                 List<OrdList> ordlist = new List<OrdList>();
                 List<OrderStatusBO> OrderStatusLineBO = new List<OrderStatusBO>();
                 OrderStatusResponseBO orderStatusResponseBO = new OrderStatusResponseBO();
-                List<NewOrderStatusBO> NewOrderStatuslist = new List<NewOrderStatusBO>();
-                NewOrderStatuslist = lineitems;
+                List<NewOrderStatusBO> NewOrderStatuslist = lineitems;
                 List<OrderStatusBO> itemlist = new List<OrderStatusBO>();
                 string[] cancelBtnFlags = new string[] { };
                 // The pickup status arrays are reset before the call so a failed or empty response

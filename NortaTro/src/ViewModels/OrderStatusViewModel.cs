@@ -228,12 +228,11 @@ namespace NortaTro.ViewModels
                     return;
                 }
                 await progressBar.ShowProgressBar();
-                CoreReturnResponse coreReturnResponse = new CoreReturnResponse();
                 // The reply is JSON that wraps a string, which itself holds the JSON for
                 // CoreReturnResponse. So it is deserialized twice, first to the inner string and
                 // then to the object.
                 var strResponse = (string)JsonConvert.DeserializeObject(await APIHelper.CallAPIAsync(moduleNames.OrderStatus, methodNames.GetCoreRetunDetails, string.Empty, NortaTro.Enums.APIType.GARDETRASecure));
-                coreReturnResponse = JsonConvert.DeserializeObject<CoreReturnResponse>(strResponse);
+                CoreReturnResponse coreReturnResponse = JsonConvert.DeserializeObject<CoreReturnResponse>(strResponse);
                 // Hidden before the popup is pushed so the progress view does not sit over it. On
                 // failure the catch block hides it instead.
                 await progressBar.HideProgressBar();
@@ -317,8 +316,7 @@ namespace NortaTro.ViewModels
                 };
                 string APIResponse = await APIHelper.CallAPIAsync(moduleNames.OrderStatus, methodNames.Reprint, coreReturn_EmailBO, NortaTro.Enums.APIType.GARDETRASecure);
                 await progressBar.HideProgressBar();
-                string apiResultResponse = string.Empty;
-                apiResultResponse = (string)JsonConvert.DeserializeObject(APIResponse);
+                string apiResultResponse = (string)JsonConvert.DeserializeObject(APIResponse);
                 // Only the literal reply "success", in any letter case, counts as done. Any other
                 // text, or an empty reply, is treated as an error.
                 if (!string.IsNullOrWhiteSpace(apiResultResponse) && string.Equals(apiResultResponse.ToLower(), "success"))

@@ -233,7 +233,6 @@ namespace NortaTro.ViewModels
                 await progressBar.ShowProgressBar();
                 vendorID = VendorID;
                 var userInfo = App.Database.GetCurrentUserDetails();
-                var requObtBO = new PunchoutBO();
                 var jsonData = new
                 {
                     BU = userInfo.BusinessUnit,
@@ -350,8 +349,7 @@ namespace NortaTro.ViewModels
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(obj);
                 XmlNode xmlHeader = xmlDoc.SelectSingleNode("cXML/Header");
-                string VenName = "";
-                VenName = vendorName;
+                string VenName = vendorName;
 
                 XmlNode xmlItem = xmlDoc.SelectSingleNode("cXML/Message/PunchOutOrderMessage");
                 XmlNode xmlSupplierPartNo = null;

@@ -251,7 +251,6 @@ namespace NortaTro.ViewModels
 					};
 					var postalLocationBO = new PostalHALBO();
 					postalLocationBO.location = postalLocation;
-					string strjson = JsonConvert.SerializeObject(postalLocationBO);
 					result = JsonConvert.DeserializeObject<string>(await APIHelper.CallAPIAsync(moduleNames.ShoppingCart, methodNames.GetPostalHallLocations, postalLocationBO, APIType.GARDETRASecure, true));
 				}
 
@@ -319,9 +318,6 @@ namespace NortaTro.ViewModels
 				}
 				else
 				{
-					var errmessageCode = string.Empty;
-					var errmessageResolution = string.Empty;
-						
 					// A response containing "400" is reported as no lockers found, not as an
 					// external error, and it is not logged.
 					if (result.Contains("400"))
@@ -365,7 +361,7 @@ namespace NortaTro.ViewModels
                 warhouseobj.User_Id = App.Database.GetCurrentUserDetails().UserID;
                 // The response is a JSON string that itself holds a serialized DataSet, so it is
                 // deserialized once to a string here and again below.
-                string objstr = (string)JsonConvert.DeserializeObject(Convert.ToString(await APIHelper.CallAPIAsync(moduleNames.WarehouseAvailability, methodNames.GetWarehouseAvailablity, warhouseobj, APIType.SDIAPI, true)));
+                string objstr = (string)JsonConvert.DeserializeObject(await APIHelper.CallAPIAsync(moduleNames.WarehouseAvailability, methodNames.GetWarehouseAvailablity, warhouseobj, APIType.SDIAPI, true));
                 if (!string.IsNullOrWhiteSpace(objstr))
                 {
                     dtresult = JsonConvert.DeserializeObject<DataSet>(objstr).Tables[0];

@@ -353,7 +353,6 @@ namespace NortaTro.ViewModels
         /// </summary>
         public async Task<bool> RemoveUnavailCatItem()
         {
-            bool cart = false;
             try
             {
                 // Favorited items are captured first, since the cart is replaced below and these

@@ -28,12 +28,11 @@ namespace NortaTro.ViewModels
         {
             var store= ShipToTableList.Where(x => x.CUSTID == storeid);
             var ordertable = App.Database.GetOrderHeader();
-            var storecoordinates = ordertable;
             // If either coordinate is exactly zero the check is skipped and the store counts as in
             // range.
-            if (storecoordinates.WO_Store_Lat != 0 && storecoordinates.WO_Store_Lon != 0)
+            if (ordertable.WO_Store_Lat != 0 && ordertable.WO_Store_Lon != 0)
             {
-                var furthestsafedistanceinMiles = Xamarin.Essentials.Location.CalculateDistance(store.First().LATITUDE, store.First().LONGITUDE, (double)storecoordinates.WO_Store_Lat, (double)storecoordinates.WO_Store_Lon, DistanceUnits.Miles);
+                var furthestsafedistanceinMiles = Xamarin.Essentials.Location.CalculateDistance(store.First().LATITUDE, store.First().LONGITUDE, ordertable.WO_Store_Lat, ordertable.WO_Store_Lon, DistanceUnits.Miles);
                 // The limit is inclusive: a store exactly 100 miles away passes.
                 if (furthestsafedistanceinMiles <= 100)
                 {

@@ -182,7 +182,7 @@ namespace NortaTro.ViewModels
                                     storeList.Add(new StoreList
                                     {
                                         StoreAddress = $"{z.branch.branchAddress.address1 + ", " + z.branch.branchAddress.address2 + z.branch.branchAddress.state} ~ {string.Format("{0:0.00}", Distance)} miles",
-                                        StoreDistance = (double)Distance,
+                                        StoreDistance = Distance,
                                         Vendor_Loc = z.branch.defaultBranch,
                                         Phone_Num = z.branch.telephone,
                                         IsAllAvailable = z.allAvailable.ToLower() == "y" ? "yes" : "partial",

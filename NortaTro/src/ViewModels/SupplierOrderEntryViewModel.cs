@@ -1110,7 +1110,6 @@ namespace NortaTro.ViewModels
             {
                 if (filepath.Substring((filepath.LastIndexOf('.')) + 1).ToLower() != "jpg" && filepath.Substring((filepath.LastIndexOf('.')) + 1).ToLower() != "png" && filepath.Substring((filepath.LastIndexOf('.')) + 1).ToLower() != "jpeg" && filepath.Substring((filepath.LastIndexOf('.')) + 1).ToLower() != "pdf")
                 {
-                    var fileSize = File.ReadAllBytes(filepath).Length / 1000000;
                     byte[] bytes = File.ReadAllBytes(filepath);
 
                     base64 = DependencyService.Get<IConvertImage>().ConvertImgToJpg(bytes);
@@ -1169,7 +1168,6 @@ namespace NortaTro.ViewModels
                 switch (SelectedDropDown)
                 {
                     case "SiteBU":
-                        DataTable customerData = new DataTable();
                         AddressList.Clear();
                         AddrList.Clear();
                         VENDORID = obj;

@@ -269,7 +269,7 @@ namespace NortaTro.Views
                             {
                                 var previouversion = Preferences.Get("PreviousVersion", "nothing");
 
-                                if (previouversion != null && previouversion.ToString() != VersionTracking.CurrentVersion + "." + VersionTracking.CurrentBuild)
+                                if (previouversion != null && previouversion != VersionTracking.CurrentVersion + "." + VersionTracking.CurrentBuild)
                                 {
                                     await Shell.Current.Navigation.ShowPopupAsync(new ReleaseNotesPopup());
                                     this.HomepageVM.IsReleaseNotesShown = true;
@@ -277,7 +277,7 @@ namespace NortaTro.Views
                                     // This handles the history link inside the popup. The
                                     // IsWOHistoryShow flag set here suppresses the part-history
                                     // popup below.
-                                    if (Preferences.Get("IsHistoryClicked", "NotSelected")?.ToString() == "True")
+                                    if (Preferences.Get("IsHistoryClicked", "NotSelected") == "True")
                                     {
                                         Preferences.Set("IsWOHistoryShow", "True");
                                         Preferences.Set("IsFromSC", "True");
@@ -300,7 +300,7 @@ namespace NortaTro.Views
                             // "False".
                             if (Preferences.ContainsKey("IsWOHistoryShow"))
                             {
-                                if (Preferences.Get("IsWOHistoryShow", "False")?.ToString() == "False")
+                                if (Preferences.Get("IsWOHistoryShow", "False") == "False")
                                 {
                                     await WorkOrderHelper.showhistoryPopup(WorkOrderNo);
                                 }
@@ -385,11 +385,9 @@ namespace NortaTro.Views
                         // The response is a JSON-encoded string that itself contains JSON. It is
                         // unwrapped to a string here and then parsed into MasterDataBO below.
                         string jsondata = JsonConvert.DeserializeObject<string>(response);
-                        jsondata = JsonConvert.DeserializeObject<string>(response);
                         if (!string.IsNullOrWhiteSpace(jsondata))
                         {
-                            var masterData = new MasterDataBO();
-                            masterData = JsonConvert.DeserializeObject<MasterDataBO>(jsondata);
+                            var masterData = JsonConvert.DeserializeObject<MasterDataBO>(jsondata);
                             if (masterData != null && masterData.RequestorApprovalCount != null && masterData.RequestorApprovalCount.Count > 0)
                             {
                                 MessagingCenter.Send(this, "ReqAprCount", masterData.RequestorApprovalCount[0].TOTAL_COUNT);

@@ -40,11 +40,9 @@ namespace NortaTro.Views
             }
             if (orderStatusBO.AsnResultBO!=null && orderStatusBO.AsnResultBO.Count>0)
             {
-                AsnResultBO asnResultBO = new AsnResultBO();
-
                 // Only the notice matching this order number and line decides whether "Track" is
                 // shown; other lines' notices are ignored here.
-                asnResultBO = orderStatusBO.AsnResultBO.Where(x => x.ORDER_NUMBER == orderStatusBO.OrderNo
+                AsnResultBO asnResultBO = orderStatusBO.AsnResultBO.Where(x => x.ORDER_NUMBER == orderStatusBO.OrderNo
                                                                    && x.LINE_NO == orderStatusBO.Line
                                                              ).FirstOrDefault();
                 if (asnResultBO != null && !string.IsNullOrEmpty(asnResultBO.TRACKING_NUMBER) && 

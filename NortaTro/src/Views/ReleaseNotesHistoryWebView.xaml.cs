@@ -23,9 +23,9 @@ namespace NortaTro.Views
                 // Hide the AppShell's Flyout Menu
                 Shell.Current.FlyoutIsPresented = false;
                 string jalvaviaURL = Preferences.Get("JalvaviaURL", "nothing");
-                if (jalvaviaURL != null && !string.IsNullOrEmpty(Convert.ToString(jalvaviaURL)) && !string.IsNullOrWhiteSpace(Convert.ToString(jalvaviaURL)))
+                if (jalvaviaURL != null && !string.IsNullOrEmpty(jalvaviaURL) && !string.IsNullOrWhiteSpace(jalvaviaURL))
                 {
-                    ReleaseNotesHistoryURL = Convert.ToString(jalvaviaURL);
+                    ReleaseNotesHistoryURL = jalvaviaURL;
                 }
             }
             catch (Exception ex)
@@ -43,7 +43,7 @@ namespace NortaTro.Views
                 base.OnDisappearing();
                 if (Preferences.ContainsKey("IsFromSC"))
                 {
-                    if (Preferences.Get("IsFromSC", false.ToString())?.ToString() == true.ToString())
+                    if (Preferences.Get("IsFromSC", false.ToString()) == true.ToString())
                     {
                         Preferences.Set("IsWOHistoryShow", false.ToString());
                         // write if is from SC is false
@@ -74,11 +74,10 @@ namespace NortaTro.Views
                 if (userdetails != null)
                 {
                     string password = await SecureStorage.GetAsync("Something");
-                    string releaseNotesUrl = " ";
                     string webtoken = await SecureStorage.GetAsync("auth_token");
                     string qpstring = "mob_Session_USERID=" + userdetails.UserID + "&mob_Session_BUSUNIT=" + userdetails.BusinessUnit + "&Password=" + password + @"&Token=" + webtoken;
                     string qp_mob = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(qpstring)).ToString();
-                    releaseNotesUrl = ReleaseNotesHistoryURL + "?" + "qp_mob" + "=" + qp_mob;
+                    string releaseNotesUrl = ReleaseNotesHistoryURL + "?" + "qp_mob" + "=" + qp_mob;
                     if (!string.IsNullOrEmpty(releaseNotesUrl))
                     {
 

@@ -43,8 +43,8 @@ namespace NortaTro.Views
 
                 var label2 = new Label
                 {
-                    VerticalTextAlignment = (TextAlignment)Enum.Parse(typeof(TextAlignment), "Center"),
-                    HorizontalTextAlignment = (TextAlignment)Enum.Parse(typeof(TextAlignment), "Center"),
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.Center,
                 };
                 label2.SetBinding(Label.TextProperty, new Binding("StoreAddress"));
                 // The resource indexer throws if "TextColor" is missing from the application

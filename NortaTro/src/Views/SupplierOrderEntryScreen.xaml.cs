@@ -188,7 +188,6 @@ namespace NortaTro.Views
             {
                 if (!string.IsNullOrWhiteSpace(e.NewTextValue))
                 {
-                    hashSet = new HashSet<string>();
                     // Only the display values of the ship-to records are searched, loaded once in
                     // the constructor; the keys are not used here. Records added after the page
                     // was built are not suggested.
