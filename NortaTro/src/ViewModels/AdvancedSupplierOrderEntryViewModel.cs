@@ -660,7 +660,7 @@ namespace NortaTro.ViewModels
                         Work_Order_No = WorkOrder,
                         Vendor_ID = orderEntryPLResponseBO.VendorDetails.Where(x => x.VENDOR_NAME == VendorName).FirstOrDefault().VENDOR_ID,
                         Employee_Email = App.Database.GetCurrentUserDetails().EmailAddress,
-                        Source = "MOBILE"
+                        Source = APPConstants.Source
                     });
 
                     string response = await APIHelper.CallAPIAsync(moduleNames.OrderEntry, methodNames.CreateNew_Click, inputBO, APIType.GARDETRAMobile);
