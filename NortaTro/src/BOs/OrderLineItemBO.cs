@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using NortaTro.Models;
 using NortaTro.ViewModels;
 
@@ -507,6 +508,16 @@ namespace NortaTro.BOs
         {
             get => _ItemImagePath;
             set => SetProperty(ref _ItemImagePath, value);
+        }
+
+        /// <summary>
+        /// Appends a picked file's path to ItemImagePath with a '|' before it, unless the path is
+        /// there already (the cart page, the submit and the logout save each append).
+        /// </summary>
+        public void AppendImagePath(string path)
+        {
+            if (!(ItemImagePath ?? string.Empty).Split('|').Contains(path))
+                ItemImagePath = ItemImagePath + "|" + path;
         }
 
         public LineItemType ItemType

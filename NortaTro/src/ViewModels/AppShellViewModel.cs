@@ -787,7 +787,7 @@ namespace NortaTro.ViewModels
                 });
                 // Appends each picked file path not already present to ItemImagePath with a '|'
                 // before it, after the attachment pass above has already read the older paths.
-                CurrentOrderDetails.LineItemBOs.ForEach(x => { if (x.FilePath != null && x.FilePath.Count > 0) { x.FilePath.ForEach(y => { if (!(x.ItemImagePath ?? string.Empty).Split('|').Contains(y)) x.ItemImagePath = x.ItemImagePath + "|" + y; }); } });
+                CurrentOrderDetails.LineItemBOs.ForEach(x => { if (x.FilePath != null && x.FilePath.Count > 0) { x.FilePath.ForEach(x.AppendImagePath); } });
                 var response = await APIHelper.CallAPIAsync(moduleNames.Mobile, GARDETRA.Jalvavia.API.constants.methodNames.Mobile_SubmitOrder, new { OrderDetails = CurrentOrderDetails, checkConfigValue = obj, UserDetails = user }, APIType.GARDETRAMobileSecure);
                 if (!string.IsNullOrEmpty(response))
                 {

@@ -115,13 +115,9 @@ namespace NortaTro.ViewModels
                                  x.FilePath.RemoveAt(i);
                              }
                          }
-                         x.FilePath.ForEach(y =>
-                         {
-                             // Each path not already present is appended with a leading '|', the
-                             // same separator that is split on above.
-                             if (!(x.ItemImagePath ?? string.Empty).Split('|').Contains(y))
-                                 x.ItemImagePath += ("|" + y);
-                         });
+                         // Each path not already present is appended with a leading '|', the
+                         // same separator that is split on above.
+                         x.FilePath.ForEach(x.AppendImagePath);
                      }
                      // Every line is sent as a non-catalog item regardless of its original type.
                      x.ItemType = LineItemType.NonCatItem;

@@ -381,12 +381,8 @@ namespace NortaTro.Views
             {
                 if (x.FilePath != null && x.FilePath.Count > 0)
                 {
-                    x.FilePath.ForEach(y =>
-                    {
-                        // Paths already appended by an earlier call are not added again.
-                        if (!(x.ItemImagePath ?? string.Empty).Split('|').Contains(y))
-                            x.ItemImagePath = x.ItemImagePath + "|" + y;
-                    });
+                    // Paths already appended by an earlier call are not added again.
+                    x.FilePath.ForEach(x.AppendImagePath);
                 }
             });
 
