@@ -1165,10 +1165,6 @@ namespace NortaTro.ViewModels
                                                 ValidLimits.Add(questionlblautomationnId.AutomationId, "Enter number from " + MinValue.ToString() + " to " + MaxValue.ToString());
                                             }
                                         }
-                                        else if (MaxValue == 0 && MinValue == 0)
-                                        {
-                                            PropertyValues.Add(questionlblautomationnId.AutomationId, IntVal.ToString());
-                                        }
                                         else
                                         {
                                             PropertyValues.Add(questionlblautomationnId.AutomationId, IntVal.ToString());
@@ -2286,11 +2282,6 @@ namespace NortaTro.ViewModels
                                                             lbl.IsVisible = true;
                                                             lbl.Text = "Enter number from " + Convert.ToString(MinValue) + " to " + Convert.ToString(MaxValue);
                                                         }
-                                                    }
-                                                    else if (MaxValue == 0 && MinValue == 0)
-                                                    {
-                                                        lbl.IsVisible = false;
-                                                        qEntry.Margin = new Thickness(0, 0, 0, 10);
                                                     }
                                                     else
                                                     {
