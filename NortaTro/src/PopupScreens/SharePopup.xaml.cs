@@ -17,7 +17,6 @@ namespace NortaTro.PopupScreens
         SharePopupViewModel ViewModel;
         public bool IsFavItem { get; set; }
         ProgressBarView progressBar = new ProgressBarView();
-        private string CurrUsersName = App.Database.GetCurrentUserDetails().FirstName;
         private string CurrUsersEmail = App.Database.GetCurrentUserDetails().EmailAddress;
 
         public SharePopup(List<BOs.FavItemListBO> obj)
