@@ -82,7 +82,7 @@ namespace NortaTro.PopupScreens
                     coreChargeReturn.PackageType = " ";
                     coreChargeReturn.IsPackagePickerEnabled = true;
                     coreChargeReturn.WeightError = false;
-                    double weight = Convert.ToDouble(coreChargeReturn.Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+                    double weight = coreChargeReturn.EnteredWeight();
                     // A weight of zero is rejected, while exactly MaxWeight is accepted. The
                     // message text says "between 0 and", but the test is 0 < weight <= MaxWeight.
                     if (weight <= 0 || weight > coreChargeReturn.MaxWeight)
@@ -213,7 +213,7 @@ namespace NortaTro.PopupScreens
                 if (!string.IsNullOrEmpty(coreChargeReturn.Weight) && !string.IsNullOrWhiteSpace(coreChargeReturn.Weight))
                 {
                     coreChargeReturn.WeightError = false;
-                    double weight = Convert.ToDouble(coreChargeReturn.Weight);
+                    double weight = coreChargeReturn.EnteredWeight();
                     if (weight <= 0 || weight > coreChargeReturn.MaxWeight)
                     {
                         coreChargeReturn.WeightErrorMsg = "Weights should be between 0 and " + coreChargeReturn.MaxWeight.ToString();

@@ -27,6 +27,12 @@ namespace NortaTro.ViewModels
         CoreReturnResponse coreReturnResponse = new CoreReturnResponse();
         #endregion
 
+        /// <summary>
+        /// The entered weight, read with a dot or a comma before its decimals whatever the
+        /// device's locale.
+        /// </summary>
+        public double EnteredWeight() => Convert.ToDouble(Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
+
 
         #region Constructor
 
@@ -147,7 +153,7 @@ namespace NortaTro.ViewModels
                 }
 
 
-                if (Convert.ToDouble(Weight.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) > MaxWeight)
+                if (EnteredWeight() > MaxWeight)
                 {
                     DependencyService.Get<IMessage>().LongAlert(AppResources.RestrictWeight + " " + Convert.ToString(MaxWeight));
                     return;
