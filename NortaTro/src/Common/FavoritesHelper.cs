@@ -87,8 +87,7 @@ namespace NortaTro.Common
             await progressbar.ShowProgressBar();
             // The backend needs the PAGE_ID, found by display name among the local favourites, else
             // by the screen name that the local removal below matches on.
-            var favpage = App.Database.GetFavouriteUserPages().Where(x => x.DisplayPageName == displaypagename).FirstOrDefault()
-                ?? App.Database.GetFavouriteUserPages().Where(x => x.PageName == screenname).FirstOrDefault();
+            var favpage = App.Database.GetFavPage(displaypagename, screenname);
             if (favpage == null)
             {
                 await progressbar.HideProgressBar();

@@ -379,8 +379,7 @@ namespace NortaTro.ViewModels
                            GARDETRA.Jalvavia.API.constants.methodNames.Menu_DeleteFavPage,
                            new
                            {
-                               PageId = (App.Database.GetFavouriteUserPages().Where(x => x.DisplayPageName == AppResources.OrderStatusEmails).FirstOrDefault()
-                                   ?? App.Database.GetFavouriteUserPages().Where(x => x.PageName == nameof(Views.OrderStatusMailScreen)).FirstOrDefault()).PAGE_ID
+                               PageId = App.Database.GetFavPage(AppResources.OrderStatusEmails, nameof(Views.OrderStatusMailScreen)).PAGE_ID
                            }, APIType.GARDETRASecure, true);
                         await progressBar.HideProgressBar();
                         // Any response containing "true", ignoring case, counts as success.

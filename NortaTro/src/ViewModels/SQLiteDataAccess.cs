@@ -1193,6 +1193,16 @@ namespace NortaTro.ViewModels
         }
 
         /// <summary>
+        /// The local favourite of a page, found by its display name, else by its page (screen) name;
+        /// null when neither matches.
+        /// </summary>
+        public FavoritePagesTable GetFavPage(string displayPageName, string pageName)
+        {
+            var pages = GetFavouriteUserPages();
+            return pages.FirstOrDefault(x => x.DisplayPageName == displayPageName) ?? pages.FirstOrDefault(x => x.PageName == pageName);
+        }
+
+        /// <summary>
         /// No duplicate check. Callers use IsFavItem first.
         /// </summary>
         public void AddFavItem(FavoriteItemsTable FavItemObj)
