@@ -34,8 +34,8 @@ namespace NortaTro.Tests
             Assert.Equal("JSMITH", fixture.Run(() => ((LoginScreenViewModel)page.BindingContext).UserID));
         }
 
-        /// <summary>From the cart, and from a page above the first page of a menu item, Logout ends on the sign-in page
-        /// with nothing logged.</summary>
+        /// <summary>From the cart, from a page above the first page of a menu item, and on a phone that never got a push
+        /// token, Logout ends on the sign-in page with nothing logged.</summary>
         [Fact]
         public void LogoutFromAnyPageEndsOnSignInWithNothingLogged()
         {
@@ -50,6 +50,19 @@ namespace NortaTro.Tests
             fixture.Send("answer OK");
             Assert.Empty(fixture.Logged(() => fixture.SignOut()));
             Assert.IsType<LoginScreen>(fixture.Page);
+
+            fixture.SignIn("JSMITH", "Parts#2024go");
+            var token = fixture.Run(() => SecureStorage.GetAsync("firebase_token").Result);
+            fixture.Run(() => SecureStorage.Remove("firebase_token"));
+            try
+            {
+                Assert.Empty(fixture.Logged(() => fixture.SignOut()));
+                Assert.IsType<LoginScreen>(fixture.Page);
+            }
+            finally
+            {
+                fixture.Run(() => SecureStorage.SetAsync("firebase_token", token));
+            }
         }
 
         [Fact]

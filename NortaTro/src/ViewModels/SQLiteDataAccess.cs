@@ -683,8 +683,8 @@ namespace NortaTro.ViewModels
                     // call go on while the rest of the wipe proceeds.
                     DeleteFirebaseToken(shouldRemoveTokenfromServer);
                     DeleteTable<UserProfileTable>();
-                    // These start empty. Any value not read below is written back as an empty
-                    // string.
+                    // These start empty. Any value not read below, or not stored, is written back as an
+                    // empty string.
                     string FCMToken = "";
                     string UserID = "";
                     string Email = "";
@@ -693,13 +693,13 @@ namespace NortaTro.ViewModels
 
                     var myTask = Task.Run(async () =>
                     {
-                        FCMToken = await SecureStorage.GetAsync("firebase_token");
+                        FCMToken = await SecureStorage.GetAsync("firebase_token") ?? "";
                         // For an auth user the UserID is not read, so the empty string is written
                         // back and the stored ID is cleared.
                         if (!authuser)
-                            UserID = await SecureStorage.GetAsync("UserID");
-                        Email = await SecureStorage.GetAsync("Email");
-                        Something = await SecureStorage.GetAsync("Something");
+                            UserID = await SecureStorage.GetAsync("UserID") ?? "";
+                        Email = await SecureStorage.GetAsync("Email") ?? "";
+                        Something = await SecureStorage.GetAsync("Something") ?? "";
                         AuthId = await SecureStorage.GetAsync("auth0identitytoken");
                         // A missing identity token is stored as a single space, not as an empty or
                         // null value.
