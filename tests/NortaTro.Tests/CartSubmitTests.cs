@@ -152,6 +152,23 @@ namespace NortaTro.Tests
             Assert.Null(fixture.Run(() => App.Database.GetCurrentCartOrder()));
         }
 
+        /// <summary>At submit, Apply Change lowers the company warehouse's line that asks for more than its stock (6) to the
+        /// stock; the same item of another supplier keeps its quantity.</summary>
+        [Fact]
+        public void ApplyChangeLowersTheWarehouseLineToItsStockButNotTheSameItemOfAnotherSupplier()
+        {
+            fixture.Run(() => CatItemDetViewModel.AddItemsToLocalDB("SearchList", new SearchListBO
+            {
+                ItemId = "W01-100234", ShortDesc = "Ball valve, 1/2 in, brass", Manufacturer = "Aqualine", MFGPartNumber = "AQ-BV050", UOM = "EA",
+                SupplierId = "W999999999", SupplierPartNumber = "W01-100234", Quantity = 10, BasePrice = 12.9
+            }));
+            fixture.Send("tap CartIcon");
+            fixture.Send("tap SubmitButton");
+            fixture.Send($"tap \"{AppResources.ApplyChange}\"");
+            Assert.Equal(new[] { ("V000101", 2.0), ("W999999999", 6.0) },
+                Lines().Where(l => l.ItemID == "W01-100234").Select(l => (l.SupplierID, l.QTY)).OrderBy(l => l.SupplierID));
+        }
+
         /// <summary>A quantity of 0 (the item details' add to cart takes it) stops the order.</summary>
         [Fact]
         public void AQuantityOfNoneIsRefusedWhenTheOrderIsSubmitted()

@@ -1002,7 +1002,7 @@ namespace NortaTro.ViewModels
                                     if (splitString[0] != "0")
                                     {
                                         templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).IsCheckBoxEnabled = true;
-                                        templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).QtyAvailable = Convert.ToDouble(splitString[0]);
+                                        templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).QtyAvailable = Convert.ToDouble(splitString[0], System.Globalization.CultureInfo.InvariantCulture);
                                         templist1.FirstOrDefault(x => x.ItemID == Convert.ToString(aRow[0])).ItemLocation = splitString.Length > 1 ? splitString[1] : "";
                                     }
                                     else
@@ -1278,7 +1278,7 @@ namespace NortaTro.ViewModels
                                         // The first '^' field of actual_qty becomes the quantity
                                         // available, but only for the warehouse supplier. Every
                                         // other supplier gets 0.
-                                        item.QtyAvailable = (!string.IsNullOrWhiteSpace(splitString[0]) && Convert.ToString(drow["vendor_id"]).ToLower() == "w999999999") ?   double.Parse(splitString[0]) : 0;
+                                        item.QtyAvailable = (!string.IsNullOrWhiteSpace(splitString[0]) && Convert.ToString(drow["vendor_id"]).ToLower() == "w999999999") ?   double.Parse(splitString[0], System.Globalization.CultureInfo.InvariantCulture) : 0;
                                         item.ItemLocation =  splitString.Length > 1 ? splitString[1] : "";
                                         // The price is parsed with invariant culture. A missing or
                                         // unparsable value gives 0.0.

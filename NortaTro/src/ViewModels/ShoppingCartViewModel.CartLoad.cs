@@ -444,10 +444,12 @@ namespace NortaTro.ViewModels
                     warehouseAvailBO.shipto_id = home_store.Value;
                 }
 
-                // The warehouse service is called only when at least one line qualified.
+                // The warehouse service is called only when at least one line qualified. The
+                // company warehouse's lines come first, so a stock row goes to the warehouse line
+                // of its item ID rather than to another supplier's line of the same item.
                 if (warehouseAvailBO.supplier_part_number.Count > 0)
                 {
-                    await CallWarehouseAPI(warehouseAvailBO, CurrentOrderDetails.LineItemBOs.ToList(),false);
+                    await CallWarehouseAPI(warehouseAvailBO, CurrentOrderDetails.LineItemBOs.OrderBy(x => x.SupplierID?.ToLower() != "w999999999").ToList(),false);
                 }
 
                 InfoIconColor = "Gray";

@@ -382,7 +382,7 @@ namespace NortaTro.ViewModels
                 double qtyAvailable;
                 foreach (OrderLineItemBO item in CurrentOrderDetails.LineItemBOs)
                 {
-                    qtyAvailable = Convert.ToDouble(item.QtyAvailable);
+                    qtyAvailable = Convert.ToDouble(item.QtyAvailable, System.Globalization.CultureInfo.InvariantCulture);
 
                     if (!string.IsNullOrWhiteSpace(item.SupplierID) && item.SupplierID.ToLower() == "w999999999" && (item.QTY > qtyAvailable))
                     {
@@ -432,9 +432,7 @@ namespace NortaTro.ViewModels
                         else
                         {
 
-                            // The line is looked up again by item ID alone, so when two lines
-                            // share an item ID the first one is the one that gets reduced.
-                            CurrentOrderDetails.LineItemBOs.Where(x => !string.IsNullOrWhiteSpace(x.SupplierID) && x.ItemID == item.ItemID).FirstOrDefault().QTY = Convert.ToDouble(item.QtyAvailable);
+                            item.QTY = Convert.ToDouble(item.QtyAvailable, System.Globalization.CultureInfo.InvariantCulture);
 
                         }
 
