@@ -152,6 +152,23 @@ namespace NortaTro.Tests
             Assert.Null(fixture.Run(() => App.Database.GetCurrentCartOrder()));
         }
 
+        /// <summary>An offer with no minimum order quantity (0) leaves the line's quantity as it is when the cart loads.</summary>
+        [Fact]
+        public void CartLoadKeepsTheQuantityOfALineWhoseOfferHasNoMinimum()
+        {
+            var offer = Data.Current.FindItem("W01-100234").Offers.Single(o => o.SupplierID == "V000101");
+            offer.MinOrderQty = 0;
+            try
+            {
+                fixture.Send("tap CartIcon");
+                Assert.Equal(2.0, Lines().Single(l => l.ItemID == "W01-100234").QTY);
+            }
+            finally
+            {
+                offer.MinOrderQty = 1;
+            }
+        }
+
         /// <summary>At submit, Apply Change lowers the company warehouse's line that asks for more than its stock (6) to the
         /// stock; the same item of another supplier keeps its quantity.</summary>
         [Fact]

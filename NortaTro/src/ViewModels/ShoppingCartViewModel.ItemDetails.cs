@@ -192,9 +192,8 @@ namespace NortaTro.ViewModels
                                 // A quantity that is not a whole multiple of the minimum order
                                 // quantity is reset to the minimum itself. For example, with a
                                 // minimum of 6, a quantity of 12 is kept and a quantity of 10
-                                // becomes 6. A minimum of 0 gives NaN from %, and NaN != 0 is
-                                // true, so the quantity is set to 0.
-                                if ((CurrentOrderDetails.LineItemBOs.Where(x => x.ItemID.ToLower() == drow["customerPartnumber"].ToString().ToLower() && x.SupplierID.ToLower() == drow["vendor_id"].ToString().ToLower() && x.MfgPartNo.ToLower() == drow["manfPartNumber"].ToString().ToLower() && x.MfgName.ToLower() == drow["manufacturer"].ToString().ToLower()).FirstOrDefault().QTY % Double.Parse(drow["min_order_qty"].ToString(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) != 0)
+                                // becomes 6. A minimum of 0 leaves the quantity as it is.
+                                if (Double.Parse(drow["min_order_qty"].ToString(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat) != 0 && (CurrentOrderDetails.LineItemBOs.Where(x => x.ItemID.ToLower() == drow["customerPartnumber"].ToString().ToLower() && x.SupplierID.ToLower() == drow["vendor_id"].ToString().ToLower() && x.MfgPartNo.ToLower() == drow["manfPartNumber"].ToString().ToLower() && x.MfgName.ToLower() == drow["manufacturer"].ToString().ToLower()).FirstOrDefault().QTY % Double.Parse(drow["min_order_qty"].ToString(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) != 0)
                                 {
                                     CurrentOrderDetails.LineItemBOs.Where(x => x.ItemID.ToLower() == drow["customerPartnumber"].ToString().ToLower() && x.SupplierID.ToLower() == drow["vendor_id"].ToString().ToLower() && x.MfgPartNo.ToLower() == drow["manfPartNumber"].ToString().ToLower() && x.MfgName.ToLower() == drow["manufacturer"].ToString().ToLower()).FirstOrDefault().QTY = Double.Parse(drow["min_order_qty"].ToString(), System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                                 }
