@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using NortaTro.Common;
 using NortaTro.Models;
@@ -173,22 +174,31 @@ namespace NortaTro.Tests
             Assert.Equal("Lowe's Springfield" + Environment.NewLine + "3300 Glenstone Avenue , Springfield , MO", shipTo);
         }
 
+        /// <summary>On a phone whose culture writes a decimal comma, the prices stay as they were ordered.</summary>
         [Fact]
         public void BuyAgainPutsAnOrdersLinesOrOneLineInTheCart()
         {
-            List<(string, double)> Cart() => fixture.Run(() => App.Database.GetCurrentCartOrder().LineItemBOs.Select(l => (l.ItemID, l.QTY)).OrderBy(l => l.ItemID).ToList());
+            List<(string, double, double)> Cart() => fixture.Run(() => App.Database.GetCurrentCartOrder().LineItemBOs.Select(l => (l.ItemID, l.QTY, l.UnitPrice)).OrderBy(l => l.ItemID).ToList());
+            var culture = fixture.Run(() => CultureInfo.CurrentCulture);
+            fixture.Run(() => CultureInfo.CurrentCulture = new CultureInfo("de-DE"));
+            try
+            {
+                fixture.Send("type Searchbar W1000102");
+                fixture.Send("tap #1 \"Buy Again\"");
+                Assert.IsType<ShoppingCartScreen>(fixture.Page);
+                Assert.Equal(new[] { ("W01-200115", 2.0, 64.0), ("W01-200340", 10.0, 3.75) }, Cart());
+                fixture.Run(() => App.Database.ClearShoppingCart());
+                fixture.Send("back");
 
-            fixture.Send("type Searchbar W1000102");
-            fixture.Send("tap #1 \"Buy Again\"");
-            Assert.IsType<ShoppingCartScreen>(fixture.Page);
-            Assert.Equal(new[] { ("W01-200115", 2.0), ("W01-200340", 10.0) }, Cart());
-            fixture.Run(() => App.Database.ClearShoppingCart());
-            fixture.Send("back");
-
-            Open("W1000101");
-            fixture.Send("tap #1 \"Buy Again\"");
-            Assert.IsType<ShoppingCartScreen>(fixture.Page);
-            Assert.Equal(new[] { ("W01-100234", 2.0) }, Cart());
+                Open("W1000101");
+                fixture.Send("tap #1 \"Buy Again\"");
+                Assert.IsType<ShoppingCartScreen>(fixture.Page);
+                Assert.Equal(new[] { ("W01-100234", 2.0, 14.25) }, Cart());
+            }
+            finally
+            {
+                fixture.Run(() => CultureInfo.CurrentCulture = culture);
+            }
         }
 
         /// <summary>With no reason chosen the popup's Submit is off: nothing is sent and the popup asks on.</summary>

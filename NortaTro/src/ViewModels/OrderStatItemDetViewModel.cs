@@ -643,7 +643,7 @@ this.PODetailsCmd = new Command<string>(POTapped);
                         ImageURL = ItemDetails.ImgUrl,
                         ItemCat = ItemDetails.ItemCat,
                         ISA_WBS_ELMT = ItemDetails.ISA_WBS_ELMNT,
-                        UnitPrice = ItemDetails.LineFieldc6 == "NSTK" ? 0.0 : Double.TryParse(ItemDetails.UnitPrice.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out double price) ? price : 0,
+                        UnitPrice = ItemDetails.LineFieldc6 == "NSTK" ? 0.0 : Double.TryParse(ItemDetails.UnitPrice.ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out double price) ? price : 0,
                         SupplierPartNum = ItemDetails.LineFieldc6 == "NSTK" ? "" : ItemDetails.ItemId,
                         LINE_FIELD_C6 = !string.IsNullOrWhiteSpace(ItemDetails.LineFieldc6) ? ItemDetails.LineFieldc6 : ""
                     };

@@ -346,7 +346,7 @@ namespace NortaTro.ViewModels
                 ordstatobjlist.QtyAvailable = 0;
                 // UnitPrice is already a double. It is round-tripped through text with the
                 // invariant culture and falls back to 0 if parsing fails.
-                ordstatobjlist.UnitPrice = lineItem.LineFieldc6 == "NSTK" ? 0 : double.TryParse(lineItem.UnitPrice.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out double res) ? res : 0;
+                ordstatobjlist.UnitPrice = lineItem.LineFieldc6 == "NSTK" ? 0 : double.TryParse(lineItem.UnitPrice.ToString(CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat, out double res) ? res : 0;
                 ordstatobjlist.ItemCat = lineItem.ItemCat;
                 ordstatobjlist.CoreCharge = lineItem.CoreCharge;
                 ordstatobjlist.LineFieldc6 = !string.IsNullOrWhiteSpace(lineItem.LineFieldc6) ? lineItem.LineFieldc6 : "";

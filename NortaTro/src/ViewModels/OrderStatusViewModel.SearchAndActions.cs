@@ -60,7 +60,7 @@ namespace NortaTro.ViewModels
                         ImageURL = orderStatus.ImgUrl,
                         ISA_WBS_ELMT = orderStatus.ISA_WBS_ELMNT,
                         QtyAvailable = Convert.ToString(orderStatus.QtyAvailable),
-                        UnitPrice = orderStatus.LineFieldc6 == "NSTK" ? 0 : double.TryParse(orderStatus.UnitPrice.ToString(), System.Globalization.NumberStyles.Any,
+                        UnitPrice = orderStatus.LineFieldc6 == "NSTK" ? 0 : double.TryParse(orderStatus.UnitPrice.ToString(System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Any,
                                     System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out double DefaultPrice) ? DefaultPrice : 0,
                         ItemCat = orderStatus.ItemCat,
                         CoreCharge = orderStatus.CoreCharge,
