@@ -185,6 +185,7 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
+                await progressBar.HideProgressBar();
                 ExceptionHandling.writeExceptionData(ex.ToString());
             }
         }
@@ -382,6 +383,7 @@ namespace NortaTro.ViewModels
             }
             catch (Exception ex)
             {
+                await progressBar.HideProgressBar();
                 ExceptionHandling.writeExceptionData(ex.ToString());
             }
         }
@@ -538,7 +540,7 @@ namespace NortaTro.ViewModels
                     }
                     else
                     {
-                        CurrentOrderDetails.ShipTo = result.First().Key;
+                        CurrentOrderDetails.ShipToDisplayName = result.First().Value;
                     }
 
                     //validating Ship to store
