@@ -106,11 +106,11 @@ namespace NortaTro.ViewModels
                 CustomDDListVisible = false;
                 LockCodeSuggestionListVisible = false;
 
-                // The custom list opens only when both lists have entries; if the load failed they
-                // are null and this throws rather than showing the no-data alert.
+                // The custom list opens only when both lists have entries; while they are still
+                // loading, or if the load failed, they are null and the no-data alert shows.
                 OpenCustomDDCommand = new Command(() =>
                 {
-                    if (ColorCodeList.Count > 0 && DepartmentList.Count > 0)
+                    if (ColorCodeList?.Count > 0 && DepartmentList?.Count > 0)
                         CustomDDListVisible = true;
                     else
                     {
