@@ -25,7 +25,7 @@ namespace NortaTro.Views
 			categoryDropDown.GestureRecognizers.Add(categoryDropDownTap);
 			var categoryRow = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { categoryEntry, categoryDropDown } };
 
-			CategoryList = new ListView { ItemTemplate = CreateTextTemplate() };
+			CategoryList = new ListView { ItemTemplate = BuildCategoryItemTemplate() };
 			CategoryList.SetBinding(VisualElement.HeightRequestProperty, nameof(FavItemViewModel.Heighttosuglist));
 			CategoryList.SetBinding(VisualElement.IsVisibleProperty, nameof(FavItemViewModel.ShowCategorySuggestion));
 			CategoryList.SetBinding(ItemsView<Cell>.ItemsSourceProperty, nameof(FavItemViewModel.FavCateGoryList));
@@ -38,7 +38,7 @@ namespace NortaTro.Views
 			subCategoryDropDown.GestureRecognizers.Add(subCategoryDropDownTap);
 			var subCategoryRow = new StackLayout { Orientation = StackOrientation.Horizontal, Children = { subCategoryEntry, subCategoryDropDown } };
 
-			SubCategoryList = new ListView { ItemTemplate = CreateTextTemplate() };
+			SubCategoryList = new ListView { ItemTemplate = BuildSubCategoryItemTemplate() };
 			SubCategoryList.SetBinding(VisualElement.HeightRequestProperty, nameof(FavItemViewModel.Heighttosuglist));
 			SubCategoryList.SetBinding(VisualElement.IsVisibleProperty, nameof(FavItemViewModel.ShowSubCategorySuggestion));
 			// Both suggestion lists share FavCateGoryList as their items and Heighttosuglist as
