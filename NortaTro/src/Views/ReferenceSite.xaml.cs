@@ -76,9 +76,9 @@ namespace NortaTro.Views
                 if (given_name != null)
                 {
                     // Signing out reuses the web authenticator with the logout URL, so the session
-                    // ends in the same browser context that holds the sign-in cookie; the redirect
-                    // here must match post_logout_redirect_uri in BuildLogoutUrl.
-                    await WebAuthenticator.AuthenticateAsync(new Uri(logoutURl), new Uri("com.okta.dev-00000000"));
+                    // ends in the same browser context that holds the sign-in cookie; the callback
+                    // here is the scheme of post_logout_redirect_uri in BuildLogoutUrl.
+                    await WebAuthenticator.AuthenticateAsync(new Uri(logoutURl), new Uri("com.okta.dev-00000000:"));
                     loginService.ParseAuthenticationResult(authenticationResult);
                 }
 
