@@ -2742,8 +2742,8 @@ namespace NortaTro.ViewModels
         }
 
         /// <summary>
-        /// The first load inserts everything. Later loads update by primary key and add the
-        /// suppliers whose vendor ID is not in the table yet.
+        /// The first load inserts everything. Later loads only update by primary key, so suppliers
+        /// missing from the table are not added.
         /// </summary>
         public void InsertorUpdateSuppliers(List<SupplierTable> supplierTable)
         {
@@ -2755,11 +2755,7 @@ namespace NortaTro.ViewModels
                 if (database.Table<SupplierTable>().Count() == 0)
                     database.InsertAll(supplierTable, true);
                 else
-                {
-                    var storedVendorIds = database.Table<SupplierTable>().ToList().Select(x => x.VendorId).ToList();
                     database.UpdateAll(supplierTable, true);
-                    database.InsertAll(supplierTable.Where(x => !storedVendorIds.Contains(x.VendorId)), true);
-                }
             }
             catch (Exception ex)
             {
